@@ -3,7 +3,6 @@ using System.IO.Ports;
 using System.Net.Configuration;
 using System.Net.Sockets;
 using System.Timers;
-using AviFile;
 
 namespace LORSATRO
 {

@@ -126,21 +126,21 @@ namespace LORSATRO
         private Socket listenerSock;
         private volatile ELNENORFileSystemCommand currCommand;
 
-        private ELNENORCommunicator sendFileClient;
-        private ELNENORCommunicator readFileClient;
-        private ELNENORCommunicator fileListClient;
-        private ELNENORCommunicator deleteFileClient;
-        private ELNENORCommunicator lockClient;
-        private ELNENORCommunicator unlockClient;
-        private ELNENORCommunicator workModeClient;
-        private ELNENORCommunicator stopModeClient;
-        private ELNENORCommunicator protectedModeClient;
-        private ELNENORCommunicator formatMemoryClient;
-        private ELNENORCommunicator resetDeviceClient;
-        private ELNENORCommunicator setTimeClient;
-        private ELNENORCommunicator remoteControlClient;
-        private ELNENORCommunicator serialNumberClient;
-        private ELNENORCommunicator brightnessClient;
+        private DMVCommunicator sendFileClient;
+        private DMVCommunicator readFileClient;
+        private DMVCommunicator fileListClient;
+        private DMVCommunicator deleteFileClient;
+        private DMVCommunicator lockClient;
+        private DMVCommunicator unlockClient;
+        private DMVCommunicator workModeClient;
+        private DMVCommunicator stopModeClient;
+        private DMVCommunicator protectedModeClient;
+        private DMVCommunicator formatMemoryClient;
+        private DMVCommunicator resetDeviceClient;
+        private DMVCommunicator setTimeClient;
+        private DMVCommunicator remoteControlClient;
+        private DMVCommunicator serialNumberClient;
+        private DMVCommunicator brightnessClient;
         private ParametersAndTablesTool ptt;
 
         private string hostname;
@@ -187,7 +187,7 @@ namespace LORSATRO
         /// </summary>
         private int BUFFER_SIZE = 300;
         private int FILE_FRAME_SIZE = 20;
-        private ELNENORCommunicator comm = null;
+        private DMVCommunicator comm = null;
         private volatile int state = -1;
         private volatile bool workMode = true;
         private volatile bool currDeleteAll = false;
@@ -314,8 +314,8 @@ namespace LORSATRO
             // entered.
             state = RESTORE_MODE_STATE;
             workModeClient = getNewCommunicator();
-            workModeClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
-            workModeClient.Received += new ELNENORCommunicator.BytesReceived(workModeClient_Received);
+            workModeClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
+            workModeClient.Received += new DMVCommunicator.BytesReceived(workModeClient_Received);
             if (workModeClient is SerialComm)
                 workModeClient.ShortTimerTurnedOn = false;
             workModeClient.setOnetimeRepeat(1);
@@ -1666,7 +1666,7 @@ namespace LORSATRO
         /// and handed to every caller after that. Each caller attaches its own Received and timeout
         /// handlers, so the previous caller's handlers are removed first.
         /// </summary>
-        private ELNENORCommunicator getNewCommunicator()
+        private DMVCommunicator getNewCommunicator()
         {
             removeEventHandlers(comm);
             if (commMode == UDP_MODE)
@@ -1705,8 +1705,8 @@ namespace LORSATRO
             }
             // Removing before adding leaves exactly one debug handler, however many times the same
             // comm is handed out.
-            comm.DebugSend -= new ELNENORCommunicator.OnDebugSendorRecv(send_Debug);
-            comm.DebugSend += new ELNENORCommunicator.OnDebugSendorRecv(send_Debug);
+            comm.DebugSend -= new DMVCommunicator.OnDebugSendorRecv(send_Debug);
+            comm.DebugSend += new DMVCommunicator.OnDebugSendorRecv(send_Debug);
             return comm;
         }
 
@@ -1719,26 +1719,26 @@ namespace LORSATRO
         /// Removing a delegate that was never attached does nothing, so every handler any command
         /// might have added is removed unconditionally.
         /// </summary>
-        private void removeEventHandlers(ELNENORCommunicator elnenorComm)
+        private void removeEventHandlers(DMVCommunicator elnenorComm)
         {
             if(elnenorComm != null)
             {
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(deleteFileClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(sendMediaClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(readFileClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(listClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(formatMemoryClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(remoteControlClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(serialNumberClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(unlockClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(setTimeClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(lockClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(stopModeClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(protectedModeClient_Received);
-                elnenorComm.Received -= new ELNENORCommunicator.BytesReceived(workModeClient_Received);
-                elnenorComm.ТimeoutHappened -= new ELNENORCommunicator.UDPTimeout(udp_timeout);
-                elnenorComm.ТimeoutHappened -= new ELNENORCommunicator.UDPTimeout(sendFileClient_udpTimeout);
-                elnenorComm.ТimeoutHappened -= new ELNENORCommunicator.UDPTimeout(resetDeviceClient_udpTimeout);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(deleteFileClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(sendMediaClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(readFileClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(listClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(formatMemoryClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(remoteControlClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(serialNumberClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(unlockClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(setTimeClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(lockClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(stopModeClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(protectedModeClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(workModeClient_Received);
+                elnenorComm.ТimeoutHappened -= new DMVCommunicator.UDPTimeout(udp_timeout);
+                elnenorComm.ТimeoutHappened -= new DMVCommunicator.UDPTimeout(sendFileClient_udpTimeout);
+                elnenorComm.ТimeoutHappened -= new DMVCommunicator.UDPTimeout(resetDeviceClient_udpTimeout);
             }
         }
         #endregion
@@ -1849,8 +1849,8 @@ namespace LORSATRO
         public void requestDeleteFile(byte type, int index)
         {
             deleteFileClient = getNewCommunicator();
-            deleteFileClient.Received += new ELNENORCommunicator.BytesReceived(deleteFileClient_Received);
-            deleteFileClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            deleteFileClient.Received += new DMVCommunicator.BytesReceived(deleteFileClient_Received);
+            deleteFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             ELNENORFileDesc fileDesc = new ELNENORFileDesc();
             fileDesc.type = type;
             fileDesc.indexWithinType = index;
@@ -1881,8 +1881,8 @@ namespace LORSATRO
         private void sendNextFile()
         {
             sendFileClient = getNewCommunicator();
-            sendFileClient.Received += new ELNENORCommunicator.BytesReceived(sendMediaClient_Received);
-            sendFileClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(sendFileClient_udpTimeout);
+            sendFileClient.Received += new DMVCommunicator.BytesReceived(sendMediaClient_Received);
+            sendFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(sendFileClient_udpTimeout);
             currSendFile = currCommand.file;
             // When dispatched through executeCurrentCommand, state is INITIAL_WORK_STATE and lock
             // and stop mode are already in place, so ALLOC goes out at once. In any other state
@@ -1902,8 +1902,8 @@ namespace LORSATRO
         private void readNextFile()
         {
             readFileClient = getNewCommunicator();
-            readFileClient.Received += new ELNENORCommunicator.BytesReceived(readFileClient_Received);
-            readFileClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            readFileClient.Received += new DMVCommunicator.BytesReceived(readFileClient_Received);
+            readFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             currReadFile = currCommand.file;
             currReadFile.width = currCommand.file.width;
             currReadFile.height = currCommand.file.height;
@@ -1923,8 +1923,8 @@ namespace LORSATRO
         private void nextListCommand()
         {
             fileListClient = getNewCommunicator();
-            fileListClient.Received += new ELNENORCommunicator.BytesReceived(listClient_Received);
-            fileListClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            fileListClient.Received += new DMVCommunicator.BytesReceived(listClient_Received);
+            fileListClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             currListType = currCommand.fileType;
             fileListClient.sendRequest(generateLSTcommand(currListType, 0));
         }
@@ -1934,8 +1934,8 @@ namespace LORSATRO
             ELNENORFileDesc fileDesc = currCommand.file;
             currDeleteType = fileDesc.type;
             deleteFileClient = getNewCommunicator();
-            deleteFileClient.Received += new ELNENORCommunicator.BytesReceived(deleteFileClient_Received);
-            deleteFileClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            deleteFileClient.Received += new DMVCommunicator.BytesReceived(deleteFileClient_Received);
+            deleteFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             currDeleteCommand = generateDELcommand(fileDesc.type, fileDesc.indexWithinType);
             currDeleteAll = false;
             // Same entry rule as sendNextFile: the prepared delete frame goes out at once when
@@ -1959,8 +1959,8 @@ namespace LORSATRO
         private void nextDeleteAllCommand()
         {
             deleteFileClient = getNewCommunicator();
-            deleteFileClient.Received += new ELNENORCommunicator.BytesReceived(deleteFileClient_Received);
-            deleteFileClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            deleteFileClient.Received += new DMVCommunicator.BytesReceived(deleteFileClient_Received);
+            deleteFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             currDeleteType = currCommand.fileType;
             currDeleteCommand = generateDELALLcommand(currDeleteType);
             currDeleteAll = true;
@@ -2326,8 +2326,8 @@ namespace LORSATRO
         private void startMemoryFormat()
         {
             formatMemoryClient = getNewCommunicator();
-            formatMemoryClient.Received += new ELNENORCommunicator.BytesReceived(formatMemoryClient_Received);
-            formatMemoryClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            formatMemoryClient.Received += new DMVCommunicator.BytesReceived(formatMemoryClient_Received);
+            formatMemoryClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             // Same entry rule as sendNextFile, except that this state machine's own mode change is
             // to protected mode.
             if (state == INITIAL_WORK_STATE)
@@ -2347,15 +2347,15 @@ namespace LORSATRO
             resetDeviceClient.setOnetimeRepeat(1);
             // No Received handler is attached. The command completes when the communicator raises
             // its timeout, which resetDeviceClient_udpTimeout turns into READY_TO_SEND.
-            resetDeviceClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(resetDeviceClient_udpTimeout);
+            resetDeviceClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(resetDeviceClient_udpTimeout);
             resetDeviceClient.sendRequest(generateRESETcommand());
         }
 
         private void sendSetTimeCommand()
         {
             setTimeClient = getNewCommunicator();
-            setTimeClient.Received += new ELNENORCommunicator.BytesReceived(setTimeClient_Received);
-            setTimeClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            setTimeClient.Received += new DMVCommunicator.BytesReceived(setTimeClient_Received);
+            setTimeClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             // With state −1, a timeout on this request is reported as a communication error rather
             // than handled as a restore.
             state = -1;
@@ -2385,8 +2385,8 @@ namespace LORSATRO
             if (remoteControlClient == null)
             {
                 remoteControlClient = getNewCommunicator();
-                remoteControlClient.Received += new ELNENORCommunicator.BytesReceived(remoteControlClient_Received);
-                remoteControlClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+                remoteControlClient.Received += new DMVCommunicator.BytesReceived(remoteControlClient_Received);
+                remoteControlClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             }
             remoteControlClient.sendRequest(generateRCcommand(commParams), Utils.ADDRESS);
         }
@@ -2396,8 +2396,8 @@ namespace LORSATRO
             if (serialNumberClient == null)
             {
                 serialNumberClient = getNewCommunicator();
-                serialNumberClient.Received += new ELNENORCommunicator.BytesReceived(serialNumberClient_Received);
-                serialNumberClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+                serialNumberClient.Received += new DMVCommunicator.BytesReceived(serialNumberClient_Received);
+                serialNumberClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             }
             serialNumberClient.sendRequest(generateSNcommand(currCommand.pomUint));
         }
@@ -2407,8 +2407,8 @@ namespace LORSATRO
             if (brightnessClient == null)
             {
                 brightnessClient = getNewCommunicator();
-                brightnessClient.Received += new ELNENORCommunicator.BytesReceived(brightnessClient_Received);
-                brightnessClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+                brightnessClient.Received += new DMVCommunicator.BytesReceived(brightnessClient_Received);
+                brightnessClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             }
             brightnessClient.sendRequest(generateBrightnessCommand(currCommand.pomUint));
         }
@@ -2433,8 +2433,8 @@ namespace LORSATRO
             if (sendFileClient == null)
             {
                 sendFileClient = getNewCommunicator();
-                sendFileClient.Received += new ELNENORCommunicator.BytesReceived(sendMediaClient_Received);
-                sendFileClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(sendFileClient_udpTimeout);
+                sendFileClient.Received += new DMVCommunicator.BytesReceived(sendMediaClient_Received);
+                sendFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(sendFileClient_udpTimeout);
             }
             if (Utils.WRITE_DELAY_ON)
                 sendFileClient.setDelay(Utils.WRITE_FILE_DELAY);
@@ -2504,8 +2504,8 @@ namespace LORSATRO
         {
             stopCommunication();
             lockClient = getNewCommunicator();
-            lockClient.Received += new ELNENORCommunicator.BytesReceived(lockClient_Received);
-            lockClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            lockClient.Received += new DMVCommunicator.BytesReceived(lockClient_Received);
+            lockClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             lockClient.sendRequest(generateLockCommand(true));
         }
 
@@ -2521,8 +2521,8 @@ namespace LORSATRO
         {
             stopCommunication();
             unlockClient = getNewCommunicator();
-            unlockClient.Received += new ELNENORCommunicator.BytesReceived(unlockClient_Received);
-            unlockClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            unlockClient.Received += new DMVCommunicator.BytesReceived(unlockClient_Received);
+            unlockClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             unlockClient.sendRequest(generateLockCommand(false));
         }
 
@@ -2530,8 +2530,8 @@ namespace LORSATRO
         {
             stopCommunication();
             stopModeClient = getNewCommunicator();
-            stopModeClient.Received += new ELNENORCommunicator.BytesReceived(stopModeClient_Received);
-            stopModeClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            stopModeClient.Received += new DMVCommunicator.BytesReceived(stopModeClient_Received);
+            stopModeClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             stopModeClient.sendRequest(generateCWMcommand(MODE_STOP));
         }
 
@@ -2539,8 +2539,8 @@ namespace LORSATRO
         {
             stopCommunication();
             protectedModeClient = getNewCommunicator();
-            protectedModeClient.Received += new ELNENORCommunicator.BytesReceived(protectedModeClient_Received);
-            protectedModeClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+            protectedModeClient.Received += new DMVCommunicator.BytesReceived(protectedModeClient_Received);
+            protectedModeClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
             protectedModeClient.sendRequest(generateCWMcommand(MODE_PROTECTED));
         }
 
@@ -2894,8 +2894,8 @@ namespace LORSATRO
                         // listClient_Received sees RESEND_FILE_STATE and takes the retry branch
                         // instead of raising FileListReceived.
                         fileListClient = getNewCommunicator();
-                        fileListClient.Received += new ELNENORCommunicator.BytesReceived(listClient_Received);
-                        fileListClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+                        fileListClient.Received += new DMVCommunicator.BytesReceived(listClient_Received);
+                        fileListClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
                         fileListClient.sendRequest(generateLSTcommand(currSendFile.type, sentFileIndex));
                     }
                 }
@@ -3022,8 +3022,8 @@ namespace LORSATRO
                     if (fileList.Count > 0)
                     {
                         deleteFileClient = getNewCommunicator();
-                        deleteFileClient.Received += new ELNENORCommunicator.BytesReceived(deleteFileClient_Received);
-                        deleteFileClient.ТimeoutHappened += new ELNENORCommunicator.UDPTimeout(udp_timeout);
+                        deleteFileClient.Received += new DMVCommunicator.BytesReceived(deleteFileClient_Received);
+                        deleteFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
                         deleteFileClient.sendRequest(generateDELcommand(currSendFile.type, sentFileIndex));
                         sentFileIndex--;
                     }

@@ -10,7 +10,7 @@ namespace LORSATRO
     /// `repeat` resends per request. The shorter timer is restarted by each incoming chunk, so it
     /// measures the gap between chunks, and it allows shorterTimerRepeatNum resends.
     /// </summary>
-    public class SerialComm : ELNENORCommunicator
+    public class SerialComm : DMVCommunicator
     {
         private SerialPort comport = null;
         private Timer shorterSerialTimer;

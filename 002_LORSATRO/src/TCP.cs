@@ -10,7 +10,7 @@ namespace LORSATRO
     /// Sends framed requests over one TcpClient and reads replies asynchronously in 1024-byte
     /// chunks. A single timer drives resends.
     /// </summary>
-    class TCP : ELNENORCommunicator
+    class TCP : DMVCommunicator
     {
         private TcpClient tcpClient = null;
         private NetworkStream tcpStream;

@@ -8,7 +8,7 @@ namespace LORSATRO
     /// Sends data unframed. Each received datagram is taken as the reply and reported with sender
     /// address -1.
     /// </summary>
-    public class UDP : ELNENORCommunicator
+    public class UDP : DMVCommunicator
     {
         private UdpClient udpClient = null;
         private int numRep;

@@ -485,7 +485,7 @@ namespace DisplayStudio2017
             return listSuffix.ToArray();
         }
 
-        public static byte[] addPrefixAndSuffix(byte[] dataBytes, LORSATROController.DMVFileDesc fileDesc)
+        public static byte[] addPrefixAndSuffix(byte[] dataBytes, LORSATROController.ELNENORFileDesc fileDesc)
         {
             if (dataBytes == null)
                 return null;
@@ -678,9 +678,9 @@ namespace DisplayStudio2017
             return finalDMVFileList.ToArray();
         }
 
-        public static LORSATROController.DMVFileDesc getFileDesc(string path, int type, string newName=null)
+        public static LORSATROController.ELNENORFileDesc getFileDesc(string path, int type, string newName=null)
         {
-            LORSATROController.DMVFileDesc fileDesc = new LORSATROController.DMVFileDesc();
+            LORSATROController.ELNENORFileDesc fileDesc = new LORSATROController.ELNENORFileDesc();
 
             fileDesc.type = (byte)type;
 

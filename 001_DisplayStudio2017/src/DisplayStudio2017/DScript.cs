@@ -62,7 +62,7 @@ namespace DisplayStudio2017
         /// reply has arrived. READ_IND, READ_VAR and DELETE_VAR index into it, so list positions
         /// refer to the order of that reply.
         /// </summary>
-        List<LORSATROController.DMVFileDesc> fileListI = new List<LORSATROController.DMVFileDesc>();
+        List<LORSATROController.ELNENORFileDesc> fileListI = new List<LORSATROController.ELNENORFileDesc>();
 
         /// <summary>
         /// Script counter changed by VAR and tested by GOTOIFE. It is never reset when a run
@@ -357,7 +357,7 @@ namespace DisplayStudio2017
             logOuput(DateTime.Now.ToString() + " - File deleted");
         }
 
-        private void mt_FileRead(LORSATROController.DMVFileDesc file)
+        private void mt_FileRead(LORSATROController.ELNENORFileDesc file)
         {
             lbOutput.Invoke(new MethodInvoker(delegate { lbOutput.Items.Add(DateTime.Now.ToString() + " - File " + file.name + " read"); }));
             logOuput(DateTime.Now.ToString() + " - File " + file.name + " read");
@@ -372,14 +372,14 @@ namespace DisplayStudio2017
             image.Save(DSCRIPT_PATH + "image" + DateTime.Now.ToString("ddMM_HHmmss_ff") + ".bmp");
         }
 
-        private void mt_FileListReceived(List<LORSATROController.DMVFileDesc> fileList)
+        private void mt_FileListReceived(List<LORSATROController.ELNENORFileDesc> fileList)
         {
             StringBuilder str = new StringBuilder();
             // Cleared and refilled as a whole, so indices always refer to the latest listing and
             // never mix two replies.
             fileListI.Clear();
             fileListI.AddRange(fileList);
-            foreach (LORSATROController.DMVFileDesc item in fileList)
+            foreach (LORSATROController.ELNENORFileDesc item in fileList)
             {
                 str.Append("\r\n");
                 str.Append(item.name + ", ");

@@ -1,6 +1,5 @@
 #region Using
 
-using DMDread;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,8 +12,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using AnimatedGif;
-using Ionic.Zip;
 #endregion
 
 namespace DisplayStudio2017

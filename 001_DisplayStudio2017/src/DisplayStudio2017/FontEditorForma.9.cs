@@ -4,8 +4,6 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using AviFile;
-using LORSATRO.DMVControls;
 
 namespace DisplayStudio2017
 {
@@ -543,7 +541,7 @@ namespace DisplayStudio2017
 					byte[] bBajtoviOriginal = new byte[bBajtovi.Length - 2];
 					System.Array.Copy(bBajtovi, bBajtoviOriginal, bBajtovi.Length - 2);
 
-					LORSATRO.LORSATROController.DMVFileDesc DMVFileDescriptor = new LORSATRO.LORSATROController.DMVFileDesc();
+					LORSATRO.LORSATROController.ELNENORFileDesc DMVFileDescriptor = new LORSATRO.LORSATROController.ELNENORFileDesc();
 					DMVFileDescriptor.name = fontFajlovi[i].FileName;
 					DMVFileDescriptor.type = 4;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using LORSATRO;
 using System.Windows.Forms;
-using ICSharpCode.TextEditor;
 using System.Linq;
 
 namespace DisplayStudio2017 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using System.IO;
-using Ionic.Zip;
 
 namespace DisplayStudio2017
 {

@@ -1,6 +1,4 @@
 using LORSATRO;
-using ExpEvalTest;
-using JockerSoft.Media;
 using DisplayStudio2017.Properties;
 using System;
 using System.IO;
@@ -8,10 +6,8 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Resources;
 using System.Diagnostics;
-using ICSharpCode.TextEditor;
 using System.Collections.Generic;
 
-using AnimatedGif;
 using System.Security.Cryptography;
 
 using System.Runtime.Serialization.Formatters.Binary;

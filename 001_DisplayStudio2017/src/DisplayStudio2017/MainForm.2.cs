@@ -14,15 +14,11 @@ using System.IO.Ports;
 using System.Threading;
 using System.Media;
 using System.Text;
-using ExpEvalTest;
-using NougatLib;
 using System.Runtime.ExceptionServices;
-using ExpressionEvaluator;
 using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using LORSATRO;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Xml.Serialization;
 
 using System.Runtime.Serialization.Formatters.Binary;
@@ -30,13 +26,9 @@ using System.Net.NetworkInformation;
 using System.Xml.Linq;
 
 
-using Multimedia;
-
-using JockerSoft.Media;
-using static ExpressionEvaluator.Evaluator;
 
 
-using NewtonSoftJson = Newtonsoft.Json;
+
 using DisplayStudio2017.Properties;
 using System.Runtime.CompilerServices;
 using Microsoft.Win32;
@@ -679,7 +671,7 @@ namespace DisplayStudio2017
             testDelIndex = 0;
             mtError = false;
             testListFileType = 22;
-            currFileList = new List<LORSATROController.DMVFileDesc>();
+            currFileList = new List<LORSATROController.ELNENORFileDesc>();
             currRDindex = 0;
             neRaskidajKonekciju = false;
             tmpBool = true;
@@ -692,7 +684,7 @@ namespace DisplayStudio2017
             norwaySendImageClient = null;
             dmvController = null;
             mtResponse = false;
-            mtLoadFileList = new List<LORSATROController.DMVFileDesc>();
+            mtLoadFileList = new List<LORSATROController.ELNENORFileDesc>();
             hasError = false;
             fileSystemDisabled = false;
             pleaseWaitImportExcel = null;

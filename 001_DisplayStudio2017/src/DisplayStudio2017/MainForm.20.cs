@@ -1,6 +1,4 @@
-using AnimatedGif;
 using LORSATRO;
-using ICSharpCode.TextEditor;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using ExpEvalTest;
 using File = System.IO.File;
 
 namespace DisplayStudio2017

@@ -11,10 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using ICSharpCode.TextEditor;
-using ICSharpCode.TextEditor.Document;
 using System.Timers;
-using AviFile;
 
 namespace DisplayStudio2017
 {

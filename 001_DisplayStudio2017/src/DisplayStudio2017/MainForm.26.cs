@@ -12,7 +12,6 @@ using Thread = System.Threading.Thread;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using Ionic.Zip;
 
 namespace DisplayStudio2017
 {

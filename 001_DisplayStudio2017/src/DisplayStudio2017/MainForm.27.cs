@@ -10,7 +10,6 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Media;
 
-using DMVTimerTasks;
 
 using LORSATRO;
 namespace DisplayStudio2017

@@ -9,7 +9,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using LORSATRO;
-using JockerSoft.Media;
 
 namespace DisplayStudio2017
 {
@@ -383,7 +382,7 @@ namespace DisplayStudio2017
             Console.WriteLine("BL Read - level: " + levelIndex.ToString() + ", brightness: " + brightness.ToString());
         }
 
-        private void mt_DeviceEventReceived(LORSATROController.DMVEvent deviceEvent)
+        private void mt_DeviceEventReceived(LORSATROController.ELNENOREvent deviceEvent)
         {
             Console.WriteLine(deviceEvent.Type + " " + deviceEvent.eventSubcode + " (" + deviceEvent.Subtype + ")");
         }
@@ -624,7 +623,7 @@ namespace DisplayStudio2017
             if (!waitMt()) return null;
 
             StringBuilder sb = new StringBuilder();
-            foreach (LORSATROController.DMVFileDesc dmvFile in mtLoadFileList)
+            foreach (LORSATROController.ELNENORFileDesc dmvFile in mtLoadFileList)
             {
                 dlg.addStatus("Downloading: " + dmvFile.name);
                 dlg.Refresh();

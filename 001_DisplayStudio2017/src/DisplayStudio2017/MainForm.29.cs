@@ -10,8 +10,6 @@ using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using JockerSoft.Media;
-using AnimatedGif;
 using LORSATRO;
 
 namespace DisplayStudio2017

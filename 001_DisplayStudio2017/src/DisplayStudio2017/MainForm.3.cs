@@ -1,8 +1,4 @@
-using AviFile;
 using LORSATRO;
-using ExpEval;
-using ICSharpCode.TextEditor.Document;
-using Jocker.Controls;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

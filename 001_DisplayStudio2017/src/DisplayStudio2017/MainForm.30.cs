@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Windows.Forms.Design;
 
 using LORSATRO;
-using ICSharpCode.TextEditor.Document;
 
 namespace DisplayStudio2017
 {
@@ -454,13 +453,13 @@ namespace DisplayStudio2017
         public LORSATRO.DeviceTable tablePanelMemory;
 
         private List<string> mtNameList = new List<string>();
-        private void mtLoad_FileListReceived(List<LORSATRO.LORSATROController.DMVFileDesc> fileList)
+        private void mtLoad_FileListReceived(List<LORSATRO.LORSATROController.ELNENORFileDesc> fileList)
         {
             mtLoadFileList.Clear();
             mtLoadFileList.AddRange(fileList);
         }
         
-        private void mtLoad_FileRead(LORSATRO.LORSATROController.DMVFileDesc file)
+        private void mtLoad_FileRead(LORSATRO.LORSATROController.ELNENORFileDesc file)
         {
             mtLoadFile = file;
         }

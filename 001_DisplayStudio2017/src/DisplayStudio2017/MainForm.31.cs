@@ -14,7 +14,6 @@ using System.Reflection;
 using System.Security.AccessControl;
 using System.Security.Principal;
 
-using DisplayStudio2018;
 
 namespace DisplayStudio2017
 {

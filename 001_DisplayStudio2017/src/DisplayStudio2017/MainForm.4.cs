@@ -5,10 +5,7 @@ using System.Windows.Forms;
 using System.IO;
 using LORSATRO;
 using System.Linq;
-using ExpEvalTest;
-using ICSharpCode.TextEditor;
 using System.Drawing.Imaging;
-using DisplayStudio2017.tools;
 
 namespace DisplayStudio2017
 {

@@ -1,6 +1,5 @@
 using DisplayStudio2017.Properties;
 using LORSATRO;
-using ICSharpCode.TextEditor;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

@@ -5,10 +5,6 @@ using System.Drawing;
 using System.IO;
 using LORSATRO;
 using System.Windows.Forms;
-using JockerSoft.MediaToolkit;
-using JockerSoft.MediaToolkit.Model;
-using DisplayStudio2017.Klase;
-using Missionware;
 using System.Linq;
 using DisplayStudio2017;
 

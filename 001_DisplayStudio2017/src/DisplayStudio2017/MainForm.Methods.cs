@@ -6,15 +6,9 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using ExpEvalTest;
 using System.Net.Sockets;
 using LORSATRO;
-using JockerSoft.Media;
-using DisplayStudio.Classes;
-using Excel = Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Interop;
 using System.Linq;
-using ICSharpCode.TextEditor.Document;
 
 
 namespace DisplayStudio2017

@@ -6,12 +6,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Data;
 using System.IO.Ports;
-using ICSharpCode.TextEditor;
-using ICSharpCode.TextEditor.Document;
 using LORSATRO;
-using AviFile;
-using Ionic.Zip;
-using Ionic.Zlib;
 
 namespace DisplayStudio2017
 {

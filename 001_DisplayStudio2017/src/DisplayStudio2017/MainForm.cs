@@ -14,13 +14,7 @@ using System.Windows.Forms;
 using System.Media;
 using System.Linq;
 using LORSATRO;
-using Ionic.Zip;
-using ICSharpCode.TextEditor;
-using AnimatedGif;
-using ExpEval;
-using Excel = Microsoft.Office.Interop.Excel;
 
-using JockerSoft.Media;
 
 namespace DisplayStudio2017
 {
@@ -59,7 +53,7 @@ namespace DisplayStudio2017
         /// This list starts empty and is refilled with file descriptors read from the device while
         /// loading from the display.
         /// </summary>
-        List<LORSATROController.DMVFileDesc> currFileList = new List<LORSATROController.DMVFileDesc>();
+        List<LORSATROController.ELNENORFileDesc> currFileList = new List<LORSATROController.ELNENORFileDesc>();
         int currRDindex;
         string testString;
         public bool neRaskidajKonekciju;
@@ -83,7 +77,7 @@ namespace DisplayStudio2017
         /// This holds the file list gathered during a load from the display. It is separate from
         /// currFileList.
         /// </summary>
-        List<LORSATROController.DMVFileDesc> mtLoadFileList = new List<LORSATROController.DMVFileDesc>();
+        List<LORSATROController.ELNENORFileDesc> mtLoadFileList = new List<LORSATROController.ELNENORFileDesc>();
         bool hasError;        
 
         bool fileSystemDisabled = false;

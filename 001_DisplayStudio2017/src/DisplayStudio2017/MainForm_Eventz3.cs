@@ -4,14 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using AviFile;
-using ICSharpCode.TextEditor.Document;
 
 using LORSATRO;
-using de.schwarzrot.bmp.impl;
-using de.schwarzrot.bmp.api;
-using JockerSoft.Media;
-using TSKernel;
 using Message = System.Windows.Forms.Message;
 
 namespace DisplayStudio2017

@@ -1,5 +1,4 @@
 using LORSATRO;
-using JockerSoft.Media;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

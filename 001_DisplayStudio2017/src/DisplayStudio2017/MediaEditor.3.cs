@@ -449,7 +449,7 @@ namespace DisplayStudio2017
                     }
                 }
 
-                LORSATROController.DMVFileDesc properused = new LORSATROController.DMVFileDesc();
+                LORSATROController.ELNENORFileDesc properused = new LORSATROController.ELNENORFileDesc();
                 properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, null);
                 byte[] animationGifBytes = DMVFile.importFile(stringggg, fileToReplace.FileType);
                 animationGifBytes = DMVFile.addPrefixAndSuffix(animationGifBytes, properused);
@@ -619,7 +619,7 @@ namespace DisplayStudio2017
                     }
                 }
 
-                LORSATROController.DMVFileDesc properused = new LORSATROController.DMVFileDesc();
+                LORSATROController.ELNENORFileDesc properused = new LORSATROController.ELNENORFileDesc();
                 properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, null);
                 byte[] animationGifBytes = DMVFile.importFile(stringggg, fileToReplace.FileType);
                 animationGifBytes = DMVFile.addPrefixAndSuffix(animationGifBytes, properused);

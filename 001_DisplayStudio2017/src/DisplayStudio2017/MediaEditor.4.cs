@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using ICSharpCode.TextEditor;
 
 namespace DisplayStudio2017{
 	public partial class MediaEditor : Form {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
-using JS_DMV_namespace;
 namespace DisplayStudio2017
 {
     public partial class MediaEditor : Form

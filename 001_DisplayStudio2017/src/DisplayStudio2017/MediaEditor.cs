@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
-using ExpEvalTest;
 #endregion
 
 namespace DisplayStudio2017

@@ -12,7 +12,6 @@ using BrightIdeasSoftware;
 using System.Net.NetworkInformation;
 using System.Net;
 using System.Net.Sockets;
-using ICSharpCode.TextEditor.Document;
 using Microsoft.CSharp;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using ExpressionEvaluator;
 using System.Linq.Expressions;
 using Excel;
 

@@ -1,4 +1,3 @@
-using ExpEvalPracesor;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,7 +9,6 @@ using System.Reflection;
 using System.Resources;
 using LORSATRO;
 using Excel = Microsoft.Office.Interop.Excel;
-using JockerSoft.Media;
 
 
 namespace DisplayStudio2017 {

@@ -10,7 +10,6 @@ using BrightIdeasSoftware;
 using System.IO;
 using System.Threading;
 using System.Globalization;
-using ICSharpCode.TextEditor.Document;
 using DisplayStudio2017;
 using System.Data.SqlClient;
 using Excel;

@@ -1,4 +1,3 @@
-using AnimatedGif;
 using BrightIdeasSoftware;
 using LORSATRO;
 using Excel;

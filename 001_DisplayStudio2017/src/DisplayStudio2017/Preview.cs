@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Collections;
-using AviFile;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Data.OleDb;

@@ -6,8 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
-using ICSharpCode.TextEditor;
-using ICSharpCode.TextEditor.Document;
 using System.Drawing.Imaging;
 using System.Runtime.CompilerServices;
 

@@ -9,14 +9,7 @@ using System.Resources;
 using System.Text;
 using System.Linq;
 
-using ICSharpCode.TextEditor;
-using ICSharpCode.TextEditor.Actions;
-using ICSharpCode.TextEditor.Util;
-using ICSharpCode.TextEditor.Document;
 
-using LORSATRO.Fonts;
-using LORSATRO.Utilities;
-using LORSATRO.DMVFiles;
 
 
 namespace DisplayStudio2017

@@ -6,9 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using AviFile;
 using DisplayStudio2017.Properties;
-using JockerSoft.Media;
 
 namespace DisplayStudio2017;
 

@@ -1,4 +1,3 @@
-using Multimedia;
 using System;
 using System.IO;
 using System.Collections.Generic;
