@@ -306,5 +306,24 @@ namespace LORSATRO
                 base.raiseTimeout();
             }
         }
+
+        /// <summary>
+        /// Stops resends and drops a half-received reply. The shared device and its characteristic
+        /// stay connected for the next request.
+        /// </summary>
+        public override void stopCommunication()
+        {
+            try
+            {
+                removeOnetimeSettings();
+                timer?.Stop();
+                packetBytes.Clear();
+                packetLength = 0;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
     }
 }

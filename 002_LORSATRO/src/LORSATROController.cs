@@ -1685,10 +1685,10 @@ namespace LORSATRO
             }
             else if (commMode == WIFI_MODE)
             {
-                // WiFi mode connects to this fixed endpoint; the WiFi constructor takes no host,
-                // so hostname and port play no part here.
+                // WiFi mode connects to Utils.WIFI_ADDRESS on port 8080; the WiFi constructor takes
+                // no host, so hostname and port play no part here.
                 if(comm == null)
-                    comm = new TCP("192.168.0.1", 8080);
+                    comm = new TCP(Utils.WIFI_ADDRESS, 8080);
                 if (!(comm is TCP))
                     comm.stopCommunication();
             }

@@ -65,6 +65,18 @@ namespace LORSATRO
 		/// </summary>
 		public static bool ONE_TIME_REPEAT = false;
 
+		/// <summary>
+		/// Address of the sign's Wi-Fi TCP endpoint (port 8080); the program sets it from its settings.
+		/// </summary>
+		public static string WIFI_ADDRESS = "127.0.0.1";
+
+		/// <summary>
+		/// UUID strings of the sign's GATT service and of its notifying characteristic, compared
+		/// with Guid.ToString() (lower case).
+		/// </summary>
+		public static string UUID_SERVICE = "";
+		public static string UUID_CHARACTERISTIC = "";
+
 		public static int ADDRESS = -1;
 		public static int CURR_SW = -1;
 		public static bool DEVELOPER_MODE = false;

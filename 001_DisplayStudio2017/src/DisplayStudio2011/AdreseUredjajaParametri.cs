@@ -7,7 +7,7 @@ using System.Threading;
 using System.Collections.Generic;
 using System.IO;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     #region AdreseUredjajaParametri
     /// <summary>
@@ -141,20 +141,17 @@ namespace DisplayStudio2011
                 mainform.PromeniProgresbar(mainform.opensaveprojectprogress.pbProgress, 0);
 
                 Properties.Settings.Default.IPAddress = cmbAdrese.SelectedItem.ToString();
-                ParametriForma pf = new ParametriForma();
-                // The read runs on the UI thread, so the progress calls around it happen before
-                // and after it, not during it.
-                pf.bOcitaoUspesno = pf.OcitajParametre();
+                ParametriForma_v2 pf = new ParametriForma_v2();
+                // The form reads the parameters of the selected address in the background and
+                // fills its tree when they arrive.
+                pf.requestDeviceParameters(false);
 
                 mainform.PromeniProgresbar(mainform.opensaveprojectprogress.pbProgress, 0);
                 // Progress is closed whether the read succeeded or failed, and before the editor
                 // opens.
                 mainform.UgasiProgres();
                 Thread.Sleep(100);
-                if (pf.bOcitaoUspesno)
-                {
-                    pf.ShowDialog();
-                }
+                pf.ShowDialog();
             }
         }
 

@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
 	public class CommunicationSingle : System.Windows.Forms.Form
 	{
@@ -144,7 +144,7 @@ namespace DisplayStudio2011
 		private System.Windows.Forms.Button btnOneWireCommunicationSettings;
 		public System.Windows.Forms.CheckBox cbOneWireCommunication;
 		//29.5.2019
-		public System.Windows.Forms.Label lBaudRate;
+		public System.Windows.Forms.Label lblBaudRate;
 		//19.9.2020
 		private FlowLayoutPanel flowLayoutPanel1;
 		private FlowLayoutPanel flowLayoutPanel2;
@@ -158,8 +158,21 @@ namespace DisplayStudio2011
 		private FlowLayoutPanel flowLayoutPanel8;
 		private Label lColorType;
 		public ComboBox cmbColorType;
+		//2017
+		public ComboBox cmbHostIp;
+		private Button btnConnect;
 		#endregion Properties
 		#endregion Deklaracija
+
+		//2017 - connection through LORSATROController
+		public delegate void SuportedTypesHandler(List<int> sTypes);
+		/// <summary>
+		/// Raised with the file types the device lists in Table-Libraries ("FT" + type rows), or
+		/// with null when the device gives no such list or the connection is closed.
+		/// </summary>
+		public event SuportedTypesHandler SuportedTypesSend;
+		private LORSATRO.LORSATROController controller;
+		private bool bPovezi = true;
 
 		#region C_tor
 		public CommunicationSingle()
@@ -242,7 +255,7 @@ namespace DisplayStudio2011
 			cmbSearch.Items.Clear();
 			try
 			{
-				udpSearch = new System.Net.Sockets.UdpClient();
+				udpSearch = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse(cmbHostIp.Text), 0));
 				Byte[] PacketByte = new Byte[20];
 				// A 20-byte zeroed packet is broadcast to port 1898. Every answering device goes
 				// into cmbSearch.
@@ -492,7 +505,7 @@ namespace DisplayStudio2011
 					sDeviceIPaddresses = new string[1];
 					sDeviceIPaddresses[0] = sIP;
 					sDeviceIPaddresses.CopyTo(mainform.sDeviceIPaddresses, 0);
-					mainform.sCurrentIPAddress = sDeviceIPaddresses[0];
+					MainForm.sCurrentIPAddress = sDeviceIPaddresses[0];
 					Properties.Settings.Default.IPAddress = sIP;
 
 					Properties.Settings.Default.Save();
@@ -858,6 +871,124 @@ namespace DisplayStudio2011
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			Close();
+		}
+
+		/// <summary>
+		/// True shows "Connect" and the button opens a connection; false shows "Disconnect".
+		/// </summary>
+		public void setConnectButtonText(bool bConnect)
+		{
+			bPovezi = bConnect;
+			btnConnect.Text = bConnect ? "Connect" : "Disconnect";
+		}
+
+		private void btnConnect_Click(object sender, EventArgs e)
+		{
+			if (!bPovezi)
+			{
+				mainform.DeviceParameters.Clear();
+				mainform.Connected = false;
+				mainform.isOldFirmewareType = false;
+				if (SuportedTypesSend != null) SuportedTypesSend(null);
+				setConnectButtonText(true);
+				return;
+			}
+
+			// The chosen link is saved first, because the controller takes its address from the
+			// settings, as every other 2017 job does.
+			Properties.Settings.Default.bEthernet = rbEthernet.Checked;
+			if (rbEthernet.Checked)
+			{
+				string sIP = cmbSearch.Text.Split(' ')[0];
+				if (!IsValidIP(sIP))
+				{
+					System.Windows.Forms.MessageBox.Show(sWrongIPAddressFormat, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
+				Properties.Settings.Default.IPAddress = sIP;
+				MainForm.sCurrentIPAddress = sIP;
+			}
+			else
+			{
+				Properties.Settings.Default.PortName = cmbPortName.Text;
+			}
+			Properties.Settings.Default.Save();
+
+			if (Properties.Settings.Default.bEthernet)
+			{
+				controller = new LORSATRO.LORSATROController(Properties.Settings.Default.IPAddress, 51812, mainform.UDP51812RecBuffSize);
+			}
+			else if (Properties.Settings.Default.bWiFi)
+			{
+				controller = new LORSATRO.LORSATROController(mainform.SerialRecBuffSize);
+			}
+			else if (Properties.Settings.Default.bBluetooth)
+			{
+				controller = new LORSATRO.LORSATROController(Properties.Settings.Default.Bluetooth_Address);
+			}
+			else
+			{
+				// The program's own serial port is closed so the controller can open it.
+				mainform.ZatvoriKomunikaciju();
+				controller = new LORSATRO.LORSATROController(Properties.Settings.Default.BaudRate, Properties.Settings.Default.PortName, mainform.SerialRecBuffSize);
+			}
+			controller.ParametersProcessed += controller_ParametersProcessed;
+			controller.Error += controller_Error;
+			btnConnect.Enabled = false;
+			controller.requestParametersAll();
+		}
+
+		/// <summary>
+		/// The device answered with its parameters: the main form takes them, the serial number
+		/// and the file types of its Table-Libraries rows. Old firmware keeps SM/DM rows instead
+		/// of FT rows, and then no type list is sent, so every folder stays shown.
+		/// </summary>
+		private void controller_ParametersProcessed(LORSATRO.Parametri_v2 processedParams)
+		{
+			// The reply comes on the controller's thread; the main form is changed on its own.
+			mainform.Invoke(new MethodInvoker(delegate
+			{
+				mainform.DeviceSerialNumber = controller.SerialNumber;
+				mainform.DeviceParameters = processedParams;
+				mainform.Connected = true;
+
+				List<int> tipovi = null;
+				int tableIndex = processedParams.RedniBrojParametra("Table-Libraries");
+				mainform.isOldFirmewareType = false;
+				if (tableIndex >= 0)
+				{
+					List<string> redovi = processedParams.getTableRows(tableIndex);
+					mainform.isOldFirmewareType = redovi.Contains("SM") || redovi.Contains("DM");
+					foreach (string red in redovi)
+					{
+						int tip;
+						if (red.StartsWith("FT") && int.TryParse(red.Substring(2), out tip))
+						{
+							if (tipovi == null) tipovi = new List<int>();
+							tipovi.Add(tip);
+						}
+					}
+				}
+				if (SuportedTypesSend != null) SuportedTypesSend(tipovi);
+
+				if (!IsDisposed)
+				{
+					btnConnect.Enabled = true;
+					setConnectButtonText(false);
+				}
+			}));
+		}
+
+		private void controller_Error(string errorMessage, LORSATRO.LORSATROController.ErrorCode errorCode)
+		{
+			controller.ParametersProcessed -= controller_ParametersProcessed;
+			controller.Error -= controller_Error;
+			if (IsDisposed) return;
+			this.Invoke(new MethodInvoker(delegate
+			{
+				btnConnect.Enabled = true;
+				System.Windows.Forms.MessageBox.Show(sCantConnectToDisplay + ": " + errorMessage, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}));
 		}
 
 		#region Prevodjenje
@@ -1466,7 +1597,7 @@ namespace DisplayStudio2011
             this.cmbSearch = new System.Windows.Forms.ComboBox();
             this.rbEthernet = new System.Windows.Forms.RadioButton();
             this.rbSerial = new System.Windows.Forms.RadioButton();
-            this.lBaudRate = new System.Windows.Forms.Label();
+            this.lblBaudRate = new System.Windows.Forms.Label();
             this.lCOMPort = new System.Windows.Forms.Label();
             this.cmbBaudRate = new System.Windows.Forms.ComboBox();
             this.cmbPortName = new System.Windows.Forms.ComboBox();
@@ -1482,6 +1613,8 @@ namespace DisplayStudio2011
             this.flowLayoutPanel8 = new System.Windows.Forms.FlowLayoutPanel();
             this.lColorType = new System.Windows.Forms.Label();
             this.cmbColorType = new System.Windows.Forms.ComboBox();
+            this.cmbHostIp = new System.Windows.Forms.ComboBox();
+            this.btnConnect = new System.Windows.Forms.Button();
             this.flowLayoutPanel7 = new System.Windows.Forms.FlowLayoutPanel();
             this.lDisplayCrossShape = new System.Windows.Forms.Label();
             this.cbOblikKrsta = new System.Windows.Forms.CheckBox();
@@ -1527,7 +1660,7 @@ namespace DisplayStudio2011
             this.gbCommunication.Controls.Add(this.cmbSearch);
             this.gbCommunication.Controls.Add(this.rbEthernet);
             this.gbCommunication.Controls.Add(this.rbSerial);
-            this.gbCommunication.Controls.Add(this.lBaudRate);
+            this.gbCommunication.Controls.Add(this.lblBaudRate);
             this.gbCommunication.Controls.Add(this.lCOMPort);
             this.gbCommunication.Controls.Add(this.cmbBaudRate);
             this.gbCommunication.Controls.Add(this.cmbPortName);
@@ -1602,14 +1735,14 @@ namespace DisplayStudio2011
             this.rbSerial.UseVisualStyleBackColor = true;
             this.rbSerial.CheckedChanged += new System.EventHandler(this.rbSerial_CheckedChanged);
             // 
-            // lBaudRate
+            // lblBaudRate
             // 
-            this.lBaudRate.AutoSize = true;
-            this.lBaudRate.Location = new System.Drawing.Point(12, 79);
-            this.lBaudRate.Name = "lBaudRate";
-            this.lBaudRate.Size = new System.Drawing.Size(53, 13);
-            this.lBaudRate.TabIndex = 15;
-            this.lBaudRate.Text = "Baudrate:";
+            this.lblBaudRate.AutoSize = true;
+            this.lblBaudRate.Location = new System.Drawing.Point(12, 79);
+            this.lblBaudRate.Name = "lblBaudRate";
+            this.lblBaudRate.Size = new System.Drawing.Size(53, 13);
+            this.lblBaudRate.TabIndex = 15;
+            this.lblBaudRate.Text = "Baudrate:";
             // 
             // lCOMPort
             // 
@@ -1653,6 +1786,24 @@ namespace DisplayStudio2011
             this.btnOK.Text = "OK";
             this.btnOK.UseVisualStyleBackColor = true;
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
+            // 
+            // cmbHostIp
+            // 
+            this.cmbHostIp.FormattingEnabled = true;
+            this.cmbHostIp.Location = new System.Drawing.Point(30, 535);
+            this.cmbHostIp.Name = "cmbHostIp";
+            this.cmbHostIp.Size = new System.Drawing.Size(194, 21);
+            this.cmbHostIp.TabIndex = 32;
+            // 
+            // btnConnect
+            // 
+            this.btnConnect.Location = new System.Drawing.Point(30, 562);
+            this.btnConnect.Name = "btnConnect";
+            this.btnConnect.Size = new System.Drawing.Size(194, 23);
+            this.btnConnect.TabIndex = 33;
+            this.btnConnect.Text = "Connect";
+            this.btnConnect.UseVisualStyleBackColor = true;
+            this.btnConnect.Click += new System.EventHandler(this.btnConnect_Click);
             // 
             // btnCancel
             // 
@@ -2002,7 +2153,9 @@ namespace DisplayStudio2011
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.WhiteSmoke;
-            this.ClientSize = new System.Drawing.Size(263, 539);
+            this.ClientSize = new System.Drawing.Size(263, 595);
+            this.Controls.Add(this.cmbHostIp);
+            this.Controls.Add(this.btnConnect);
             this.Controls.Add(this.gbDisplayProperties);
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOK);

@@ -4,7 +4,7 @@ using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     /// <summary>
     /// This is a struct, so assigning or passing it copies the value fields. Slika, Textobjects and
@@ -36,6 +36,8 @@ namespace DisplayStudio2011
         private Int32 rollingSpeed;
 
         private Int32 sirinaTeksta;
+        private String path;
+        private Int32 brFrejmova;
         /// <summary>
         /// TextObject is a class, so every holder of a reference sees the same changes. The
         /// ElementiListe struct copies share these objects.
@@ -279,6 +281,16 @@ namespace DisplayStudio2011
         {
             get { return sirinaTeksta; }
             set { sirinaTeksta = value; }
+        }
+        public String Path
+        {
+            get { return path; }
+            set { path = value; }
+        }
+        public Int32 BrFrejmova
+        {
+            get { return brFrejmova; }
+            set { brFrejmova = value; }
         }
 
         /// <summary>

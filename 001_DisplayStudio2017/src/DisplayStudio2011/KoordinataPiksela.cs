@@ -1,4 +1,4 @@
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     /// <summary>
     /// Value type; copies share the same Boje array.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     public partial class LoadFromDisplayForm : Form
     {

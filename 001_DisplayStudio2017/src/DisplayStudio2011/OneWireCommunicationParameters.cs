@@ -1,4 +1,4 @@
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     using System;
     using System.Collections.Generic;
@@ -9,7 +9,6 @@ namespace DisplayStudio2011
     using ReadWriteCsv;
     using System.IO;
     using System.Text.RegularExpressions;
-    using Excel = Microsoft.Office.Interop.Excel;
 
     /// <summary>
     /// Dialog that edits the memory layout, display, font, packet size and timeout values and
@@ -1059,10 +1058,10 @@ namespace DisplayStudio2011
 
         private void RestoreParametersFromExcel(string sFajl)
         {
-            Excel.Application excelApp = new Excel.ApplicationClass();
+            Excel.Application excelApp = new Excel.Application();
             Excel.Workbook excelWorkbook = null;
             string filename = sFajl;
-            excelWorkbook = excelApp.Workbooks.Open(filename, Type.Missing, false, 5, "", "", false, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
+            excelWorkbook = excelApp.Workbooks.Open(filename, Type.Missing, false, 5, "", "", false, Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
             Excel.Sheets excelSheets = excelWorkbook.Worksheets;
             Excel.Worksheet currentSheet = null;
             try

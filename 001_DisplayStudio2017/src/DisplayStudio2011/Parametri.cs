@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.IO.Ports;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     /// <summary>
     /// Reads and writes the device's parameters over UDP port 51800 or over a serial port, and
@@ -34,6 +34,28 @@ namespace DisplayStudio2011
          * *********************************/
 
         public Parametar[] parametar = new Parametar[0];
+
+        //Preuzima parametre koje je ocitao LORSATRO (Parametri_v2).
+        public void loadFromV2(LORSATRO.Parametri_v2 par)
+        {
+            List<LORSATRO.Parametar_v2> lista = par == null ? new List<LORSATRO.Parametar_v2>() : par.ParamList;
+            parametar = new Parametar[lista.Count];
+            bParametri = new byte[lista.Count][];
+            iUkupnoParametara = lista.Count;
+            for (int i = 0; i < lista.Count; i++)
+            {
+                parametar[i].RedniBroj = i;
+                parametar[i].Grupa = lista[i].Group;
+                parametar[i].Ime = lista[i].Name;
+                parametar[i].Pomoc = lista[i].Help;
+                parametar[i].Vrednost = lista[i].ParamValue;
+                parametar[i].Promenljiv = lista[i].Changeable;
+                parametar[i].Konstantan = lista[i].Constant;
+                parametar[i].Tip = lista[i].Type;
+                parametar[i].Duzina = lista[i].Length;
+            }
+            bNoParameters = lista.Count == 0;
+        }
         
         //Vraca true ako su svi parametri ocitani, inace false.
         public bool OcitajParametre()

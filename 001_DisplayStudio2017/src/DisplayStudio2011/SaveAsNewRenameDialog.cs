@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.IO;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     public partial class SaveAsNewRenameDialog : Form
     {

@@ -14,7 +14,6 @@ namespace DisplayStudio2017
 {
     public partial class MainForm : Form
     {
-        private Boolean mtResponse = false;
         private void LoadFromDisplay_v2()
         {
             if (Properties.Settings.Default.bEthernet)
@@ -580,10 +579,6 @@ namespace DisplayStudio2017
             }
         }
 
-        private void PromeniButtonEnabled(Button button, bool enabled)
-        {
-            Utils.PromeniButtonEnabled(button, enabled);
-        }
 
 
         private void oneTimeRepeatToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
@@ -867,7 +862,7 @@ namespace DisplayStudio2017
             loaddisplayform.labelStatus.Text = "";
             if (Properties.Settings.Default.bEthernet)
             {
-                loaddisplayform.labelAddress.Text = this.sCurrentIPAddress;
+                loaddisplayform.labelAddress.Text = sCurrentIPAddress;
             }
             else
             {

@@ -72,7 +72,7 @@ namespace DisplayStudio2017
       
 
         LORSATROController dmvController = null;
-        bool mtResponse;
+        volatile bool mtResponse;
         /// <summary>
         /// This holds the file list gathered during a load from the display. It is separate from
         /// currFileList.
@@ -163,7 +163,7 @@ namespace DisplayStudio2017
         bool bTableFieldSet;
         public bool bSeqSemaphore;
         public bool bTableReadFinished;
-        public int[] processedTable;
+        public FormatedTable processedTable;
         public bool bTableReadError;
 
         List<int> dev_suported_types = new List<int>();
@@ -448,7 +448,7 @@ namespace DisplayStudio2017
         public int iBrojFontova = 0;
 
         
-        public string[] fajloviFontovi;
+        public FileInfo[] fajloviFontovi;
         public List<string> sFontovi = new List<string>();
 
         // dodat je i sufix Fonts da ne bi doslo do konflikta, kada se dodaju fontovi preko lempodtinte. 
@@ -531,17 +531,17 @@ namespace DisplayStudio2017
         #region Promenljive samo za testiranje kursora
 
         //Loaded cursor picture
-        public Bitmap cursorSlika = null;
+        public Cursor cursorSlika = null;
 
-        public MemoryStream PODMVFile = null;
+        public DMVFile PODMVFile = null;
 
-        public MemoryStream POLibrary = null;
+        public LibraryObjekat POLibrary = null;
 
-        public MemoryStream POTimeline = null;
+        public DisplejObjekat POTimeline = null;
 
-        public MemoryStream POFonts = null;
+        public DisplejObjekat POFonts = null;
 
-        public MemoryStream PoslednjiobjekatK = null;
+        public DisplejObjekat PoslednjiobjekatK = null;
 
         public LoadDisplayForm loaddisplayform = new LoadDisplayForm();
         public LoadFromDisplayForm loadfromdisplayform = new LoadFromDisplayForm();
@@ -679,10 +679,10 @@ namespace DisplayStudio2017
 
         public string sPutanja = "";
 
-        public string[] fajloviSlike;
+        public FileInfo[] fajloviSlike;
         public string[] fajloviPlivajuceSlike;
-        public string[] fajloviAnimacije;
-        public string[] fajloviPrelazi;
+        public FileInfo[] fajloviAnimacije;
+        public FileInfo[] fajloviPrelazi;
         public int iBrojSlika = 0;
         public int iBrojPlivajucihSlika = 0;
         public int iBrojAnimacija = 0;
@@ -717,7 +717,7 @@ namespace DisplayStudio2017
         public Color BojaPiksela = Color.FromArgb(255,255,255);
 
         // Image that it used to simulate display
-        public Bitmap preview;
+        public Preview preview;
 
         // Used in MainDisplayPanel_Paint and UpdateImage
         public bool[] bLastFrame = null;
@@ -946,13 +946,13 @@ namespace DisplayStudio2017
         public int iDeliteljAnimacijePrelazi = 0;
         public bool bUmanji = false;
 
-        ExpEval.Parser eLO = null;
+        Graphics eLO = null;
         IntPtr pTargetLO;
         IntPtr pSourceLO;
         IntPtr pOrigLO;
         IntPtr pNewLO;
 
-        ExpEval.Parser eDO = null;
+        Graphics eDO = null;
         IntPtr pTargetDO;
         IntPtr pSourceDO;
         IntPtr pOrigDO;
@@ -1097,11 +1097,11 @@ namespace DisplayStudio2017
         public int iBrojacSekvencerListi = 0;
         public int iSekvencerKonfiguracija = 1;
         public string sSekvencerKonfiguracijaIme = "";
-        Excel.Application listaSEK = null;
-        Excel.Application listaScene = null;
-        Excel.Application listaPodprogrami = null;
-        public Excel.Application listaKomandi = null;
-        public Excel.Application listaVrednostiKomandi = null;
+        List<SekvencerPodprogramParametri> listaSEK = null;
+        List<byte[]> listaScene = null;
+        public List<SekvencerPodprogram> listaPodprogrami = null;
+        public List<string> listaKomandi = null;
+        public List<byte> listaVrednostiKomandi = null;
 
         /// <summary>
         /// The sequencer has two periods: a base period of 1000 and a 100 ms timer of 100. The
@@ -1314,14 +1314,12 @@ namespace DisplayStudio2017
 
 
         #region Promenljive za Sekvencer
-        public Microsoft.Office.Interop.Excel.Application sql;
+        public Excel.Application sql;
         #endregion
 
         #region disable tresh
 
         public LORSATROController ddsController;
-
-        public string deviceSerialNumber = "";
 
         public string ipAddress = string.Empty;
 

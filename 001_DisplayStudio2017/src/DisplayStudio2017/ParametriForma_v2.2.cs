@@ -6,8 +6,7 @@ using System.Threading;
 using System.Runtime.InteropServices;
 
 
-using Microsoft.Office.Interop.Excel;
-using Excel = Microsoft.Office.Interop.Excel;
+using Excel;
 using BrightIdeasSoftware;
 using System.Net.NetworkInformation;
 using System.Net;
@@ -25,7 +24,7 @@ namespace DisplayStudio2017
 
         private void WriteParameterstoExcelFile(string sFileName)
         {
-            Microsoft.Office.Interop.Excel.Application xlAppToExport = new Microsoft.Office.Interop.Excel.Application();
+            Excel.Application xlAppToExport = new Excel.Application();
             Workbook workbookToExport;
             Worksheet worksheetToExport;
 

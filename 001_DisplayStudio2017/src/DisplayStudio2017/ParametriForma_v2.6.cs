@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Resources;
 using LORSATRO;
-using Excel = Microsoft.Office.Interop.Excel;
 
 
 namespace DisplayStudio2017 {

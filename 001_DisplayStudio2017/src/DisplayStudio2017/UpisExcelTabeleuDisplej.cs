@@ -12,7 +12,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Excel;
+using ExcelDataReader;
 
 
 namespace DisplayStudio2017
@@ -374,7 +374,6 @@ namespace DisplayStudio2017
                         System.Threading.Thread.Sleep(100); //delay for filestream
                         excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
                     }
-                    stream.Close();
                     bFileRead = true;
                 }
                 catch
@@ -388,9 +387,8 @@ namespace DisplayStudio2017
                     {
                         // The first sheet row becomes the column headers, so data starts on the
                         // second row and the header is never read as a start number.
-                        excelReader.IsFirstRowAsColumnNames = true;
-
-                        DataSet result = excelReader.AsDataSet();
+                        DataSet result;
+                        using (excelReader) result = excelReader.AsDataSet(new ExcelDataSetConfiguration { ConfigureDataTable = r => new ExcelDataTableConfiguration { UseHeaderRow = true } });
 
                         DataTable dt = result.Tables[0];
 

@@ -1,0 +1,25 @@
+using System;
+using System.Windows.Forms;
+
+namespace DisplayStudio2017
+{
+    /// <summary>
+    /// Adds $ command panels to the current timeline list through MainForm.DodajDolarKomande.
+    /// </summary>
+    public partial class DollarCommands : Form
+    {
+        public MainForm mainform = null;
+
+        public DollarCommands()
+        {
+            InitializeComponent();
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            mainform.DodajDolarKomande(tbKomanda.Text, (int)numStart.Value, (int)numNumber.Value, (int)numStep.Value, (int)numFormat.Value);
+            this.DialogResult = DialogResult.OK;
+            this.Close();
+        }
+    }
+}
