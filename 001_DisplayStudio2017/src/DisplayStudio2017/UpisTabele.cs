@@ -174,7 +174,14 @@ namespace DisplayStudio2017
                 for (int red = 1; iZapisa < recordsNum; red++)
                 {
                     Excel.Range range = ws.Range[ws.Cells[red, 1], ws.Cells[red, recordSize]];
-                    Array vrednosti = (Array)range.Cells.Value2;
+                    object o = range.Cells.Value2;
+                    // A one-cell range gives the value itself instead of an array.
+                    Array vrednosti = o as Array;
+                    if (vrednosti == null)
+                    {
+                        vrednosti = new object[1, 1];
+                        vrednosti.SetValue(o, 0, 0);
+                    }
                     int r = vrednosti.GetLowerBound(0);
                     int k = vrednosti.GetLowerBound(1);
                     object prva = vrednosti.GetValue(r, k);
