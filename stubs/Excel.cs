@@ -445,7 +445,7 @@ namespace Excel
             for (int c = C1; c <= LastColumn; c++) Sheet.AutoSizeColumn(c - 1);
         }
 
-        public Interior Interior { get { return new RangeInterior(this); } }
+        public RangeInterior Interior { get { return new RangeInterior(this); } }
 
         public RangeFont Font { get { return new RangeFont(this); } }
 

@@ -193,6 +193,7 @@ namespace DisplayStudio2017
             // 
             // panelFont
             // 
+            this.panelFont.Size = new System.Drawing.Size(600, 760);
             this.panelFont.Controls.Add(this.flpKarakteri);
             this.panelFont.Controls.Add(this.flpKarakteriPodesavanja);
             this.panelFont.Controls.Add(this.menuStrip1);
@@ -216,7 +217,7 @@ namespace DisplayStudio2017
             this.gbFont.Name = "gbFont";
             this.gbFont.Text = "Font";
             this.flowLayoutPanel1.AutoSize = true;
-            this.flowLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel1.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel1.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel1.Controls.Add(this.lFont);
             this.flowLayoutPanel1.Controls.Add(this.cmbFont);
@@ -231,19 +232,20 @@ namespace DisplayStudio2017
             this.lFont.Text = "Font:";
             this.cmbFont.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbFont.Name = "cmbFont";
-            this.cmbFont.Size = new System.Drawing.Size(160, 21);
+            this.cmbFont.Size = new System.Drawing.Size(130, 21);
             this.lEncoding.AutoSize = true;
             this.lEncoding.Name = "lEncoding";
             this.lEncoding.Text = "Encoding:";
             this.cmbFontEncodings.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbFontEncodings.Items.AddRange(encodings);
             this.cmbFontEncodings.Name = "cmbFontEncodings";
-            this.cmbFontEncodings.Size = new System.Drawing.Size(160, 21);
+            this.cmbFontEncodings.Size = new System.Drawing.Size(130, 21);
             this.lLastCharacter.AutoSize = true;
             this.lLastCharacter.Name = "lLastCharacter";
             this.lLastCharacter.Text = "Last character:";
             this.numPoslednjiKarakter.Maximum = 255;
             this.numPoslednjiKarakter.Minimum = 32;
+            this.numPoslednjiKarakter.Size = new System.Drawing.Size(80, 20);
             this.numPoslednjiKarakter.Name = "numPoslednjiKarakter";
             this.numPoslednjiKarakter.Value = 255;
             this.cbProporcionalan.AutoSize = true;
@@ -257,7 +259,7 @@ namespace DisplayStudio2017
             this.gbCharacter.Name = "gbCharacter";
             this.gbCharacter.Text = "Character";
             this.flowLayoutPanel2.AutoSize = true;
-            this.flowLayoutPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel2.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel2.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel2.Controls.Add(this.lCharacterHeight);
             this.flowLayoutPanel2.Controls.Add(this.numVisinaFonta);
@@ -269,13 +271,16 @@ namespace DisplayStudio2017
             this.lCharacterHeight.Name = "lCharacterHeight";
             this.lCharacterHeight.Text = "Height:";
             this.numVisinaFonta.Maximum = 255;
+            this.numVisinaFonta.Size = new System.Drawing.Size(80, 20);
             this.numVisinaFonta.Name = "numVisinaFonta";
             this.lCharacterWidth.AutoSize = true;
             this.lCharacterWidth.Name = "lCharacterWidth";
             this.lCharacterWidth.Text = "Width:";
             this.numSirinaFonta.Maximum = 255;
+            this.numSirinaFonta.Size = new System.Drawing.Size(80, 20);
             this.numSirinaFonta.Name = "numSirinaFonta";
             this.flowLayoutPanel5.AutoSize = true;
+            this.flowLayoutPanel5.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel5.Controls.Add(this.rbCrtaj);
             this.flowLayoutPanel5.Controls.Add(this.rbPomeri);
             this.flowLayoutPanel5.Name = "flowLayoutPanel5";
@@ -294,7 +299,7 @@ namespace DisplayStudio2017
             this.gbShiftCharacters.Name = "gbShiftCharacters";
             this.gbShiftCharacters.Text = "Shift characters";
             this.flowLayoutPanel3.AutoSize = true;
-            this.flowLayoutPanel3.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel3.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel3.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel3.Controls.Add(this.btnPomeriGore);
             this.flowLayoutPanel3.Controls.Add(this.btnPomeriDole);
@@ -320,7 +325,7 @@ namespace DisplayStudio2017
             this.gbWidestCharacter.Name = "gbWidestCharacter";
             this.gbWidestCharacter.Text = "Widest character";
             this.flowLayoutPanel4.AutoSize = true;
-            this.flowLayoutPanel4.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel4.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel4.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel4.Controls.Add(this.lWidestCharacterName);
             this.flowLayoutPanel4.Controls.Add(this.lWidestName);
@@ -366,6 +371,7 @@ namespace DisplayStudio2017
             // 
             // panelFont2
             // 
+            this.panelFont2.Size = new System.Drawing.Size(600, 760);
             this.panelFont2.Controls.Add(this.flpKarakteri2);
             this.panelFont2.Controls.Add(this.flpKarakteriPodesavanja2);
             this.panelFont2.Controls.Add(this.menuStrip2);
@@ -389,7 +395,7 @@ namespace DisplayStudio2017
             this.gbFont2.Name = "gbFont2";
             this.gbFont2.Text = "Font";
             this.flowLayoutPanel6.AutoSize = true;
-            this.flowLayoutPanel6.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel6.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel6.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel6.Controls.Add(this.lFont2);
             this.flowLayoutPanel6.Controls.Add(this.cmbFont2);
@@ -404,19 +410,20 @@ namespace DisplayStudio2017
             this.lFont2.Text = "Font:";
             this.cmbFont2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbFont2.Name = "cmbFont2";
-            this.cmbFont2.Size = new System.Drawing.Size(160, 21);
+            this.cmbFont2.Size = new System.Drawing.Size(130, 21);
             this.lEncoding2.AutoSize = true;
             this.lEncoding2.Name = "lEncoding2";
             this.lEncoding2.Text = "Encoding:";
             this.cmbFontEncodings2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbFontEncodings2.Items.AddRange(encodings);
             this.cmbFontEncodings2.Name = "cmbFontEncodings2";
-            this.cmbFontEncodings2.Size = new System.Drawing.Size(160, 21);
+            this.cmbFontEncodings2.Size = new System.Drawing.Size(130, 21);
             this.lLastCharacter2.AutoSize = true;
             this.lLastCharacter2.Name = "lLastCharacter2";
             this.lLastCharacter2.Text = "Last character:";
             this.numPoslednjiKarakter2.Maximum = 255;
             this.numPoslednjiKarakter2.Minimum = 32;
+            this.numPoslednjiKarakter2.Size = new System.Drawing.Size(80, 20);
             this.numPoslednjiKarakter2.Name = "numPoslednjiKarakter2";
             this.numPoslednjiKarakter2.Value = 255;
             this.cbProporcionalan2.AutoSize = true;
@@ -430,7 +437,7 @@ namespace DisplayStudio2017
             this.gbCharacter2.Name = "gbCharacter2";
             this.gbCharacter2.Text = "Character";
             this.flowLayoutPanel7.AutoSize = true;
-            this.flowLayoutPanel7.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel7.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel7.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel7.Controls.Add(this.lCharacterHeight2);
             this.flowLayoutPanel7.Controls.Add(this.numVisinaFonta2);
@@ -442,13 +449,16 @@ namespace DisplayStudio2017
             this.lCharacterHeight2.Name = "lCharacterHeight2";
             this.lCharacterHeight2.Text = "Height:";
             this.numVisinaFonta2.Maximum = 255;
+            this.numVisinaFonta2.Size = new System.Drawing.Size(80, 20);
             this.numVisinaFonta2.Name = "numVisinaFonta2";
             this.lCharacterWidth2.AutoSize = true;
             this.lCharacterWidth2.Name = "lCharacterWidth2";
             this.lCharacterWidth2.Text = "Width:";
             this.numSirinaFonta2.Maximum = 255;
+            this.numSirinaFonta2.Size = new System.Drawing.Size(80, 20);
             this.numSirinaFonta2.Name = "numSirinaFonta2";
             this.flowLayoutPanel10.AutoSize = true;
+            this.flowLayoutPanel10.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel10.Controls.Add(this.rbCrtaj2);
             this.flowLayoutPanel10.Controls.Add(this.rbPomeri2);
             this.flowLayoutPanel10.Name = "flowLayoutPanel10";
@@ -467,7 +477,7 @@ namespace DisplayStudio2017
             this.gbShiftCharacters2.Name = "gbShiftCharacters2";
             this.gbShiftCharacters2.Text = "Shift characters";
             this.flowLayoutPanel8.AutoSize = true;
-            this.flowLayoutPanel8.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel8.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel8.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel8.Controls.Add(this.btnPomeriGore2);
             this.flowLayoutPanel8.Controls.Add(this.btnPomeriDole2);
@@ -493,7 +503,7 @@ namespace DisplayStudio2017
             this.gbWidestCharacter2.Name = "gbWidestCharacter2";
             this.gbWidestCharacter2.Text = "Widest character";
             this.flowLayoutPanel9.AutoSize = true;
-            this.flowLayoutPanel9.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flowLayoutPanel9.Location = new System.Drawing.Point(6, 19);
             this.flowLayoutPanel9.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel9.Controls.Add(this.lWidestCharacterName2);
             this.flowLayoutPanel9.Controls.Add(this.lWidestName2);
@@ -538,7 +548,6 @@ namespace DisplayStudio2017
             this.flpKarakteri2.Size = new System.Drawing.Size(594, 390);
             this.panelFont.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panelFont2.Dock = System.Windows.Forms.DockStyle.Right;
-            this.panelFont2.Size = new System.Drawing.Size(600, 760);
             this.panelFont2.Visible = false;
             // 
             // FontEditorForma

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using LORSATRO;
+using Gif.Components;
 
 namespace DisplayStudio2017
 {
