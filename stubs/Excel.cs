@@ -563,7 +563,11 @@ namespace Excel
                 change = s => { s.FillForegroundColor = index; s.FillPattern = FillPattern.SolidForeground; };
             }
             else
-                change = s => { ((XSSFCellStyle)s).SetFillForegroundColor(new XSSFColor(new[] { r, g, b })); s.FillPattern = FillPattern.SolidForeground; };
+            {
+                var color = new XSSFColor();
+                color.SetRgb(new[] { r, g, b });
+                change = s => { ((XSSFCellStyle)s).SetFillForegroundColor(color); s.FillPattern = FillPattern.SolidForeground; };
+            }
             foreach (ICell cell in EachCell(R2 != 0)) cell.CellStyle = Wb.StyleWith(cell.CellStyle, "fill" + oleColor, change);
         }
 

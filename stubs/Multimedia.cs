@@ -53,8 +53,7 @@ namespace Multimedia
             while (running)
             {
                 long wait = next - sw.ElapsedMilliseconds;
-                if (wait > 1) Thread.Sleep((int)wait - 1);
-                else if (wait > 0) Thread.SpinWait(100);
+                if (wait > 0) Thread.Sleep((int)wait);
                 else
                 {
                     next += period;

@@ -212,13 +212,13 @@ namespace DisplayStudio2017
             // 
             // gbFont
             // 
-            this.gbFont.AutoSize = true;
+            this.gbFont.Size = new System.Drawing.Size(150, 196);
             this.gbFont.Controls.Add(this.flowLayoutPanel1);
             this.gbFont.Name = "gbFont";
             this.gbFont.Text = "Font";
-            this.flowLayoutPanel1.AutoSize = true;
-            this.flowLayoutPanel1.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel1.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel1.WrapContents = false;
             this.flowLayoutPanel1.Controls.Add(this.lFont);
             this.flowLayoutPanel1.Controls.Add(this.cmbFont);
             this.flowLayoutPanel1.Controls.Add(this.lEncoding);
@@ -254,13 +254,13 @@ namespace DisplayStudio2017
             // 
             // gbCharacter
             // 
-            this.gbCharacter.AutoSize = true;
+            this.gbCharacter.Size = new System.Drawing.Size(130, 196);
             this.gbCharacter.Controls.Add(this.flowLayoutPanel2);
             this.gbCharacter.Name = "gbCharacter";
             this.gbCharacter.Text = "Character";
-            this.flowLayoutPanel2.AutoSize = true;
-            this.flowLayoutPanel2.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel2.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel2.WrapContents = false;
             this.flowLayoutPanel2.Controls.Add(this.lCharacterHeight);
             this.flowLayoutPanel2.Controls.Add(this.numVisinaFonta);
             this.flowLayoutPanel2.Controls.Add(this.lCharacterWidth);
@@ -280,6 +280,7 @@ namespace DisplayStudio2017
             this.numSirinaFonta.Size = new System.Drawing.Size(80, 20);
             this.numSirinaFonta.Name = "numSirinaFonta";
             this.flowLayoutPanel5.AutoSize = true;
+            this.flowLayoutPanel5.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.flowLayoutPanel5.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel5.Controls.Add(this.rbCrtaj);
             this.flowLayoutPanel5.Controls.Add(this.rbPomeri);
@@ -294,13 +295,13 @@ namespace DisplayStudio2017
             // 
             // gbShiftCharacters
             // 
-            this.gbShiftCharacters.AutoSize = true;
+            this.gbShiftCharacters.Size = new System.Drawing.Size(110, 196);
             this.gbShiftCharacters.Controls.Add(this.flowLayoutPanel3);
             this.gbShiftCharacters.Name = "gbShiftCharacters";
             this.gbShiftCharacters.Text = "Shift characters";
-            this.flowLayoutPanel3.AutoSize = true;
-            this.flowLayoutPanel3.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel3.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel3.WrapContents = false;
             this.flowLayoutPanel3.Controls.Add(this.btnPomeriGore);
             this.flowLayoutPanel3.Controls.Add(this.btnPomeriDole);
             this.flowLayoutPanel3.Controls.Add(this.btnPomeriLevo);
@@ -320,13 +321,13 @@ namespace DisplayStudio2017
             // 
             // gbWidestCharacter
             // 
-            this.gbWidestCharacter.AutoSize = true;
+            this.gbWidestCharacter.Size = new System.Drawing.Size(160, 196);
             this.gbWidestCharacter.Controls.Add(this.flowLayoutPanel4);
             this.gbWidestCharacter.Name = "gbWidestCharacter";
             this.gbWidestCharacter.Text = "Widest character";
-            this.flowLayoutPanel4.AutoSize = true;
-            this.flowLayoutPanel4.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel4.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel4.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel4.WrapContents = false;
             this.flowLayoutPanel4.Controls.Add(this.lWidestCharacterName);
             this.flowLayoutPanel4.Controls.Add(this.lWidestName);
             this.flowLayoutPanel4.Controls.Add(this.lWidestCharacterWidth);
@@ -390,13 +391,13 @@ namespace DisplayStudio2017
             // 
             // gbFont2
             // 
-            this.gbFont2.AutoSize = true;
+            this.gbFont2.Size = new System.Drawing.Size(150, 196);
             this.gbFont2.Controls.Add(this.flowLayoutPanel6);
             this.gbFont2.Name = "gbFont2";
             this.gbFont2.Text = "Font";
-            this.flowLayoutPanel6.AutoSize = true;
-            this.flowLayoutPanel6.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel6.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel6.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel6.WrapContents = false;
             this.flowLayoutPanel6.Controls.Add(this.lFont2);
             this.flowLayoutPanel6.Controls.Add(this.cmbFont2);
             this.flowLayoutPanel6.Controls.Add(this.lEncoding2);
@@ -432,13 +433,13 @@ namespace DisplayStudio2017
             // 
             // gbCharacter2
             // 
-            this.gbCharacter2.AutoSize = true;
+            this.gbCharacter2.Size = new System.Drawing.Size(130, 196);
             this.gbCharacter2.Controls.Add(this.flowLayoutPanel7);
             this.gbCharacter2.Name = "gbCharacter2";
             this.gbCharacter2.Text = "Character";
-            this.flowLayoutPanel7.AutoSize = true;
-            this.flowLayoutPanel7.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel7.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel7.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel7.WrapContents = false;
             this.flowLayoutPanel7.Controls.Add(this.lCharacterHeight2);
             this.flowLayoutPanel7.Controls.Add(this.numVisinaFonta2);
             this.flowLayoutPanel7.Controls.Add(this.lCharacterWidth2);
@@ -458,6 +459,7 @@ namespace DisplayStudio2017
             this.numSirinaFonta2.Size = new System.Drawing.Size(80, 20);
             this.numSirinaFonta2.Name = "numSirinaFonta2";
             this.flowLayoutPanel10.AutoSize = true;
+            this.flowLayoutPanel10.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.flowLayoutPanel10.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.flowLayoutPanel10.Controls.Add(this.rbCrtaj2);
             this.flowLayoutPanel10.Controls.Add(this.rbPomeri2);
@@ -472,13 +474,13 @@ namespace DisplayStudio2017
             // 
             // gbShiftCharacters2
             // 
-            this.gbShiftCharacters2.AutoSize = true;
+            this.gbShiftCharacters2.Size = new System.Drawing.Size(110, 196);
             this.gbShiftCharacters2.Controls.Add(this.flowLayoutPanel8);
             this.gbShiftCharacters2.Name = "gbShiftCharacters2";
             this.gbShiftCharacters2.Text = "Shift characters";
-            this.flowLayoutPanel8.AutoSize = true;
-            this.flowLayoutPanel8.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel8.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel8.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel8.WrapContents = false;
             this.flowLayoutPanel8.Controls.Add(this.btnPomeriGore2);
             this.flowLayoutPanel8.Controls.Add(this.btnPomeriDole2);
             this.flowLayoutPanel8.Controls.Add(this.btnPomeriLevo2);
@@ -498,13 +500,13 @@ namespace DisplayStudio2017
             // 
             // gbWidestCharacter2
             // 
-            this.gbWidestCharacter2.AutoSize = true;
+            this.gbWidestCharacter2.Size = new System.Drawing.Size(160, 196);
             this.gbWidestCharacter2.Controls.Add(this.flowLayoutPanel9);
             this.gbWidestCharacter2.Name = "gbWidestCharacter2";
             this.gbWidestCharacter2.Text = "Widest character";
-            this.flowLayoutPanel9.AutoSize = true;
-            this.flowLayoutPanel9.Location = new System.Drawing.Point(6, 19);
+            this.flowLayoutPanel9.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel9.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel9.WrapContents = false;
             this.flowLayoutPanel9.Controls.Add(this.lWidestCharacterName2);
             this.flowLayoutPanel9.Controls.Add(this.lWidestName2);
             this.flowLayoutPanel9.Controls.Add(this.lWidestCharacterWidth2);

@@ -83,6 +83,8 @@ namespace DisplayStudio2017
         private static string mruRegKey = @"SOFTWARE\ELNENOR\Display Studio 2011";
         #endregion
 
+        protected MruStripMenu mruMenu; // za poslednje istrazene fileove
+
         private MainForm.ModRada modrada;
 
         private MainForm.DisplejMod displejmod;

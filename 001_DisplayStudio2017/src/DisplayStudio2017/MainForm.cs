@@ -31,7 +31,7 @@ namespace DisplayStudio2017
 
         #region Menadzer Displeja
 
-        public SerialPort com;
+        public CommunicationSingle com;
 
         public ushort panelMemoryPos = 0;
 
@@ -67,7 +67,7 @@ namespace DisplayStudio2017
         byte[] norwayImageBytes = null;
         int norwayCurrOffset = 0;
         int norwayCurrLen = 0;
-        TcpClient norwaySendImageClient = null;
+        UDP norwaySendImageClient = null;
 
       
 
@@ -150,10 +150,10 @@ namespace DisplayStudio2017
         #region Promenljive
 
         string currentDDSFileName = "";
-        int iSignCFG = -1;
+        public int iSignCFG = -1;
 
         //Promenljive za detekciju formata kursora
-        bool bTRS = true;
+        public bool bTRS = true;
         bool bTrueColor16;
         bool bNewPanels;
         int TptListPointers = -1, TptPanelPointers = -1, TptPanelMemory = -1, tslPanelMemory = 0;
@@ -168,7 +168,7 @@ namespace DisplayStudio2017
 
         List<int> dev_suported_types = new List<int>();
 
-        bool bNeBrisiSekvencerskeListe;
+        public bool bNeBrisiSekvencerskeListe;
 
         int maxNumberOfDynamicPanels = 0;
 
@@ -561,8 +561,8 @@ namespace DisplayStudio2017
         #endregion Promenljive za kompresiju projekta
 
         //Parameters for connection in win2000/XP
-        public FileStream stream = null;
-        public BinaryReader bOcitaj = null;
+        public NetworkStream stream = null;
+        public byte[] bOcitaj = null;
         public Bitmap bmpFeedBack;
 
         #region Promenljive za load from display
@@ -654,10 +654,10 @@ namespace DisplayStudio2017
 
         //Parametri za izdvajanje frejmova
         public int iBitmapSirinaIzdvajanjeFrejma = 0;
-        public Graphics FrameIzdvajanjeFrejma = null;
+        public Bitmap FrameIzdvajanjeFrejma = null;
         public MemoryStream msIzdvajanjeFrejma = null;
-        public Bitmap buffIzdvajanjeFrejma = null;
-        public Bitmap buffIzdvajanjeFrejmaSaPromenomVelicine = null;
+        public byte[] buffIzdvajanjeFrejma = null;
+        public byte[] buffIzdvajanjeFrejmaSaPromenomVelicine = null;
 
         public int iIndeksSlikeAnimTekst = 0;
         public int iIndeksDO = 0;
@@ -680,7 +680,7 @@ namespace DisplayStudio2017
         public string sPutanja = "";
 
         public FileInfo[] fajloviSlike;
-        public string[] fajloviPlivajuceSlike;
+        public FileInfo[] fajloviPlivajuceSlike;
         public FileInfo[] fajloviAnimacije;
         public FileInfo[] fajloviPrelazi;
         public int iBrojSlika = 0;
@@ -720,7 +720,7 @@ namespace DisplayStudio2017
         public Preview preview;
 
         // Used in MainDisplayPanel_Paint and UpdateImage
-        public bool[] bLastFrame = null;
+        public byte[] bLastFrame = null;
 #endregion
 
         #region Promenljive za Kriterijum - Draw grid
@@ -729,9 +729,9 @@ namespace DisplayStudio2017
         #endregion
 
         #region Segmentacija velikih displeja 
-       bool bSegmentacijaDispleja = false;
-       int iSirinaSegmenta = 0;
-       int iVisinaSegmenta = 0;
+       public bool bSegmentacijaDispleja = false;
+       public int iSirinaSegmenta = 0;
+       public int iVisinaSegmenta = 0;
         #endregion
 
         #region Razdvajanje dvostrukih displeja
@@ -748,7 +748,7 @@ namespace DisplayStudio2017
         /// <summary>
         /// The background defaults to white (255,255,255) until display settings change it.
         /// </summary>
-        public int RbojaPozadine = 255, GbojaPozadine = 255, BbojaPozadine = 255;
+        public byte RbojaPozadine = 255, GbojaPozadine = 255, BbojaPozadine = 255;
 
         #endregion
         #endregion Parametri za TimeLine
@@ -803,16 +803,16 @@ namespace DisplayStudio2017
 
         #region Formu u kojoj je Load displaya se zove u LoadFromDisplay proceduri u Thread-u, pa su potrebne promenljive
         //Promenljive za startovanje tajmera u thread-ovima
-        System.Diagnostics.Stopwatch tsMainLoop;
+        ThreadStart tsMainLoop;
         Thread tredMainLoop;
 
-        System.Diagnostics.Stopwatch tsLoadFromDisplayProgres;
+        ThreadStart tsLoadFromDisplayProgres;
         Thread tredLoadFromDisplayProgres;
 
-        System.Diagnostics.Stopwatch tsLoadFromDisplayProgres1;
+        ThreadStart tsLoadFromDisplayProgres1;
         Thread tredLoadFromDisplayProgres1;
 
-        System.Diagnostics.Stopwatch tsOpenProjectProgres;
+        ThreadStart tsOpenProjectProgres;
         Thread tredOpenProjectProgres;
 
         //Upload and verifyprojectsettings
@@ -892,7 +892,7 @@ namespace DisplayStudio2017
         Bitmap memorymapfont;
 
         //Used to display wide fonts in display studio
-        bool bWideFonts = true;
+        public bool bWideFonts = true;
         bool bOsveziTimeline = true;
         bool bOsveziLibrary = true;
 
@@ -983,7 +983,7 @@ namespace DisplayStudio2017
         #endregion Punjenje Timeline-a
 
         #region startLoadDisplayStuff
-        Thread tredstartLoadDisplay = null;
+        ThreadStart tredstartLoadDisplay = null;
         public Thread tredLoadDisplay = null;
         #endregion startLoadDisplayStuff
 
@@ -998,8 +998,8 @@ namespace DisplayStudio2017
         /// Embedded wipes are built into the program. The UI blocks exporting, renaming, removing
         /// and editing them.
         /// </summary>
-        public string[] iEmbeddedWipeType = null;
-        public string sEmbeddedWipeName = null;
+        public int[] iEmbeddedWipeType = null;
+        public string[] sEmbeddedWipeName = null;
 
         #endregion
 
@@ -1089,7 +1089,7 @@ namespace DisplayStudio2017
 
         //Sekvencer
         public TabPageCaptionDisplay tabSequencer;
-        TreeListViewItem tnSekvence;
+        public TreeListViewItem tnSekvence;
         public TabControlSequencer tabControlSekvencer;
         public FlowLayoutPanelSequencer flpSequences;
         TextBox tbxTabCaptionPlaceHolderSekvencer = new TextBox();
@@ -1306,8 +1306,8 @@ namespace DisplayStudio2017
         #region Promenljive za snimanje projekta. 
 
         // Objekat sa svim parametrima koji se snimaju u .dmv fajl
-        public DMVFile currDSobj;  // Global Display Studio object
-        public string currPropText;	// Current prop text
+        public DisplejObjekat currDSobj;  // Global Display Studio object
+        public PropText currPropText;	// Current prop text
         #endregion
 
 

@@ -37,7 +37,13 @@ public partial class PropText : Form
         ZOOMOUT,
         WATERDROP,
         SELECTION,
-        MOVERECT
+        MOVERECT,
+        Olovka,
+        Linija,
+        Popuni,
+        Selektuj,
+        Pomeri,
+        PokupiBoju
     }
 
     public enum TipTeksta
@@ -46,7 +52,12 @@ public partial class PropText : Form
         VREME,
         DATUM,
         TEMPERATURA,
-        LINIJA
+        LINIJA,
+        Tekst,
+        Vreme,
+        Datum,
+        Temperatura,
+        HorizontalnaLinija
     }
 
     public const ushort keyDownBit = 128;

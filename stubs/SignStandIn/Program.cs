@@ -1,0 +1,32 @@
+// Stand-in of the display controller device (the LED sign): the console program that starts it.
+using System;
+using System.Threading;
+
+namespace SignStandIn
+{
+    internal static class Program
+    {
+        /// <summary>
+        /// mono SignStandIn.exe [port]: listens on 127.0.0.1 at port (51812 by default) until
+        /// Ctrl-C.
+        /// </summary>
+        private static int Main(string[] args)
+        {
+            int port = 51812;
+            if (args.Length > 0 && !int.TryParse(args[0], out port))
+            {
+                Console.Error.WriteLine("usage: SignStandIn.exe [port]");
+                return 2;
+            }
+            ManualResetEvent kraj = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; kraj.Set(); };
+            using (Sign sign = new Sign())
+            {
+                sign.Start(port);
+                Console.WriteLine("Sign stand-in (SN " + sign.SerialNumber + ") on 127.0.0.1, UDP " + sign.Port + ". Ctrl-C stops it.");
+                kraj.WaitOne();
+            }
+            return 0;
+        }
+    }
+}

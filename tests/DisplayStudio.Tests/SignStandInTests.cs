@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using LORSATRO;
+using SignStandIn;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// The program's sign jobs through LORSATROController, as MainForm creates and calls it,
+    /// against the sign stand-in listening on a free loopback port.
+    /// </summary>
+    public class SignStandInTests : IDisposable
+    {
+        private readonly Sign sign = new Sign();
+        private readonly LORSATROController controller;
+        private readonly AutoResetEvent finished = new AutoResetEvent(false);
+        private readonly List<string> errors = new List<string>();
+
+        public SignStandInTests()
+        {
+            // what ProtocolSettings sets from the program's settings
+            Utils.UDP_timeout = 300;
+            Utils.UDP_resend_num = 3;
+            Utils.WRITE_DELAY_ON = false;
+            sign.Start(0);
+            controller = new LORSATROController("127.0.0.1", sign.Port, 1000);
+            controller.Finished += () => finished.Set();
+            controller.Error += (message, code) => { lock (errors) errors.Add(message); finished.Set(); };
+        }
+
+        public void Dispose()
+        {
+            sign.Dispose();
+        }
+
+        private void waitFinished()
+        {
+            Assert.True(finished.WaitOne(10000), "the job did not finish");
+            lock (errors) Assert.Empty(errors);
+        }
+
+        private Parametri_v2 readParameters()
+        {
+            Parametri_v2 read = null;
+            LORSATROController.PttParamsProcessed handler = p => read = p;
+            controller.ParametersProcessed += handler;
+            controller.requestParametersAll();
+            waitFinished();
+            controller.ParametersProcessed -= handler;
+            Assert.NotNull(read);
+            return read;
+        }
+
+        [Fact]
+        public void ConnectReadsParametersAndFileTypes()
+        {
+            Parametri_v2 parameters = readParameters();
+
+            Assert.Equal("1001", controller.SerialNumber);
+            Assert.Equal("128", parameters.GetParamValue("Width", "Display"));
+            List<string> rows = parameters.getTableRows(parameters.RedniBrojParametra("Table-Libraries"));
+            Assert.Equal(new[] { "FT1", "FT4", "FT5", "FT22" }, rows);
+            Assert.True(parameters.GetParamIndex("Table-Panel memory", "Memory") > 3);
+        }
+
+        [Fact]
+        public void SetParameterAndReadItBack()
+        {
+            Parametri_v2 parameters = readParameters();
+            int brightness = parameters.GetParamIndex("Brightness", "Display");
+
+            Parametar_v2 verified = null;
+            controller.ParamVerified += p => verified = p;
+            controller.setParameter(brightness, "75");
+            waitFinished();
+            Assert.Equal("75", verified.ParamValue);
+
+            Parametri_v2 updated = null;
+            controller.ParametersProcessed += p => updated = p;
+            controller.updateParameters();
+            waitFinished();
+            Assert.Equal("75", updated.ParamList[brightness].ParamValue);
+        }
+
+        [Fact]
+        public void WriteTableAndReadIt()
+        {
+            Parametri_v2 parameters = readParameters();
+            int libraries = parameters.RedniBrojParametra("Table-Libraries");
+            string date = "13.12.26 10:20:30";
+            string md5 = Utils.calculateMD5Hash(new byte[] { 1, 2, 3 });
+
+            controller.setTableFieldsDisconitguous(libraries,
+                new[] { new KeyValuePair<int, int>(2, 0), new KeyValuePair<int, int>(2, 1), new KeyValuePair<int, int>(2, 4) },
+                new[] { "1", date, md5 });
+            waitFinished();
+
+            FormatedTable table = null;
+            controller.TableProcessed += t => table = t;
+            controller.requestTable(libraries, 0, 4);
+            waitFinished();
+            string[][] values = table.getValues();
+            Assert.Equal(4, values.Length);
+            Assert.Equal(new[] { "1", date, "0.0.0 0:0:0", "0", md5 }, values[2].Select(v => v.TrimEnd('\0')));
+            Assert.Equal("0", values[1][0]);
+        }
+
+        [Fact]
+        public void UploadedFilesDownloadByteForByte()
+        {
+            Random random = new Random(8);
+            Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+            foreach (int length in new[] { 10, 980, 2500 })
+            {
+                byte[] bytes = new byte[length];
+                random.NextBytes(bytes);
+                files["F" + length] = bytes;
+                controller.sendFile("F" + length, 4, bytes);
+            }
+            waitFinished();
+
+            List<LORSATROController.ELNENORFileDesc> list = null;
+            controller.FileListReceived += l => list = l.ToList();
+            controller.requestFileList(4);
+            waitFinished();
+            Assert.Equal(files.Keys, list.Select(f => f.name));
+
+            Dictionary<string, byte[]> read = new Dictionary<string, byte[]>();
+            controller.FileRead += f => read[list.First(x => x.addr == f.addr).name] = f.bytes;
+            foreach (LORSATROController.ELNENORFileDesc f in list)
+                controller.requestFile(f.addr, f.length, f.type);
+            waitFinished();
+            foreach (string name in files.Keys)
+                Assert.Equal(files[name], read[name]);
+        }
+
+        [Fact]
+        public void UnansweredResetEndsInTimeout()
+        {
+            // the sign restarts on RESET without answering; the controller goes on after its
+            // time-out and resends
+            Stopwatch watch = Stopwatch.StartNew();
+            controller.resetDevice();
+            waitFinished();
+            Assert.True(watch.ElapsedMilliseconds >= Utils.UDP_timeout * (Utils.UDP_resend_num - 1));
+        }
+    }
+}
