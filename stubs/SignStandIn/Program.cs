@@ -8,7 +8,7 @@ namespace SignStandIn
     {
         /// <summary>
         /// mono SignStandIn.exe [port]: listens on 127.0.0.1 at port (51812 by default) until
-        /// Ctrl-C.
+        /// Ctrl-C ends the process.
         /// </summary>
         private static int Main(string[] args)
         {
@@ -18,14 +18,12 @@ namespace SignStandIn
                 Console.Error.WriteLine("usage: SignStandIn.exe [port]");
                 return 2;
             }
-            ManualResetEvent kraj = new ManualResetEvent(false);
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; kraj.Set(); };
-            using (Sign sign = new Sign())
-            {
-                sign.Start(port);
-                Console.WriteLine("Sign stand-in (SN " + sign.SerialNumber + ") on 127.0.0.1, UDP " + sign.Port + ". Ctrl-C stops it.");
-                kraj.WaitOne();
-            }
+            Sign sign = new Sign();
+            sign.Start(port);
+            Console.WriteLine("Sign stand-in (SN " + sign.SerialNumber + ") on 127.0.0.1, UDP " + sign.Port + ". Ctrl-C stops it.");
+            foreach (int zauzet in sign.StartOtherPorts())
+                Console.WriteLine("Port " + zauzet + " is in use; the sign does not answer on it.");
+            Thread.Sleep(Timeout.Infinite);
             return 0;
         }
     }

@@ -76,8 +76,8 @@ namespace SignStandIn
             dodaj(UINT, 0, "UDP51812RecBuffSize", uint16(1000));
             dodaj(UINT, 0, "SerialRecBuffSize", uint16(300));
             dodaj(TIME, 0, "Time", new byte[6]);
-            dodaj(EDITABLE | UINT, 1, "[Display]Width", uint16(128));
-            dodaj(EDITABLE | UINT, 1, "Height", uint16(48));
+            dodaj(EDITABLE | UINT, 1, "[Display]Display width", uint16(128));
+            dodaj(EDITABLE | UINT, 1, "Display height", uint16(48));
             dodaj(EDITABLE | UCHAR, 1, "Brightness", 50);
             dodaj(EDITABLE | UCHAR, 1, "Fixed brightness", 0);
             dodaj(EDITABLE | STRING | 12, 1, "Name", Encoding.ASCII.GetBytes("Display 1\0\0\0"));

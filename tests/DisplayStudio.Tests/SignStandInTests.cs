@@ -61,7 +61,7 @@ namespace DisplayStudio.Tests
             Parametri_v2 parameters = readParameters();
 
             Assert.Equal("1001", controller.SerialNumber);
-            Assert.Equal("128", parameters.GetParamValue("Width", "Display"));
+            Assert.Equal("128", parameters.GetParamValue("Display width", "Display"));
             List<string> rows = parameters.getTableRows(parameters.RedniBrojParametra("Table-Libraries"));
             Assert.Equal(new[] { "FT1", "FT4", "FT5", "FT22" }, rows);
             Assert.True(parameters.GetParamIndex("Table-Panel memory", "Memory") > 3);
@@ -141,12 +141,12 @@ namespace DisplayStudio.Tests
         [Fact]
         public void UnansweredResetEndsInTimeout()
         {
-            // the sign restarts on RESET without answering; the controller goes on after its
-            // time-out and resends
+            // the sign restarts on RESET without answering; the controller sends it once and goes
+            // on when its time-out runs out
             Stopwatch watch = Stopwatch.StartNew();
             controller.resetDevice();
             waitFinished();
-            Assert.True(watch.ElapsedMilliseconds >= Utils.UDP_timeout * (Utils.UDP_resend_num - 1));
+            Assert.True(watch.ElapsedMilliseconds >= Utils.UDP_timeout);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -102,6 +103,12 @@ namespace DisplayStudio2017
         public static string sCurrentIPAddress = "";
 
         TcpClient tcpclient;
+
+        // potreban za preview
+        public bool bLoadFromLibrary;
+
+        //Var<iFormatAktivnihPanela name="iFormatAktivnihPanela" type="int">
+        public int iFormatAktivnihPanela = 3;
         public int iTCPTimeout;
         public DisplejObjekat TrenutniDO;
 
@@ -166,6 +173,26 @@ namespace DisplayStudio2017
         [DllImport("gdi32.dll", EntryPoint = "CreateCompatibleBitmap", ExactSpelling = true, SetLastError = true)]
         public static extern IntPtr CreateCompatibleBitmap(IntPtr hObject, int width, int height);
         #endregion
+
+        /// <summary>
+        /// True when any font of the library has a width code above 8, except 128.
+        /// </summary>
+        public bool PostojiSirokiFont()
+        {
+            bool result = false;
+            foreach (DMVFolder folder in flData.Controls.OfType<DMVFolder>().Where(f => DMVFile.isFont(f.Type)))
+            {
+                foreach (DMVFile font in getFiles(folder.Path, folder.Type))
+                {
+                    int num = this.OdrediSirinuFontaNoviTip(font.Path);
+                    if (num > 8 && num != 128)
+                    {
+                        result = true;
+                    }
+                }
+            }
+            return result;
+        }
 
         /// <summary>
         /// Ova procedura je namenjena proveri da li je selektovana slika u .bmp formatu,

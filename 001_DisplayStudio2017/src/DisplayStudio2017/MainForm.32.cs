@@ -1,3 +1,4 @@
+using Gif.Components;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

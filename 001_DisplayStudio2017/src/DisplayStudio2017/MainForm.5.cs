@@ -1,5 +1,6 @@
 using DisplayStudio2017.Properties;
 using LORSATRO;
+using Gif.Components;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

@@ -100,6 +100,7 @@ namespace DisplayStudio2017
         {
             CopyBufferDMVFile.Clear();
             PODMVFile = null;
+            DMVFilePredhodniDragEnter = null;
             while (flFiles.Controls.Count > 0)
                 flFiles.Controls[0].Dispose();
             foreach (DMVFile file in getFiles(path, type))
@@ -107,11 +108,24 @@ namespace DisplayStudio2017
                 file.Delete += file_Delete;
                 file.Export += file_Export;
                 file.Editor += file_Editor;
+                file.WasDoubleClicked += file_WasDoubleClicked;
                 file.MouseMove += sil_MouseMove;
                 file.lbName.MouseMove += sil_MouseMove;
                 file.pb.MouseMove += sil_MouseMove;
                 flFiles.Controls.Add(file);
             }
+        }
+
+        /// <summary>
+        /// A double click puts the library file at the end of the list shown in the timeline.
+        /// </summary>
+        private void file_WasDoubleClicked(object sender, EventArgs e)
+        {
+            DMVFile file = (DMVFile)sender;
+            if (file.elementType() == "Font") return;
+            UgasiMainLoop();
+            DodajDMVFileuTimeline(file);
+            UkljuciMainLoop();
         }
 
         private DMVFolder getFolderOfType(int type)
@@ -132,11 +146,14 @@ namespace DisplayStudio2017
             DeleteSpecificElementstFromTimeline(file.Index, folder.Type);
             for (int j = 0; j < tabControlTimeline.TabPages.Count; j++)
             {
-                foreach (DisplejObjekat dobj in tabControlTimeline.TabPages[j].Controls[0].Controls)
+                foreach (DisplejObjekat dobj in tabControlTimeline.TabPages[j].Controls[0].Controls.OfType<DisplejObjekat>())
                 {
                     if (DMVFile.isFont(folder.Type))
                     {
-                        if (dobj.TipElementa == "Tekst" && dobj.FontIndex > file.Index) dobj.FontIndex--;
+                        if (dobj.TipElementa != "Tekst") continue;
+                        if (dobj.FontIndex > file.Index) dobj.FontIndex--;
+                        foreach (DisplejObjekat.TextObject t in dobj.Textobjects)
+                            if (t.FontIndex > file.Index) t.FontIndex--;
                     }
                     else if (dobj.FileType == folder.Type && dobj.IndeksMedija > file.Index)
                         dobj.IndeksMedija--;
@@ -266,7 +283,10 @@ namespace DisplayStudio2017
             }
             else if (e.Data.GetDataPresent("System.Collections.Generic.List(Of DisplayStudio2017.DMVFile)"))
             {
-                List<DMVFile> files = (List<DMVFile>)e.Data.GetData("System.Collections.Generic.List(Of DisplayStudio2017.DMVFile)", false);
+                // A font dragged from the font list carries timeline objects under this name; it
+                // is not put on a list.
+                List<DMVFile> files = e.Data.GetData("System.Collections.Generic.List(Of DisplayStudio2017.DMVFile)", false) as List<DMVFile>;
+                if (files == null) return;
                 UgasiMainLoop();
                 foreach (DMVFile file in files)
                 {
@@ -282,6 +302,171 @@ namespace DisplayStudio2017
             }
         }
         #endregion
+
+        #region Preview
+        /// <summary>
+        /// Opens the display simulator on the list shown in the timeline.
+        /// </summary>
+        private void PreviewCall()
+        {
+            if (preview != null && !preview.IsDisposed)
+            {
+                preview.BringToFront();
+                return;
+            }
+            preview = new Preview();
+            preview.mainform = this;
+            preview.BojaPiksela = BojaPiksela;
+            preview.bOblikKrsta = bKrst;
+            preview.bSegmentacijaDispleja = bSegmentacijaDispleja;
+            preview.iSirinaSegmenta = iSirinaSegmenta;
+            preview.iVisinaSegmenta = iVisinaSegmenta;
+            preview.dOdnosRazmakRazdvajac = dOdnosRazmakRazdvajac;
+            DMVFolder fontFolder = getFolderOfType(DMVFile.FILETYPE_FONT);
+            preview.fontFiles = fontFolder != null ? getFiles(fontFolder.Path, fontFolder.Type) : new DMVFile[0];
+            OsveziListu();
+            preview.Show();
+        }
+
+        /// <summary>
+        /// Fills the simulator's element list from the panels of the list shown in the timeline.
+        /// A text panel takes its background from the library pictures; wipes and animations
+        /// without a file are left out.
+        /// </summary>
+        public void OsveziListu()
+        {
+            if (preview == null || preview.IsDisposed) return;
+            preview.elementiliste.Clear();
+            if (tabControlTimeline.SelectedIndex >= 0)
+            {
+                List<DMVFile> slike = getAllPictureFiles();
+                foreach (DisplejObjekat dobj in tabControlTimeline.TabPages[tabControlTimeline.SelectedIndex].Controls[0].Controls.OfType<DisplejObjekat>())
+                {
+                    string tip = dobj.TipElementa;
+                    if (tip != "Slika" && tip != "Animacija" && tip != "Prelaz" && tip != "Tekst") continue;
+                    if ((tip == "Animacija" || tip == "Prelaz" || tip == "Slika") && string.IsNullOrEmpty(dobj.MediaFile)) continue;
+
+                    ElementiListe el = new ElementiListe();
+                    el.Tipelementa = tip;
+                    el.Path = dobj.MediaFile;
+                    el.IndeksMedija = dobj.IndeksMedija;
+                    el.BrFrejmova = dobj.BrFrejmova;
+                    el.Framerate = dobj.FrameRate;
+                    el.Freeze = dobj.Freeze;
+                    el.Loop = dobj.Loop;
+                    el.Loopafterwipe = dobj.LoopAfterWipe;
+                    el.Text = dobj.Text;
+                    el.FontIndex = dobj.FontIndex;
+                    el.Zoom = dobj.Zoom;
+                    el.Xpoz = dobj.Xpoz;
+                    el.Ypoz = dobj.Ypoz;
+                    el.Blinking = dobj.Blinking;
+                    el.RollingText = dobj.RollingText;
+                    el.RollingType = dobj.RollingType;
+                    el.RollingSpeed = dobj.RollingSpeed;
+                    el.SirinaTeksta = dobj.SirinaTeksta;
+                    el.Textobjects = new List<ElementiListe.TextObject>();
+
+                    if (tip == "Slika")
+                    {
+                        el.Slika = DMVFile.isLegacyFileType(dobj.FileType) ? SlikaKon(dobj.MediaFile) : SlikaKon_v2(dobj.MediaFile, dobj.FileType);
+                    }
+                    else if (tip == "Tekst")
+                    {
+                        if (dobj.IndeksMedija >= 0 && dobj.IndeksMedija < slike.Count)
+                        {
+                            DMVFile pozadina = slike[dobj.IndeksMedija];
+                            el.Slika = DMVFile.isLegacyFileType(pozadina.FileType) ? SlikaKon(pozadina.Path) : SlikaKon_v2(pozadina.Path, pozadina.FileType);
+                        }
+                        else
+                            el.IndeksMedija = -1;
+                        foreach (DisplejObjekat.TextObject t in dobj.Textobjects)
+                        {
+                            ElementiListe.TextObject o = new ElementiListe.TextObject();
+                            o.Tip = t.Tip;
+                            o.Text = t.Text;
+                            o.Xpoz = t.Xpoz;
+                            o.XpozTrenutni = t.Xpoz;
+                            o.Ypoz = t.Ypoz;
+                            o.YpozTrenutni = t.Ypoz;
+                            o.Zoom = t.Zoom;
+                            o.RollingText = t.RollingText;
+                            o.RollingSpeed = t.RollingSpeed;
+                            o.RollingType = t.RollingType;
+                            o.Blinking = t.Blinking;
+                            o.SirinaTeksta = t.SirinaTeksta;
+                            o.VisinaTeksta = t.VisinaTeksta;
+                            o.FontIndex = t.FontIndex;
+                            o.Intenzitet = t.Intenzitet;
+                            if (t.BojaObjekta != null) o.BojaObjekta = t.BojaObjekta;
+                            el.Textobjects.Add(o);
+                        }
+                    }
+                    preview.elementiliste.Add(el);
+                }
+            }
+            preview.iBrojEL = preview.elementiliste.Count;
+        }
+        #endregion
+
+        /// <summary>
+        /// Shows the files of one library folder in the panel editor, under the media buttons. A
+        /// double click puts the file on the timeline.
+        /// </summary>
+        private void loadFilesPanelEditor(string path, int type)
+        {
+            FlowLayoutPanel fl = panel17.Controls.OfType<FlowLayoutPanel>().FirstOrDefault(c => c.Name == "flPanelEditorFiles");
+            if (fl == null)
+            {
+                fl = new FlowLayoutPanel();
+                fl.Name = "flPanelEditorFiles";
+                fl.Dock = DockStyle.Fill;
+                fl.AutoScroll = true;
+                panel17.Controls.Add(fl);
+                fl.BringToFront();
+            }
+            while (fl.Controls.Count > 0)
+                fl.Controls[0].Dispose();
+            foreach (DMVFile file in getFiles(path, type))
+            {
+                file.WasDoubleClicked += file_WasDoubleClicked;
+                fl.Controls.Add(file);
+            }
+        }
+
+        /// <summary>
+        /// Colour of one pixel (the same layout as TRS_Boje.Boja).
+        /// </summary>
+        private struct boja
+        {
+            public byte R;
+            public byte G;
+            public byte B;
+        }
+
+        /// <summary>
+        /// Animated cursors (.ani) loaded from a file.
+        /// </summary>
+        private static class AdvancedCursors
+        {
+            [DllImport("user32.dll", CharSet = CharSet.Unicode, EntryPoint = "LoadCursorFromFileW")]
+            private static extern IntPtr LoadCursorFromFile(string fileName);
+
+            /// <summary>
+            /// The cursor in the file; the wait cursor when the file is missing or cannot be loaded.
+            /// </summary>
+            public static Cursor Create(string fileName)
+            {
+                if (!File.Exists(fileName)) return Cursors.WaitCursor;
+                try
+                {
+                    IntPtr handle = LoadCursorFromFile(fileName);
+                    if (handle != IntPtr.Zero) return new Cursor(handle);
+                }
+                catch (Exception) { }
+                return Cursors.WaitCursor;
+            }
+        }
 
         #region Library items (LibraryObjekat)
         /// <summary>

@@ -1226,7 +1226,7 @@ namespace DisplayStudio2017
 
         #region Extended flash memory
 
-        public List<Byte> bOcitaniPodaciIzSOH = null;
+        public byte[] bOcitaniPodaciIzSOH = null;
 
         #endregion
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -678,12 +679,12 @@ namespace DisplayStudio2017
 			{
 				int iPom = iSirinaDispleja + TrenutniDO.SirinaTeksta;
 				
-				TrenutniDO.Trajanje.Text =  mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop) + " s";
+				TrenutniDO.lblText.Text =  mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop) + " s";
 			}
 			else if(TrenutniDO.Blinking)
-				TrenutniDO.Trajanje.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze * 2, TrenutniDO.Loop) + " s";
+				TrenutniDO.lblText.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze * 2, TrenutniDO.Loop) + " s";
 			else
-				TrenutniDO.Trajanje.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
+				TrenutniDO.lblText.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
 		}
 
 		void PomeriObjekat()
@@ -1284,7 +1285,7 @@ namespace DisplayStudio2017
 		/// <summary>
 		/// Rebuilds TrenutniDO from the editor state: it copies the objects, reads the loop
 		/// options, renders the panel image, sets the background media and computes the play time
-		/// shown in Trajanje. Each call starts over, because Textobjects is cleared first.
+		/// shown in lblText. Each call starts over, because Textobjects is cleared first.
 		/// </summary>
 		public void ObradiTekstPanel()
 		{
@@ -1367,7 +1368,7 @@ namespace DisplayStudio2017
 				// The transition time is added only when LoopAfterWipe is set, Loop is positive
 				// and a transition exists. Otherwise only the item's own time is shown.
 				if((TrenutniDO.LoopAfterWipe == false) || (TrenutniDO.Loop <= 0) || (doPrelaz == null))
-					TrenutniDO.Trajanje.Text =  mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop) + " s";
+					TrenutniDO.lblText.Text =  mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop) + " s";
 				else
 				{
 					if(doPrelaz.IndeksMedija >= 0)
@@ -1377,29 +1378,29 @@ namespace DisplayStudio2017
 						// throws.
 						double dUkupnoVreme = Double.Parse(mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop)) + Double.Parse(mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, (TrenutniDO.Loop - 1), mainform.iGifBrFrAnimacija[doPrelaz.IndeksMedija], doPrelaz.FrameRate));
 
-						TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4).ToString() + " s";
+						TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4).ToString() + " s";
 					}
 					else if(doPrelaz.IndeksUgradjenogPrelaza < mainform.iEmbeddedWipeType.Length)
 					{
 						// Wipe type 0 moves across the display width and type 1 across the height.
-						// Other type values leave Trajanje unchanged.
+						// Other type values leave lblText unchanged.
 						if(mainform.iEmbeddedWipeType[doPrelaz.IndeksUgradjenogPrelaza] == 0)
 						{
 							string sTrajanjeFreeze = mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop);
 							string sTrajanjeXpomeranja = mainform.TrajanjeAnimPrelaza(0, iSirinaDispleja, doPrelaz.FrameRate, (TrenutniDO.Loop - 1));
 							double dUkupnoVreme = Double.Parse(sTrajanjeFreeze) + Double.Parse(sTrajanjeXpomeranja);
-							TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme, 4) + " s";
+							TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme, 4) + " s";
 						}
 						else if(mainform.iEmbeddedWipeType[doPrelaz.IndeksUgradjenogPrelaza] == 1)
 						{
 							string sTrajanjeFreeze = mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop);
 							string sTrajanjeYpomeranja = mainform.TrajanjeAnimPrelaza(0, iVisinaDispleja, doPrelaz.FrameRate, (TrenutniDO.Loop - 1));
 							double dUkupnoVreme = Double.Parse(sTrajanjeFreeze) + Double.Parse(sTrajanjeYpomeranja);
-							TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4) + " s";
+							TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4) + " s";
 						}
 					}
 					else
-						TrenutniDO.Trajanje.Text = mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop) + " s";
+						TrenutniDO.lblText.Text = mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, iPom, TrenutniDO.RollingSpeed, TrenutniDO.Loop) + " s";
 				}
 				
 			}
@@ -1408,14 +1409,14 @@ namespace DisplayStudio2017
 				// Blinking counts Freeze twice, once for the shown phase and once for the hidden
 				// phase. For example, Freeze 3 is passed as 6.
 				if((TrenutniDO.LoopAfterWipe == false) || (TrenutniDO.Loop <= 0) || (doPrelaz == null))
-					TrenutniDO.Trajanje.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze * 2, TrenutniDO.Loop) + " s";
+					TrenutniDO.lblText.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze * 2, TrenutniDO.Loop) + " s";
 				else
 				{
 					if(doPrelaz.IndeksMedija >= 0)
 					{
 						double dUkupnoVreme = Double.Parse(mainform.TrajanjeSlike(TrenutniDO.Freeze * 2, TrenutniDO.Loop)) + Double.Parse(mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, (TrenutniDO.Loop - 1), mainform.iGifBrFrAnimacija[doPrelaz.IndeksMedija], doPrelaz.FrameRate));
 
-						TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4).ToString() + " s";
+						TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4).ToString() + " s";
 					}
 					else if(doPrelaz.IndeksUgradjenogPrelaza < mainform.iEmbeddedWipeType.Length)
 					{
@@ -1424,31 +1425,31 @@ namespace DisplayStudio2017
 							string sTrajanjeFreeze = mainform.TrajanjeSlike(TrenutniDO.Freeze * 2, TrenutniDO.Loop);
 							string sTrajanjeXpomeranja = mainform.TrajanjeAnimPrelaza(0, iSirinaDispleja, doPrelaz.FrameRate, (TrenutniDO.Loop - 1));
 							double dUkupnoVreme = Double.Parse(sTrajanjeFreeze) + Double.Parse(sTrajanjeXpomeranja);
-							TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4) + " s";
+							TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4) + " s";
 						}
 						else if(mainform.iEmbeddedWipeType[doPrelaz.IndeksUgradjenogPrelaza] == 1)
 						{
 							string sTrajanjeFreeze = mainform.TrajanjeSlike(TrenutniDO.Freeze * 2, TrenutniDO.Loop);
 							string sTrajanjeYpomeranja = mainform.TrajanjeAnimPrelaza(0, iVisinaDispleja, doPrelaz.FrameRate, (TrenutniDO.Loop - 1));
 							double dUkupnoVreme = Double.Parse(sTrajanjeFreeze) + Double.Parse(sTrajanjeYpomeranja);
-							TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4) + " s";
+							TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4) + " s";
 						}
 					}
 					else
-						TrenutniDO.Trajanje.Text = mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
+						TrenutniDO.lblText.Text = mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
 				}
 			}
 			else
 			{
 				if((TrenutniDO.LoopAfterWipe == false) || (TrenutniDO.Loop <= 0) || (doPrelaz == null))
-					TrenutniDO.Trajanje.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
+					TrenutniDO.lblText.Text =  mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
 				else
 				{
 					if(doPrelaz.IndeksMedija >= 0)
 					{
 						double dUkupnoVreme = Double.Parse(mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop)) + Double.Parse(mainform.TrajanjeAnimPrelaza(TrenutniDO.Freeze, (TrenutniDO.Loop - 1), mainform.iGifBrFrAnimacija[doPrelaz.IndeksMedija], doPrelaz.FrameRate));
 
-						TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4).ToString() + " s";
+						TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4).ToString() + " s";
 					}
 					else if(doPrelaz.IndeksUgradjenogPrelaza < mainform.iEmbeddedWipeType.Length)
 					{
@@ -1460,7 +1461,7 @@ namespace DisplayStudio2017
 							// the loop count of the wipe. For example, 4.8 s becomes 4.
 							string sTrajanjeXpomeranja = mainform.TrajanjeAnimPrelaza(0, iSirinaDispleja, doPrelaz.FrameRate, (int)dPom);
 							double dUkupnoVreme = Double.Parse(sTrajanjeFreeze) + Double.Parse(sTrajanjeXpomeranja);
-							TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4) + " s";
+							TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4) + " s";
 						}
 						else if(mainform.iEmbeddedWipeType[doPrelaz.IndeksUgradjenogPrelaza] == 1)
 						{
@@ -1468,11 +1469,11 @@ namespace DisplayStudio2017
 							double dPom = Double.Parse(sTrajanjeFreeze);
 							string sTrajanjeYpomeranja = mainform.TrajanjeAnimPrelaza(0, iVisinaDispleja, doPrelaz.FrameRate, (int)dPom);
 							double dUkupnoVreme = Double.Parse(sTrajanjeFreeze) + Double.Parse(sTrajanjeYpomeranja);
-							TrenutniDO.Trajanje.Text = Math.Round(dUkupnoVreme,4) + " s";
+							TrenutniDO.lblText.Text = Math.Round(dUkupnoVreme,4) + " s";
 						}
 					}
 					else
-						TrenutniDO.Trajanje.Text = mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
+						TrenutniDO.lblText.Text = mainform.TrajanjeSlike(TrenutniDO.Freeze, TrenutniDO.Loop) + " s";
 				}
 			}
 	
