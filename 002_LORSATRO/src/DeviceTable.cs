@@ -1222,6 +1222,76 @@ namespace LORSATRO
             return retVal;
         }
 
+        /// <summary>
+        /// Column names of a table exported to Excel: the non-empty cells of row nameRow of the
+        /// first sheet, left to right.
+        /// </summary>
+        public static List<string> readTableColumnNamesFromFormatedExcel(string fileName, int nameRow)
+        {
+            List<string> names = new List<string>();
+            foreach (string cell in readExcelRows(fileName, nameRow, 1, 1)[0])
+                if (cell != "") names.Add(cell);
+            return names;
+        }
+
+        /// <summary>
+        /// Rows of a table exported to Excel, from row startRow of the first sheet down to the
+        /// first empty row. Each row holds the cells from startColumn ("A", "B", ...) to the last
+        /// filled cell of the column names row above startRow; empty cells give "".
+        /// </summary>
+        public static List<string[]> readTableRowsFromFormatedExcel(string fileName, int startRow, string startColumn)
+        {
+            int firstCol = 0;
+            foreach (char c in startColumn.ToUpperInvariant())
+                firstCol = firstCol * 26 + (c - 'A' + 1);
+            int headerRow = Math.Max(1, startRow - 1);
+            List<string[]> sheetRows = readExcelRows(fileName, headerRow, startRow - headerRow + 1, int.MaxValue);
+            string[] header = sheetRows[0];
+            int lastCol = Array.FindLastIndex(header, x => x != "") + 1;
+
+            List<string[]> rows = new List<string[]>();
+            for (int r = startRow - headerRow; r < sheetRows.Count; r++)
+            {
+                string[] row = sheetRows[r];
+                if (Array.TrueForAll(row, x => x == ""))
+                    break;
+                rows.Add(row.Skip(firstCol - 1).Take(Math.Max(0, lastCol - firstCol + 1)).ToArray());
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Reads rows of the first sheet as texts, columns A to IV (all of an .xls sheet), from
+        /// fromRow on: at least minRows rows, then on until an empty row or maxRows rows.
+        /// </summary>
+        private static List<string[]> readExcelRows(string fileName, int fromRow, int minRows, int maxRows)
+        {
+            List<string[]> rows = new List<string[]>();
+            Excel.Application xlApp = new Excel.Application();
+            Excel.Workbook wb = xlApp.Workbooks.Open(fileName, 0, true, 5, "", "", false, Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
+            try
+            {
+                Excel.Worksheet ws = (Excel.Worksheet)wb.Worksheets[1];
+                for (int red = fromRow; rows.Count < maxRows; red++)
+                {
+                    Array vrednosti = (Array)ws.Range["A" + red + ":IV" + red].Cells.Value2;
+                    string[] row = new string[vrednosti.GetLength(1)];
+                    int r = vrednosti.GetLowerBound(0), k = vrednosti.GetLowerBound(1);
+                    for (int c = 0; c < row.Length; c++)
+                        row[c] = Convert.ToString(vrednosti.GetValue(r, k + c), CultureInfo.InvariantCulture) ?? "";
+                    if (rows.Count >= minRows && Array.TrueForAll(row, x => x == ""))
+                        break;
+                    rows.Add(row);
+                }
+            }
+            finally
+            {
+                wb.Close(false, null, null);
+                xlApp.Quit();
+            }
+            return rows;
+        }
+
         #endregion
     }
 }

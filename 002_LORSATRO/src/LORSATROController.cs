@@ -2494,6 +2494,11 @@ namespace LORSATRO
                 deviceLocked = true;
                 unlockDevice();
             }
+            else if (comm is TCP)
+            {
+                // The TCP communicator closes its connection before every timeout it raises.
+                error("Connection interrupted.", ErrorCode.ERROR_CONNECTION_INTERRUPTED);
+            }
             else
             {
                 error("Connection timed out.", ErrorCode.COMMUNICATION_ERROR);
@@ -5459,6 +5464,7 @@ namespace LORSATRO
             DEVICE_MODE_ERROR = 5,
             COMMAND_QUEUE_FULL = 6,
             PTT_ERROR = 7,
+            ERROR_CONNECTION_INTERRUPTED = 8,
         }
 
         public delegate void ErrorOccurred(string errorMessage, ErrorCode errorCode = ErrorCode.UNEXPECTED_ERROR);

@@ -1,6 +1,6 @@
 // Stand-in of the display controller device: the other ports the program uses for the same sign,
-// UDP 51800 (the older parameter reader, DisplayStudio2011 Parametri) and UDP 1898 (device search
-// and IP setup, CommunicationSplit/Multi/Single and SetupIPConfig).
+// UDP 51800 (the older parameter reader, DisplayStudio2011 Parametri), UDP 1898 (device search
+// and IP setup, CommunicationSplit/Multi/Single and SetupIPConfig) and TCP 51200 (Sign.Soh.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ namespace SignStandIn
 {
     public partial class Sign
     {
-        public const int PORT_PARAMETRI = 51800, PORT_PRETRAGA = 1898;
+        private const int PORT_PARAMETRI = 51800, PORT_PRETRAGA = 1898;
 
         private UdpClient udpParametri, udpPretraga;
 
@@ -39,6 +39,7 @@ namespace SignStandIn
             udpPretraga = otvori(PORT_PRETRAGA, zauzeti);
             if (udpPretraga != null)
                 pokreni(() => slusajUdp(udpPretraga, pretraga));
+            otvoriSoh(zauzeti);
             return zauzeti;
         }
 
@@ -59,6 +60,7 @@ namespace SignStandIn
         {
             udpParametri?.Close();
             udpPretraga?.Close();
+            zatvoriSoh();
         }
 
         /// <summary>

@@ -103,14 +103,6 @@ namespace SignStandIn
             get { lock (stanje) return vrednostBroja(nadji("Serial number")); }
         }
 
-        /// <summary>
-        /// Value of the named parameter as the bytes the sign keeps.
-        /// </summary>
-        public byte[] ParameterBytes(string ime)
-        {
-            lock (stanje) return (byte[])nadji(ime).Value.Clone();
-        }
-
         private void osveziSat()
         {
             DateTime t = DateTime.Now + pomerajSata;

@@ -40,7 +40,7 @@ namespace SignStandIn
         private const byte OK = 0, GRESKA_KOMANDA = 1, GRESKA_STANJE = 2, GRESKA_NEMA = 3, GRESKA_MESTO = 4,
             GRESKA_CRC = 5, WR_POTVRDA = 20;
 
-        public const byte MODE_STOP = 0, MODE_PROTECTED = 1, MODE_WORK = 255;
+        private const byte MODE_STOP = 0, MODE_PROTECTED = 1, MODE_WORK = 255;
 
         /// <summary>
         /// Bytes of file data the flash holds.
@@ -55,15 +55,16 @@ namespace SignStandIn
         private ushort sledecaAdresa = 1;
         private TimeSpan pomerajSata = TimeSpan.Zero;
 
-        public byte Mode { get; private set; } = MODE_WORK;
-        public bool Locked { get; private set; }
-        public bool Playing { get; private set; } = true;
-        public bool Paused { get; private set; }
-        public bool StepByStep { get; private set; }
-        public int ActiveList { get; private set; }
-        public bool ListLoop { get; private set; } = true;
-        public int Skips { get; private set; }
-        public string[] TextLines { get; private set; } = new string[0];
+        // mode, lock and what the sign plays, as the commands leave them
+        private byte Mode { get; set; } = MODE_WORK;
+        private bool Locked { get; set; }
+        private bool Playing { get; set; } = true;
+        private bool Paused { get; set; }
+        private bool StepByStep { get; set; }
+        private int ActiveList { get; set; }
+        private bool ListLoop { get; set; } = true;
+        private int Skips { get; set; }
+        private string[] TextLines { get; set; } = new string[0];
 
         private UdpClient udp;
         private readonly List<Thread> niti = new List<Thread>();

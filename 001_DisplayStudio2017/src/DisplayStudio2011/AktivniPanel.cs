@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     /// <summary>
     /// Settings for one panel. Most numbers start at 0 and the lists start empty, not null.

@@ -1,4 +1,4 @@
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     /// <summary>
     /// An RGB pixel colour whose components are plain ints. Nothing here clamps them to 0..255.

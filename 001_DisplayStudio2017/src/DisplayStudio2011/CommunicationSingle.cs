@@ -619,7 +619,6 @@ namespace DisplayStudio2017
 						TreeNode treenode = mainform.tvElements.SelectedNode;
 						mainform.tvElements.SelectedNode = null;
 						mainform.tvElements.SelectedNode = treenode;
-						mainform.PripremiAktivniPaneliTabelu();
 					}
 					else if ((bPromenaOdnosaBoja == true) | (bPromenaOblikaPiksela == true))
 					{
@@ -820,7 +819,6 @@ namespace DisplayStudio2017
 					TreeNode treenode = mainform.tvElements.SelectedNode;
 					mainform.tvElements.SelectedNode = null;
 					mainform.tvElements.SelectedNode = treenode;
-					mainform.PripremiAktivniPaneliTabelu();
 				}
 				else if ((bPromenaOdnosaBoja == true) | (bPromenaOblikaPiksela == true))
 				{

@@ -1,4 +1,4 @@
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     /// <summary>
     /// Static defaults for a new session. MainForm copies most of them into its own instance fields

@@ -1,4 +1,4 @@
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     partial class Lozinka
     {

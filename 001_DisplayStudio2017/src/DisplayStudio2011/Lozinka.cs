@@ -4,12 +4,12 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.IO;
 
-namespace DisplayStudio2011
+namespace DisplayStudio2017
 {
     public partial class Lozinka : Form
     {
         string sLanguage;
-        public ParametriForma pm;
+        public ParametriForma_v2 pm;
         string sWrongPassword = "Wrong password";
         string sError = "Error";
 
