@@ -1,0 +1,28 @@
+using System.Linq;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void MainWindowShowsLibraryFoldersAndLists()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                FlowLayoutPanel flData = Start.Get<FlowLayoutPanel>(form, "flData");
+                TabControl lists = Start.Get<TabControl>(form, "tabControlTimeline");
+                Assert.Contains(flData.Controls.OfType<DMVFolder>(), f => f.Type == 4 && f.Name == "FONT");
+                Assert.True(lists.TabPages.Count >= 1);
+                Assert.Contains(form.MainMenuStrip.Items.Cast<ToolStripItem>(), i => i.Text == "Project");
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+    }
+}
