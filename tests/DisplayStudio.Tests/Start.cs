@@ -72,5 +72,42 @@ namespace DisplayStudio.Tests
             Type t = target as Type ?? target.GetType();
             t.GetField(field, All).SetValue(target is Type ? null : target, value);
         }
+
+        /// <summary>
+        /// Runs an action of the program and closes each modal window it opens (message boxes,
+        /// dialogs), as a user answering with the window's default; returns the texts those
+        /// windows showed.
+        /// </summary>
+        public static System.Collections.Generic.List<string> ClosingDialogs(Action action)
+        {
+            var shown = new System.Collections.Generic.List<string>();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (!f.Modal) continue;
+                    string text = f.Text;
+                    foreach (Control c in f.Controls) text += "\n" + c.Text;
+                    // Mono's message box draws its message itself; it is kept in a field.
+                    foreach (FieldInfo fi in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (fi.FieldType == typeof(string)) text += "\n" + fi.GetValue(f);
+                    shown.Add(text);
+                    f.Close();
+                    break;
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            return shown;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using DisplayStudio2017;
@@ -18,6 +19,24 @@ namespace DisplayStudio.Tests
                 Assert.Contains(flData.Controls.OfType<DMVFolder>(), f => f.Type == 4 && f.Name == "FONT");
                 Assert.True(lists.TabPages.Count >= 1);
                 Assert.Contains(form.MainMenuStrip.Items.Cast<ToolStripItem>(), i => i.Text == "Project");
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void StaticTextWithoutAFontIsRefused()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                FlowLayoutPanel list = Start.Get<FlowLayoutPanel>(form, "flpMainList");
+                int before = list.Controls.Count;
+                var shown = Start.ClosingDialogs(() => Start.Call(form, "button1_Click_2", form, EventArgs.Empty));
+                Assert.Contains(shown, s => s.Contains("Please add a font."));
+                Assert.Equal(before, list.Controls.Count);
             }
             finally
             {
