@@ -68,7 +68,7 @@ namespace LORSATRO
 		/// <summary>
 		/// Address of the sign's Wi-Fi TCP endpoint (port 8080); the program sets it from its settings.
 		/// </summary>
-		public static string WIFI_ADDRESS = "127.0.0.1";
+		public static string WIFI_ADDRESS = "192.168.0.1";
 
 		/// <summary>
 		/// UUID strings of the sign's GATT service and of its notifying characteristic, compared

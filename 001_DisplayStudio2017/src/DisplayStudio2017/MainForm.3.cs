@@ -28,6 +28,7 @@ namespace DisplayStudio2017
             LORSATRO.Utils.WRITE_TABLE_DELAY = (ushort)Properties.Settings.Default.Write_table_Delay;
             LORSATRO.Utils.TCP_DELAY = (ushort)Properties.Settings.Default.TCP_Delay;
             LORSATRO.Utils.WRITE_DELAY_ON = Properties.Settings.Default.Write_Delay_On;
+            LORSATRO.Utils.WIFI_ADDRESS = Properties.Settings.Default.WiFiIPAddress;
         }
 
         private void konfigurisiInterfejs()

@@ -473,17 +473,5 @@ namespace DisplayStudio2017.Properties {
                 this["WiFiIPAddress"] = value;
             }
         }
-
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("8080")]
-        public int WiFiPort {
-            get {
-                return ((int)(this["WiFiPort"]));
-            }
-            set {
-                this["WiFiPort"] = value;
-            }
-        }
     }
 }
