@@ -1736,6 +1736,7 @@ namespace LORSATRO
                 elnenorComm.Received -= new DMVCommunicator.BytesReceived(stopModeClient_Received);
                 elnenorComm.Received -= new DMVCommunicator.BytesReceived(protectedModeClient_Received);
                 elnenorComm.Received -= new DMVCommunicator.BytesReceived(workModeClient_Received);
+                elnenorComm.Received -= new DMVCommunicator.BytesReceived(brightnessClient_Received);
                 elnenorComm.ТimeoutHappened -= new DMVCommunicator.UDPTimeout(udp_timeout);
                 elnenorComm.ТimeoutHappened -= new DMVCommunicator.UDPTimeout(sendFileClient_udpTimeout);
                 elnenorComm.ТimeoutHappened -= new DMVCommunicator.UDPTimeout(resetDeviceClient_udpTimeout);
