@@ -441,10 +441,9 @@ static int copy_out(List *l, int is_list, void *out, int size, int wide)
     free(w);
     free(t.s);
     if (!is_list || total <= cap) {
+        /* an empty list is a single zero: the program's readers stop on a list that splits empty */
         if (!is_list)
             wide ? (((wchar16 *)out)[take] = 0) : (((char *)out)[take] = 0);
-        else if (take == 1 && cap >= 2)
-            wide ? (((wchar16 *)out)[1] = 0) : (((char *)out)[1] = 0);  /* an empty list: two zeros */
         return (int)(is_list ? take - 1 : take);
     }
     if (cap < 2) {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -27,32 +28,39 @@ namespace DisplayStudio.Tests
 
         /// <summary>
         /// Runs an action that shows a modal window of type T; once it is shown, works in it as a
-        /// user would and closes it. Message boxes it opens are closed too.
+        /// user would and closes it. Other modal windows (message boxes) are closed as they come.
         /// </summary>
         static void WorkingIn<T>(Action open, Action<T> work) where T : Form
         {
+            var shown = new List<string>();
             bool done = false;
             Exception failed = null;
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms)
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (top == null) return;
+                if (top is T t)
                 {
-                    if (!f.Modal) continue;
-                    if (f is T t && !done)
-                    {
-                        done = true;
-                        try { work(t); } catch (Exception x) { failed = x; }
-                    }
-                    f.Close();
-                    break;
+                    // The work runs from the window's own message loop, so this timer goes on
+                    // closing the message boxes it shows.
+                    if (!done)
+                        t.BeginInvoke((Action)(() =>
+                        {
+                            try { work(t); } catch (Exception x) { failed = x; }
+                            t.Close();
+                        }));
+                    done = true;
+                    return;
                 }
+                shown.Add(top.Text + "\n" + string.Join("\n", top.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly).Where(fi => fi.FieldType == typeof(string)).Select(fi => fi.GetValue(top))));
+                top.Close();
             };
             timer.Start();
             try { open(); }
             finally { timer.Stop(); timer.Dispose(); }
-            if (failed != null) throw failed;
-            Assert.True(done, typeof(T).Name + " was not shown");
+            if (failed != null) throw new Exception(failed.ToString());
+            Assert.True(done, typeof(T).Name + " was not shown; " + string.Join(" | ", shown));
         }
 
         [Fact]
@@ -61,10 +69,7 @@ namespace DisplayStudio.Tests
             string dir = TempFolder();
             string bmp = Path.Combine(dir, "pic.bmp");
             using (Bitmap b = new Bitmap(16, 8))
-            {
-                b.SetPixel(3, 2, Color.White);
                 b.Save(bmp, ImageFormat.Bmp);
-            }
             string gif = Path.Combine(dir, "anim.gif");
             using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
             {
@@ -84,7 +89,7 @@ namespace DisplayStudio.Tests
                 byte[] t005 = File.ReadAllBytes(Path.Combine(pictures.Path, "pic.t005"));
                 Assert.Equal(new byte[] { 5, 16 / 8, 8 }, t005.Take(3).ToArray());
                 Assert.Contains("pic.t005", File.ReadAllLines(Path.Combine(pictures.Path, "order.txt")));
-                Assert.Contains(Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>(), f => f.FileName == "pic.t005");
+                Assert.Contains(Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>(), f => f.FileName == "pic");
 
                 DMVFolder animations = ClickFolder(form, 7);
                 Start.Call(form, "addFiles", new[] { gif }, animations);
@@ -117,6 +122,7 @@ namespace DisplayStudio.Tests
                 Start.Call(form, "addFiles", new[] { dnt }, fonts);
                 string t004 = Path.Combine(fonts.Path, "small.t004");
                 byte[] before = File.ReadAllBytes(t004);
+                // the library's font list, as the program reads it when a project is opened
                 Start.Call(form, "UcitajFontove");
                 Start.Call(form, "UbaciFontoveuListu");
 
@@ -132,9 +138,55 @@ namespace DisplayStudio.Tests
                 byte[] after = File.ReadAllBytes(t004);
                 int row = 32 + 2 + 2;   // FAT, width and height, then row 2 of the first glyph
                 Assert.Equal(before.Length, after.Length);
-                Assert.NotEqual(0, after[row]);
+                Assert.Equal(0x40, after[row]);   // column 1, most significant bit first
+                // the rest is as it was, but for the checksum in the FAT
                 after[row] = 0;
-                Assert.Equal(before, after);
+                Assert.Equal(before.Take(6), after.Take(6));
+                Assert.Equal(before.Skip(8), after.Skip(8));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void MediaEditorSavesAPixelDrawnInALibraryPicture()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                // a picture of the display's size, as the editor edits
+                int w = Start.Get<int>(form, "iSirinaDispleja"), h = Start.Get<int>(form, "iVisinaDispleja");
+                string bmp = Path.Combine(TempFolder(), "pic.bmp");
+                using (Bitmap b = new Bitmap(w, h))
+                    b.Save(bmp, ImageFormat.Bmp);
+                DMVFolder pictures = ClickFolder(form, 5);
+                Start.Call(form, "addFiles", new[] { bmp }, pictures);
+                DMVFile tile = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
+                string t005 = tile.Path;
+                bool saved = false;
+
+                // "Edit Media" on the library tile
+                WorkingIn<MediaEditor>(() => Start.Call(tile, "tsmEditMedia_Click", tile, EventArgs.Empty), editor =>
+                {
+                    editor.Saved += () => saved = true;
+                    Start.Get<RadioButton>(editor, "rbCrtaj").Checked = true;
+                    int cell = Start.Get<int>(editor, "iRazmak");
+                    int x0 = Start.Get<int>(editor, "iPocetnaX"), y0 = Start.Get<int>(editor, "iPocetnaY");
+                    // the pen on column 3, row 2
+                    Start.Call(editor, "panelCrtanje_MouseDown", editor, new MouseEventArgs(MouseButtons.Left, 1, x0 + 3 * cell + cell / 2, y0 + 2 * cell + cell / 2, 0));
+                    Start.Call(editor, "saveMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                });
+
+                Assert.True(saved);
+                byte[] file = File.ReadAllBytes(t005);
+                Assert.Equal(new byte[] { 5, (byte)(w / 8), (byte)h }, file.Take(3).ToArray());
+                using (Bitmap after = (Bitmap)DMVFile.generateFileImage(t005, 5))
+                {
+                    Assert.NotEqual(Color.Black.ToArgb(), after.GetPixel(3, 2).ToArgb());
+                    Assert.Equal(Color.Black.ToArgb(), after.GetPixel(4, 2).ToArgb());
+                }
             }
             finally
             {

@@ -55,7 +55,8 @@ namespace DisplayStudio.Tests
             }
             catch (TargetInvocationException e)
             {
-                throw e.InnerException;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
             }
         }
 
@@ -86,7 +87,7 @@ namespace DisplayStudio.Tests
             {
                 foreach (Form f in Application.OpenForms)
                 {
-                    if (!f.Modal) continue;
+                    if (!f.Modal || f.InvokeRequired) continue;
                     string text = f.Text;
                     foreach (Control c in f.Controls) text += "\n" + c.Text;
                     // Mono's message box draws its message itself; it is kept in a field.

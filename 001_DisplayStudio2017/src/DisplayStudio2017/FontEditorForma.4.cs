@@ -767,7 +767,9 @@ namespace DisplayStudio2017
             }
 
             // 24bpp is forced so that the pixel offsets below can assume 3 bytes per pixel.
-            Bitmap newBitmap = bmFont.Clone(new Rectangle(0, 0, bmFont.Width, bmFont.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            // Mono's Clone keeps 32 bits a pixel whatever format is asked, so the copy is drawn.
+            Bitmap newBitmap = new Bitmap(bmFont.Width, bmFont.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            using (Graphics g = Graphics.FromImage(newBitmap)) g.DrawImageUnscaled(bmFont, 0, 0);
 
             MemoryStream memoryStream = new MemoryStream();
 

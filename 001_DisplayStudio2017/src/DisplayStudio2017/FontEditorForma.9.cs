@@ -465,6 +465,7 @@ namespace DisplayStudio2017
 				FileStream fs = new FileStream(sFontPath, FileMode.Create, FileAccess.Write);
 				fs.Write(bFontBajtovi[iRbrFonta], 0, bFontBajtovi[iRbrFonta].Length);
 				fs.Close();
+				ZapamtiFontove();
 				
 				// The main loop is stopped while the library lists are rebuilt, and restarted only
 				// after PrikaziFontove. An exception in between would leave it stopped.
@@ -505,6 +506,7 @@ namespace DisplayStudio2017
 				FileStream fs = new FileStream(sFontPath, FileMode.Create, FileAccess.Write);
 				fs.Write(bFontBajtovi[iRbrFonta2], 0, bFontBajtovi[iRbrFonta2].Length);
 				fs.Close();
+				ZapamtiFontove();
 				
 				mainform.UgasiMainLoop(); //ugasi main loop
 				

@@ -386,6 +386,8 @@ namespace DisplayStudio2017
             }
             PromeniProgresbar(opensaveprojectprogress.pbProgress, 0);
             PromeniProgresbarMaximum(opensaveprojectprogress.pbProgress, listatestova.Count);
+            // The panels take the first library font, so the fonts added since the start are read first.
+            UcitajFontove();
 
             for (int i = 0; i < listatestova.Count; i++)
             {

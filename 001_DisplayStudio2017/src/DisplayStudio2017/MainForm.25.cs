@@ -285,6 +285,7 @@ namespace DisplayStudio2017
                     }
                 }
 
+                fef.fontFajlovi = getFiles(sPutanjaFontovi, DMVFile.FILETYPE_FONT);
                 fef.DodajFontove();
 
                 // Selection starts at character code 32, the space character.
@@ -344,6 +345,7 @@ namespace DisplayStudio2017
                     }
                 }
 
+                fef.fontFajlovi = getFiles(sPutanjaFontovi, DMVFile.FILETYPE_FONT);
                 fef.DodajFontove();
 
                 fef.iRbrKaraktera = 32;

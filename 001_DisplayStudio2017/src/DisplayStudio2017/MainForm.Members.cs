@@ -67,7 +67,7 @@ namespace DisplayStudio2017
         #region Library files (flFiles)
         /// <summary>
         /// Tiles of the files listed in the folder's order.txt, in that order. Index is the line
-        /// in order.txt, FileName the listed name; lines whose file is missing are skipped.
+        /// in order.txt, FileName the listed name without extension (as in the FAT); lines whose file is missing are skipped.
         /// </summary>
         public DMVFile[] getFiles(string path, int type)
         {
@@ -87,7 +87,7 @@ namespace DisplayStudio2017
                 file.FileType = type;
                 file.Path = filePath;
                 file.Index = i;
-                file.FileName = name;
+                file.FileName = Path.GetFileNameWithoutExtension(name);
                 files.Add(file);
             }
             return files.ToArray();
@@ -200,6 +200,7 @@ namespace DisplayStudio2017
             editor.iSirinaDispleja = iSirinaDispleja;
             editor.iVisinaDispleja = iVisinaDispleja;
             editor.tipDispleja = (int)tipdispleja;
+            editor.BojaPikselaPrva = new byte[] { BojaPiksela.R, BojaPiksela.G, BojaPiksela.B };
             editor.sPutanja = Path.GetDirectoryName(file.Path);
             editor.sImenaAnimacija = new List<string>();
             editor.sImenaPrelaza = new List<string>();

@@ -330,6 +330,7 @@ namespace DisplayStudio2017
             // save throws.
             bMedijIzmenjen = false;
             SacuvajMedij();
+            emitSaved();
         }
 
         private void SacuvajMedij()
@@ -429,7 +430,7 @@ namespace DisplayStudio2017
 
                 if (DMVFile.isImage(fileToReplace.FileType))
                 {
-                    stringggg = Utils.DATA_FOLDER + "\\" + fileToReplace.FileName + ".bmp";
+                    stringggg = Path.Combine(Utils.DATA_FOLDER, fileToReplace.FileName + ".bmp");
 
                     using (Stream ms = new MemoryStream(iznovu.bRawData))
                     {
@@ -599,7 +600,7 @@ namespace DisplayStudio2017
 
                 if (DMVFile.isImage(fileToReplace.FileType))
                 {
-                    stringggg = Utils.DATA_FOLDER + "\\" + fileToReplace.FileName + ".bmp";
+                    stringggg = Path.Combine(Utils.DATA_FOLDER, fileToReplace.FileName + ".bmp");
 
                     using (Stream ms = new MemoryStream(iznovu.bRawData))
                     {

@@ -1,0 +1,167 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    public class PreviewTests
+    {
+        /// <summary>
+        /// A static text (Components tab) in a fresh main window, its font an 8x8 .dnt font whose
+        /// characters light every pixel, drawn and confirmed in its properties window as a user
+        /// does; then the preview opened on the list from the tool strip and played until the
+        /// first frame is drawn.
+        /// </summary>
+        static Preview PlayingStaticText(MainForm form)
+        {
+            byte[] dnt = Enumerable.Repeat((byte)0xFF, 2 + 224 * 8 + 2).ToArray();
+            dnt[0] = 8;
+            dnt[1] = 8;
+            dnt[dnt.Length - 2] = 0x04;
+            dnt[dnt.Length - 1] = 0xE4;
+            string font = Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N") + ".dnt");
+            File.WriteAllBytes(font, dnt);
+            DMVFolder fonts = Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == 4);
+            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { font }, fonts));
+            File.Delete(font);
+            Timer answer = new Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                PropText text = Application.OpenForms.OfType<PropText>().FirstOrDefault(f => f.Modal);
+                if (text == null) return;
+                answer.Stop();
+                text.iscrtajTekst();
+                text.btnOk();
+            };
+            answer.Start();
+            Start.Call(form, "button1_Click_2", form, EventArgs.Empty);
+            answer.Dispose();
+            Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
+            Preview preview = Start.Get<Preview>(form, "preview");
+            Application.DoEvents();
+            Start.Call(preview, "rbPlay_Click", preview, EventArgs.Empty);
+            Stopwatch sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < 500)
+                Application.DoEvents();
+            return preview;
+        }
+
+        /// <summary>
+        /// Runs an action that opens the frame export window: saves the frame there as file
+        /// (answering the save dialog as a user does) and closes it.
+        /// </summary>
+        static void ExportingFrameTo(string file, Action action)
+        {
+            bool saved = false;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal);
+                if (f is IzvozFrejmaUSliku izvoz)
+                {
+                    if (saved) { izvoz.Close(); return; }
+                    saved = true;
+                    // Clicked after this tick returns, so the timer keeps ticking in the dialog it opens.
+                    izvoz.BeginInvoke((Action)(() => Start.Call(izvoz, "btnSaveExportedFrame_Click", izvoz, EventArgs.Empty)));
+                }
+                else if (f != null)
+                {
+                    // The save dialog: its file name box, then its Save button.
+                    var controls = All(f).ToList();
+                    controls.OfType<ComboBox>().First(c => c.Text == "Displayshot").Text = file;
+                    controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+                }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control d in All(child)) yield return d;
+            }
+        }
+
+        [Fact]
+        public void PreviewPlaysTheListOnTheSimulatedDisplay()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Preview preview = PlayingStaticText(form);
+                Bitmap frame = Start.Get<Bitmap>(preview, "bmpSlika");
+                int pitch = Start.Get<int>(preview, "iRazmak");
+                Color led = Start.Get<Color>(form, "BojaPiksela");
+                Assert.Equal(Start.Get<int>(preview, "iSirinaDispleja") * pitch, frame.Width);
+                // The four 8x8 characters stand lit in the pixel colour in the middle of the display;
+                // a corner LED stays dark and the gaps grey.
+                Assert.Equal(led.ToArgb(), frame.GetPixel(48 * pitch, 8 * pitch).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), frame.GetPixel(0, 0).ToArgb());
+                Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), frame.GetPixel(pitch - 1, pitch - 1).ToArgb());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ExportedFrameIsSavedAsABitmapOfTheLitDisplay()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ds2017-frame-" + Guid.NewGuid().ToString("N") + ".bmp");
+            MainForm form = Start.MainForm();
+            try
+            {
+                Preview preview = PlayingStaticText(form);
+                int pitch = Start.Get<int>(preview, "iRazmak");
+                ExportingFrameTo(file, () => Start.Call(preview, "frameExportingToolStripMenuItem_Click", preview, EventArgs.Empty));
+
+                using (Bitmap saved = new Bitmap(file))
+                {
+                    Assert.Equal(new Size(Start.Get<int>(preview, "iSirinaDispleja") * pitch, Start.Get<int>(preview, "iVisinaDispleja") * pitch), saved.Size);
+                    // A round LED in the pixel colour in every cell of the text's middle row, none in
+                    // the corner cell.
+                    Color led = Start.Get<Color>(form, "BojaPiksela");
+                    Func<int, int, bool> lit = (cx, cy) => Enumerable.Range(0, pitch * pitch).Any(k => saved.GetPixel(cx * pitch + k % pitch, cy * pitch + k / pitch).ToArgb() == led.ToArgb());
+                    for (int x = 32; x < 64; x++)
+                        Assert.True(lit(x, 8));
+                    Assert.False(lit(0, 0));
+                }
+            }
+            finally
+            {
+                form.Dispose();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void PictureExtendedInHeightKeepsItsPixelsThroughBitBlt()
+        {
+            Bitmap picture = new Bitmap(5, 3);
+            picture.SetPixel(1, 1, Color.Red);
+            picture.SetPixel(4, 2, Color.Blue);
+            IntPtr image = picture.GetHbitmap();
+            picture.Dispose();
+
+            MainForm.ExtendBitmap32Height(ref image, 5, 8);
+
+            using (Bitmap extended = Image.FromHbitmap(image))
+            {
+                Assert.Equal(new Size(5, 8), extended.Size);
+                Assert.Equal(Color.Red.ToArgb(), extended.GetPixel(1, 1).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), extended.GetPixel(4, 2).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), extended.GetPixel(4, 7).ToArgb());
+            }
+        }
+    }
+}
