@@ -147,5 +147,40 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void TestListAddsAListWithTheTestPanels()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                byte[] dnt = Enumerable.Repeat((byte)0xFF, 2 + 224 * 8 + 2).ToArray();
+                dnt[0] = 8;
+                dnt[1] = 8;
+                dnt[dnt.Length - 2] = 0x04;
+                dnt[dnt.Length - 1] = 0xE4;
+                string font = Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N") + ".dnt");
+                File.WriteAllBytes(font, dnt);
+                DMVFolder fonts = Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == 4);
+                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { font }, fonts));
+                File.Delete(font);
+                int lists = Lists(form).TabPages.Count;
+
+                Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
+
+                Assert.Equal(lists + 1, Lists(form).TabPages.Count);
+                Assert.Equal(lists, Lists(form).SelectedIndex);
+                // The 11 objects of TestList.ini, the time panel preceded by its wipe.
+                var panels = Lists(form).TabPages[lists].Controls[0].Controls.OfType<DisplejObjekat>().ToList();
+                Assert.Equal(12, panels.Count);
+                // The vertical line panels take their pictures, saved into the library, as background.
+                List<DMVFile> pictures = (List<DMVFile>)Start.Call(form, "getAllPictureFiles");
+                Assert.Equal(new[] { "Even", "Odd" }, panels.Where(p => p.IndeksMedija >= 0).Select(p => pictures[p.IndeksMedija].FileName).ToArray());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

@@ -637,18 +637,18 @@ namespace DisplayStudio2017
                 if (parnost == 1)
                 {
                     image.Save(sPutanja + "\\Even.bmp", ImageFormat.Bmp);
-                    UcitajElement(sPutanja + "\\Even.bmp", "NodeImages");
+                    addFiles(new[] { sPutanja + "\\Even.bmp" }, getFolderOfType(DMVFile.FILETYPE_1C_FIXED_PICTURE));
                     System.IO.File.Delete(sPutanja + "\\Even.bmp");
-                    displejobjekat.IndeksMedija = fajloviSlike.Length - 1;
+                    displejobjekat.IndeksMedija = getAllPictureFiles().FindLastIndex(f => f.FileType == DMVFile.FILETYPE_1C_FIXED_PICTURE);
                     displejobjekat.MediaFile = sPutanja + "\\Images\\Even.bmp";
 
                 }
                 else if (parnost == 0)
                 {
                     image.Save(sPutanja + "\\Odd.bmp", ImageFormat.Bmp);
-                    UcitajElement(sPutanja + "\\Odd.bmp", "NodeImages");
+                    addFiles(new[] { sPutanja + "\\Odd.bmp" }, getFolderOfType(DMVFile.FILETYPE_1C_FIXED_PICTURE));
                     System.IO.File.Delete(sPutanja + "\\Odd.bmp");
-                    displejobjekat.IndeksMedija = fajloviSlike.Length - 1;
+                    displejobjekat.IndeksMedija = getAllPictureFiles().FindLastIndex(f => f.FileType == DMVFile.FILETYPE_1C_FIXED_PICTURE);
                     displejobjekat.MediaFile = sPutanja + "\\Images\\Odd.bmp";
                 }
                 UcitajBiblioteku();
