@@ -933,14 +933,21 @@ namespace DisplayStudio2017
 
             return iPoz;
         }
+        /// <summary>
+        /// Opens the media editor as a library file's own Edit Media does, on the selected library
+        /// file, or with none selected on the first picture, wipe or animation of the library.
+        /// </summary>
         private void mediaEditorToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            MessageBox.Show("Error 0xF120A43443");
+            DMVFile file = PODMVFile ?? flData.Controls.OfType<DMVFolder>().SelectMany(f => getFiles(f.Path, f.Type))
+                .FirstOrDefault(f => f.elementType() == "Slika" || f.elementType() == "Prelaz" || f.elementType() == "Animacija");
+            if (file != null)
+                file_Editor(file, e);
         }
 
         private void tsmEditMedia_Click(object sender, EventArgs e)
         {
-            MessageBox.Show("Error 0x123AF56444");
+            mediaEditorToolStripMenuItem_Click(sender, e);
         }
 
         public IzdvajanjeFrejmova UcitajSlika(string sFileName)

@@ -87,7 +87,7 @@ namespace DisplayStudio2017
         /*
          * Add File to current Directory
          */
-        private void addFiles(string[] files, DMVFolder folder)
+        public void addFiles(string[] files, DMVFolder folder)
         {
             // The extension is the folder type padded to three digits, e.g. type 4 gives ".t004"
             // and type 22 gives ".t022".

@@ -504,8 +504,9 @@ namespace DisplayStudio2017
                 loadFiles(folder.Path, folder.Type);
             }
 
-            //and again display "content" for current folder
-            f_WasClicked(selectedFolder, null);
+            //and again display "content" for current folder, if one was shown
+            if (selectedFolder != null)
+                f_WasClicked(selectedFolder, null);
             refreshImagesInTimeline();
         }
 

@@ -441,8 +441,6 @@ namespace DisplayStudio2017
 		public IzdvajanjeFrejmova UcitajAnimacijaPrelaz(string sFileName)
 		{
 			IzdvajanjeFrejmova izdvajanjeFrejmova = new IzdvajanjeFrejmova();
-			izdvajanjeFrejmova.iVisinaDispleja = iVisinaDispleja;
-			izdvajanjeFrejmova.iSirinaDispleja = iSirinaDispleja;
 			byte[] array = File.ReadAllBytes(sFileName);
 			// Byte 0 is the file type code. Bytes 1 and 2 hold either the frame count, as a
 			// big-endian 16-bit value, or the image dimensions, depending on the type.
@@ -518,12 +516,15 @@ namespace DisplayStudio2017
 				}
 			}
 			izdvajanjeFrejmova.bRawData = LORSATROController.DecompressAnimationOld(dataBytes, num4, num, num2, num3, bSlika);
+			// The frames keep the size the file's header gives, which may differ from the display's.
+			izdvajanjeFrejmova.iSirinaDispleja = num;
+			izdvajanjeFrejmova.iVisinaDispleja = num2;
 			if (tipdispleja == TipDispleja.BW)
 			{
 				// BW frames pack 1 bit per pixel with rows padded to 32 pixels. For example, width
 				// 100 pads to 128, so each row is 16 bytes, and 32 rows give 512 bytes per frame.
-				int num5 = (int)(Math.Ceiling((double)iSirinaDispleja / 32.0) * 32.0);
-				izdvajanjeFrejmova.iBrojFrejmova = izdvajanjeFrejmova.bRawData.Length / (iVisinaDispleja * num5 / 8);
+				int num5 = (int)(Math.Ceiling((double)num / 32.0) * 32.0);
+				izdvajanjeFrejmova.iBrojFrejmova = izdvajanjeFrejmova.bRawData.Length / (num2 * num5 / 8);
 				izdvajanjeFrejmova.bRed = BojaPiksela.R;
 				izdvajanjeFrejmova.bGreen = BojaPiksela.G;
 				izdvajanjeFrejmova.bBlue = BojaPiksela.B;
@@ -532,18 +533,18 @@ namespace DisplayStudio2017
 			{
 				// Grayscale uses 1 byte per pixel with rows padded to a multiple of 4. RGB below
 				// uses 3 bytes per pixel on the same padded width.
-				int num5 = (int)(Math.Ceiling((double)iSirinaDispleja / 4.0) * 4.0);
-				izdvajanjeFrejmova.iBrojFrejmova = izdvajanjeFrejmova.bRawData.Length / (iVisinaDispleja * num5);
+				int num5 = (int)(Math.Ceiling((double)num / 4.0) * 4.0);
+				izdvajanjeFrejmova.iBrojFrejmova = izdvajanjeFrejmova.bRawData.Length / (num2 * num5);
 				izdvajanjeFrejmova.bRed = BojaPiksela.R;
 				izdvajanjeFrejmova.bGreen = BojaPiksela.G;
 				izdvajanjeFrejmova.bBlue = BojaPiksela.B;
 			}
 			else if (tipdispleja == TipDispleja.RGB)
 			{
-				int num5 = (int)(Math.Ceiling((double)iSirinaDispleja / 4.0) * 4.0);
+				int num5 = (int)(Math.Ceiling((double)num / 4.0) * 4.0);
 				// The RGB branch leaves the tint bytes unset, because colour comes from the data
 				// itself. An unknown display type leaves the frame count at its default.
-				izdvajanjeFrejmova.iBrojFrejmova = izdvajanjeFrejmova.bRawData.Length / (iVisinaDispleja * num5 * 3);
+				izdvajanjeFrejmova.iBrojFrejmova = izdvajanjeFrejmova.bRawData.Length / (num2 * num5 * 3);
 			}
 			return izdvajanjeFrejmova;
 		}

@@ -15,7 +15,7 @@ namespace DisplayStudio2017
         private TabPage flLibraryTabPage;
         private TabPage flComponentsTabPage;
         private TabPage flPanelEditorTabPage;
-        private FlowLayoutPanel flData;
+        public FlowLayoutPanel flData;
         private FlowLayoutPanel flFiles;
         public FlowLayoutPanel flpLibrary;
         private Label lblDynamicPanel;

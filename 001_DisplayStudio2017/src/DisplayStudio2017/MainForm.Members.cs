@@ -137,7 +137,7 @@ namespace DisplayStudio2017
         /// Removes one file from its folder and from order.txt. Timeline objects using it go, and
         /// the objects using later files of the folder follow them down by one index.
         /// </summary>
-        private void file_Delete(object sender, EventArgs e)
+        public void file_Delete(object sender, EventArgs e)
         {
             DMVFile file = (DMVFile)sender;
             DMVFolder folder = getFolderOfType(file.FileType);

@@ -16,8 +16,12 @@ namespace DisplayStudio2017
             if (this.IzdFr == null)
                 return;
             this.bFrejmoviVecIzlistani = true;
+            // A medium of another size than the one drawn so far gets its drawing grid anew.
+            bool bNovaVelicina = this.iSirinaDispleja != this.IzdFr.iSirinaDispleja || this.iVisinaDispleja != this.IzdFr.iVisinaDispleja;
             this.iSirinaDispleja = this.IzdFr.iSirinaDispleja;
             this.iVisinaDispleja = this.IzdFr.iVisinaDispleja;
+            if (bNovaVelicina)
+                this.FrameEditor_Shown(this, EventArgs.Empty);
             this.Slajder.Maximum = this.IzdFr.iBrojFrejmova - 1;
             // Each frame takes three bytes per pixel in the animation buffer. For example, a 32x16
             // display gives 1536 bytes per frame. All frame offsets below are multiples of this
@@ -146,8 +150,13 @@ namespace DisplayStudio2017
         {
             if (this.IzdFr == null)
                 return;
-            this.iSirinaDispleja = this.IzdFr.iSirinaDispleja;
-            this.iVisinaDispleja = this.IzdFr.iVisinaDispleja;
+            // A medium of another size is listed anew, with frame sizes of its own.
+            if (this.iSirinaDispleja != this.IzdFr.iSirinaDispleja || this.iVisinaDispleja != this.IzdFr.iVisinaDispleja)
+            {
+                this.flpFrejmovi.Controls.Clear();
+                this.IzlistajFrejmove();
+                return;
+            }
             this.Slajder.Maximum = this.IzdFr.iBrojFrejmova - 1;
             // The panel is hidden while controls are changed, so it does not re-lay itself out for
             // every frame.

@@ -333,7 +333,11 @@ namespace DisplayStudio2017
             emitSaved();
         }
 
-        private void SacuvajMedij()
+        /// <summary>
+        /// Writes the current frames into the selected element's library file, or with
+        /// sPutanjaFajla into that new file of the same folder and type.
+        /// </summary>
+        private void SacuvajMedij(string sPutanjaFajla = null)
         {
             if (mainform.tipdispleja == MainForm.TipDispleja.BW)
             {
@@ -415,11 +419,12 @@ namespace DisplayStudio2017
                 {
                     fileToReplace = imageFiles[iPoslednjiIndeksMediaElement];
                 }
+                string sCilj = sPutanjaFajla ?? fileToReplace.Path;
                 // The target file is deleted before a new one is written. If a later step throws,
                 // the media file is gone until the next successful save.
-                if (System.IO.File.Exists(fileToReplace.Path))
+                if (System.IO.File.Exists(sCilj))
                 {
-                    System.IO.File.Delete(fileToReplace.Path);
+                    System.IO.File.Delete(sCilj);
                 }
                 // The raw data is rebuilt into frames and passed through a temporary BMP or GIF in
                 // the data folder. The DMVFile import reads a file path, and the result gets its
@@ -451,13 +456,13 @@ namespace DisplayStudio2017
                 }
 
                 LORSATROController.ELNENORFileDesc properused = new LORSATROController.ELNENORFileDesc();
-                properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, null);
+                properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, sCilj);
                 byte[] animationGifBytes = DMVFile.importFile(stringggg, fileToReplace.FileType);
                 animationGifBytes = DMVFile.addPrefixAndSuffix(animationGifBytes, properused);
                 // The temporary file is only needed for the import and is removed before the final
                 // file is written.
                 System.IO.File.Delete(stringggg);
-                System.IO.File.WriteAllBytes(fileToReplace.Path, animationGifBytes);
+                System.IO.File.WriteAllBytes(sCilj, animationGifBytes);
 
             }
 
@@ -590,9 +595,10 @@ namespace DisplayStudio2017
                 {
                     fileToReplace = imageFiles[iPoslednjiIndeksMediaElement];
                 }
-                if (System.IO.File.Exists(fileToReplace.Path))
+                string sCilj = sPutanjaFajla ?? fileToReplace.Path;
+                if (System.IO.File.Exists(sCilj))
                 {
-                    System.IO.File.Delete(fileToReplace.Path);
+                    System.IO.File.Delete(sCilj);
                 }
                 IzdvajanjeFrejmova iznovu = createFrames(temp);
 
@@ -621,11 +627,11 @@ namespace DisplayStudio2017
                 }
 
                 LORSATROController.ELNENORFileDesc properused = new LORSATROController.ELNENORFileDesc();
-                properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, null);
+                properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, sCilj);
                 byte[] animationGifBytes = DMVFile.importFile(stringggg, fileToReplace.FileType);
                 animationGifBytes = DMVFile.addPrefixAndSuffix(animationGifBytes, properused);
                 System.IO.File.Delete(stringggg);
-                System.IO.File.WriteAllBytes(fileToReplace.Path, animationGifBytes);
+                System.IO.File.WriteAllBytes(sCilj, animationGifBytes);
 
             }
         }

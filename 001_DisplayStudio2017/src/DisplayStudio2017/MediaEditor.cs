@@ -236,6 +236,9 @@ namespace DisplayStudio2017
             // The button's font is taken as the starting font, so it must be read after
             // InitializeComponent has created btnPrvaBoja.
             fontTrenutni = btnPrvaBoja.Font;
+            // The editor shows and plays 30 fps, the rate a medium put on a list starts with
+            // (FrameRate 1), until another is chosen.
+            cmbFrameRate.SelectedIndex = 1;
             tsMediaType.Items.Add(sAnimationsComboBox);
             tsMediaType.Items.Add(sWipesComboBox);
             tsMediaType.Items.Add(sImagesComboBox);
