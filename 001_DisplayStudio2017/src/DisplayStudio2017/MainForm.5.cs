@@ -450,7 +450,7 @@ namespace DisplayStudio2017
 			int num;
 			int num2;
 			bool bSlika = false;
-			if (DMVFile.isOldFileType(array[0]))
+			if (DMVFile.isOldFileType(array[0]) && !DMVFile.isImage(array[0]))
 			{
 				num = Settings.Default.SirinaDispleja;
 				num2 = Settings.Default.VisinaDispleja;
@@ -471,7 +471,7 @@ namespace DisplayStudio2017
 					// Type 12 stores the height halved. For example, b2=16 gives 32 rows.
 					num2 = b2 * 2;
 				}
-				else if (tipFajla == 21 || tipFajla == 32 || tipFajla == 22)
+				else if (tipFajla == 21 || tipFajla == 32 || tipFajla == 22 || tipFajla == 1)
 				{
 					num = b;
 					num2 = b2;

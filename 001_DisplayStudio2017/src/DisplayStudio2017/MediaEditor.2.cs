@@ -23,6 +23,8 @@ namespace DisplayStudio2017
             if (bNovaVelicina)
                 this.FrameEditor_Shown(this, EventArgs.Empty);
             this.Slajder.Maximum = this.IzdFr.iBrojFrejmova - 1;
+            // Mono's TrackBar keeps a Value above a lowered Maximum, where Windows clamps it.
+            this.Slajder.Value = Math.Min(this.Slajder.Value, this.Slajder.Maximum);
             // Each frame takes three bytes per pixel in the animation buffer. For example, a 32x16
             // display gives 1536 bytes per frame. All frame offsets below are multiples of this
             // value.
@@ -158,6 +160,8 @@ namespace DisplayStudio2017
                 return;
             }
             this.Slajder.Maximum = this.IzdFr.iBrojFrejmova - 1;
+            // Mono's TrackBar keeps a Value above a lowered Maximum, where Windows clamps it.
+            this.Slajder.Value = Math.Min(this.Slajder.Value, this.Slajder.Maximum);
             // The panel is hidden while controls are changed, so it does not re-lay itself out for
             // every frame.
             this.flpFrejmovi.Visible = false;

@@ -10,8 +10,7 @@ namespace DisplayStudio2017{
 	public partial class MediaEditor : Form {
 
         /// <summary>
-        /// Saves the current frames under a new name as a new file of the selected element's
-        /// library folder and type, listed at the end of that folder's order.txt.
+        /// Saves the current frames under a new name as a new medium of the library.
         /// </summary>
         private void saveMediaAsNewToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -37,21 +36,30 @@ namespace DisplayStudio2017{
 
             if (frm.ShowDialog() == DialogResult.OK)
             {
-                List<DMVFile> fajlovi = new[] { animationFiles, wipeFiles, imageFiles }[tsMediaType.SelectedIndex];
-                DMVFile fajl = fajlovi[tsMediaElements.SelectedIndex];
-                DMVFile novi = new DMVFile();
-                novi.FileType = fajl.FileType;
-                novi.FileName = sNovoImeMedija;
-                novi.Path = Path.Combine(Path.GetDirectoryName(fajl.Path), sNovoImeMedija + Path.GetExtension(fajl.Path));
-                SacuvajMedij(novi.Path);
-                string sOrder = Path.Combine(Path.GetDirectoryName(fajl.Path), "order.txt");
-                novi.Index = File.ReadAllLines(sOrder).Length;
-                File.AppendAllLines(sOrder, new[] { Path.GetFileName(novi.Path) });
-                fajlovi.Add(novi);
-                new[] { sImenaAnimacija, sImenaPrelaza, sImenaSlika }[tsMediaType.SelectedIndex].Add(sNovoImeMedija);
-                this.tsMediaElements.Items.Add(sNovoImeMedija);
-                emitSaved();
+                SacuvajKaoNovi();
             }
+        }
+
+        /// <summary>
+        /// Writes the current frames as sNovoImeMedija, a new file of the selected element's
+        /// library folder and type listed at the end of that folder's order.txt, and lists it.
+        /// </summary>
+        private void SacuvajKaoNovi()
+        {
+            List<DMVFile> fajlovi = new[] { animationFiles, wipeFiles, imageFiles }[tsMediaType.SelectedIndex];
+            DMVFile fajl = fajlovi[tsMediaElements.SelectedIndex];
+            DMVFile novi = new DMVFile();
+            novi.FileType = fajl.FileType;
+            novi.FileName = sNovoImeMedija;
+            novi.Path = Path.Combine(Path.GetDirectoryName(fajl.Path), sNovoImeMedija + Path.GetExtension(fajl.Path));
+            SacuvajMedij(novi.Path);
+            string sOrder = Path.Combine(Path.GetDirectoryName(fajl.Path), "order.txt");
+            novi.Index = File.ReadAllLines(sOrder).Length;
+            File.AppendAllLines(sOrder, new[] { Path.GetFileName(novi.Path) });
+            fajlovi.Add(novi);
+            new[] { sImenaAnimacija, sImenaPrelaza, sImenaSlika }[tsMediaType.SelectedIndex].Add(sNovoImeMedija);
+            this.tsMediaElements.Items.Add(sNovoImeMedija);
+            emitSaved();
         }
 
         /// <summary>
@@ -140,15 +148,21 @@ namespace DisplayStudio2017{
             bMedijIzmenjen = false;
             emitSaved();
             // After the item is removed, selection moves to the previous element, or stays at
-            // 0 when the first one was deleted.
+            // 0 when the first one was deleted. Removing it loads nothing, as in rename; with no
+            // element left the editing controls are turned off as for an empty media type.
             int i2;
             i2 = tsMediaElements.SelectedIndex;
+            bFormaPrikazana = false;
             tsMediaElements.Items.RemoveAt(tsMediaElements.SelectedIndex);
+            bFormaPrikazana = true;
             if (i2 > 0)
             {
                 i2--;
             }
-            tsMediaElements.SelectedIndex=i2;
+            if (tsMediaElements.Items.Count > 0)
+                tsMediaElements.SelectedIndex=i2;
+            else
+                tsMediaType_SelectedIndexChanged(sender, e);
         }
 
         /// <summary>
