@@ -1,0 +1,382 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// The media editor as a user works in it: opened from the menus and the library tile, on
+    /// pictures and an animation of the library, writing the library's .tNNN files and order.txt.
+    /// </summary>
+    public class MediaEditorTests
+    {
+        static string Temp(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ds2017-media-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, name);
+        }
+
+        /// <summary>A black 1-bit picture of w x h with the given pixels lit.</summary>
+        static string Bmp(string name, int w, int h, params Point[] lit)
+        {
+            string path = Temp(name + ".bmp");
+            using (Bitmap b = new Bitmap(w, h))
+            {
+                using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
+                foreach (Point p in lit) b.SetPixel(p.X, p.Y, Color.White);
+                b.Save(path, ImageFormat.Bmp);
+            }
+            return path;
+        }
+
+        /// <summary>An animation of three w x h frames; frame i has column i lit.</summary>
+        static string Gif(string name, int w, int h)
+        {
+            string path = Temp(name + ".gif");
+            using (var gif = AnimatedGif.AnimatedGif.Create(path, 33, 0))
+                for (int i = 0; i < 3; i++)
+                    using (Bitmap frame = new Bitmap(w, h))
+                    {
+                        using (Graphics g = Graphics.FromImage(frame)) g.Clear(Color.Black);
+                        for (int y = 0; y < h; y++) frame.SetPixel(i, y, Color.White);
+                        gif.AddFrame(frame);
+                    }
+            return path;
+        }
+
+        static DMVFolder Folder(MainForm form, int type)
+        {
+            return Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
+        }
+
+        static string[] Order(DMVFolder folder)
+        {
+            return File.ReadAllLines(Path.Combine(folder.Path, "order.txt"));
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+        }
+
+        /// <summary>
+        /// Runs open, which shows the media editor modally; work then runs in the editor as a user
+        /// would, and the editor is closed. The name dialog gets text and OK, a file dialog gets
+        /// text as its file name and Open or Save; other modal windows are closed.
+        /// </summary>
+        static void InEditor(Action open, Action<MediaEditor> work, Func<string> text = null)
+        {
+            Exception failed = null;
+            bool shown = false;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                ComboBox fileName = top == null ? null : All(top).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                if (top is MediaEditor editor)
+                {
+                    if (!shown)
+                        editor.BeginInvoke((Action)(() =>
+                        {
+                            try { work(editor); } catch (Exception x) { failed = x; }
+                            editor.Close();
+                        }));
+                    shown = true;
+                }
+                else if (top is SaveAsNewRenameDialog dialog && text != null)
+                {
+                    dialog.tbImeElementa.Text = text();
+                    Start.Call(dialog, "btnOK_Click", dialog, EventArgs.Empty);
+                }
+                else if (fileName != null && text != null)
+                {
+                    fileName.Text = text();
+                    All(top).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+                }
+                else if (top != null)
+                    top.Close();
+            };
+            timer.Start();
+            try { open(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            if (failed != null) throw new Exception(failed.ToString());
+            Assert.True(shown, "the media editor was not shown");
+        }
+
+        /// <summary>The pen (or the fill) at column x, row y of the drawing grid.</summary>
+        static void Click(MediaEditor editor, int x, int y)
+        {
+            int cell = Start.Get<int>(editor, "iRazmak");
+            int x0 = Start.Get<int>(editor, "iPocetnaX"), y0 = Start.Get<int>(editor, "iPocetnaY");
+            Start.Call(editor, "panelCrtanje_MouseDown", editor, new MouseEventArgs(MouseButtons.Left, 1, x0 + x * cell + cell / 2, y0 + y * cell + cell / 2, 0));
+        }
+
+        static void Save(MediaEditor editor)
+        {
+            Start.Call(editor, "saveMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+        }
+
+        static bool Lit(string t005, int x, int y)
+        {
+            using (Bitmap b = (Bitmap)DMVFile.generateFileImage(t005, DMVFile.FILETYPE_1C_PICTURE))
+                return b.GetPixel(x, y).ToArgb() != Color.Black.ToArgb();
+        }
+
+        [Fact]
+        public void ProjectMenuOpensPicturesAtTheirOwnSizeAndSavesThem()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                // No folder is opened and no file selected: the editor opens on the first medium.
+                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                Start.Call(form, "addFiles", new[] { Bmp("small", 32, 16, new Point(1, 1)), Bmp("wide", 128, 16) }, pictures);
+                string t005 = Path.Combine(pictures.Path, "small.t005");
+                Assert.Equal(96, Start.Get<int>(form, "iSirinaDispleja"));
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    Assert.Equal("small", editor.tsMediaElements.Text);
+                    // the grid drawn has the picture's 32 columns
+                    Assert.Equal(32 * Start.Get<int>(editor, "iRazmak"), Start.Get<Bitmap>(editor, "bmpSlika").Width);
+                    Start.Get<RadioButton>(editor, "rbCrtaj").Checked = true;
+                    Click(editor, 20, 8);
+                    Save(editor);
+                    // and one wider than the display
+                    editor.tsMediaElements.SelectedIndex = 1;
+                    Assert.Equal(128 * Start.Get<int>(editor, "iRazmak"), Start.Get<Bitmap>(editor, "bmpSlika").Width);
+                });
+
+                Assert.Equal(new byte[] { 5, 32 / 8, 16 }, File.ReadAllBytes(t005).Take(3).ToArray());
+                Assert.True(Lit(t005, 1, 1));
+                Assert.True(Lit(t005, 20, 8));
+                Assert.False(Lit(t005, 21, 8));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void LibraryMenuSavesTheSelectedPictureAsNewRenamesAndDeletesInTheLibrary()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16), Bmp("b", 96, 16, new Point(5, 5)) }, pictures);
+                // b's tile is the selected library file
+                Start.Set(form, "PODMVFile", Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single(f => f.FileName == "b"));
+                string name = null;
+
+                InEditor(() => Start.Call(form, "tsmEditMedia_Click", form, EventArgs.Empty), editor =>
+                {
+                    Assert.Equal("b", editor.tsMediaElements.Text);
+                    name = "c";
+                    Start.Call(editor, "saveMediaAsNewToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Assert.Equal(new[] { "a.t005", "b.t005", "c.t005" }, Order(pictures));
+                    Assert.True(Lit(Path.Combine(pictures.Path, "c.t005"), 5, 5));
+
+                    editor.tsMediaElements.SelectedIndex = 2;
+                    name = "d";
+                    Start.Call(editor, "renameCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Assert.Equal(new[] { "a.t005", "b.t005", "d.t005" }, Order(pictures));
+                    Assert.False(File.Exists(Path.Combine(pictures.Path, "c.t005")));
+                    // the name the device reads, in the FAT
+                    Assert.Equal((byte)'d', File.ReadAllBytes(Path.Combine(pictures.Path, "d.t005"))[8]);
+                    Assert.Equal(0, File.ReadAllBytes(Path.Combine(pictures.Path, "d.t005"))[9]);
+
+                    editor.tsMediaElements.SelectedIndex = 1;
+                    Start.Call(editor, "deleteCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Assert.Equal(new[] { "a.t005", "d.t005" }, Order(pictures));
+                    Assert.False(File.Exists(Path.Combine(pictures.Path, "b.t005")));
+                    // d moved up a line: deleting it takes that line
+                    editor.tsMediaElements.SelectedIndex = 1;
+                    Start.Call(editor, "deleteCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Assert.Equal(new[] { "a.t005" }, Order(pictures));
+                    Assert.Equal(new[] { "a" }, editor.tsMediaElements.Items.Cast<string>());
+                }, () => name);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ImportPutsGifsAndBmpsIntoTheLibraryAndExportWritesTheFramesShown()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder animations = Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
+                Start.Call(form, "addFiles", new[] { Gif("first", 96, 16) }, animations);
+                DMVFile tile = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
+                string file = null;
+                string gif = Temp("out.gif"), avi = Temp("out.avi");
+
+                // "Edit Media" on the animation's tile
+                InEditor(() => Start.Call(tile, "tsmEditMedia_Click", tile, EventArgs.Empty), editor =>
+                {
+                    file = Gif("second", 96, 16);
+                    Start.Call(editor, "importMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Assert.Equal(new[] { "first.t007", "second.t007" }, Order(animations));
+                    Assert.Equal("second", editor.tsMediaElements.Text);
+
+                    file = gif;
+                    Start.Call(editor, "exportMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    file = avi;
+                    Start.Call(editor, "exportMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+
+                    // with no picture yet, into the first picture folder, which keeps its size
+                    editor.tsMediaType.SelectedIndex = 2;
+                    file = Bmp("b", 32, 16);
+                    Start.Call(editor, "importMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Assert.Equal(new[] { "b.t001" }, Order(Folder(form, DMVFile.FILETYPE_1C_FIXED_PICTURE)));
+                    Assert.Equal("b", editor.tsMediaElements.Text);
+                    Assert.Equal(32, Start.Get<int>(editor, "iSirinaDispleja"));
+                }, () => file);
+
+                using (Image exported = Image.FromFile(gif))
+                {
+                    Assert.Equal(3, exported.GetFrameCount(FrameDimension.Time));
+                    exported.SelectActiveFrame(FrameDimension.Time, 2);
+                    Assert.NotEqual(Color.Black.ToArgb(), ((Bitmap)exported).GetPixel(2, 7).ToArgb());
+                    Assert.Equal(Color.Black.ToArgb(), ((Bitmap)exported).GetPixel(1, 7).ToArgb());
+                }
+                AviFile.AviManager manager = new AviFile.AviManager(avi, true);
+                Assert.Equal(3, manager.GetVideoStream().CountFrames);
+                manager.Close();
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TextToolDrawsTheTextItRenders()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, pictures);
+                string t005 = Path.Combine(pictures.Path, "a.t005");
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    Start.Call(editor, "btnText_Click", editor, EventArgs.Empty);
+                    TekstSaIzboromFonta text = Start.Get<TekstSaIzboromFonta>(editor, "tsif");
+                    text.tbText.Font = new Font(FontFamily.GenericSansSerif, 9);
+                    // a vertical bar: lit pixels in one or two columns only
+                    text.tbText.Text = "|";
+                    text.Close();
+                    Save(editor);
+                });
+
+                List<int> columns = new List<int>();
+                using (Bitmap b = (Bitmap)DMVFile.generateFileImage(t005, DMVFile.FILETYPE_1C_PICTURE))
+                    for (int x = 0; x < 96; x++)
+                        for (int y = 0; y < 16; y++)
+                            if (b.GetPixel(x, y).ToArgb() != Color.Black.ToArgb() && !columns.Contains(x)) columns.Add(x);
+                Assert.NotEmpty(columns);
+                Assert.True(columns.Max() - columns.Min() <= 1, "lit columns " + string.Join(",", columns));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void FillUndoAndRedoChangeWhatIsSaved()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                Start.Call(form, "addFiles", new[] { Bmp("a", 32, 16) }, pictures);
+                string t005 = Path.Combine(pictures.Path, "a.t005");
+                List<bool> saved = new List<bool>();
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    Start.Get<RadioButton>(editor, "rbPopuni").Checked = true;
+                    Click(editor, 10, 10);
+                    Save(editor);
+                    saved.Add(Lit(t005, 31, 15));
+                    Start.Call(editor, "btnUndo_Click", editor, EventArgs.Empty);
+                    Save(editor);
+                    saved.Add(Lit(t005, 31, 15));
+                    Start.Call(editor, "btnRedo_Click", editor, EventArgs.Empty);
+                    Save(editor);
+                    saved.Add(Lit(t005, 0, 0));
+                });
+
+                Assert.Equal(new[] { true, false, true }, saved);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void FramesAreAddedRemovedAndPlayedAtTheRateShown()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder animations = Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
+                Start.Call(form, "addFiles", new[] { Gif("anim", 96, 16) }, animations);
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                string t007 = Path.Combine(animations.Path, "anim.t007");
+                List<int> frames = new List<int>();
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    editor.tsMediaType.SelectedIndex = 0;
+                    Start.Call(editor, "btnDodajFrejm_Click", editor, EventArgs.Empty);
+                    Save(editor);
+                    frames.Add(File.ReadAllBytes(t007)[2]);
+                    // the added frame is the selected one
+                    Start.Call(editor, "btnOduzmiFrejm_Click", editor, EventArgs.Empty);
+                    Save(editor);
+                    frames.Add(File.ReadAllBytes(t007)[2]);
+
+                    Assert.Equal("30", editor.cmbFrameRate.Text);
+                    Start.Call(editor, "rbPlay_Click", editor, EventArgs.Empty);
+                    var frameShown = new HashSet<int>();
+                    for (int i = 0; i < 40; i++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(10);
+                        frameShown.Add(Start.Get<TrackBar>(editor, "Slajder").Value);
+                    }
+                    frames.Add(frameShown.Count);
+                    // the slider on the last frame, then a picture, which has one frame
+                    Start.Call(editor, "rbStop_Click", editor, EventArgs.Empty);
+                    Start.Get<TrackBar>(editor, "Slajder").Value = 2;
+                    Start.Call(editor, "Slajder_Scroll", editor, EventArgs.Empty);
+                    editor.tsMediaType.SelectedIndex = 2;
+                    Assert.Equal(0, Start.Get<TrackBar>(editor, "Slajder").Value);
+                });
+
+                Assert.Equal(new[] { 4, 3, 3 }, frames);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+    }
+}
