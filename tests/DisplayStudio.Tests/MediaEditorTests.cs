@@ -173,8 +173,12 @@ namespace DisplayStudio.Tests
             {
                 DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
                 Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16), Bmp("b", 96, 16, new Point(5, 5)) }, pictures);
-                // b's tile is the selected library file
-                Start.Set(form, "PODMVFile", Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single(f => f.FileName == "b"));
+                // b is put on the main list (its properties window closed), and its tile is the
+                // selected library file
+                DMVFile b = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single(f => f.FileName == "b");
+                Start.ClosingDialogs(() => Start.Call(form, "DodajDMVFileuTimeline", b));
+                Start.Set(form, "PODMVFile", b);
+                Func<DisplejObjekat[]> onList = () => form.tabControlTimeline.TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().ToArray();
                 string name = null;
 
                 InEditor(() => Start.Call(form, "tsmEditMedia_Click", form, EventArgs.Empty), editor =>
@@ -185,20 +189,20 @@ namespace DisplayStudio.Tests
                     Assert.Equal(new[] { "a.t005", "b.t005", "c.t005" }, Order(pictures));
                     Assert.True(Lit(Path.Combine(pictures.Path, "c.t005"), 5, 5));
 
-                    editor.tsMediaElements.SelectedIndex = 2;
                     name = "d";
                     Start.Call(editor, "renameCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
-                    Assert.Equal(new[] { "a.t005", "b.t005", "d.t005" }, Order(pictures));
-                    Assert.False(File.Exists(Path.Combine(pictures.Path, "c.t005")));
-                    // the name the device reads, in the FAT
+                    Assert.Equal(new[] { "a.t005", "d.t005", "c.t005" }, Order(pictures));
+                    Assert.False(File.Exists(Path.Combine(pictures.Path, "b.t005")));
+                    // the name the device reads, in the FAT, and the list object showing the file
                     Assert.Equal((byte)'d', File.ReadAllBytes(Path.Combine(pictures.Path, "d.t005"))[8]);
                     Assert.Equal(0, File.ReadAllBytes(Path.Combine(pictures.Path, "d.t005"))[9]);
+                    Assert.Equal("d.t005", Path.GetFileName(onList().Single().MediaFile));
 
-                    editor.tsMediaElements.SelectedIndex = 1;
                     Start.Call(editor, "deleteCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
-                    Assert.Equal(new[] { "a.t005", "d.t005" }, Order(pictures));
-                    Assert.False(File.Exists(Path.Combine(pictures.Path, "b.t005")));
-                    // d moved up a line: deleting it takes that line
+                    Assert.Equal(new[] { "a.t005", "c.t005" }, Order(pictures));
+                    Assert.False(File.Exists(Path.Combine(pictures.Path, "d.t005")));
+                    Assert.Empty(onList());
+                    // c moved up a line: deleting it takes that line
                     editor.tsMediaElements.SelectedIndex = 1;
                     Start.Call(editor, "deleteCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
                     Assert.Equal(new[] { "a.t005" }, Order(pictures));
@@ -331,7 +335,7 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
-        public void FramesAreAddedRemovedAndPlayedAtTheRateShown()
+        public void FramesAreAddedRemovedImportedAndPlayedAtTheRateShown()
         {
             MainForm form = Start.MainForm();
             try
@@ -340,6 +344,7 @@ namespace DisplayStudio.Tests
                 Start.Call(form, "addFiles", new[] { Gif("anim", 96, 16) }, animations);
                 Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Folder(form, DMVFile.FILETYPE_1C_PICTURE));
                 string t007 = Path.Combine(animations.Path, "anim.t007");
+                string frame = Bmp("frame", 96, 16, new Point(50, 7));
                 List<int> frames = new List<int>();
 
                 InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
@@ -352,11 +357,17 @@ namespace DisplayStudio.Tests
                     Start.Call(editor, "btnOduzmiFrejm_Click", editor, EventArgs.Empty);
                     Save(editor);
                     frames.Add(File.ReadAllBytes(t007)[2]);
+                    // a 1-bit picture imported as a frame after the first
+                    Start.Call(editor, "importImageAsFrameToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Save(editor);
+                    frames.Add(File.ReadAllBytes(t007)[2]);
+                    Start.Call(editor, "PrikaziFrejmPreview", editor.flpFrejmovi.Controls[1]);
+                    Assert.Equal(new byte[] { 255, 255, 255 }, Start.Get<DisplayPixel[,]>(editor, "displaypixel")[7, 50].Boje[0]);
 
                     Assert.Equal("30", editor.cmbFrameRate.Text);
                     Start.Call(editor, "rbPlay_Click", editor, EventArgs.Empty);
                     var frameShown = new HashSet<int>();
-                    for (int i = 0; i < 40; i++)
+                    for (int i = 0; i < 60; i++)
                     {
                         Application.DoEvents();
                         System.Threading.Thread.Sleep(10);
@@ -365,13 +376,13 @@ namespace DisplayStudio.Tests
                     frames.Add(frameShown.Count);
                     // the slider on the last frame, then a picture, which has one frame
                     Start.Call(editor, "rbStop_Click", editor, EventArgs.Empty);
-                    Start.Get<TrackBar>(editor, "Slajder").Value = 2;
+                    Start.Get<TrackBar>(editor, "Slajder").Value = 3;
                     Start.Call(editor, "Slajder_Scroll", editor, EventArgs.Empty);
                     editor.tsMediaType.SelectedIndex = 2;
                     Assert.Equal(0, Start.Get<TrackBar>(editor, "Slajder").Value);
-                });
+                }, () => frame);
 
-                Assert.Equal(new[] { 4, 3, 3 }, frames);
+                Assert.Equal(new[] { 4, 3, 4, 4 }, frames);
             }
             finally
             {

@@ -410,6 +410,18 @@ namespace DisplayStudio2017
 
 
         /// <summary>
+        /// A 24-bit copy of the picture. Mono's Clone keeps the source's pixel format whatever
+        /// format is asked, so the copy is drawn.
+        /// </summary>
+        private static Bitmap Kopija24bpp(Bitmap bmp)
+        {
+            Bitmap kopija = new Bitmap(bmp.Width, bmp.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            using (Graphics g = Graphics.FromImage(kopija))
+                g.DrawImage(bmp, 0, 0, bmp.Width, bmp.Height);
+            return kopija;
+        }
+
+        /// <summary>
         /// Loads one BMP or JPG file, fits it to the display size, and converts it to the current
         /// display type. It then inserts a thumbnail control at the given position and returns the
         /// pixel bytes without the 54-byte header. It returns null when the extension does not
@@ -464,15 +476,15 @@ namespace DisplayStudio2017
                         {
                             ConvertToBpp convertToBpp = new ConvertToBpp();
                             Bitmap bitmap2 = convertToBpp.copyToBpp(dst, 1);
-                            // The 1-bit and 8-bit results are cloned back to 24 bits because the
+                            // The 1-bit and 8-bit results are copied back to 24 bits because the
                             // frame buffer always holds three bytes per pixel.
-                            image1 = bitmap2.Clone(new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            image1 = Kopija24bpp(bitmap2);
                         }
                         else if (this.mainform.tipdispleja == MainForm.TipDispleja.Grayscale)
                         {
                             ConvertToBpp convertToBpp = new ConvertToBpp();
                             Bitmap bitmap2 = convertToBpp.copyToBpp(dst, 8);
-                            image1 = bitmap2.Clone(new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            image1 = Kopija24bpp(bitmap2);
                         }
                         else if (this.mainform.tipdispleja == MainForm.TipDispleja.RGB)
                         {
@@ -483,18 +495,18 @@ namespace DisplayStudio2017
                     {
                         // Images of the right size but in another pixel format are first brought
                         // to 24 bits, so the saved BMP has the same layout as the other frames.
-                        Bitmap src = (Bitmap)bitmap1.Clone(new Rectangle(0, 0, bitmap1.Width, bitmap1.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                        Bitmap src = Kopija24bpp(bitmap1);
                         if (this.mainform.tipdispleja == MainForm.TipDispleja.BW)
                         {
                             ConvertToBpp convertToBpp = new ConvertToBpp();
                             Bitmap bitmap2 = convertToBpp.copyToBpp(src, 1);
-                            image1 = bitmap2.Clone(new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            image1 = Kopija24bpp(bitmap2);
                         }
                         else if (this.mainform.tipdispleja == MainForm.TipDispleja.Grayscale)
                         {
                             ConvertToBpp convertToBpp = new ConvertToBpp();
                             Bitmap bitmap2 = convertToBpp.copyToBpp(src, 8);
-                            image1 = bitmap2.Clone(new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            image1 = Kopija24bpp(bitmap2);
                         }
                         else if (this.mainform.tipdispleja == MainForm.TipDispleja.RGB)
                         {
@@ -507,13 +519,13 @@ namespace DisplayStudio2017
                         {
                             ConvertToBpp convertToBpp = new ConvertToBpp();
                             Bitmap bitmap2 = convertToBpp.copyToBpp(bitmap1, 1);
-                            image1 = bitmap2.Clone(new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            image1 = Kopija24bpp(bitmap2);
                         }
                         else if (this.mainform.tipdispleja == MainForm.TipDispleja.Grayscale)
                         {
                             ConvertToBpp convertToBpp = new ConvertToBpp();
                             Bitmap bitmap2 = convertToBpp.copyToBpp(bitmap1, 8);
-                            image1 = bitmap2.Clone(new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            image1 = Kopija24bpp(bitmap2);
                         }
                         else if (this.mainform.tipdispleja == MainForm.TipDispleja.RGB)
                         {

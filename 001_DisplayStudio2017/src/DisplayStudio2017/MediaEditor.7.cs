@@ -50,10 +50,8 @@ namespace DisplayStudio2017
             g2.DrawString(sText, fontTrenutni, new SolidBrush(Color.FromArgb((int) BojaPikselaPrva[0],
                 (int) BojaPikselaPrva[1], (int) BojaPikselaPrva[2])), 0, 0);
             // The image is forced to 24 bpp so the byte layout read below is always 3 bytes per
-            // pixel, in B, G, R order. Mono's Clone keeps 32 bits a pixel whatever format is
-            // asked, so the copy is drawn.
-            Bitmap bmp2 = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format24bppRgb);
-            using (Graphics g3 = Graphics.FromImage(bmp2)) g3.DrawImageUnscaled(bmp, 0, 0);
+            // pixel, in B, G, R order.
+            Bitmap bmp2 = Kopija24bpp(bmp);
             MemoryStream ms1 = new MemoryStream();
             bmp2.Save(ms1, System.Drawing.Imaging.ImageFormat.Bmp);
             byte[] buff = ms1.ToArray();
