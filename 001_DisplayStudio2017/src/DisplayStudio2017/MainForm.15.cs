@@ -241,8 +241,7 @@ namespace DisplayStudio2017
 				{
 					string iniFileString = Utils.GetIniFileString(str, "Sequencer", item, empty);
 					int num = 0;
-					// num is always 0 here, so this branch never runs and the stored SequencerOn
-					// value has no effect on bSekvencerMod.
+					int.TryParse(iniFileString, out num);
 					if (num == 1)
 					{
 						bSekvencerMod = true;

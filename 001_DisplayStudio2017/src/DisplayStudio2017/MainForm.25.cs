@@ -67,7 +67,7 @@ namespace DisplayStudio2017
 
         /// <summary>
         /// Renaming applies to timeline tabs on the first project tab, and to sequencer tabs only
-        /// in sequencer mode on the third.
+        /// in sequencer mode on the sequencer tab.
         /// </summary>
         private void renameListToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -75,7 +75,7 @@ namespace DisplayStudio2017
             {
                 PrikazitbxTabCaptionPlaceHolder();
             }
-            else if ((bSekvencerMod == true) && (tabProject.SelectedIndex == 2))
+            else if ((bSekvencerMod == true) && (tabProject.SelectedTab == tabSequencer))
             {
                 PrikazitbxTabCaptionPlaceHolderSekvencer();
             }
@@ -871,9 +871,16 @@ namespace DisplayStudio2017
             MessageBox.Show("Error 0x12FCB44");
         }
 
+        /// <summary>
+        /// The picked project tab shows the list at TimeLineSelectedIndex, with its time line, as
+        /// paste and range selection on that tab expect.
+        /// </summary>
         private void tabProject_SelectedIndexChanged(object sender, EventArgs e)
         {
-            MessageBox.Show("Error 0xAF4512133AF");
+            if (tabProject.SelectedTab == tabTimeLine)
+                tabControlTimeline_SelectedIndexChanged(sender, e);
+            else if (bSekvencerMod && tabProject.SelectedTab == tabSequencer)
+                tabControlSekvencer_SelectedIndexChanged(sender, e);
         }
 
         /// <summary>

@@ -856,7 +856,25 @@ namespace DisplayStudio2017
         }
         public void UbaciSekvencerNodiTab()
         {
-            MessageBox.Show("Error 0xA3FFFFF2222310B");
+            tnSekvence = new TreeListViewItem(sSequences);
+            tnSekvence.Name = "NodeSequences";
+
+            tabSequencer = new TabPageCaptionDisplay();
+            tabSequencer.Text = sSequences;
+            tabSequencer.Name = "Sequencer";
+            tabSequencer.UseVisualStyleBackColor = true;
+            tabSequencer.Padding = new System.Windows.Forms.Padding(3);
+            tabSequencer.Controls.Add(tbxTabCaptionPlaceHolderSekvencer);
+
+            // Its first page is the sequencer list that goes with the main list.
+            tabControlSekvencer = new TabControlSequencer();
+            tabControlSekvencer.Dock = DockStyle.Fill;
+            tabControlSekvencer.Name = "tabControlSekvencer";
+            tabControlSekvencer.SelectedIndexChanged += tabControlSekvencer_SelectedIndexChanged;
+            tabControlSekvencer.MouseClick += tabControlSekvencer_MouseClick;
+            tabSequencer.Controls.Add(tabControlSekvencer);
+            DodajSekvencerListu();
+            tabProject.TabPages.Add(tabSequencer);
         }
         private void tabControlTimeline_MouseClick(object sender, MouseEventArgs e)
         {

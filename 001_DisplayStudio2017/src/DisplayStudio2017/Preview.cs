@@ -4172,6 +4172,8 @@ namespace DisplayStudio2017
         {
             DirectoryInfo ParametarsInfo = new DirectoryInfo(Utils.DATA_FOLDER + @"\BW Sequences\Configuration" + this.iSekvencerKonfiguracija.ToString().PadLeft(2, '0') + @"\");
             FileInfo[] ListaParametara = ParametarsInfo.GetFiles("*.bmp");
+            // Channel i is the i-th file by name, the order Windows lists them in.
+            Array.Sort(ListaParametara, (a, b) => StringComparer.OrdinalIgnoreCase.Compare(a.Name, b.Name));
             bmpKanali = new Bitmap[ListaParametara.Length];
             iBrojKanala = mainform.iBrojKanalaSekvencera;
 
