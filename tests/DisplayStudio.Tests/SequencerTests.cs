@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    public class SequencerTests
+    {
+        static string SettingsIni { get { return Start.DataFolder + "\\Settings.ini"; } }
+
+        /// <summary>
+        /// A sequencer configuration "Two Lamps" in the data folder: two channels, drawn as a red
+        /// pixel in ch0.bmp and a green one in ch1.bmp; "Blink" sets channel P0 to P1 and then to
+        /// P2, "Both" sets channels P0 and P1 to P2.
+        /// </summary>
+        static void Configuration()
+        {
+            string folder = Path.Combine(Start.DataFolder, "BW Sequences", "Configuration00");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(Start.DataFolder, "BW Sequences", "SequencerCommands.ini"),
+                "[Commands]\nCommandSetChannel=SetChannel\nCommandSetChannelValue=1\nCommandEndOfSequence=EndOfSequence\n" +
+                "CommandEndOfSequenceValue=2\nCommandGoBack=GoBack\nCommandGoBackValue=3\n");
+            File.WriteAllText(Path.Combine(folder, "Configuration.ini"),
+                "[Configuration]\nName=Two Lamps\nNumberOfChannels=2\n[Scenes]\nNumber=0\n[Subroutines]\nNumber=2\n" +
+                "[Subroutine0]\nName=Blink\nC0=SetChannel, 0, 1\nC1=EndOfSequence\nC2=SetChannel, 0, 2\nC3=EndOfSequence\nC4=GoBack\n" +
+                "P0.Text=Channel\nP0.Value=0\nP1.Text=On\nP1.Value=255\nP2.Text=Off\nP2.Value=0\n" +
+                "[Subroutine1]\nName=Both\nC0=SetChannel, 0, 2\nC1=SetChannel, 1, 2\nC2=EndOfSequence\nC3=GoBack\n" +
+                "P0.Text=First\nP0.Value=0\nP1.Text=Second\nP1.Value=1\nP2.Text=Level\nP2.Value=200\n");
+            // A directory listing need not be in name order (on ext4 it lists ch1.bmp first).
+            foreach (var c in new[] { Tuple.Create("ch0.bmp", Color.Red, 0), Tuple.Create("ch1.bmp", Color.Lime, 1) })
+            {
+                using (Bitmap b = new Bitmap(96, 16, PixelFormat.Format24bppRgb))
+                {
+                    using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
+                    b.SetPixel(c.Item3, 0, c.Item2);
+                    b.Save(Path.Combine(folder, c.Item1), ImageFormat.Bmp);
+                }
+            }
+        }
+
+        static void SequencerOn(bool on)
+        {
+            Utils.WritePrivateProfileString("Sequencer", "SequencerOn", on ? "1" : null, SettingsIni);
+            Utils.WritePrivateProfileString("Sequencer", "ConfigurationName", on ? "Two Lamps" : null, SettingsIni);
+        }
+
+        static MainForm InSequencerMode()
+        {
+            Configuration();
+            SequencerOn(true);
+            try
+            {
+                return Start.MainForm();
+            }
+            finally
+            {
+                SequencerOn(false);
+            }
+        }
+
+        static FlowLayoutPanel SequencerList(MainForm form, int i)
+        {
+            return (FlowLayoutPanel)form.tabControlSekvencer.TabPages[i].Controls[0];
+        }
+
+        static T Field<T>(Preview p, string name)
+        {
+            return (T)typeof(Preview).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(p);
+        }
+
+        /// <summary>
+        /// Puts the library's sequence of that name on the selected sequencer list, as a double
+        /// click does; the simulator that opens on it is handed to answer, which has to close it.
+        /// </summary>
+        static void AddingSequence(MainForm form, string name, Action<SekvencerSimulator> answer)
+        {
+            LibraryObjekat lo = form.flpLibrary.Controls.OfType<LibraryObjekat>().First(l => l.TipElementa == "SekvencerEfekat" && l.Labela.Text == name);
+            int ticks = 0;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                SekvencerSimulator sim = Application.OpenForms.OfType<SekvencerSimulator>().FirstOrDefault(f => f.Modal);
+                if (sim == null || ++ticks < 5) return;
+                timer.Stop();
+                answer(sim);
+            };
+            timer.Start();
+            try
+            {
+                Start.Call(form, "DodajIzLibraryuTimeline", new List<LibraryObjekat> { lo });
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SequencerOnInSettingsIniShowsTheSequencerTab()
+        {
+            MainForm form = InSequencerMode();
+            try
+            {
+                Assert.True(form.bSekvencerMod);
+                TabControl project = Start.Get<TabControl>(form, "tabProject");
+                Assert.Contains(form.tabSequencer, project.TabPages.Cast<TabPage>());
+                Assert.Single(form.tabControlSekvencer.TabPages);
+                Assert.Contains(form.flpLibrary.Controls.OfType<LibraryObjekat>(), l => l.Labela.Text == "Both");
+
+                // Picking the tab shows no message, and Rename List there edits the sequencer list's name.
+                Assert.Empty(Start.ClosingDialogs(() => project.SelectedTab = form.tabSequencer));
+                Start.Call(form, "renameListToolStripMenuItem_Click", form, EventArgs.Empty);
+                Assert.True(Start.Get<TextBox>(form, "tbxTabCaptionPlaceHolderSekvencer").Visible);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SimulatorPlaysTheSequenceOnTheChannelsInNameOrder()
+        {
+            MainForm form = InSequencerMode();
+            try
+            {
+                byte[] values = null;
+                byte[][] colours = null;
+                AddingSequence(form, "Both", sim =>
+                {
+                    values = (byte[])Field<byte[]>(sim, "bTrenutnaVrednostKanala").Clone();
+                    colours = Field<byte[][]>(sim, "RGBkomponenteKanala");
+                    Start.Call(sim, "btnCancel_Click", sim, EventArgs.Empty);
+                });
+                Assert.Equal(new byte[] { 200, 200 }, values);
+                Assert.Equal(new byte[] { 255, 0, 0 }, colours[0]);
+                Assert.Equal(new byte[] { 0, 255, 0 }, colours[1]);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TwoSequencesOnTwoSequencerListsAreSavedAndOpenedIntoSequencerMode()
+        {
+            string project = Path.Combine(Path.GetTempPath(), "ds2017-sequencer-" + Guid.NewGuid().ToString("N") + ".ddsx");
+            MainForm form = InSequencerMode();
+            try
+            {
+                AddingSequence(form, "Blink", sim => Start.Call(sim, "btnOK_Click", sim, EventArgs.Empty));
+                Start.Call(form, "tsAddNewList_Click", form, EventArgs.Empty);
+                AddingSequence(form, "Both", sim =>
+                {
+                    Start.Get<FlowLayoutPanel>(sim, "flpParametri").Controls.OfType<NumericUpDown>().Last().Value = 100;
+                    Start.Call(sim, "btnOK_Click", sim, EventArgs.Empty);
+                });
+                Start.ClosingDialogs(() => Start.Call(form, "saveDDSx", project));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+
+            MainForm opened = null;
+            List<string> shown = Start.ClosingDialogs(() => opened = Start.MainForm(project));
+            try
+            {
+                Assert.Contains(shown, t => t.Contains("Two Lamps"));
+                Assert.True(opened.bSekvencerMod);
+                Assert.Equal(2, opened.tabControlSekvencer.TabPages.Count);
+                DisplejObjekat blink = Assert.Single(SequencerList(opened, 0).Controls.OfType<DisplejObjekat>());
+                DisplejObjekat both = Assert.Single(SequencerList(opened, 1).Controls.OfType<DisplejObjekat>());
+                Assert.Equal("Blink", blink.Ime.Text);
+                Assert.Equal("Both", both.Ime.Text);
+                Assert.Equal(new[] { 0, 1, 100 }, both.Sep.Parametri.Take(3));
+            }
+            finally
+            {
+                opened.Dispose();
+                File.Delete(project);
+            }
+        }
+    }
+}
