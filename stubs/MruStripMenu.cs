@@ -37,6 +37,16 @@ public class MruStripMenu
         Rebuild();
     }
 
+    /// <summary>Puts the file at the top, taking out an earlier entry of it; entries past maxEntries go.</summary>
+    public void AddFile(string filename)
+    {
+        filename = Path.GetFullPath(filename);
+        files.Remove(filename);
+        files.Insert(0, filename);
+        if (files.Count > maxEntries) files.RemoveRange(maxEntries, files.Count - maxEntries);
+        Rebuild();
+    }
+
     public void RemoveFile(int number)
     {
         if (number < 0 || number >= files.Count) return;

@@ -12,7 +12,7 @@
  *            Under Mono, Graphics.GetHdc() hands out the libgdiplus GpGraphics* and Bitmap.GetHbitmap()
  *            a new libgdiplus GpBitmap*, so a memory DC is a small record holding its selected bitmap
  *            and BitBlt copies the pixels with libgdiplus itself.
- *  USER32    GetKeyState (no key is reported down).
+ *  USER32    GetKeyState: whether the key is down on the X display the program runs on ($DISPLAY).
  *  UXTHEME   SetWindowTheme (S_OK).
  *  WINMM     timeBeginPeriod, timeEndPeriod (TIMERR_NOERROR).
  */
@@ -24,6 +24,8 @@
 #include <string.h>
 #include <strings.h>
 #include <sys/stat.h>
+#include <X11/Xlib.h>
+#include <X11/keysym.h>
 
 typedef uint16_t wchar16;
 
@@ -631,7 +633,46 @@ int GetPrivateProfileSectionA(const char *section, char *out, int size, const ch
 int AllocConsole(void) { return 1; }
 int AttachConsole(int process_id) { (void)process_id; return 1; }
 int FreeConsole(void) { return 1; }
-uint16_t GetKeyState(int16_t key) { (void)key; return 0; }
+/* The X key symbols of a Windows virtual-key code that the program asks for; the count. */
+static int vk_keysyms(int vk, KeySym *ks)
+{
+    if (vk >= 'A' && vk <= 'Z') { ks[0] = XK_a + (vk - 'A'); return 1; }
+    if (vk >= '0' && vk <= '9') { ks[0] = XK_0 + (vk - '0'); return 1; }
+    switch (vk) {
+    case 0x0D: ks[0] = XK_Return; ks[1] = XK_KP_Enter; return 2;   /* VK_RETURN */
+    case 0x10: ks[0] = XK_Shift_L; ks[1] = XK_Shift_R; return 2;    /* VK_SHIFT */
+    case 0x11: ks[0] = XK_Control_L; ks[1] = XK_Control_R; return 2; /* VK_CONTROL */
+    case 0x2E: ks[0] = XK_Delete; ks[1] = XK_KP_Delete; return 2;   /* VK_DELETE */
+    }
+    return 0;
+}
+
+/* Down sets the high bit, as Windows does (0xFF80); a key that is up, or no display, gives 0. */
+uint16_t GetKeyState(int16_t key)
+{
+    static Display *d;
+    static int tried;
+    static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+    KeySym ks[2];
+    char keys[32];
+    int n = vk_keysyms(key, ks), down = 0;
+
+    pthread_mutex_lock(&lock);
+    if (!tried) {
+        tried = 1;
+        d = XOpenDisplay(NULL);
+    }
+    if (d && n) {
+        XQueryKeymap(d, keys);
+        for (int i = 0; i < n; i++) {
+            KeyCode kc = XKeysymToKeycode(d, ks[i]);
+            if (kc && (keys[kc >> 3] & (1 << (kc & 7))))
+                down = 1;
+        }
+    }
+    pthread_mutex_unlock(&lock);
+    return down ? 0xFF80 : 0;
+}
 int SetWindowTheme(void *hwnd, const wchar16 *app, const wchar16 *ids) { (void)hwnd; (void)app; (void)ids; return 0; }
 uint32_t timeBeginPeriod(uint32_t ms) { (void)ms; return 0; }
 uint32_t timeEndPeriod(uint32_t ms) { (void)ms; return 0; }

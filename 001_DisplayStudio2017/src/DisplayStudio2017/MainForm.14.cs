@@ -215,6 +215,8 @@ namespace DisplayStudio2017
 
                 displejobjekat.Name = "Objekat" + iBrojac.ToString();
                 displejobjekat.AllowDrop = true;
+                displejobjekat.FileType = CopyBufferTimeline[i].FileType;
+                displejobjekat.BrFrejmova = CopyBufferTimeline[i].BrFrejmova;
                 if (CopyBufferTimeline[i].TipElementa != "Prelaz")
                 {
 #region

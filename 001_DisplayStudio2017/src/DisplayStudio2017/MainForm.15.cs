@@ -461,11 +461,12 @@ namespace DisplayStudio2017
 					}
 					// Only the part of the media path from "\Data\" onward is stored, so the
 					// project does not depend on the install location; a path without "\Data\" is
-					// stored as an empty string.
+					// stored as an empty string. A "/" of the path (Mono) is stored as "\".
 					string value2 = "";
-					if (displejObjekat2.MediaFile.IndexOf("\\Data\\") >= 0)
+					string mediaFile = displejObjekat2.MediaFile.Replace('/', '\\');
+					if (mediaFile.IndexOf("\\Data\\") >= 0)
 					{
-						value2 = displejObjekat2.MediaFile.Substring(displejObjekat2.MediaFile.IndexOf("\\Data\\"));
+						value2 = mediaFile.Substring(mediaFile.IndexOf("\\Data\\"));
 					}
 					Utils.WritePrivateProfileString("Object" + num, "MediaFile", value2, iniFile);
 					num++;

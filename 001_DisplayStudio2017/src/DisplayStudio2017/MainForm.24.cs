@@ -179,10 +179,41 @@ namespace DisplayStudio2017
 
 
 
+        /// <summary>
+        /// Puts the objects of the paste buffer onto the open list after the object at indeks (-1:
+        /// at the start, the object count: at the end), each with its timeline label. As with an
+        /// added object, the pasted ones become the selection; the buffer is filled again with
+        /// copies of them, so the next paste adds new objects.
+        /// </summary>
         private void UradiPasteDisplejObjekata(int indeks)
         {
-
-            MessageBox.Show("Error 0xb3456d");
+            FlowLayoutPanel flp = null;
+            if (tabProject.SelectedTab == tabTimeLine)
+                flp = (FlowLayoutPanel)tabControlTimeline.TabPages[tabControlTimeline.SelectedIndex].Controls[0];
+            else if (bSekvencerMod && tabProject.SelectedTab == tabSequencer)
+                flp = (FlowLayoutPanel)tabControlSekvencer.TabPages[tabControlSekvencer.SelectedIndex].Controls[0];
+            if (flp == null || PasteBufferTimeline.Count == 0)
+                return;
+            UgasiMainLoop();
+            int pozicija = Math.Min(indeks + 1, flp.Controls.Count);
+            for (int i = 0; i < CopyBufferTimeline.Count; i++)
+                CopyBufferTimeline[i].Invalidate();
+            CopyBufferTimeline.Clear();
+            foreach (DisplejObjekat displejobjekat in PasteBufferTimeline)
+            {
+                flp.Controls.Add(displejobjekat);
+                UbaciLabeluNaVremenskuLiniju(displejobjekat);
+                if (displejobjekat.TipElementa == "SekvencerEfekat")
+                    IzmeniPozicijuLabeleNaSekvencerVremenskojLiniji(displejobjekat, pozicija);
+                else
+                    IzmeniPozicijuLabeleNaVremenskojLiniji(displejobjekat, pozicija);
+                flp.Controls.SetChildIndex(displejobjekat, pozicija++);
+                DodajDisplejObjekatuCopyBafer(displejobjekat);
+                POTimeline = displejobjekat;
+            }
+            KopirajizCopyuPasteBuffer();
+            bSaveProject = true;
+            UkljuciMainLoop();
         }
 
         //#region   prebaciUDisplayStudioMod

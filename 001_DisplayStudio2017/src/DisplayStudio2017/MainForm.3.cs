@@ -193,7 +193,7 @@ namespace DisplayStudio2017
         private void OpenProjectFromMRU(int number, string filename)
         {
             // The entry is moved to the top of the recent list first. If the file no longer
-            // exists, the same entry is then removed.
+            // exists, the same entry, now the first, is then removed.
             mruMenu.SetFirstFile(number);
             if (File.Exists(filename))
             {
@@ -206,7 +206,7 @@ namespace DisplayStudio2017
             }
             else
             {
-                mruMenu.RemoveFile(number);
+                mruMenu.RemoveFile(0);
             }
         }
 

@@ -243,6 +243,7 @@ namespace DisplayStudio2017
                     // still removed and bSaveProject is still cleared even though nothing was
                     // written.
                     zip.Save(path);
+                    mruMenu.AddFile(path);
                 }catch(Exception e)
                 {
                     MessageBox.Show("File " + path + " could not be saved.\n" + e.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -332,7 +333,7 @@ namespace DisplayStudio2017
             {
                 loadFiles(folder.Path, folder.Type);
             }
-         
+            mruMenu.AddFile(fileName);
         }
         
         //novi statički text debug

@@ -19,7 +19,8 @@ namespace DisplayStudio2017
         private void sil_MouseMove(object sender, MouseEventArgs e)
         {
             //da bi razlikovao pomeranje misa od drag and drop
-            if (e.Button == MouseButtons.Left && e.Clicks == 0)
+            // (a move has no click count on Windows; Mono gives it the last press's count, 1)
+            if (e.Button == MouseButtons.Left && e.Clicks <= 1)
             {
                 // A MouseMove can be raised again at the same point, and returning here keeps the
                 // selection from being toggled twice for one position.
@@ -233,6 +234,8 @@ namespace DisplayStudio2017
                                                                         SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
                     }
                 }
+                // The selected files are dragged in the format that a list reads on the drop.
+                flFiles.DoDragDrop(new DataObject("System.Collections.Generic.List(Of DisplayStudio2017.DMVFile)", CopyBufferDMVFile), DragDropEffects.Copy);
             }
         }
 

@@ -831,14 +831,14 @@ namespace DisplayStudio2017
                 r.SetValue("delSubkey", menuClearRegistryOnExit.Checked ? 1 : 0);
                 r.Close();
             }
+            // The list is written first, so that clearing on exit deletes it.
+            mruMenu.SaveToRegistry();
             if (menuClearRegistryOnExit.Checked)
             {
                 r = Registry.CurrentUser;
-                // Passing false means a missing MRU key raises no error. The deletion happens
-                // before SaveToRegistry runs.
+                // Passing false means a missing MRU key raises no error.
                 r.DeleteSubKey(@mruRegKey + "\\MRU", false);
             }
-            mruMenu.SaveToRegistry();
         }
     }
 
