@@ -645,8 +645,9 @@ namespace DisplayStudio2017
                         // only after an object has actually been added in this drop.
                         if (bPripremiZaAzuriranje)
                         {
+                            // The label, added last, goes where the object was put.
                             UbaciLabeluNaVremenskuLiniju(poDO);
-                            IzmeniPozicijuLabeleNaVremenskojLiniji(poDO, index);
+                            flpDisplejVremenskaLinija.Controls.SetChildIndex(flpDisplejVremenskaLinija.Controls[flpDisplejVremenskaLinija.Controls.Count - 1], index);
                             OtvoriProperties(poDO);
                         }
                     }
