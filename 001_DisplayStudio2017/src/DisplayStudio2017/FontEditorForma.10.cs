@@ -509,8 +509,8 @@ namespace DisplayStudio2017
         }
 
         /// <summary>
-        /// Imports a font file into the application folder, registers it in every list and selects
-        /// it in the first panel. The main window's library is then rebuilt.
+        /// Imports a font file into the library's font folder, registers it in every list and
+        /// selects it in the first panel. The main window's library is then rebuilt.
         /// </summary>
         private void importDntFontToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -545,37 +545,10 @@ namespace DisplayStudio2017
 
                 // The folder is remembered before copying, so it is kept even if the copy fails.
                 Zadnjifolder = Path.GetDirectoryName(oPDF.FileName);
-                string sNovoIme = oPDF.FileName;
-                // Keeps only the file name after the last backslash.
-                int iDuzinaPondera = sNovoIme.LastIndexOf(@"\");
-                sNovoIme = sNovoIme.Substring(iDuzinaPondera + 1);
 
-                // The prefix is the current font count padded to three digits, for example 7 →
-                // "007". It puts the new file after the existing ones and separates imports of the
-                // same name. File.Copy throws if the target file already exists.
-                string prefix = sFontovi.Count.ToString().PadLeft(3, '0');
-                string sImeFonta = sAppFolder + prefix + sNovoIme;
-
-                File.Copy(oPDF.FileName, sImeFonta);
-
-                //Prosiriti u potpunosti font listu
-                sFontovi.Add(prefix + sNovoIme);
-
-                //Odrediti enkoding fonta
-                iFontEncodings.Add(MainForm.OdrediEnkodingFonta(sImeFonta));
-
-                // The name lists, the encoding list and the byte arrays are indexed by the same
-                // font number. They must grow together and in this order, so index Count − 1 is
-                // the new font everywhere.
-                DodajFontuNiz(prefix + sNovoIme);
-
-                iDuzinaPondera = sNovoIme.LastIndexOf(".dnt");
-                sNovoIme = sNovoIme.Substring(0, iDuzinaPondera);
-
-                //radi automatsko prosirenje valuesa comboboxa
-                cmbFont.Items.Add(sNovoIme);
-                // Both combo boxes list every font, so the indexes stay the same in both panels.
-                cmbFont2.Items.Add(sNovoIme);
+                // The font joins the library's font folder and becomes the last entry of every
+                // list here, so index Count − 1 is the new font everywhere.
+                DodajFontuBiblioteku(sFontovi.Count, oPDF.FileName);
 
                 // Comparing fonts needs at least two fonts.
                 if (cmbFont.Items.Count > 1)
@@ -648,29 +621,7 @@ namespace DisplayStudio2017
                 this.Cursor = Cursors.WaitCursor;
 
                 Zadnjifolder = Path.GetDirectoryName(oPDF.FileName);
-                string sNovoIme = oPDF.FileName;
-                int iDuzinaPondera = sNovoIme.LastIndexOf(@"\");
-                sNovoIme = sNovoIme.Substring(iDuzinaPondera + 1);
-
-                string prefix = sFontovi.Count.ToString().PadLeft(3, '0');
-                string sImeFonta = sAppFolder + prefix + sNovoIme;
-
-                File.Copy(oPDF.FileName, sImeFonta);
-
-                //Prosiriti u potpunosti font listu
-                sFontovi.Add(prefix + sNovoIme);
-
-                //Odrediti enkoding fonta
-                iFontEncodings.Add(MainForm.OdrediEnkodingFonta(sImeFonta));
-
-                DodajFontuNiz(prefix + sNovoIme);
-
-                iDuzinaPondera = sNovoIme.LastIndexOf(".dnt");
-                sNovoIme = sNovoIme.Substring(0, iDuzinaPondera);
-
-                //radi automatsko prosirenje valuesa comboboxa
-                cmbFont.Items.Add(sNovoIme);
-                cmbFont2.Items.Add(sNovoIme);
+                DodajFontuBiblioteku(sFontovi.Count, oPDF.FileName);
                 iRbrFonta2 = (cmbFont2.Items.Count - 1);
                 cmbFont2.SelectedIndex = iRbrFonta2;
 

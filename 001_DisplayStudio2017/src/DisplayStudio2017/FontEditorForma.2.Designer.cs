@@ -550,6 +550,25 @@ namespace DisplayStudio2017
             }
             return bSlovo;
         }
+        /// <summary>
+        /// Compare fonts shows the second font's pane beside the first and hides it again. The
+        /// first time, the pane's character tiles and drawing list are made and it opens on a font
+        /// other than the first pane's, at the space character.
+        /// </summary>
+        private void CompareFontsToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
+        {
+            if (CompareFontsToolStripMenuItem.Checked && bPrviPutCompareFontsChecked)
+            {
+                bPrviPutCompareFontsChecked = false;
+                DodajObjekte2();
+                displayobjects2 = new System.Collections.Generic.List<DisplayObject>();
+                iRbrKaraktera2 = 32;
+                cmbFont2.SelectedIndex = cmbFont.SelectedIndex == 0 ? 1 : 0;
+            }
+            panelFont2.Visible = CompareFontsToolStripMenuItem.Checked;
+            Width += panelFont2.Visible ? panelFont2.Width : -panelFont2.Width;
+        }
+
         #region scroll
         private void scrollFontsSimultaneouslyToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
         {

@@ -146,6 +146,9 @@ namespace DisplayStudio2017
 
                 SizeF s;
                 s = grafika.MeasureString(sKarakter, fontTrenutni);
+                // Some characters (the soft hyphen, 173) can measure 0 wide, and a bitmap needs a
+                // width of at least 1.
+                s.Width = Math.Max(s.Width, 1);
                 RectangleF r = new RectangleF(new PointF(0, 0), s);
                 // The bitmap is the measured glyph size scaled by iRazmak, so each font pixel
                 // becomes an iRazmak × iRazmak block.
@@ -233,6 +236,7 @@ namespace DisplayStudio2017
 
                 SizeF s;
                 s = grafika2.MeasureString(sKarakter, fontTrenutni);
+                s.Width = Math.Max(s.Width, 1);
                 RectangleF r = new RectangleF(new PointF(0, 0), s);
                 pb.Image = new Bitmap(Rectangle.Round(r).Width * iRazmak2, Rectangle.Round(r).Height * iRazmak2);
 

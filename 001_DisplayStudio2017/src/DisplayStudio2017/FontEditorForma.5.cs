@@ -44,9 +44,11 @@ namespace DisplayStudio2017
                 g.DrawString(sKarakter, fontTrenutni, new SolidBrush(Color.White), 0, 0); // Rastojanje piksela od gornjeg ruba. Horizontalno se pomera u fje
             }
                         
-            // Cloning to 24bpp fixes the layout at 3 bytes per pixel, in B, G, R order. Every
-            // offset below depends on that.
-            Bitmap bmpPlatno = bmpZaTMA.Clone(new Rectangle(0, 0, bmpZaTMA.Width, bmpZaTMA.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            // A 24bpp copy fixes the layout at 3 bytes per pixel, in B, G, R order. Every offset
+            // below depends on that. Mono's Clone keeps 32 bits a pixel whatever format is asked,
+            // so the copy is drawn, as in CrtajTekstPanel.
+            Bitmap bmpPlatno = new Bitmap(bmpZaTMA.Width, bmpZaTMA.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            using (Graphics gPlatno = Graphics.FromImage(bmpPlatno)) gPlatno.DrawImageUnscaled(bmpZaTMA, 0, 0);
 
             ms2 = new MemoryStream();
             bmpPlatno.Save(ms2, System.Drawing.Imaging.ImageFormat.Bmp);

@@ -724,6 +724,9 @@ namespace DisplayStudio2017
 
         public void CrtajDNTFont(int iVertikala, int iHorizontala)
         {
+            // As in CrtajDNTFont2, nothing is drawn while cmbFont has no selection, as when the
+            // selected font is deleted.
+            if (cmbFont.SelectedIndex < 0) return;
             // The two panels must show different fonts. A matching choice is reverted to the last
             // accepted index and rejected with a warning.
             if (cmbFont.SelectedIndex == cmbFont2.SelectedIndex)

@@ -465,6 +465,9 @@ namespace DisplayStudio2017
 				FileStream fs = new FileStream(sFontPath, FileMode.Create, FileAccess.Write);
 				fs.Write(bFontBajtovi[iRbrFonta], 0, bFontBajtovi[iRbrFonta].Length);
 				fs.Close();
+				// A font drawn from a Windows font has no library file yet: it joins the library
+				// as an imported font does.
+				if (iRbrFonta >= fontFajlovi.Length) DodajFontuBiblioteku(iRbrFonta, sFontPath);
 				ZapamtiFontove();
 				
 				// The main loop is stopped while the library lists are rebuilt, and restarted only
@@ -506,6 +509,7 @@ namespace DisplayStudio2017
 				FileStream fs = new FileStream(sFontPath, FileMode.Create, FileAccess.Write);
 				fs.Write(bFontBajtovi[iRbrFonta2], 0, bFontBajtovi[iRbrFonta2].Length);
 				fs.Close();
+				if (iRbrFonta2 >= fontFajlovi.Length) DodajFontuBiblioteku(iRbrFonta2, sFontPath);
 				ZapamtiFontove();
 				
 				mainform.UgasiMainLoop(); //ugasi main loop
@@ -579,22 +583,9 @@ namespace DisplayStudio2017
 					fs.Write(bFontBajtovi[iRbrFonta], 0, bFontBajtovi[iRbrFonta].Length);
 					fs.Close();
 				
-					int k = sFontPath.LastIndexOf("\\");
-					sFontPath = sFontPath.Substring(k+1);
-					// sFontovi, iFontEncodings and bFontBajtovi are parallel lists and must grow
-					// together in the same order.
-					sFontovi.Add(sFontPath);
-					// The copy inherits the encoding of the font it was saved from.
-					iFontEncodings.Add(iFontEncodings[iRbrFonta]);
-					
-					DodajFontuNiz(sFontPath);					
-				
-					k = sFontPath.LastIndexOf(".dnt");
-					// The combo entry drops the 3-digit prefix and ".dnt". "005Name.dnt" shows as
-					// "Name".
-					sFontPath = sFontPath.Substring(3, k-3);
-					cmbFont.Items.Add(sFontPath);
-					cmbFont2.Items.Add(sFontPath);
+					// The copy, with the encoding of the font it was saved from, joins the
+					// library's font folder and becomes the last entry of every list here.
+					DodajFontuBiblioteku(sFontovi.Count, sFontPath);
 					// Comparing needs at least two fonts.
 					if(cmbFont.Items.Count>1)CompareFontsToolStripMenuItem.Enabled=true;
 			
@@ -645,17 +636,7 @@ namespace DisplayStudio2017
 					fs.Write(bFontBajtovi[iRbrFonta2], 0, bFontBajtovi[iRbrFonta2].Length);
 					fs.Close();
 				
-					int k = sFontPath.LastIndexOf("\\");
-					sFontPath = sFontPath.Substring(k+1);
-					sFontovi.Add(sFontPath);
-					iFontEncodings.Add(iFontEncodings[iRbrFonta2]);
-					
-					DodajFontuNiz(sFontPath);					
-				
-					k = sFontPath.LastIndexOf(".dnt");
-					sFontPath = sFontPath.Substring(3, k-3);
-					cmbFont.Items.Add(sFontPath);
-					cmbFont2.Items.Add(sFontPath);
+					DodajFontuBiblioteku(sFontovi.Count, sFontPath);
 			
 					mainform.UgasiMainLoop(); //ugasi main loop
 				
@@ -786,6 +767,50 @@ namespace DisplayStudio2017
 					fInfo.MoveTo(FilepathNew);
 				}
 			}
+
+			/// <summary>
+			/// Adds a .dnt font file to the library's font folder as the Files tab adds one, last
+			/// in order.txt, and makes font iRbr of this form that library font: a new entry at
+			/// the end of every list, or the entry of a font drawn from a Windows font.
+			/// </summary>
+			private void DodajFontuBiblioteku(int iRbr, string sDntFajl)
+			{
+				mainform.addFiles(new[] { sDntFajl }, mainform.getFolderOfType(DMVFile.FILETYPE_FONT));
+				fontFajlovi = mainform.getFiles(mainform.sPutanjaFontovi, DMVFile.FILETYPE_FONT);
+				DMVFile novi = fontFajlovi[fontFajlovi.Length - 1];
+				if (iRbr == sFontovi.Count)
+				{
+					sFontovi.Add(null); iFontEncodings.Add(0); bFontBajtovi.Add(null);
+					cmbFont.Items.Add(novi.Name);
+					cmbFont2.Items.Add(novi.Name);
+				}
+				sFontovi[iRbr] = novi.Name;
+				iFontEncodings[iRbr] = novi.FontEncoding;
+				bFontBajtovi[iRbr] = DMVFile.removePrefixAndSuffix(File.ReadAllBytes(novi.Path));
+			}
+
+			/// <summary>
+			/// Gives the library file of font iRbr, the file Save writes, the name sNovoIme, or
+			/// deletes it when sNovoIme is null, and changes or takes out its line in order.txt.
+			/// </summary>
+			private void IzmeniFontuBiblioteci(int iRbr, string sNovoIme)
+			{
+				DMVFile font = fontFajlovi[iRbr];
+				string sOrder = Path.Combine(mainform.sPutanjaFontovi, "order.txt");
+				List<string> linije = new List<string>(File.ReadAllLines(sOrder));
+				if (sNovoIme == null)
+				{
+					linije.RemoveAt(font.Index);
+					File.Delete(font.Path);
+				}
+				else
+				{
+					linije[font.Index] = sNovoIme;
+					FileRename(font.Path, Path.Combine(mainform.sPutanjaFontovi, sNovoIme));
+				}
+				File.WriteAllLines(sOrder, linije.ToArray());
+				fontFajlovi = mainform.getFiles(mainform.sPutanjaFontovi, DMVFile.FILETYPE_FONT);
+			}
 	        void renameCurrentFontToolStripMenuItem_Click(object sender, System.EventArgs e)
 	        {
 				SaveAsNewRenameDialog dlg = new SaveAsNewRenameDialog();
@@ -796,14 +821,13 @@ namespace DisplayStudio2017
 
 			    if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 	            {
-					// The 3-digit number prefix is kept so the font's position and ordering stay
-					// the same. Only the name part changes.
-					string brojFonta = sFontovi[iRbrFonta].Substring(0,3);
-					
-					// sNovoImeFonta is read here rather than from the dialog text box.
-					FileRename(sAppFolder+sFontovi[iRbrFonta], sAppFolder+brojFonta+sNovoImeFonta+".dnt");
+					// The library file and its line in order.txt take the new name, so the font
+					// keeps its place. sNovoImeFonta is read here rather than from the dialog text
+					// box.
+					string sNovoIme = sNovoImeFonta + Path.GetExtension(sFontovi[iRbrFonta]);
+					IzmeniFontuBiblioteci(iRbrFonta, sNovoIme);
 
-					sFontovi[iRbrFonta] = brojFonta+sNovoImeFonta;
+					sFontovi[iRbrFonta] = sNovoIme;
 					
 					// Both combos list the same fonts in the same order, so one index addresses
 					// both.
@@ -814,6 +838,7 @@ namespace DisplayStudio2017
 					mainform.UgasiMainLoop(); //ugasi main loop
 				
 					mainform.UcitajBiblioteku();
+					mainform.flpLibrary.Controls.Clear();
 					mainform.UbaciSlikeuListu();
 					mainform.UbaciAnimacijeuListu();
 					mainform.UbaciUgradjenePrelazeuListu();
@@ -842,11 +867,10 @@ namespace DisplayStudio2017
 				
 	            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 	            {
-					string brojFonta = sFontovi[iRbrFonta2].Substring(0,3);
-					
-					FileRename(sAppFolder+sFontovi[iRbrFonta2], sAppFolder+brojFonta+sNovoImeFonta+".dnt");
+					string sNovoIme = sNovoImeFonta + Path.GetExtension(sFontovi[iRbrFonta2]);
+					IzmeniFontuBiblioteci(iRbrFonta2, sNovoIme);
 
-					sFontovi[iRbrFonta2] = brojFonta+sNovoImeFonta;
+					sFontovi[iRbrFonta2] = sNovoIme;
 					
 					cmbFont.Items[iRbrFonta2] = sNovoImeFonta;
 					cmbFont2.Items[iRbrFonta2] = sNovoImeFonta;
@@ -874,13 +898,13 @@ namespace DisplayStudio2017
 
 	        void deleteCurrentFontToolStripMenuItem_Click(object sender, System.EventArgs e)
 	        {
-				// Deleting the file, the combo entries and the list entries only happens if the
-				// file exists. Otherwise nothing changes.
-				string sFontPath = sAppFolder+sFontovi[iRbrFonta];
+				// Deleting the library file, its line in order.txt, the combo entries and the list
+				// entries only happens if the file exists. Otherwise nothing changes.
+				string sFontPath = fontFajlovi[iRbrFonta].Path;
 				
 				if (File.Exists(sFontPath))
 				{
-				    File.Delete(sFontPath);
+				    IzmeniFontuBiblioteci(iRbrFonta, null);
 					
 					cmbFont.Items.RemoveAt(iRbrFonta);
 					cmbFont2.Items.RemoveAt(iRbrFonta);
@@ -893,15 +917,6 @@ namespace DisplayStudio2017
 						cmbFont2.SelectedIndex=-1;
 					}
 					sFontovi.RemoveAt(iRbrFonta);
-					// The fonts after the deleted one are renumbered so the prefixes stay
-					// contiguous with their list index. After "002" is deleted, "003Foo.dnt"
-					// becomes "002Foo.dnt". Going upward is safe because each target number was
-					// just freed.
-					for(int i = iRbrFonta; i<sFontovi.Count;i++)
-					{
-						FileRename(sAppFolder+sFontovi[i], sAppFolder+i.ToString().PadLeft(3,'0')+sFontovi[i].Substring(3));
-						sFontovi[i]=i.ToString().PadLeft(3,'0')+sFontovi[i].Substring(3);
-					}
 
 					// The parallel lists are trimmed at the same index as sFontovi.
 					iFontEncodings.RemoveAt(iRbrFonta);
@@ -927,6 +942,7 @@ namespace DisplayStudio2017
 					mainform.UgasiMainLoop(); //ugasi main loop
 				
 					mainform.UcitajBiblioteku();
+					mainform.flpLibrary.Controls.Clear();
 					mainform.UbaciSlikeuListu();
 					mainform.UbaciAnimacijeuListu();
 					mainform.UbaciUgradjenePrelazeuListu();
@@ -953,11 +969,11 @@ namespace DisplayStudio2017
 	        /// </summary>
 	        void deleteCurrentFontToolStripMenuItem2_Click(object sender, System.EventArgs e)
 	        {
-					string sFontPath = sAppFolder+sFontovi[iRbrFonta2];
+					string sFontPath = fontFajlovi[iRbrFonta2].Path;
 				
 				if (File.Exists(sFontPath))
 				{
-				    File.Delete(sFontPath);
+				    IzmeniFontuBiblioteci(iRbrFonta2, null);
 					
 					cmbFont.Items.RemoveAt(iRbrFonta2);
 					cmbFont2.Items.RemoveAt(iRbrFonta2);
@@ -968,11 +984,6 @@ namespace DisplayStudio2017
 						cmbFont2.SelectedIndex=-1;
 					}
 					sFontovi.RemoveAt(iRbrFonta2);
-					for(int i = iRbrFonta2; i<sFontovi.Count;i++)
-					{
-						FileRename(sAppFolder+sFontovi[i], sAppFolder+i.ToString().PadLeft(3,'0')+sFontovi[i].Substring(3));
-						sFontovi[i]=i.ToString().PadLeft(3,'0')+sFontovi[i].Substring(3);
-					}
 
 					iFontEncodings.RemoveAt(iRbrFonta2);
 					bFontBajtovi.RemoveAt(iRbrFonta2);

@@ -611,6 +611,7 @@ namespace DisplayStudio2017
             this.ImportDntFontToolStripMenuItem2.Click += new System.EventHandler(this.importDntFontToolStripMenuItem2_Click);
             this.ImportWindowsFontToolStripMenuItem2.Click += new System.EventHandler(this.btnCrtajWindowsFont2_Click);
             this.ExportDntFontToolStripMenuItem2.Click += new System.EventHandler(this.exportDntFontToolStripMenuItem2_Click);
+            this.CompareFontsToolStripMenuItem.CheckedChanged += new System.EventHandler(this.CompareFontsToolStripMenuItem_CheckedChanged);
             this.scrollFontsSimultaneouslyToolStripMenuItem.CheckedChanged += new System.EventHandler(this.scrollFontsSimultaneouslyToolStripMenuItem_CheckedChanged);
             this.exitToolStripMenuItem.Click += new System.EventHandler(this.exitToolStripMenuItem_Click);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FontEditorForma_FormClosing);

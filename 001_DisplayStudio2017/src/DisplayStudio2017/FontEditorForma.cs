@@ -205,7 +205,7 @@ namespace DisplayStudio2017
             Prevedi();
 
             DodajObjekte();
-            sAppFolder = Utils.DATA_FOLDER + "\\Fonts\\";
+            sAppFolder = Path.Combine(Utils.DATA_FOLDER, "Fonts") + Path.DirectorySeparatorChar;
             displayobjects = new List<DisplayObject>();
             iSirinaFLPKarakteriPodesavanja = flpKarakteriPodesavanja.Width;
             iVisinaFLPKarakteriPodesavanja = flpKarakteriPodesavanja.Height;

@@ -533,9 +533,20 @@ namespace DisplayStudio2017
 
         }
 
+        /// <summary>
+        /// The menu acts on the selected library item (POLibrary): the editor that fits its type is
+        /// offered, TRS for media and the floating entries for pictures, and TRS and Floating are
+        /// checked as that item is set.
+        /// </summary>
         private void cmsLibrary_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            MessageBox.Show("Error 0x04");
+            string sTip = POLibrary == null ? "" : POLibrary.TipElementa;
+            bool bMedij = sTip == "Slika" || sTip == "Animacija" || sTip == "Prelaz";
+            tsmEditFont.Visible = sTip == "Font";
+            tsmEditMedia.Visible = toolStripSeparator8.Visible = tRSToolStripMenuItem.Visible = bMedij;
+            tRSToolStripMenuItem.Checked = bMedij && POLibrary.TRS;
+            floatingToolStripMenuItem.Visible = floatingDimensionsToolStripMenuItem.Visible = floatingPositionToolStripMenuItem.Visible = sTip == "Slika";
+            floatingToolStripMenuItem.Checked = sTip == "Slika" && POLibrary.IsFloating;
         }
 
         /// <summary>

@@ -866,9 +866,23 @@ namespace DisplayStudio2017
         {
         }
 
+        /// <summary>
+        /// Runs after UcitajFontove has read the library's fonts again. The objects on the lists
+        /// name their font by FontFile: a text object takes that font's new index, and a font
+        /// object takes its encoding. An object whose font is not in the library keeps its values.
+        /// </summary>
         public void ReindeksiranjeFontovauTekstObjektimaiIzmenaEnkodingaFontovauFontObjektima()
         {
-            MessageBox.Show("Error 0x12FCB44");
+            for (int j = 0; j < tabControlTimeline.TabPages.Count; j++)
+            {
+                foreach (DisplejObjekat dobj in tabControlTimeline.TabPages[j].Controls[0].Controls.OfType<DisplejObjekat>())
+                {
+                    int i = sFontovi.FindIndex(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileNameWithoutExtension(dobj.FontFile));
+                    if (i < 0) continue;
+                    if (dobj.TipElementa == "Tekst") dobj.FontIndex = i;
+                    if (dobj.TipElementa == "Font") dobj.FontEncoding = iFontEncodings[i];
+                }
+            }
         }
 
         private void tabProject_SelectedIndexChanged(object sender, EventArgs e)

@@ -87,7 +87,7 @@ namespace DisplayStudio2017
         /*
          * Add File to current Directory
          */
-        private void addFiles(string[] files, DMVFolder folder)
+        internal void addFiles(string[] files, DMVFolder folder)
         {
             // The extension is the folder type padded to three digits, e.g. type 4 gives ".t004"
             // and type 22 gives ".t022".
@@ -139,6 +139,12 @@ namespace DisplayStudio2017
             // order.txt is updated before the reload so the new files appear in the listed order.
             appendToOrderTxt(folder.Path, fileList.ToArray());
             loadFiles(folder.Path, folder.Type);
+            // Added fonts join the library's font list at once, where the font editor reads them.
+            if (DMVFile.isFont(folder.Type))
+            {
+                UcitajFontove();
+                UbaciFontoveuListu();
+            }
         }
 
         private void MyFunction(string file, int tip)
@@ -319,6 +325,7 @@ namespace DisplayStudio2017
             // Fonts are loaded before the ini is read so that font references in the project can
             // resolve against the copied font files.
             UcitajFontove();
+            UbaciFontoveuListu();
             OpenProjectFromIni(tempPath+"\\conf\\conf.ini", false);
 
 

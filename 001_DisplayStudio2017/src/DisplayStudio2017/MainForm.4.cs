@@ -208,16 +208,12 @@ namespace DisplayStudio2017
             for (int i = 0; i < iBrojFontova; i++)
             {
                 // The legacy copy keeps the listed file's base name with a .dnt extension. It is
-                // written only when missing, so a changed source font is not re-extracted until
-                // the old .dnt is deleted.
+                // written again each time, so it follows the font as the editor saves it.
                 var sFontFileName = Path.GetFileNameWithoutExtension(fajloviFontovi[i].FullName) + ".dnt";
                 var sFontFileNameLegacy = Path.Combine(sPutanjaFontoviLegacy, sFontFileName);
-                if (!File.Exists(sFontFileNameLegacy))
-                {
-                    var scriptCode = new byte[0];
-                    var fontCode = DMVFile.removeFAT(File.ReadAllBytes(fajloviFontovi[i].FullName), out scriptCode);
-                    File.WriteAllBytes(sFontFileNameLegacy, fontCode);
-                }
+                var scriptCode = new byte[0];
+                var fontCode = DMVFile.removeFAT(File.ReadAllBytes(fajloviFontovi[i].FullName), out scriptCode);
+                File.WriteAllBytes(sFontFileNameLegacy, fontCode);
                 sFontovi.Add(sFontFileName);
                 iFontEncodings.Add(OdrediEnkodingFonta(sFontFileNameLegacy));
                 iFontEncodingsFlpFonts.Add(OdrediEnkodingFonta(sFontFileNameLegacy));
@@ -262,14 +258,16 @@ namespace DisplayStudio2017
 				//simetricni font
 				i = (sirina - 1) / 8 + 1;
 				// A fixed-width font has a 2-byte header, 224 glyphs of visina rows each i bytes
-				// wide, and a 2-byte big-endian code-page trailer. For width 10 and height 16, i
-				// is 2 and the length is 2+224*16*2+2 = 7172. Any other length keeps the default
+				// wide, and a 2-byte big-endian code-page trailer, which the library's import
+				// follows with a 2-byte size. For width 10 and height 16, i is 2 and the length is
+				// 2+224*16*2+2 = 7172, or 7174 with the size. Any other length keeps the default
 				// 1252.
-				if (bajti.Length == 2 + 224 * visina * i + 2)
+				int iKraj = 2 + 224 * visina * i;
+				if (bajti.Length == iKraj + 2 || bajti.Length == iKraj + 4)
 				{
-					// The last two bytes hold the encoding high byte first, so 0x04 0xE4 gives
-					// 1252.
-					iEncoding = bajti[bajti.Length - 2] * 256 + bajti[bajti.Length - 1];
+					// The two bytes after the glyphs hold the encoding high byte first, so 0x04
+					// 0xE4 gives 1252.
+					iEncoding = bajti[iKraj] * 256 + bajti[iKraj + 1];
 				}
 			}
 			else
@@ -281,9 +279,10 @@ namespace DisplayStudio2017
 					// check. A width of exactly 0 keeps i = 1.
 					i = sirina - 128 + 1;
 				}
-				if (bajti.Length == 2 + 224 * (visina * i + 1) + 2)
+				int iKraj = 2 + 224 * (visina * i + 1);
+				if (bajti.Length == iKraj + 2 || bajti.Length == iKraj + 4)
 				{
-					iEncoding = bajti[bajti.Length - 2] * 256 + bajti[bajti.Length - 1];
+					iEncoding = bajti[iKraj] * 256 + bajti[iKraj + 1];
 				}
 
 			}
@@ -294,6 +293,9 @@ namespace DisplayStudio2017
 
 		public void UbaciFontoveuListu()
 		{
+            // Fonts listed before give way to the ones just read, so a reload lists each font once.
+            foreach (LibraryObjekat stari in flpLibrary.Controls.OfType<LibraryObjekat>().Where(lo => lo.TipElementa == "Font").ToList())
+                flpLibrary.Controls.Remove(stari);
             for (int i = 0; i < iBrojFontova; i++)
             {
                 LibraryObjekat font = new LibraryObjekat();

@@ -128,7 +128,7 @@ namespace DisplayStudio2017
             UkljuciMainLoop();
         }
 
-        private DMVFolder getFolderOfType(int type)
+        internal DMVFolder getFolderOfType(int type)
         {
             return flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == type).FirstOrDefault();
         }
