@@ -15,18 +15,13 @@ namespace DisplayStudio.Tests
     /// </summary>
     public class FontTests
     {
-        static string TempFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
+        static readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N"))).FullName;
 
         /// <summary>
         /// A fixed-width .dnt font as the import reads it: width, height, 224 glyphs of one row of
         /// bytes each, and the code page high byte first when there is one.
         /// </summary>
-        static string Dnt(string dir, string name, int width, int height, int codePage)
+        static string Dnt(string name, int width, int height, int codePage)
         {
             int glyphs = 2 + 224 * height * ((width - 1) / 8 + 1);
             byte[] font = new byte[glyphs + (codePage > 0 ? 2 : 0)];
@@ -147,14 +142,13 @@ namespace DisplayStudio.Tests
         [Fact]
         public void ImportedFontsAndAnOpenedProjectsFontsReachTheFontEditor()
         {
-            string dir = TempFolder();
-            string project = Path.Combine(dir, "fonts.ddsx");
+            string project = Path.Combine(dir, Guid.NewGuid().ToString("N") + ".ddsx");
             string[] names = null;
             int encoding = 0;
             MainForm form = Start.MainForm();
             try
             {
-                AddFonts(form, Dnt(dir, "Latin8x8", 8, 8, 1250), Dnt(dir, "Narrow6x10", 6, 10, 0));
+                AddFonts(form, Dnt("Latin8x8", 8, 8, 1250), Dnt("Narrow6x10", 6, 10, 0));
                 Assert.Equal(new[] { 1250, 1252 }, Start.Get<FlowLayoutPanel>(form, "flpLibrary").Controls.OfType<LibraryObjekat>()
                     .Where(l => l.TipElementa == "Font").Select(l => l.FontEncoding));
                 InFontEditor(form, fef =>
@@ -188,11 +182,10 @@ namespace DisplayStudio.Tests
         [Fact]
         public void SavedFontGivesTextAndFontObjectsItsIndexAndNewEncoding()
         {
-            string dir = TempFolder();
             MainForm form = Start.MainForm();
             try
             {
-                AddFonts(form, Dnt(dir, "Latin8x8", 8, 8, 1250), Dnt(dir, "Narrow6x10", 6, 10, 1251));
+                AddFonts(form, Dnt("Latin8x8", 8, 8, 1250), Dnt("Narrow6x10", 6, 10, 1251));
                 FlowLayoutPanel list = Start.Get<FlowLayoutPanel>(form, "flpMainList");
                 DisplejObjekat text = new DisplejObjekat { TipElementa = "Tekst", FontFile = "Narrow6x10.dnt", FontIndex = 0 };
                 DisplejObjekat font = new DisplejObjekat { TipElementa = "Font", FontFile = "Narrow6x10.t004", FontEncoding = 1251 };
@@ -219,11 +212,10 @@ namespace DisplayStudio.Tests
         [Fact]
         public void SaveAsNewRenameAndDeleteChangeTheLibrarysFontFolder()
         {
-            string dir = TempFolder();
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder fonts = AddFonts(form, Dnt(dir, "Latin8x8", 8, 8, 1250), Dnt(dir, "Narrow6x10", 6, 10, 1251));
+                DMVFolder fonts = AddFonts(form, Dnt("Latin8x8", 8, 8, 1250), Dnt("Narrow6x10", 6, 10, 1251));
                 string[] afterSave = null, afterRename = null;
                 InFontEditor(form, fef => Start.Call(fef, "saveAsToolStripMenuItem_Click", fef, EventArgs.Empty), "Kopija");
                 afterSave = Order(fonts);
@@ -256,11 +248,10 @@ namespace DisplayStudio.Tests
         [Fact]
         public void WindowsFontIsDrawnIntoANewLibraryFont()
         {
-            string dir = TempFolder();
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder fonts = AddFonts(form, Dnt(dir, "Latin8x8", 8, 8, 1250));
+                DMVFolder fonts = AddFonts(form, Dnt("Latin8x8", 8, 8, 1250));
                 var shown = InFontEditor(form, fef => Start.Call(fef, "btnCrtajWindowsFont_Click", fef, EventArgs.Empty));
 
                 Assert.Contains(shown, s => s.StartsWith("FontEncodingDialog"));
@@ -282,11 +273,10 @@ namespace DisplayStudio.Tests
         [Fact]
         public void CompareFontsShowsTheSecondFontBesideTheFirst()
         {
-            string dir = TempFolder();
             MainForm form = Start.MainForm();
             try
             {
-                AddFonts(form, Dnt(dir, "Latin8x8", 8, 8, 1250), Dnt(dir, "Narrow6x10", 6, 10, 1251));
+                AddFonts(form, Dnt("Latin8x8", 8, 8, 1250), Dnt("Narrow6x10", 6, 10, 1251));
                 var seen = new List<string>();
                 InFontEditor(form, fef =>
                 {
