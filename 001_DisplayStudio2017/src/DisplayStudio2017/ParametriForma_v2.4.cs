@@ -422,13 +422,13 @@ namespace DisplayStudio2017
             uptabelef.sExcelFajl = ExcelFajl;
 
             uptabelef.cmbTabelaUredjaj.Items.Clear();
-            for (int i = 0; i < parametri.UkupnoParametara(); i++)
+            foreach (Parametar_v2 p in parametriV2.ParamList)
             {
-                if (parametri.parametar[i].Ime.Contains("Table:"))
+                if (p.Name.StartsWith("Table:") || p.Name.StartsWith("Table-"))
                 {
                     // Removes the first six characters, which is the length of "Table:", leaving
-                    // the table name for the combo box.
-                    uptabelef.cmbTabelaUredjaj.Items.Add(parametri.parametar[i].Ime.Substring(6));
+                    // the table name for the combo box, as UpisTabele finds it on the device.
+                    uptabelef.cmbTabelaUredjaj.Items.Add(p.Name.Substring(6));
                 }
             }
             if (uptabelef.cmbTabelaUredjaj.Items.Count > 0)

@@ -5,6 +5,7 @@ namespace DisplayStudio2017
         private System.Windows.Forms.ToolStripMenuItem encodingToolStripMenuItem;
         private System.Windows.Forms.FlowLayoutPanel flpSearch;
         private System.Windows.Forms.TableLayoutPanel tlpParameter;
+        private System.Windows.Forms.Button btnWriteTable;
 
         /// <summary>
         /// Builds the form: the menu, the search row, the parameter tree (tlvParameters, whose
@@ -41,6 +42,7 @@ namespace DisplayStudio2017
             this.btnSetValue = new System.Windows.Forms.Button();
             this.btnRefresh = new System.Windows.Forms.Button();
             this.btnViewTable = new System.Windows.Forms.Button();
+            this.btnWriteTable = new System.Windows.Forms.Button();
             this.btnClose = new System.Windows.Forms.Button();
             this.menuStrip1.SuspendLayout();
             this.flpSearch.SuspendLayout();
@@ -118,6 +120,7 @@ namespace DisplayStudio2017
             this.tlpParameter.Controls.Add(this.btnSetValue, 0, 2);
             this.tlpParameter.Controls.Add(this.btnRefresh, 1, 2);
             this.tlpParameter.Controls.Add(this.btnViewTable, 2, 2);
+            this.tlpParameter.Controls.Add(this.btnWriteTable, 3, 2);
             this.tlpParameter.Controls.Add(this.btnClose, 5, 2);
             this.tlpParameter.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.tlpParameter.Name = "tlpParameter";
@@ -157,6 +160,8 @@ namespace DisplayStudio2017
             this.btnViewTable.Enabled = false;
             this.btnViewTable.Name = "btnViewTable";
             this.btnViewTable.Text = "View table";
+            this.btnWriteTable.Name = "btnWriteTable";
+            this.btnWriteTable.Text = "Write table";
             this.btnClose.Name = "btnClose";
             this.btnClose.Text = "Close";
             // 
@@ -191,6 +196,7 @@ namespace DisplayStudio2017
             this.btnSetValue.Click += new System.EventHandler(this.btnSetValue_Click);
             this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
             this.btnViewTable.Click += new System.EventHandler(this.btnViewTable_Click);
+            this.btnWriteTable.Click += new System.EventHandler(this.btnWriteTable_Click);
             this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
             this.Load += new System.EventHandler(this.ParametriForma_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Parametri_FormClosing);

@@ -85,6 +85,9 @@ namespace DisplayStudio2017
             this.table = table;
             InitializeComponent();
             Prevedi();
+            // The table is read before the form is shown, and its replies reach the grid through
+            // Invoke from LORSATRO's thread, which needs the window's handle.
+            CreateHandle();
             // Falls back to the Documents folder when the saved folder is missing or no longer
             // exists.
             if (DisplayStudio2017.Properties.Settings.Default.ZadnjifolderExcel != null && System.IO.Directory.Exists(DisplayStudio2017.Properties.Settings.Default.ZadnjifolderExcel))
@@ -619,6 +622,9 @@ namespace DisplayStudio2017
             formatedTable = fTable;
             string[][] values = fTable.getValues();
             if (values == null) return;
+            // Under Mono, sizing the columns to their cells while one is added reads cells that the
+            // rows do not have yet, so the sizing waits until the columns are in.
+            dgvTable.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
             for (int i = 0; i < fTable.ColumnCount; i++)
             {
                 // Columns are only added while the grid has fewer than the table, so an existing
@@ -626,6 +632,7 @@ namespace DisplayStudio2017
                 if (dgvTable.Columns.Count < fTable.ColumnCount)
                     dgvTable.Columns.Add(fTable.ColumnNames[i], fTable.ColumnNames[i]);
             }
+            dgvTable.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
 
             for (int i = 0; i < fTable.RowCount; i++)
             {
@@ -639,6 +646,9 @@ namespace DisplayStudio2017
                     row.Cells[j].Value = values[i][j];
                 dgvTable.Rows.Add(row);
             }
+            // Under Mono a clone of row 0 keeps its selected first cell, which then paints blank and
+            // would be written by Change.
+            dgvTable.ClearSelection();
             dgvTable.AutoResizeRowHeadersWidth(DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders);
             // Sorting is off because writes send the grid RowIndex and ColumnIndex as the device
             // position, which must match the read order.

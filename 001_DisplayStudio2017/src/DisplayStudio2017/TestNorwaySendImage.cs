@@ -42,7 +42,8 @@ namespace DisplayStudio2017
                 return;
             }
             byte type = cmbType.SelectedIndex == 0 ? (byte)0x16 : (byte)0x05;
-            mainForm.sendImageWithoutUnlock(slika, tbName.Text, type);
+            // CompressImage disposes the bitmap it is given, and the picture box still shows slika.
+            mainForm.sendImageWithoutUnlock(new Bitmap(slika), tbName.Text, type);
         }
     }
 }

@@ -40,7 +40,8 @@ namespace DisplayStudio2017
                 MessageBox.Show("Choose an image first.");
                 return;
             }
-            mainForm.sendRGBImage(tbName.Text, slika);
+            // CompressImage disposes the bitmap it is given, and the picture box still shows slika.
+            mainForm.sendRGBImage(tbName.Text, new Bitmap(slika));
         }
 
         private void btnSendTest_Click(object sender, EventArgs e)

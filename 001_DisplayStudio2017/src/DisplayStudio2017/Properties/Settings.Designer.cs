@@ -213,7 +213,7 @@ namespace DisplayStudio2017.Properties {
 
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        [global::System.Configuration.DefaultSettingValueAttribute("2")]
         public int FormatActivePanel {
             get {
                 return ((int)(this["FormatActivePanel"]));
