@@ -399,8 +399,8 @@ namespace DisplayStudio2017
                 }
                 if (vecPostoji == false)
                 {
-                    // Animations are only relabelled in the panel and the timelines. No file on
-                    // disk is moved here.
+                    // Animations follow the images in the panel.
+                    FileRename(fajloviAnimacije[iRedniBroj - iBrojSlika].FullName, sPutanja + @"\Animations\" + sNovoIme + @".gif");
                     UcitajBiblioteku();
                     LibraryObjekat l = (LibraryObjekat)flpLibrary.Controls[iRedniBroj];
                     l.Labela.Text = sNovoIme;
@@ -487,11 +487,15 @@ namespace DisplayStudio2017
                 }
                 if (vecPostoji == false)
                 {
-                    string imePlusEkstenzija = sNovoIme + ".dnt";
                     // Fonts follow the user wipes, with one extra panel item before them, hence
                     // the trailing -1. For example, 5 + 3 + 2 + 4 items plus 1 put panel index 15
                     // at font 0.
-                    FileRename(fajloviFontovi[iRedniBroj - iBrojSlika - iBrojAnimacija - iBrojUgradjenihPrelaza - iBrojPrelaza - 1].FullName, sPutanjaFontovi + imePlusEkstenzija);
+                    FileInfo stariFont = fajloviFontovi[iRedniBroj - iBrojSlika - iBrojAnimacija - iBrojUgradjenihPrelaza - iBrojPrelaza - 1];
+                    string imePlusEkstenzija = sNovoIme + stariFont.Extension;
+                    FileRename(stariFont.FullName, Path.Combine(sPutanjaFontovi, imePlusEkstenzija));
+                    // order.txt names the fonts that UcitajFontove loads, so its line follows the file.
+                    string orderTxt = Path.Combine(sPutanjaFontovi, "order.txt");
+                    File.WriteAllLines(orderTxt, Array.ConvertAll(File.ReadAllLines(orderTxt), red => red == stariFont.Name ? imePlusEkstenzija : red));
                     UcitajFontove();
                     LibraryObjekat l = (LibraryObjekat)flpLibrary.Controls[iRedniBroj];
                     l.Labela.Text = sNovoIme;
@@ -503,7 +507,26 @@ namespace DisplayStudio2017
         }
         private void tsmRenameElement_Click(object sender, EventArgs e)
         {
-            MessageBox.Show("Error 0x00");
+            if (POLibrary == null) return;
+            // RenameElement's kinds: 0 image, 1 animation, 2 wipe, 3 font.
+            int iTip = Array.IndexOf(new string[] { "Slika", "Animacija", "Prelaz", "Font" }, POLibrary.TipElementa);
+            if (iTip < 0) return;
+            int iRedniBroj = flpLibrary.Controls.GetChildIndex(POLibrary);
+            // Embedded wipes come before the user wipes and have no file to rename.
+            if (iTip == 2 && iRedniBroj < iBrojSlika + iBrojAnimacija + iBrojUgradjenihPrelaza)
+            {
+                MessageBox.Show(sCantRenameEmbeddedWipe, sNotAllowed, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            TextBox tbName = new TextBox { Text = POLibrary.Labela.Text, Dock = DockStyle.Top };
+            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+            Form ff = new Form { Text = tsmRenameElement.Text, AcceptButton = btnOK, ClientSize = new Size(250, 50), StartPosition = FormStartPosition.CenterParent };
+            ff.Controls.AddRange(new Control[] { tbName, btnOK });
+            if (ff.ShowDialog(this) != DialogResult.OK || tbName.Text.Length == 0) return;
+            UgasiMainLoop();
+            if (RenameElement(tbName.Text, POLibrary.Labela.Text, iTip, iRedniBroj))
+                MessageBox.Show("There is element with the same name already!", sNotAllowed, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            UkljuciMainLoop();
         }
 
         /// <summary>

@@ -911,9 +911,14 @@ namespace DisplayStudio2017
             // of blocks.
             return sPocetak + iAdresa.ToString().PadLeft(4, '0') + @"(0x" + iAdresa.ToString("X4") + @") Number of bytes: " + iDuzina.ToString().PadLeft(4, '0') + @"(0x" + iDuzina.ToString("X4") + @")";
         }
+        /// <summary>
+        /// Sorts the library folder of the selected type (the highlighted folder) by name.
+        /// </summary>
         private void AranzirajImenaMedijauLibrary(bool bAscending)
         {
-            MessageBox.Show("Error 0xBF123EC");
+            DMVFolder folder = getSelectedFolder();
+            if (folder == null) return;
+            sortInTxtFile(bAscending, folder.Path, folder.Type);
         }
         private void ascendingToolStripMenuItem_Click(object sender, EventArgs e)
         {

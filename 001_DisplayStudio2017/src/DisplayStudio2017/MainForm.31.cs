@@ -756,27 +756,33 @@ namespace DisplayStudio2017
         }
 
         /// <summary>
-        /// Ascending sorts the names in order.txt; descending only reverses the current order and
-        /// does not sort. Both throw when order.txt is missing.
+        /// Sorts the names in order.txt, ascending or descending; throws when order.txt is missing.
+        /// The list objects, which name their file or font by its line in order.txt, follow it.
         /// </summary>
         private void sortInTxtFile(bool ascending, string path, int fileType)
         {
-            if (ascending)
+            string file = Path.Combine(path, "order.txt");
+            string[] lines = File.ReadAllLines(file);
+            string[] before = (string[])lines.Clone();
+            Array.Sort(lines);
+            if (!ascending) Array.Reverse(lines);
+            File.WriteAllLines(file, lines);
+            Func<int, int> novi = i => i >= 0 && i < before.Length ? Array.IndexOf(lines, before[i]) : i;
+            for (int j = 0; j < tabControlTimeline.TabPages.Count; j++)
             {
-                string file = Path.Combine(path, "order.txt");
-                string[] lines = File.ReadAllLines(file);
-                Array.Sort(lines);
-                File.WriteAllLines(file, lines);
-                loadFiles(path, fileType);
+                foreach (DisplejObjekat dobj in tabControlTimeline.TabPages[j].Controls[0].Controls.OfType<DisplejObjekat>())
+                {
+                    if (DMVFile.isFont(fileType) && dobj.TipElementa == "Tekst")
+                    {
+                        dobj.FontIndex = novi(dobj.FontIndex);
+                        foreach (DisplejObjekat.TextObject t in dobj.Textobjects)
+                            t.FontIndex = novi(t.FontIndex);
+                    }
+                    else if (!DMVFile.isFont(fileType) && dobj.FileType == fileType)
+                        dobj.IndeksMedija = novi(dobj.IndeksMedija);
+                }
             }
-            else
-            {
-                string file = Path.Combine(path, "order.txt");
-                string[] lines = File.ReadAllLines(file);
-                Array.Reverse(lines);
-                File.WriteAllLines(file, lines);
-                loadFiles(path, fileType);
-            }
+            loadFiles(path, fileType);
         }
 
         //embeded wipes

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// The Library tab's context menu (cmsLibrary): Rename Element and Sort.
+    /// </summary>
+    public class LibraryMenuTests
+    {
+        static string TempFile(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ds2017-menu-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, name);
+        }
+
+        static DMVFolder Folder(MainForm form, int type)
+        {
+            return Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
+        }
+
+        /// <summary>
+        /// Imports a font on the Files tab and adds the test list, which builds the Library tab
+        /// again from the library folders.
+        /// </summary>
+        static void FontAndTestList(MainForm form)
+        {
+            string dnt = TempFile("small.dnt");
+            byte[] font = new byte[2 + 224 * 8 + 2];
+            font[0] = 8; font[1] = 8;
+            font[font.Length - 2] = 0x04; font[font.Length - 1] = 0xE4;
+            File.WriteAllBytes(dnt, font);
+            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { dnt }, Folder(form, 4)));
+            Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
+        }
+
+        static LibraryObjekat Tile(MainForm form, string label)
+        {
+            return Start.Get<FlowLayoutPanel>(form, "flpLibrary").Controls.OfType<LibraryObjekat>().Single(l => l.Labela.Text == label);
+        }
+
+        /// <summary>
+        /// Clicks the tile and chooses Rename Element; types the name into the window that asks
+        /// for it and returns the texts of the other windows shown (message boxes, closed).
+        /// </summary>
+        static List<string> Rename(MainForm form, LibraryObjekat tile, string name)
+        {
+            Start.Call(form, "sil_MouseClick", tile, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            var shown = new List<string>();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal);
+                if (f == null) return;
+                TextBox box = f.Controls.OfType<TextBox>().FirstOrDefault();
+                if (box != null)
+                {
+                    box.Text = name;
+                    ((Button)f.AcceptButton).PerformClick();
+                    return;
+                }
+                shown.Add(string.Join("\n", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(fi => fi.FieldType == typeof(string)).Select(fi => fi.GetValue(f))));
+                f.Close();
+            };
+            timer.Start();
+            try { Start.Call(form, "tsmRenameElement_Click", form, EventArgs.Empty); }
+            finally { timer.Stop(); timer.Dispose(); }
+            return shown;
+        }
+
+        [Fact]
+        public void RenameElementRenamesALibraryFontInItsFolderAndOrderTxt()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                FontAndTestList(form);
+                string fonts = Folder(form, 4).Path;
+
+                Assert.Empty(Rename(form, Tile(form, "small"), "Tiny"));
+
+                Assert.Equal(new[] { "Tiny.t004" }, File.ReadAllLines(Path.Combine(fonts, "order.txt")));
+                Assert.True(File.Exists(Path.Combine(fonts, "Tiny.t004")));
+                Assert.False(File.Exists(Path.Combine(fonts, "small.t004")));
+                Assert.Equal("Tiny.t004", Tile(form, "Tiny").FontFile);
+
+                // A name another font of the library has is refused and nothing changes.
+                Assert.Contains(Rename(form, Tile(form, "Tiny"), "Tiny"), t => t.Contains("same name"));
+                Assert.Equal(new[] { "Tiny.t004" }, File.ReadAllLines(Path.Combine(fonts, "order.txt")));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void RenameElementRenamesLibraryPicturesAndAnimationsButNoEmbeddedWipe()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                // Device files of a picture and an animation, made by the Files tab's import.
+                string bmp = TempFile("pic.bmp");
+                using (Bitmap b = new Bitmap(16, 8))
+                    b.Save(bmp, ImageFormat.Bmp);
+                string gif = TempFile("anim.gif");
+                using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
+                    for (int i = 0; i < 2; i++)
+                        using (Bitmap frame = new Bitmap(16, 8))
+                            creator.AddFrame(frame);
+                Start.Call(form, "addFiles", new[] { bmp }, Folder(form, 5));
+                Start.Call(form, "addFiles", new[] { gif }, Folder(form, 7));
+                // The Library tab shows the pictures and animations of the library cache, which
+                // holds such device files under .bmp and .gif names.
+                string cache = Start.Get<string>(form, "sPutanja").Replace('\\', '/');
+                File.Copy(Path.Combine(Folder(form, 5).Path, "pic.t005"), Path.Combine(cache, "Images", "pic.bmp"));
+                File.Copy(Path.Combine(Folder(form, 7).Path, "anim.t007"), Path.Combine(cache, "Animations", "anim.gif"));
+                FontAndTestList(form);
+
+                Assert.Empty(Rename(form, Tile(form, "pic"), "picture"));
+                Assert.Empty(Rename(form, Tile(form, "anim.gif"), "moving"));
+
+                Assert.Equal(new[] { "picture.bmp" }, Directory.GetFiles(Path.Combine(cache, "Images")).Select(Path.GetFileName));
+                Assert.Equal(new[] { "moving.gif" }, Directory.GetFiles(Path.Combine(cache, "Animations")).Select(Path.GetFileName));
+                Assert.Equal("moving", Tile(form, "moving").MediaFile);
+
+                Assert.Contains(Rename(form, Tile(form, "Embedded 1"), "wipe"), t => t.Contains("embedded"));
+                Assert.NotNull(Tile(form, "Embedded 1"));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SortOfTheLibraryMenuSortsTheSelectedFolderAndItsListObjectsFollow()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder pictures = Folder(form, 5);
+                Start.Call(form, "f_WasClicked", pictures, EventArgs.Empty);
+                foreach (string name in new[] { "zeta", "alpha", "mid" })
+                {
+                    string bmp = TempFile(name + ".bmp");
+                    using (Bitmap b = new Bitmap(16, 8))
+                        b.Save(bmp, ImageFormat.Bmp);
+                    Start.Call(form, "addFiles", new[] { bmp }, pictures);
+                }
+                // "alpha" put into the list shown
+                DMVFile alpha = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single(f => f.FileName == "alpha");
+                Start.ClosingDialogs(() => Start.Call(form, "file_WasDoubleClicked", alpha, EventArgs.Empty));
+                TabControl lists = Start.Get<TabControl>(form, "tabControlTimeline");
+                DisplejObjekat shown = lists.TabPages[lists.SelectedIndex].Controls[0].Controls.OfType<DisplejObjekat>().Single();
+                string order = Path.Combine(pictures.Path, "order.txt");
+
+                Start.ClosingDialogs(() => Start.Call(form, "descendingToolStripMenuItem_Click", form, EventArgs.Empty));
+                Assert.Equal(new[] { "zeta.t005", "mid.t005", "alpha.t005" }, File.ReadAllLines(order));
+                Assert.Equal(2, shown.IndeksMedija);
+
+                Start.ClosingDialogs(() => Start.Call(form, "ascendingToolStripMenuItem_Click", form, EventArgs.Empty));
+                Assert.Equal(new[] { "alpha.t005", "mid.t005", "zeta.t005" }, File.ReadAllLines(order));
+                Assert.Equal(0, shown.IndeksMedija);
+                Assert.Equal(new[] { "alpha", "mid", "zeta" }, Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Select(f => f.FileName));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+    }
+}
