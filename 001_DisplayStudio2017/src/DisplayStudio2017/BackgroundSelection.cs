@@ -38,7 +38,8 @@ namespace DisplayStudio2017
             for (int i = 0; i < ListaSlika.Count; i++)
             {
                 PictureBox pb = new PictureBox();
-                pb.BackgroundImage = ListaSlika[i];
+                // A 32-bit copy: Mono draws no 24-bit background image in a borderless box.
+                pb.BackgroundImage = new Bitmap(ListaSlika[i]);
                 pb.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
                 pb.BackgroundImageLayout = ImageLayout.Stretch;
                 pb.Name = "Background" + i.ToString();

@@ -1091,6 +1091,8 @@ namespace DisplayStudio2017
             // Set before compile runs, because compile and the log file both build their paths
             // from DSCRIPT_PATH.
             DSCRIPT_PATH = Utils.DATA_FOLDER + "\\DScript\\";
+            // The folder holds the script's files and the run logs; logOuput writes into it.
+            Directory.CreateDirectory(DSCRIPT_PATH);
             // Each run logs to a new file named from day, month, hours, minutes, seconds and
             // hundredths of a second, for example output_ddMM_HHmmss_ff.txt with those fields
             // filled in.

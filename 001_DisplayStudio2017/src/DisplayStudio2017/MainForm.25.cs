@@ -82,8 +82,9 @@ namespace DisplayStudio2017
         }
         /// <summary>
         /// Appends iNumber / iStep new text panels to the current timeline list (tab iBrojacListi).
-        /// Integer division drops any remainder, and a zero iStep throws. sKomanda, iStart and
-        /// iFormat are not read here.
+        /// Integer division drops any remainder, and a zero iStep throws. Panel k carries the
+        /// command sKomanda followed by its number iStart + k * iStep, padded with zeros to iFormat
+        /// digits: "$T" from 10 gives "$T10", "$T11", ..., or "$T010" with format 3.
         /// </summary>
         public void DodajDolarKomande(string sKomanda, int iStart, int iNumber, int iStep, int iFormat)
         {
@@ -131,6 +132,19 @@ namespace DisplayStudio2017
 
                 displejobjekat.DragEnter += new DragEventHandler(displejobjekat_DragEnter);
                 displejobjekat.DragDrop += new DragEventHandler(displejobjekat_DragDrop);
+
+                // A text panel with no background, holding the command as its one text object.
+                displejobjekat.TipElementa = "Tekst";
+                displejobjekat.TipTeksta = "Text";
+                displejobjekat.IndeksMedija = -1;
+                DisplejObjekat.TextObject komanda = new DisplejObjekat.TextObject();
+                komanda.Tip = "Text";
+                komanda.Text = sKomanda + (iStart + k * iStep).ToString().PadLeft(iFormat, '0');
+                komanda.Intenzitet = 255;
+                komanda.BojaObjekta[0] = BojaPiksela.R;
+                komanda.BojaObjekta[1] = BojaPiksela.G;
+                komanda.BojaObjekta[2] = BojaPiksela.B;
+                displejobjekat.Textobjects.Add(komanda);
 
                 if ((displejobjekat.TipTeksta == "Tekst") || (displejobjekat.TipTeksta == "Text"))
                 {

@@ -453,11 +453,12 @@ namespace DisplayStudio2017
                 var slikaBinarna = DMVFile.removeFAT(slikaBinarnaFAT, out scriptCode);
 
                 // The first 32 bytes of the file are skipped before decompression. The image type,
-                // width and height come from the script bytes that removeFAT returns.
+                // width and height come from the script bytes that removeFAT returns; a 1C PICTURE
+                // stores its width in bytes of 8 pixels (as DMVFile.addPrefixAndSuffix writes it).
                 byte[] needChange = new byte[slikaBinarnaFAT.Length - 32];
                 Array.Copy(slikaBinarnaFAT, 32, needChange, 0, needChange.Length);
                 var slikaType = scriptCode[0];
-                int width = scriptCode[1];
+                int width = slikaType == DMVFile.FILETYPE_1C_PICTURE ? scriptCode[1] * 8 : scriptCode[1];
                 int height = scriptCode[2];
 
                 using (Bitmap image = LORSATROController.DecompressImage(needChange, slikaType, width, height))

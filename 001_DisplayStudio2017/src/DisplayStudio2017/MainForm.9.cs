@@ -374,7 +374,10 @@ namespace DisplayStudio2017
 
         public void PromeniProgresbar(ProgressBar field, int value)
         {
-            if (field.InvokeRequired)
+            // Invoked only while the bar has a window, as InvokeRequired means on Windows: Mono
+            // answers true for a bar made on another thread even once its form is closed (the
+            // progress form that Add Test List shows and closes), and Invoke then throws.
+            if (field.InvokeRequired && field.IsHandleCreated)
             {
                 field.Invoke(new MethodInvoker(delegate
                 {
@@ -396,7 +399,8 @@ namespace DisplayStudio2017
         }
         public void PromeniProgresbarMaximum(ProgressBar field, int maximum)
         {
-            if (field.InvokeRequired)
+            // As in PromeniProgresbar.
+            if (field.InvokeRequired && field.IsHandleCreated)
             {
                 field.Invoke(new MethodInvoker(delegate
                 {

@@ -370,14 +370,14 @@ namespace DisplayStudio2017
 
                     if (tip == "Slika")
                     {
-                        el.Slika = DMVFile.isLegacyFileType(dobj.FileType) ? SlikaKon(dobj.MediaFile) : SlikaKon_v2(dobj.MediaFile, dobj.FileType);
+                        el.Slika = SlikaNaDispleju(DMVFile.isLegacyFileType(dobj.FileType) ? SlikaKon(dobj.MediaFile) : SlikaKon_v2(dobj.MediaFile, dobj.FileType));
                     }
                     else if (tip == "Tekst")
                     {
                         if (dobj.IndeksMedija >= 0 && dobj.IndeksMedija < slike.Count)
                         {
                             DMVFile pozadina = slike[dobj.IndeksMedija];
-                            el.Slika = DMVFile.isLegacyFileType(pozadina.FileType) ? SlikaKon(pozadina.Path) : SlikaKon_v2(pozadina.Path, pozadina.FileType);
+                            el.Slika = SlikaNaDispleju(DMVFile.isLegacyFileType(pozadina.FileType) ? SlikaKon(pozadina.Path) : SlikaKon_v2(pozadina.Path, pozadina.FileType));
                         }
                         else
                             el.IndeksMedija = -1;
@@ -407,6 +407,21 @@ namespace DisplayStudio2017
                 }
             }
             preview.iBrojEL = preview.elementiliste.Count;
+        }
+
+        /// <summary>
+        /// A library picture as the display shows it: a 24-bit bitmap of the display's size with
+        /// the picture at its top left, black where the picture does not reach. The simulator and
+        /// the text properties read pictures as display-sized 24-bit BMPs.
+        /// </summary>
+        public Bitmap SlikaNaDispleju(Image slika)
+        {
+            Bitmap b = new Bitmap(iSirinaDispleja, iVisinaDispleja, PixelFormat.Format24bppRgb);
+            using (Graphics gr = Graphics.FromImage(b))
+            {
+                gr.DrawImageUnscaled(slika, 0, 0);
+            }
+            return b;
         }
         #endregion
 

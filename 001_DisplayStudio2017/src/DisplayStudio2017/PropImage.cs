@@ -277,9 +277,10 @@ namespace DisplayStudio2017
                 sl = mainform.SlikaKon_v2(TrenutniDO.MediaFile, TrenutniDO.FileType);
             }
            
-            // The clone is saved as a BMP into memory, so the buffer holds the file header
-            // followed by bottom-up pixel rows. That is the layout the paint code indexes into.
-            FrameIzdvajanjeFrejma = (Bitmap)sl.Clone();
+            // The picture, on a bitmap of the display's size, is saved as a BMP into memory, so the
+            // buffer holds the file header followed by bottom-up pixel rows. That is the layout the
+            // paint code indexes into.
+            FrameIzdvajanjeFrejma = mainform.SlikaNaDispleju(sl);
             msIzdvajanjeFrejma = new MemoryStream();
             FrameIzdvajanjeFrejma.Save(msIzdvajanjeFrejma, ImageFormat.Bmp);
             buffIzdvajanjeFrejma = msIzdvajanjeFrejma.ToArray();

@@ -126,6 +126,11 @@ namespace DisplayStudio2017
 
 		void numLeft_Leave(object sender, EventArgs e)
 		{
+			// A typed value is taken here, while the field still counts as entered, so that it
+			// moves the object: the field itself takes it only after Leave (under Mono, not on Tab).
+			decimal unet;
+			if (decimal.TryParse(numLeft.Text, out unet))
+				numLeft.Value = Math.Max(numLeft.Minimum, Math.Min(numLeft.Maximum, unet));
 			bNumLeftEntered = false;
 		}
 
@@ -1322,10 +1327,10 @@ namespace DisplayStudio2017
 			
 			TrenutniDO.IndeksMedija = indeksPozadine;
 
-			// The media name drops its first 3 and last 4 characters. A 12 character name gives 5
-			// characters. A name shorter than 7 characters makes Substring throw.
+			// The background's library file, from the list UcitajPozadinu read it from; the
+			// project keeps a text panel's background only when MediaFile is set.
 			if(TrenutniDO.IndeksMedija > -1)
-				TrenutniDO.MediaFile = mainform.fajloviSlike[TrenutniDO.IndeksMedija].Name.Substring(3, mainform.fajloviSlike[TrenutniDO.IndeksMedija].Name.Length - 7);
+				TrenutniDO.MediaFile = backgroundImageList[TrenutniDO.IndeksMedija].Path;
 			
 			/*Azuriranje osobina TrenutniDO*/
 			TrenutniDO.SirinaTeksta = 0;

@@ -715,7 +715,7 @@ namespace DisplayStudio2017
                 else
                     img = mainform.SlikaKon_v2(fileInfo.Path, fileInfo.FileType);
 
-                bmpTekstPanel = (Bitmap)img;
+                bmpTekstPanel = mainform.SlikaNaDispleju(img);
                 // BMP rows are stored bottom-up. Flipping first makes the raw pixel rows below
                 // read top-down.
                 bmpTekstPanel.RotateFlip(RotateFlipType.Rotate180FlipX);

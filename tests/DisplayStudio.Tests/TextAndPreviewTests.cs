@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// Pictures of the 1C PICTURE folder that are not of the display's size (96x16) on the list,
+    /// in the preview and as a text background; the text properties' Left field; $ commands; the
+    /// DScript run log; a save after Add Test List.
+    /// </summary>
+    public class TextAndPreviewTests
+    {
+        /// <summary>
+        /// A 1-bit BMP file (black and white palette) whose pixel x, y is white where lit says so.
+        /// </summary>
+        static string Bmp1(string name, int w, int h, Func<int, int, bool> lit)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ds2017-bmp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string path = Path.Combine(dir, name + ".bmp");
+            int stride = (w + 31) / 32 * 4;
+            using (var bw = new BinaryWriter(File.Create(path)))
+            {
+                bw.Write((byte)'B'); bw.Write((byte)'M'); bw.Write(62 + stride * h); bw.Write(0); bw.Write(62);
+                bw.Write(40); bw.Write(w); bw.Write(h); bw.Write((short)1); bw.Write((short)1);
+                bw.Write(0); bw.Write(stride * h); bw.Write(2835); bw.Write(2835); bw.Write(2); bw.Write(2);
+                bw.Write(0); bw.Write(0x00FFFFFF);
+                for (int y = h - 1; y >= 0; y--)
+                {
+                    byte[] row = new byte[stride];
+                    for (int x = 0; x < w; x++)
+                        if (lit(x, y)) row[x / 8] |= (byte)(0x80 >> (x % 8));
+                    bw.Write(row);
+                }
+            }
+            return path;
+        }
+
+        static DMVFolder Folder(MainForm form, int type)
+        {
+            return Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
+        }
+
+        /// <summary>An 8x12 font whose characters light every pixel, added to the library.</summary>
+        static void AddFont(MainForm form)
+        {
+            byte[] dnt = Enumerable.Repeat((byte)0xFF, 2 + 224 * 12 + 2).ToArray();
+            dnt[0] = 8;
+            dnt[1] = 12;
+            dnt[dnt.Length - 2] = 0x04;
+            dnt[dnt.Length - 1] = 0xE4;
+            string font = Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N") + ".dnt");
+            File.WriteAllBytes(font, dnt);
+            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { font }, Folder(form, DMVFile.FILETYPE_FONT)));
+        }
+
+        /// <summary>
+        /// Adds a BMP to a library folder and double-clicks its file onto the list shown, as a
+        /// user does (the picture's properties window that opens is closed); returns the panel.
+        /// </summary>
+        static DisplejObjekat PictureOnTheList(MainForm form, string bmp, int type)
+        {
+            DMVFolder folder = Folder(form, type);
+            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, folder));
+            DMVFile file = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().First(f => f.FileName == Path.GetFileNameWithoutExtension(bmp));
+            Start.ClosingDialogs(() => Start.Call(form, "file_WasDoubleClicked", file, EventArgs.Empty));
+            return MainList(form).Last();
+        }
+
+        static List<DisplejObjekat> MainList(MainForm form)
+        {
+            return Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().ToList();
+        }
+
+        /// <summary>
+        /// Adds a static text from the Components tab and works in its properties window once it
+        /// shows; then confirms it with OK. Returns the panel.
+        /// </summary>
+        static DisplejObjekat TextWorkedOn(MainForm form, Action<PropText> work)
+        {
+            Exception failed = null;
+            Timer answer = new Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                PropText text = Application.OpenForms.OfType<PropText>().FirstOrDefault(f => f.Modal);
+                if (text == null) return;
+                answer.Stop();
+                try { work(text); } catch (Exception x) { failed = x; }
+                Start.Call(text, "btnOK_Click", text, EventArgs.Empty);
+            };
+            answer.Start();
+            Start.Call(form, "button1_Click_2", form, EventArgs.Empty);
+            answer.Dispose();
+            if (failed != null) throw new Exception(failed.ToString());
+            return MainList(form).Last();
+        }
+
+        [Fact]
+        public void PreviewPlaysAPictureNarrowerThanTheDisplayAtItsLeft()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                PictureOnTheList(form, Bmp1("pic32", 32, 16, (x, y) => true), DMVFile.FILETYPE_1C_PICTURE);
+                Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
+                Preview preview = Start.Get<Preview>(form, "preview");
+                Start.Call(preview, "rbPlay_Click", preview, EventArgs.Empty);
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 500)
+                    Application.DoEvents();
+
+                Bitmap frame = Start.Get<Bitmap>(preview, "bmpSlika");
+                int pitch = Start.Get<int>(preview, "iRazmak");
+                // LEDs of the picture's 32 columns are lit, those right of it dark.
+                Assert.Equal(Start.Get<Color>(form, "BojaPiksela").ToArgb(), frame.GetPixel(31 * pitch, 8 * pitch).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), frame.GetPixel(32 * pitch, 8 * pitch).ToArgb());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void PictureThumbnailOnTheListIsTheWholePicture()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DisplejObjekat panel = PictureOnTheList(form, Bmp1("pic48", 48, 16, (x, y) => x == 47), DMVFile.FILETYPE_1C_PICTURE);
+                Bitmap thumbnail = (Bitmap)panel.Slika.BackgroundImage;
+                // The header keeps the width in bytes (6), the picture is 48 pixels wide.
+                Assert.Equal(new Size(48, 16), thumbnail.Size);
+                Assert.Equal(Color.White.ToArgb(), thumbnail.GetPixel(47, 0).ToArgb());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TextTakesABackgroundChosenInBackgroundSelection()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                AddFont(form);
+                string bmp = Bmp1("pic48", 48, 16, (x, y) => x == 0);
+                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, Folder(form, DMVFile.FILETYPE_1C_PICTURE)));
+                byte[] left = null, right = null;
+                DisplejObjekat panel = TextWorkedOn(form, text =>
+                {
+                    Start.Call(text, "btnAddBackground_Click", text, EventArgs.Empty);
+                    BackgroundSelection selection = Start.Get<BackgroundSelection>(text, "backgroundselection");
+                    Control picture = Start.Get<FlowLayoutPanel>(selection, "flpBackgrounds").Controls[0];
+                    Start.Call(selection, "pb_MouseDown", picture, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
+                    DisplayPixel[,] pixels = Start.Get<DisplayPixel[,]>(text, "displaypixel");
+                    left = pixels[8, 0].Boje[0];
+                    right = pixels[8, 60].Boje[0];
+                });
+
+                Assert.Equal(new byte[] { 255, 255, 255 }, left);
+                Assert.Equal(new byte[] { 0, 0, 0 }, right);
+                Assert.Equal(0, panel.IndeksMedija);
+                Assert.Equal("pic48", Path.GetFileNameWithoutExtension(panel.MediaFile));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void LeftTypedAndLeftWithTabMovesTheText()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                AddFont(form);
+                var starts = new List<int>();
+                DisplejObjekat panel = TextWorkedOn(form, text =>
+                {
+                    text.iscrtajTekst();
+                    NumericUpDown numLeft = Start.Get<NumericUpDown>(text, "numLeft");
+                    foreach (string typed in new[] { "5", "9" })
+                    {
+                        Start.Call(text, "numLeft_Enter", numLeft, EventArgs.Empty);
+                        numLeft.Text = typed;
+                        Start.Call(text, "numLeft_Leave", numLeft, EventArgs.Empty);
+                        starts.Add(Start.Get<int>(Start.Get<System.Collections.IList>(text, "displayobjects")[1], "Xstart"));
+                    }
+                });
+
+                // Each value moves the text to it, the second from where the first left it.
+                Assert.Equal(new[] { 5, 9 }, starts);
+                Assert.Equal(9, panel.Textobjects[0].Xpoz);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DollarCommandsAddOnePanelPerNumberCarryingItsCommand()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                AddFont(form);
+                int before = MainList(form).Count;
+                DollarCommands dc = new DollarCommands { mainform = form };
+                Start.Get<TextBox>(dc, "tbKomanda").Text = "$T";
+                Start.Get<NumericUpDown>(dc, "numStart").Value = 10;
+                Start.Get<NumericUpDown>(dc, "numNumber").Value = 3;
+                Start.Call(dc, "btnOK_Click", dc, EventArgs.Empty);
+
+                List<DisplejObjekat> added = MainList(form).Skip(before).ToList();
+                Assert.Equal(new[] { "$T10", "$T11", "$T12" }, added.Select(p => p.Textobjects.Single().Text).ToArray());
+                Assert.All(added, p => Assert.Equal("Tekst", p.TipElementa));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DScriptRunWritesItsLog()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "toolStripButton12_Click_1", form, EventArgs.Empty);
+                DScript ds = Application.OpenForms.OfType<DScript>().Single();
+                Start.Get<Control>(ds, "code").Text = "SLEEP 1;";
+                Start.Call(ds, "runToolStripMenuItem_Click", ds, EventArgs.Empty);
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 300)
+                    Application.DoEvents();
+                ds.Close();
+
+                string log = Directory.GetFiles(Path.Combine(Start.DataFolder, "DScript"), "output_*.txt").Single();
+                Assert.StartsWith("SLEEP 1;", File.ReadAllText(log));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ProjectIsSavedAfterAddTestList()
+        {
+            string project = Path.Combine(Path.GetTempPath(), "ds2017-project-" + Guid.NewGuid().ToString("N") + ".ddsx");
+            MainForm form = Start.MainForm();
+            try
+            {
+                AddFont(form);
+                Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
+                Start.ClosingDialogs(() => Start.Call(form, "saveDDSx", project));
+                Assert.True(File.Exists(project));
+            }
+            finally
+            {
+                form.Dispose();
+                File.Delete(project);
+            }
+        }
+    }
+}
