@@ -241,8 +241,7 @@ namespace DisplayStudio2017
 				{
 					string iniFileString = Utils.GetIniFileString(str, "Sequencer", item, empty);
 					int num = 0;
-					// num is always 0 here, so this branch never runs and the stored SequencerOn
-					// value has no effect on bSekvencerMod.
+					int.TryParse(iniFileString, out num);
 					if (num == 1)
 					{
 						bSekvencerMod = true;
@@ -461,11 +460,12 @@ namespace DisplayStudio2017
 					}
 					// Only the part of the media path from "\Data\" onward is stored, so the
 					// project does not depend on the install location; a path without "\Data\" is
-					// stored as an empty string.
+					// stored as an empty string. A "/" of the path (Mono) is stored as "\".
 					string value2 = "";
-					if (displejObjekat2.MediaFile.IndexOf("\\Data\\") >= 0)
+					string mediaFile = displejObjekat2.MediaFile.Replace('/', '\\');
+					if (mediaFile.IndexOf("\\Data\\") >= 0)
 					{
-						value2 = displejObjekat2.MediaFile.Substring(displejObjekat2.MediaFile.IndexOf("\\Data\\"));
+						value2 = mediaFile.Substring(mediaFile.IndexOf("\\Data\\"));
 					}
 					Utils.WritePrivateProfileString("Object" + num, "MediaFile", value2, iniFile);
 					num++;

@@ -67,7 +67,7 @@ namespace DisplayStudio2017
 
         /// <summary>
         /// Renaming applies to timeline tabs on the first project tab, and to sequencer tabs only
-        /// in sequencer mode on the third.
+        /// in sequencer mode on the sequencer tab.
         /// </summary>
         private void renameListToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -75,15 +75,16 @@ namespace DisplayStudio2017
             {
                 PrikazitbxTabCaptionPlaceHolder();
             }
-            else if ((bSekvencerMod == true) && (tabProject.SelectedIndex == 2))
+            else if ((bSekvencerMod == true) && (tabProject.SelectedTab == tabSequencer))
             {
                 PrikazitbxTabCaptionPlaceHolderSekvencer();
             }
         }
         /// <summary>
         /// Appends iNumber / iStep new text panels to the current timeline list (tab iBrojacListi).
-        /// Integer division drops any remainder, and a zero iStep throws. sKomanda, iStart and
-        /// iFormat are not read here.
+        /// Integer division drops any remainder, and a zero iStep throws. Panel k carries the
+        /// command sKomanda followed by its number iStart + k * iStep, padded with zeros to iFormat
+        /// digits: "$T" from 10 gives "$T10", "$T11", ..., or "$T010" with format 3.
         /// </summary>
         public void DodajDolarKomande(string sKomanda, int iStart, int iNumber, int iStep, int iFormat)
         {
@@ -131,6 +132,19 @@ namespace DisplayStudio2017
 
                 displejobjekat.DragEnter += new DragEventHandler(displejobjekat_DragEnter);
                 displejobjekat.DragDrop += new DragEventHandler(displejobjekat_DragDrop);
+
+                // A text panel with no background, holding the command as its one text object.
+                displejobjekat.TipElementa = "Tekst";
+                displejobjekat.TipTeksta = "Text";
+                displejobjekat.IndeksMedija = -1;
+                DisplejObjekat.TextObject komanda = new DisplejObjekat.TextObject();
+                komanda.Tip = "Text";
+                komanda.Text = sKomanda + (iStart + k * iStep).ToString().PadLeft(iFormat, '0');
+                komanda.Intenzitet = 255;
+                komanda.BojaObjekta[0] = BojaPiksela.R;
+                komanda.BojaObjekta[1] = BojaPiksela.G;
+                komanda.BojaObjekta[2] = BojaPiksela.B;
+                displejobjekat.Textobjects.Add(komanda);
 
                 if ((displejobjekat.TipTeksta == "Tekst") || (displejobjekat.TipTeksta == "Text"))
                 {
@@ -866,14 +880,35 @@ namespace DisplayStudio2017
         {
         }
 
+        /// <summary>
+        /// Runs after UcitajFontove has read the library's fonts again. The objects on the lists
+        /// name their font by FontFile: a text object takes that font's new index, and a font
+        /// object takes its encoding. An object whose font is not in the library keeps its values.
+        /// </summary>
         public void ReindeksiranjeFontovauTekstObjektimaiIzmenaEnkodingaFontovauFontObjektima()
         {
-            MessageBox.Show("Error 0x12FCB44");
+            for (int j = 0; j < tabControlTimeline.TabPages.Count; j++)
+            {
+                foreach (DisplejObjekat dobj in tabControlTimeline.TabPages[j].Controls[0].Controls.OfType<DisplejObjekat>())
+                {
+                    int i = sFontovi.FindIndex(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileNameWithoutExtension(dobj.FontFile));
+                    if (i < 0) continue;
+                    if (dobj.TipElementa == "Tekst") dobj.FontIndex = i;
+                    if (dobj.TipElementa == "Font") dobj.FontEncoding = iFontEncodings[i];
+                }
+            }
         }
 
+        /// <summary>
+        /// The picked project tab shows the list at TimeLineSelectedIndex, with its time line, as
+        /// paste and range selection on that tab expect.
+        /// </summary>
         private void tabProject_SelectedIndexChanged(object sender, EventArgs e)
         {
-            MessageBox.Show("Error 0xAF4512133AF");
+            if (tabProject.SelectedTab == tabTimeLine)
+                tabControlTimeline_SelectedIndexChanged(sender, e);
+            else if (bSekvencerMod && tabProject.SelectedTab == tabSequencer)
+                tabControlSekvencer_SelectedIndexChanged(sender, e);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace DisplayStudio2017
         /*
          * Add File to current Directory
          */
-        public void addFiles(string[] files, DMVFolder folder)
+        internal void addFiles(string[] files, DMVFolder folder)
         {
             // The extension is the folder type padded to three digits, e.g. type 4 gives ".t004"
             // and type 22 gives ".t022".
@@ -139,6 +139,12 @@ namespace DisplayStudio2017
             // order.txt is updated before the reload so the new files appear in the listed order.
             appendToOrderTxt(folder.Path, fileList.ToArray());
             loadFiles(folder.Path, folder.Type);
+            // Added fonts join the library's font list at once, where the font editor reads them.
+            if (DMVFile.isFont(folder.Type))
+            {
+                UcitajFontove();
+                UbaciFontoveuListu();
+            }
         }
 
         private void MyFunction(string file, int tip)
@@ -243,6 +249,7 @@ namespace DisplayStudio2017
                     // still removed and bSaveProject is still cleared even though nothing was
                     // written.
                     zip.Save(path);
+                    mruMenu.AddFile(path);
                 }catch(Exception e)
                 {
                     MessageBox.Show("File " + path + " could not be saved.\n" + e.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -319,6 +326,7 @@ namespace DisplayStudio2017
             // Fonts are loaded before the ini is read so that font references in the project can
             // resolve against the copied font files.
             UcitajFontove();
+            UbaciFontoveuListu();
             OpenProjectFromIni(tempPath+"\\conf\\conf.ini", false);
 
 
@@ -332,7 +340,7 @@ namespace DisplayStudio2017
             {
                 loadFiles(folder.Path, folder.Type);
             }
-         
+            mruMenu.AddFile(fileName);
         }
         
         //novi statički text debug
@@ -756,27 +764,33 @@ namespace DisplayStudio2017
         }
 
         /// <summary>
-        /// Ascending sorts the names in order.txt; descending only reverses the current order and
-        /// does not sort. Both throw when order.txt is missing.
+        /// Sorts the names in order.txt, ascending or descending; throws when order.txt is missing.
+        /// The list objects, which name their file or font by its line in order.txt, follow it.
         /// </summary>
         private void sortInTxtFile(bool ascending, string path, int fileType)
         {
-            if (ascending)
+            string file = Path.Combine(path, "order.txt");
+            string[] lines = File.ReadAllLines(file);
+            string[] before = (string[])lines.Clone();
+            Array.Sort(lines);
+            if (!ascending) Array.Reverse(lines);
+            File.WriteAllLines(file, lines);
+            Func<int, int> novi = i => i >= 0 && i < before.Length ? Array.IndexOf(lines, before[i]) : i;
+            for (int j = 0; j < tabControlTimeline.TabPages.Count; j++)
             {
-                string file = Path.Combine(path, "order.txt");
-                string[] lines = File.ReadAllLines(file);
-                Array.Sort(lines);
-                File.WriteAllLines(file, lines);
-                loadFiles(path, fileType);
+                foreach (DisplejObjekat dobj in tabControlTimeline.TabPages[j].Controls[0].Controls.OfType<DisplejObjekat>())
+                {
+                    if (DMVFile.isFont(fileType) && dobj.TipElementa == "Tekst")
+                    {
+                        dobj.FontIndex = novi(dobj.FontIndex);
+                        foreach (DisplejObjekat.TextObject t in dobj.Textobjects)
+                            t.FontIndex = novi(t.FontIndex);
+                    }
+                    else if (!DMVFile.isFont(fileType) && dobj.FileType == fileType)
+                        dobj.IndeksMedija = novi(dobj.IndeksMedija);
+                }
             }
-            else
-            {
-                string file = Path.Combine(path, "order.txt");
-                string[] lines = File.ReadAllLines(file);
-                Array.Reverse(lines);
-                File.WriteAllLines(file, lines);
-                loadFiles(path, fileType);
-            }
+            loadFiles(path, fileType);
         }
 
         //embeded wipes

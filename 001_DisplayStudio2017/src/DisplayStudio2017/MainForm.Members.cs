@@ -128,7 +128,7 @@ namespace DisplayStudio2017
             UkljuciMainLoop();
         }
 
-        private DMVFolder getFolderOfType(int type)
+        internal DMVFolder getFolderOfType(int type)
         {
             return flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == type).FirstOrDefault();
         }
@@ -137,7 +137,7 @@ namespace DisplayStudio2017
         /// Removes one file from its folder and from order.txt. Timeline objects using it go, and
         /// the objects using later files of the folder follow them down by one index.
         /// </summary>
-        public void file_Delete(object sender, EventArgs e)
+        internal void file_Delete(object sender, EventArgs e)
         {
             DMVFile file = (DMVFile)sender;
             DMVFolder folder = getFolderOfType(file.FileType);
@@ -370,14 +370,14 @@ namespace DisplayStudio2017
 
                     if (tip == "Slika")
                     {
-                        el.Slika = DMVFile.isLegacyFileType(dobj.FileType) ? SlikaKon(dobj.MediaFile) : SlikaKon_v2(dobj.MediaFile, dobj.FileType);
+                        el.Slika = SlikaNaDispleju(DMVFile.isLegacyFileType(dobj.FileType) ? SlikaKon(dobj.MediaFile) : SlikaKon_v2(dobj.MediaFile, dobj.FileType));
                     }
                     else if (tip == "Tekst")
                     {
                         if (dobj.IndeksMedija >= 0 && dobj.IndeksMedija < slike.Count)
                         {
                             DMVFile pozadina = slike[dobj.IndeksMedija];
-                            el.Slika = DMVFile.isLegacyFileType(pozadina.FileType) ? SlikaKon(pozadina.Path) : SlikaKon_v2(pozadina.Path, pozadina.FileType);
+                            el.Slika = SlikaNaDispleju(DMVFile.isLegacyFileType(pozadina.FileType) ? SlikaKon(pozadina.Path) : SlikaKon_v2(pozadina.Path, pozadina.FileType));
                         }
                         else
                             el.IndeksMedija = -1;
@@ -407,6 +407,21 @@ namespace DisplayStudio2017
                 }
             }
             preview.iBrojEL = preview.elementiliste.Count;
+        }
+
+        /// <summary>
+        /// A library picture as the display shows it: a 24-bit bitmap of the display's size with
+        /// the picture at its top left, black where the picture does not reach. The simulator and
+        /// the text properties read pictures as display-sized 24-bit BMPs.
+        /// </summary>
+        public Bitmap SlikaNaDispleju(Image slika)
+        {
+            Bitmap b = new Bitmap(iSirinaDispleja, iVisinaDispleja, PixelFormat.Format24bppRgb);
+            using (Graphics gr = Graphics.FromImage(b))
+            {
+                gr.DrawImageUnscaled(slika, 0, 0);
+            }
+            return b;
         }
         #endregion
 
