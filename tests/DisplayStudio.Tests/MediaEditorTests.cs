@@ -169,15 +169,21 @@ namespace DisplayStudio.Tests
         public void LibraryMenuSavesTheSelectedPictureAsNewRenamesAndDeletesInTheLibrary()
         {
             MainForm form = Start.MainForm();
+            string cached = null;
             try
             {
                 DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
                 Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16), Bmp("b", 96, 16, new Point(5, 5)) }, pictures);
-                // b is put on the main list (its properties window closed), and its tile is the
-                // selected library file
+                // b is put on the main list (its properties window closed)
                 DMVFile b = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single(f => f.FileName == "b");
                 Start.ClosingDialogs(() => Start.Call(form, "DodajDMVFileuTimeline", b));
-                Start.Set(form, "PODMVFile", b);
+                // and picked on the Library tab, which shows the library cache's pictures
+                cached = Path.Combine(Start.Get<string>(form, "sPutanja").Replace('\\', '/'), "Images", "b.bmp");
+                File.Copy(b.Path, cached, true);
+                Start.Call(form, "UcitajBiblioteku");
+                Start.Call(form, "UbaciSlikeuListu");
+                LibraryObjekat item = form.flpLibrary.Controls.OfType<LibraryObjekat>().Single(l => l.Labela.Text == "b");
+                Start.Call(form, "sil_MouseClick", item, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                 Func<DisplejObjekat[]> onList = () => form.tabControlTimeline.TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().ToArray();
                 string name = null;
 
@@ -212,6 +218,7 @@ namespace DisplayStudio.Tests
             finally
             {
                 form.Dispose();
+                if (cached != null) File.Delete(cached);
             }
         }
 

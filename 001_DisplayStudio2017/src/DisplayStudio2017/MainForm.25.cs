@@ -980,9 +980,19 @@ namespace DisplayStudio2017
                 file_Editor(file, e);
         }
 
+        /// <summary>
+        /// As Edit Font picks the selected item's font by its name, the editor opens on the
+        /// library file of the selected item's kind and name; without one, as Project > Media
+        /// Editor does.
+        /// </summary>
         private void tsmEditMedia_Click(object sender, EventArgs e)
         {
-            mediaEditorToolStripMenuItem_Click(sender, e);
+            DMVFile file = POLibrary == null ? null : flData.Controls.OfType<DMVFolder>().SelectMany(f => getFiles(f.Path, f.Type))
+                .FirstOrDefault(f => f.elementType() == POLibrary.TipElementa && f.FileName == Path.GetFileNameWithoutExtension(POLibrary.MediaFile));
+            if (file != null)
+                file_Editor(file, e);
+            else
+                mediaEditorToolStripMenuItem_Click(sender, e);
         }
 
         public IzdvajanjeFrejmova UcitajSlika(string sFileName)
