@@ -63,7 +63,7 @@ namespace DisplayStudio.Tests
             string gif = Temp("wipe.gif");
             using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
                 for (int i = 0; i < 2; i++)
-                    using (Bitmap frame = new Bitmap(16, 8))
+                    using (Bitmap frame = new Bitmap(96, 16))
                     {
                         frame.SetPixel(i, 0, Color.White);
                         creator.AddFrame(frame);

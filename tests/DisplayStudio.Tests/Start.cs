@@ -39,6 +39,8 @@ namespace DisplayStudio.Tests
             Utils.DATA_FOLDER = DataFolder;
             if (!Utils.clearAndInitializeDataFolder()) throw new InvalidOperationException("data folder");
             MainForm form = new MainForm(args);
+            // The tests dispose the window without closing it: its refresh thread stops first.
+            form.HandleDestroyed += (s, e) => form.UgasiMainLoop();
             form.Show();
             Application.DoEvents();
             return form;
