@@ -27,8 +27,9 @@ namespace SignStandIn
         }
 
         /// <summary>
-        /// Also listens on 127.0.0.1 at the fixed ports of the older protocols. Returns the ports
-        /// that could not be opened.
+        /// Also listens at the fixed ports of the older protocols, on 127.0.0.1, and on every
+        /// address for 1898, which the device search reaches by broadcast. Returns the ports that
+        /// could not be opened.
         /// </summary>
         public List<int> StartOtherPorts()
         {
@@ -47,7 +48,7 @@ namespace SignStandIn
         {
             try
             {
-                return new UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, port));
+                return new UdpClient(new System.Net.IPEndPoint(port == PORT_PRETRAGA ? System.Net.IPAddress.Any : System.Net.IPAddress.Loopback, port));
             }
             catch (SocketException)
             {

@@ -67,8 +67,10 @@ namespace SignStandIn
         /// <summary>
         /// The starting parameter set: device data, a few settable display values, and the tables
         /// the program reads and writes: Table-Libraries (one FT&lt;type&gt; row per file type the
-        /// sign takes: flag, two dates, file count, MD5), Table-Panel pointers, Table-List pointers
-        /// and Table-Panel memory.
+        /// sign takes: flag, two dates, file count, MD5), Table-Panel pointers, Table-List pointers,
+        /// Table-Panel memory and Table-Contestants (the BIBs: name, nation, club by start
+        /// number). The start list that UpisExcelTabeleuDisplej writes over TCP 51200 has its
+        /// size, field lengths and list addresses in the internal memory (XDATA) as parameters.
         /// </summary>
         private void pocetniParametri()
         {
@@ -86,6 +88,14 @@ namespace SignStandIn
             dodajTabelu("Table-Panel pointers", 3, 64, null, "Address", F_UINT, 1, "Next", F_UCHAR, 1);
             dodajTabelu("Table-List pointers", 1, 16, null, "Panel", F_UCHAR, 1);
             dodajTabelu("Table-Panel memory", 32, 128, null, "Bytes", F_UCHAR, 32);
+            dodajTabelu("Table-Contestants", 20 + 3 + 16, 100, null, "Name", F_STRING, 20, "Nation", F_STRING, 3, "Club", F_STRING, 16);
+            dodaj(UINT, 0, "[Start list]Number of names in memory", uint16(100));
+            dodaj(UCHAR, 0, "Name len", 20);
+            dodaj(UCHAR, 0, "Nation len", 3);
+            dodaj(UCHAR, 0, "Club len", 16);
+            dodaj(UINT, 0, "Name list adr", uint16(0x1000));
+            dodaj(UINT, 0, "Nation list adr", uint16(0x2000));
+            dodaj(UINT, 0, "Club list adr", uint16(0x3000));
         }
 
         private Parametar nadji(string ime)

@@ -904,6 +904,9 @@ namespace DisplayStudio2017
 					return;
 				}
 				Properties.Settings.Default.IPAddress = sIP;
+				// A search entry also names the device's MAC, which Setup IP addresses.
+				if (cmbSearch.Text.Contains("MAC:"))
+					Properties.Settings.Default.MACaddress = cmbSearch.Text.Substring(cmbSearch.Text.IndexOf("MAC:") + 4);
 				MainForm.sCurrentIPAddress = sIP;
 			}
 			else

@@ -109,7 +109,7 @@ namespace DisplayStudio2017
 
         //Var<iFormatAktivnihPanela name="iFormatAktivnihPanela" type="int">
         public int iFormatAktivnihPanela = 3;
-        public int iTCPTimeout;
+        public int iTCPTimeout = 5000;
         public DisplejObjekat TrenutniDO;
 
         #region Native methods

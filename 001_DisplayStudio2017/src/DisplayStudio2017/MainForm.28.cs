@@ -237,10 +237,9 @@ namespace DisplayStudio2017
 
         public void memDump(int first, int last)
         {
-            if (!OtvoriKomunikaciju())
+            if (OtvoriKomunikaciju() || tcpclient == null)
             {
-                if (tcpclient == null)
-                    return;
+                return;
             }
 
             FFSDataSourceDeviceSOH dataSource = new FFSDataSourceDeviceSOH(iFlashSize, tcpclient.GetStream());

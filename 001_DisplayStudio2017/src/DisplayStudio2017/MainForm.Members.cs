@@ -527,13 +527,13 @@ namespace DisplayStudio2017
         #endregion
 
         /// <summary>
-        /// Keeps the brightness the display confirmed in the device parameters.
+        /// Keeps the brightness the display confirmed in the device parameter that the EXCNT
+        /// command sets, "Fixed brightness".
         /// </summary>
         public void updateCurrBrightnessParam(int brightness)
         {
             if (deviceParameters == null) return;
-            Parametar_v2 par = deviceParameters.ParamList.Find(x => x.Name != null && !x.Name.StartsWith("Table-")
-                && x.Name.IndexOf("brightness", StringComparison.OrdinalIgnoreCase) >= 0);
+            Parametar_v2 par = deviceParameters.ParamList.Find(x => x.Name == "Fixed brightness");
             if (par != null)
                 par.ParamValue = brightness.ToString();
         }

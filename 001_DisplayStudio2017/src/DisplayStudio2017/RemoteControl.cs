@@ -90,13 +90,8 @@ namespace DisplayStudio2017 {
             mt.setTime(DateTime.Now);
         }
 
-        /// <summary>
-        /// Only a click whose event data is not EventArgs.Empty sends Play. A click raised from
-        /// code with EventArgs.Empty sends nothing.
-        /// </summary>
         void rbPlay_Click(object sender, EventArgs e) {
-            if (e != System.EventArgs.Empty)
-                mt.remotePlay();
+            mt.remotePlay();
         }
 
         /// <summary>

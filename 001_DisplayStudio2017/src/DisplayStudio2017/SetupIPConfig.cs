@@ -672,12 +672,12 @@ namespace DisplayStudio2017
 
         /// <summary>
         /// Broadcasts a 20-byte zeroed request on port 1898 from the host's IPv4 address and
-        /// collects the address each responder reports. Returns true only when at least one reply
-        /// arrived and none of them carried currentIp. With no replies it returns false.
+        /// collects the address each responder reports. Returns false when a reply carries
+        /// currentIp, and true otherwise, also when nobody answers.
         /// </summary>
         private bool IsAddressFreeOnNetwork(string currentIp)
         {
-            bool freeOnNetwork = false;
+            bool freeOnNetwork = true;
             string hip = this.hostIpAddress;
             List<string> collectIP = new List<string>();
             int port = 1898;

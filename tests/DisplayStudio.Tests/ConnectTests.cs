@@ -1,0 +1,280 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using NPOI.XSSF.UserModel;
+using SignStandIn;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// The sign jobs of a new user, through the program's own forms, against the sign stand-in on
+    /// its fixed ports: connect from the search, Setup IP, BIBs, the Excel start list, remote
+    /// control, brightness and the memory dump.
+    /// </summary>
+    public class ConnectTests : IDisposable
+    {
+        private readonly Sign sign = new Sign();
+        private readonly MainForm form;
+
+        /// <summary>
+        /// The program's settings (Properties.Settings.Default).
+        /// </summary>
+        private static readonly System.Configuration.ApplicationSettingsBase settings =
+            Start.Get<System.Configuration.ApplicationSettingsBase>(typeof(MainForm).Assembly.GetType("DisplayStudio2017.Properties.Settings"), "Default");
+
+        public ConnectTests()
+        {
+            sign.Start(51812);
+            Assert.Empty(sign.StartOtherPorts());
+            form = Start.MainForm();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            sign.Dispose();
+            settings.Reload();
+        }
+
+        private static void waitFor(Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 15000, "the job did not finish");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Runs a job while a timer answers the modal windows it opens as a user would: the start
+        /// list window goes to table, a file dialog gets file and Open, other windows of this
+        /// thread their accept button, and message boxes of other threads are closed.
+        /// </summary>
+        private static void Answering(Action job, string file = null, Action<UpisExcelTabeleuDisplej> table = null)
+        {
+            bool busy = false;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && !(x is ProjectProgress) && !(busy && x is UpisExcelTabeleuDisplej));
+                if (f == null) return;
+                if (f.InvokeRequired)
+                    f.BeginInvoke((MethodInvoker)f.Close);
+                else if (f is UpisExcelTabeleuDisplej u)
+                {
+                    // posted, so that this timer answers the windows it opens
+                    busy = true;
+                    u.BeginInvoke((MethodInvoker)(() => { table(u); u.Close(); }));
+                }
+                else
+                {
+                    ComboBox name = f.Controls.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                    if (name != null) name.Text = file;
+                    if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                job();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Connect as a new user does, with the default settings: search, take the sign found,
+        /// Connect.
+        /// </summary>
+        private void connect()
+        {
+            settings.Reset();
+            CommunicationSingle dialog = new CommunicationSingle { mainform = form };
+            dialog.cmbHostIp.Items.AddRange(form.getMyIPs().ToArray());
+            dialog.cmbHostIp.SelectedIndex = 0;
+            dialog.Show();
+            Start.Call(dialog, "btnSearch_Click", dialog, EventArgs.Empty);
+            ComboBox found = Start.Get<ComboBox>(dialog, "cmbSearch");
+            Assert.Equal(new[] { "127.0.0.1 MAC:02-00-00-00-03-E9" }, found.Items.Cast<string>());
+            Answering(() =>
+            {
+                Start.Call(dialog, "btnConnect_Click", dialog, EventArgs.Empty);
+                waitFor(() => form.Connected);
+            });
+            dialog.Dispose();
+        }
+
+        private static string startList()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ds2017-start-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            XSSFWorkbook wb = new XSSFWorkbook();
+            var sheet = wb.CreateSheet("Start list");
+            object[][] rows = { new object[] { "No", "Name", "Nation", "Club" }, new object[] { 1, "Ana Petrovic", "SRB", "AK Partizan" },
+                new object[] { 2, "John Smith", "GBR", "Leeds AC" }, new object[] { 4, "Marie Curie", "FRA", "PUC Paris" } };
+            for (int r = 0; r < rows.Length; r++)
+            {
+                var row = sheet.CreateRow(r);
+                for (int c = 0; c < 4; c++)
+                    if (rows[r][c] is int n) row.CreateCell(c).SetCellValue(n); else row.CreateCell(c).SetCellValue((string)rows[r][c]);
+            }
+            using (FileStream f = File.Create(file))
+                wb.Write(f);
+            return file;
+        }
+
+        private byte[] signTable(string name)
+        {
+            return Start.Get<Dictionary<int, byte[]>>(sign, "tabele")[form.DeviceParameters.RedniBrojParametra(name)];
+        }
+
+        private byte[] signValue(string parameter)
+        {
+            return Start.Get<byte[]>(Start.Call(sign, "nadji", parameter), "Value");
+        }
+
+        [Fact]
+        public void ConnectFromTheSearchWithDefaultSettings()
+        {
+            connect();
+            Assert.Equal("1001", form.DeviceSerialNumber);
+            Assert.Equal("02-00-00-00-03-E9", settings["MACaddress"]);
+        }
+
+        [Fact]
+        public void SetupIpSendsTheTypedAddressesToTheSign()
+        {
+            connect();
+            // the sign stands on this machine's network, as the form requires
+            string host = form.getMyIPs().Last();
+            settings["IPAddress"] = host;
+            Start.Call(form, "setupIPAddressToolStripMenuItem_Click", form, EventArgs.Empty);
+            SetupIPConfig setup = Application.OpenForms.OfType<SetupIPConfig>().Single();
+            string net = host.Substring(0, host.LastIndexOf('.'));
+            string mask = Start.Get<TextBox>(setup, "txtBoxHostSubnetMask").Text;
+
+            Start.Call(setup, "BtnChange_Click", setup, EventArgs.Empty);
+            Start.Get<TextBox>(setup, "txtBoxDeviceIPAddress").Text = net + ".77";
+            Start.Get<TextBox>(setup, "txtBoxDeviceSubnetMask").Text = mask;
+            Start.Get<TextBox>(setup, "txtBoxDeviceGateway").Text = net + ".1";
+            List<string> shown = Start.ClosingDialogs(() => Start.Call(setup, "BtnChange_Click", setup, EventArgs.Empty));
+
+            Assert.Contains(shown, s => s.Contains("Changes accepted!"));
+            waitFor(() => new System.Net.IPAddress(Start.Get<byte[]>(sign, "ipAdresa")).ToString() == net + ".77");
+            Assert.Equal(mask, new System.Net.IPAddress(Start.Get<byte[]>(sign, "maska")).ToString());
+            Assert.Equal(net + ".1", new System.Net.IPAddress(Start.Get<byte[]>(sign, "gateway")).ToString());
+        }
+
+        [Fact]
+        public void AnAddressIsTakenOnlyWhenADeviceAnswersWithIt()
+        {
+            connect();
+            SetupIPConfig setup = new SetupIPConfig { mf = form };
+            Assert.False((bool)Start.Call(setup, "IsAddressFreeOnNetwork", "127.0.0.1"));
+            sign.Dispose();
+            Assert.True((bool)Start.Call(setup, "IsAddressFreeOnNetwork", "127.0.0.1"));
+            setup.Dispose();
+        }
+
+        [Fact]
+        public void BibsAreWrittenFromExcelAndCleared()
+        {
+            connect();
+            Answering(() => Start.Call(form, "writeBIBsFromExcelToolStripMenuItem_Click", form, EventArgs.Empty), startList());
+            byte[] bibs = signTable("Table-Contestants");
+            waitFor(() => bibs[39] != 0);
+
+            string record(int i) => Encoding.ASCII.GetString(bibs, i * 39, 39).Replace("\0", "|");
+            Assert.Equal("Ana Petrovic||||||||SRBAK Partizan|||||", record(1));
+            Assert.Equal(new string('|', 39), record(3));
+            Assert.StartsWith("Marie Curie", record(4));
+
+            Start.Call(form, "clearBIBsToolStripMenuItem_Click", form, EventArgs.Empty);
+            waitFor(() => bibs.All(b => b == 0));
+        }
+
+        [Fact]
+        public void ExcelStartListIsWrittenToTheSignMemory()
+        {
+            connect();
+            string file = startList();
+            Answering(() => Start.Call(form, "writeExcelTableToDisplayToolStripMenuItem_Click", form, EventArgs.Empty), file, u =>
+            {
+                Start.Call(u, "btnOpenFile_Click", u, EventArgs.Empty);
+                Start.Call(u, "btnWriteToDisplay_Click", u, EventArgs.Empty);
+            });
+
+            // names of 20, nations of 3 and clubs of 16 characters at 0x1000, 0x2000 and 0x3000
+            // of the internal memory, by start number; number 3 is a gap
+            byte[] xdata = (byte[])Start.Call(sign, "tabela", 1, 0);
+            Assert.Equal(new string(' ', 20) + "Ana Petrovic        John Smith          " + new string(' ', 20) + "Marie Curie         ",
+                Encoding.ASCII.GetString(xdata, 0x1000, 100));
+            Assert.Equal("   SRBGBR   FRA", Encoding.ASCII.GetString(xdata, 0x2000, 15));
+            Assert.Equal(0, xdata[0x2000 + 15]);
+            Assert.StartsWith(new string(' ', 16) + "AK Partizan", Encoding.ASCII.GetString(xdata, 0x3000, 80));
+        }
+
+        [Fact]
+        public void RemoteControlPlayReachesTheSign()
+        {
+            connect();
+            RemoteControl remote = new RemoteControl(form);
+            remote.Show();
+            Start.Get<RadioButton>(remote, "rbStop").PerformClick();
+            waitFor(() => !Start.Get<bool>(sign, "Playing"));
+            Start.Get<RadioButton>(remote, "rbPlay").PerformClick();
+            waitFor(() => Start.Get<bool>(sign, "Playing"));
+            remote.Dispose();
+        }
+
+        [Fact]
+        public void BrightnessSetsTheFixedBrightnessParameter()
+        {
+            connect();
+            string brightness = form.DeviceParameters.GetParamValue("Brightness", "Display");
+            BrightnessForm dialog = new BrightnessForm { mainform = form };
+            dialog.ExcntBrightness = 40;
+            Answering(() =>
+            {
+                Start.Call(dialog, "btnSetBrightnessSettings_Click", dialog, EventArgs.Empty);
+                waitFor(() => form.DeviceParameters.GetParamValue("Fixed brightness", "Display") == "40");
+            });
+            Assert.Equal(new byte[] { 40 }, signValue("Fixed brightness"));
+            Assert.Equal(brightness, form.DeviceParameters.GetParamValue("Brightness", "Display"));
+            dialog.Dispose();
+        }
+
+        [Fact]
+        public void MemoryDumpReadsTheFlashAndStopsWhenTheSignIsAway()
+        {
+            connect();
+            // block 0 points at block 1 as the first FAT block, which ends the chain
+            ((byte[])Start.Call(sign, "tabela", 3, 0))[1] = 0xFE;
+            void dumpTwoBlocks()
+            {
+                Start.Call(form, "memoryDumpToolStripMenuItem_Click", form, EventArgs.Empty);
+                MemDumpForm range = Application.OpenForms.OfType<MemDumpForm>().Single();
+                Start.Get<NumericUpDown>(range, "numCount").Value = 2;
+                Start.Call(range, "btnOK_Click", range, EventArgs.Empty);
+            }
+            dumpTwoBlocks();
+            string dump = Directory.GetFiles(Utils.DATA_FOLDER, "memdump_*").Single(f => !f.Contains("analyzed"));
+            Assert.StartsWith("0000(0x0000): 00 FE 00", File.ReadAllText(dump));
+            File.Delete(dump);
+
+            sign.Dispose();
+            List<string> shown = Start.ClosingDialogs(dumpTwoBlocks);
+            Assert.Contains(shown, s => s.Contains("Could not connect to TCP port"));
+        }
+    }
+}
