@@ -54,9 +54,9 @@ namespace DisplayStudio.Tests
         }
 
         /// <summary>
-        /// Runs a job while a timer answers the modal windows it opens as a user would: the start
-        /// list window goes to table, a file dialog gets file and Open, other windows of this
-        /// thread their accept button, and message boxes of other threads are closed.
+        /// Runs a job while a timer answers the modal windows it opens on this thread as a user
+        /// would: the start list window goes to table, a file dialog gets file and Open, the
+        /// others their accept button or Close.
         /// </summary>
         private static void Answering(Action job, string file = null, Action<UpisExcelTabeleuDisplej> table = null)
         {
@@ -64,11 +64,9 @@ namespace DisplayStudio.Tests
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && !(x is ProjectProgress) && !(busy && x is UpisExcelTabeleuDisplej));
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && !x.InvokeRequired && !(busy && x is UpisExcelTabeleuDisplej));
                 if (f == null) return;
-                if (f.InvokeRequired)
-                    f.BeginInvoke((MethodInvoker)f.Close);
-                else if (f is UpisExcelTabeleuDisplej u)
+                if (f is UpisExcelTabeleuDisplej u)
                 {
                     // posted, so that this timer answers the windows it opens
                     busy = true;
@@ -187,7 +185,7 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
-        public void BibsAreWrittenFromExcelAndCleared()
+        public void BibsAreWrittenFromExcelShownAndCleared()
         {
             connect();
             Answering(() => Start.Call(form, "writeBIBsFromExcelToolStripMenuItem_Click", form, EventArgs.Empty), startList());
@@ -198,6 +196,12 @@ namespace DisplayStudio.Tests
             Assert.Equal("Ana Petrovic||||||||SRBAK Partizan|||||", record(1));
             Assert.Equal(new string('|', 39), record(3));
             Assert.StartsWith("Marie Curie", record(4));
+
+            Start.Call(form, "showBIBsToolStripMenuItem_Click", form, EventArgs.Empty);
+            TableForm shown = Application.OpenForms.OfType<TableForm>().Single();
+            waitFor(() => shown.dgvTable.Rows.Count > 4);
+            Assert.Equal(new object[] { "Ana Petrovic", "SRB", "AK Partizan" }, shown.dgvTable.Rows[1].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+            shown.Dispose();
 
             Start.Call(form, "clearBIBsToolStripMenuItem_Click", form, EventArgs.Empty);
             waitFor(() => bibs.All(b => b == 0));
@@ -244,11 +248,14 @@ namespace DisplayStudio.Tests
             string brightness = form.DeviceParameters.GetParamValue("Brightness", "Display");
             BrightnessForm dialog = new BrightnessForm { mainform = form };
             dialog.ExcntBrightness = 40;
-            Answering(() =>
-            {
-                Start.Call(dialog, "btnSetBrightnessSettings_Click", dialog, EventArgs.Empty);
-                waitFor(() => form.DeviceParameters.GetParamValue("Fixed brightness", "Display") == "40");
-            });
+            Start.Call(dialog, "btnSetBrightnessSettings_Click", dialog, EventArgs.Empty);
+            // the sign's answer is confirmed in a message box of the controller's thread
+            Form box = null;
+            waitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Success")) != null);
+            box.BeginInvoke((MethodInvoker)box.Close);
+            waitFor(() => !Application.OpenForms.Cast<Form>().Contains(box));
+
+            Assert.Equal("40", form.DeviceParameters.GetParamValue("Fixed brightness", "Display"));
             Assert.Equal(new byte[] { 40 }, signValue("Fixed brightness"));
             Assert.Equal(brightness, form.DeviceParameters.GetParamValue("Brightness", "Display"));
             dialog.Dispose();
