@@ -69,8 +69,8 @@ namespace SignStandIn
         /// the program reads and writes: Table-Libraries (one FT&lt;type&gt; row per file type the
         /// sign takes: flag, two dates, file count, MD5), Table-Panel pointers, Table-List pointers,
         /// Table-Panel memory and Table-Contestants (the BIBs: name, nation, club by start
-        /// number). The start list that UpisExcelTabeleuDisplej writes over TCP 51200 has its
-        /// size, field lengths and list addresses in the internal memory (XDATA) as parameters.
+        /// number), then the start list's parameters: its size, field lengths and list addresses
+        /// in the internal memory (XDATA), where UpisExcelTabeleuDisplej writes it over TCP 51200.
         /// </summary>
         private void pocetniParametri()
         {

@@ -131,16 +131,6 @@ namespace DisplayStudio.Tests
             return file;
         }
 
-        private byte[] signTable(string name)
-        {
-            return Start.Get<Dictionary<int, byte[]>>(sign, "tabele")[form.DeviceParameters.RedniBrojParametra(name)];
-        }
-
-        private byte[] signValue(string parameter)
-        {
-            return Start.Get<byte[]>(Start.Call(sign, "nadji", parameter), "Value");
-        }
-
         [Fact]
         public void ConnectFromTheSearchWithDefaultSettings()
         {
@@ -189,7 +179,7 @@ namespace DisplayStudio.Tests
         {
             connect();
             Answering(() => Start.Call(form, "writeBIBsFromExcelToolStripMenuItem_Click", form, EventArgs.Empty), startList());
-            byte[] bibs = signTable("Table-Contestants");
+            byte[] bibs = Start.Get<Dictionary<int, byte[]>>(sign, "tabele")[form.DeviceParameters.RedniBrojParametra("Table-Contestants")];
             waitFor(() => bibs[39] != 0);
 
             string record(int i) => Encoding.ASCII.GetString(bibs, i * 39, 39).Replace("\0", "|");
@@ -256,7 +246,7 @@ namespace DisplayStudio.Tests
             waitFor(() => !Application.OpenForms.Cast<Form>().Contains(box));
 
             Assert.Equal("40", form.DeviceParameters.GetParamValue("Fixed brightness", "Display"));
-            Assert.Equal(new byte[] { 40 }, signValue("Fixed brightness"));
+            Assert.Equal(new byte[] { 40 }, Start.Get<byte[]>(Start.Call(sign, "nadji", "Fixed brightness"), "Value"));
             Assert.Equal(brightness, form.DeviceParameters.GetParamValue("Brightness", "Display"));
             dialog.Dispose();
         }
