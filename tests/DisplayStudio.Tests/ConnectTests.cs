@@ -60,35 +60,17 @@ namespace DisplayStudio.Tests
         /// </summary>
         private static void Answering(Action job, string file = null, Action<UpisExcelTabeleuDisplej> table = null)
         {
-            bool busy = false;
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Start.Answering(job, f =>
             {
-                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && !x.InvokeRequired && !(busy && x is UpisExcelTabeleuDisplej));
-                if (f == null) return;
                 if (f is UpisExcelTabeleuDisplej u)
-                {
-                    // posted, so that this timer answers the windows it opens
-                    busy = true;
-                    u.BeginInvoke((MethodInvoker)(() => { table(u); u.Close(); }));
-                }
+                    table(u);
                 else
                 {
                     ComboBox name = f.Controls.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
                     if (name != null) name.Text = file;
-                    if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.Close();
+                    f.AcceptButton?.PerformClick();
                 }
-            };
-            timer.Start();
-            try
-            {
-                job();
-            }
-            finally
-            {
-                timer.Stop();
-                timer.Dispose();
-            }
+            });
         }
 
         /// <summary>
@@ -115,7 +97,7 @@ namespace DisplayStudio.Tests
 
         private static string startList()
         {
-            string file = Path.Combine(Path.GetTempPath(), "ds2017-start-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            string file = Start.Temp("start.xlsx");
             XSSFWorkbook wb = new XSSFWorkbook();
             var sheet = wb.CreateSheet("Start list");
             object[][] rows = { new object[] { "No", "Name", "Nation", "Club" }, new object[] { 1, "Ana Petrovic", "SRB", "AK Partizan" },

@@ -44,7 +44,7 @@ namespace DisplayStudio.Tests
         /// </summary>
         static DMVFolder AddFonts(MainForm form, params string[] files)
         {
-            DMVFolder fonts = Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == 4);
+            DMVFolder fonts = Start.Folder(form, 4);
             Start.Call(form, "f_WasClicked", fonts, EventArgs.Empty);
             Start.ClosingDialogs(() => Start.Call(form, "addFiles", files, fonts));
             return fonts;
@@ -56,41 +56,12 @@ namespace DisplayStudio.Tests
         }
 
         /// <summary>
-        /// Runs an action of the program and works in each modal window it opens, from that
-        /// window's own loop, as a user would: answer gets the window, and a window it leaves open
-        /// is closed after it. Returns the type and title of every window shown.
-        /// </summary>
-        static List<string> Answering(Action open, Action<Form> answer)
-        {
-            var seen = new HashSet<Form>();
-            var shown = new List<string>();
-            Exception failed = null;
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                if (top == null || !seen.Add(top)) return;
-                shown.Add(top.GetType().Name + ": " + top.Text);
-                top.BeginInvoke((Action)(() =>
-                {
-                    try { answer(top); } catch (Exception x) { failed = failed ?? x; }
-                    if (!top.IsDisposed && top.Visible) top.Close();
-                }));
-            };
-            timer.Start();
-            try { open(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            if (failed != null) throw new Exception(failed.ToString());
-            return shown;
-        }
-
-        /// <summary>
         /// Project > Font Editor, working in the editor; the dialogs the work opens are confirmed
         /// (a name typed first where one is asked for). Returns the windows shown.
         /// </summary>
         static List<string> InFontEditor(MainForm form, Action<FontEditorForma> work, string name = null)
         {
-            return Answering(() => Start.Call(form, "fontEditorToolStripMenuItem_Click", form, EventArgs.Empty), f =>
+            return Start.Answering(() => Start.Call(form, "fontEditorToolStripMenuItem_Click", form, EventArgs.Empty), f =>
             {
                 if (f is FontEditorForma fef) work(fef);
                 else

@@ -16,30 +16,14 @@ namespace DisplayStudio.Tests
     /// </summary>
     public class LibraryMenuTests
     {
-        static string TempFile(string name)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "ds2017-menu-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, name);
-        }
-
-        static DMVFolder Folder(MainForm form, int type)
-        {
-            return Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
-        }
-
         /// <summary>
         /// Imports a font on the Files tab and adds the test list, which builds the Library tab
         /// again from the library folders.
         /// </summary>
         static void FontAndTestList(MainForm form)
         {
-            string dnt = TempFile("small.dnt");
-            byte[] font = new byte[2 + 224 * 8 + 2];
-            font[0] = 8; font[1] = 8;
-            font[font.Length - 2] = 0x04; font[font.Length - 1] = 0xE4;
-            File.WriteAllBytes(dnt, font);
-            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { dnt }, Folder(form, 4)));
+            string dnt = Start.DntFile("small", 8, false);
+            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { dnt }, Start.Folder(form, 4)));
             Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
         }
 
@@ -85,7 +69,7 @@ namespace DisplayStudio.Tests
             try
             {
                 FontAndTestList(form);
-                string fonts = Folder(form, 4).Path;
+                string fonts = Start.Folder(form, 4).Path;
 
                 Assert.Empty(Rename(form, Tile(form, "small"), "Tiny"));
 
@@ -111,21 +95,21 @@ namespace DisplayStudio.Tests
             try
             {
                 // Device files of a picture and an animation, made by the Files tab's import.
-                string bmp = TempFile("pic.bmp");
+                string bmp = Start.Temp("pic.bmp");
                 using (Bitmap b = new Bitmap(16, 8))
                     b.Save(bmp, ImageFormat.Bmp);
-                string gif = TempFile("anim.gif");
+                string gif = Start.Temp("anim.gif");
                 using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
                     for (int i = 0; i < 2; i++)
                         using (Bitmap frame = new Bitmap(16, 8))
                             creator.AddFrame(frame);
-                Start.Call(form, "addFiles", new[] { bmp }, Folder(form, 5));
-                Start.Call(form, "addFiles", new[] { gif }, Folder(form, 7));
+                Start.Call(form, "addFiles", new[] { bmp }, Start.Folder(form, 5));
+                Start.Call(form, "addFiles", new[] { gif }, Start.Folder(form, 7));
                 // The Library tab shows the pictures and animations of the library cache, which
                 // holds such device files under .bmp and .gif names.
                 string cache = Start.Get<string>(form, "sPutanja").Replace('\\', '/');
-                File.Copy(Path.Combine(Folder(form, 5).Path, "pic.t005"), Path.Combine(cache, "Images", "pic.bmp"));
-                File.Copy(Path.Combine(Folder(form, 7).Path, "anim.t007"), Path.Combine(cache, "Animations", "anim.gif"));
+                File.Copy(Path.Combine(Start.Folder(form, 5).Path, "pic.t005"), Path.Combine(cache, "Images", "pic.bmp"));
+                File.Copy(Path.Combine(Start.Folder(form, 7).Path, "anim.t007"), Path.Combine(cache, "Animations", "anim.gif"));
                 FontAndTestList(form);
 
                 Assert.Empty(Rename(form, Tile(form, "pic"), "picture"));
@@ -150,11 +134,11 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder pictures = Folder(form, 5);
+                DMVFolder pictures = Start.Folder(form, 5);
                 Start.Call(form, "f_WasClicked", pictures, EventArgs.Empty);
                 foreach (string name in new[] { "zeta", "alpha", "mid" })
                 {
-                    string bmp = TempFile(name + ".bmp");
+                    string bmp = Start.Temp(name + ".bmp");
                     using (Bitmap b = new Bitmap(16, 8))
                         b.Save(bmp, ImageFormat.Bmp);
                     Start.Call(form, "addFiles", new[] { bmp }, pictures);

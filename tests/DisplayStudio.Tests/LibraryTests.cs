@@ -12,16 +12,9 @@ namespace DisplayStudio.Tests
 {
     public class LibraryTests
     {
-        static string TempFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "ds2017-lib-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         static DMVFolder ClickFolder(MainForm form, int type)
         {
-            DMVFolder folder = Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
+            DMVFolder folder = Start.Folder(form, type);
             Start.Call(form, "f_WasClicked", folder, EventArgs.Empty);
             return folder;
         }
@@ -32,45 +25,17 @@ namespace DisplayStudio.Tests
         /// </summary>
         static void WorkingIn<T>(Action open, Action<T> work) where T : Form
         {
-            var shown = new List<string>();
-            bool done = false;
-            Exception failed = null;
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                if (top == null) return;
-                if (top is T t)
-                {
-                    // The work runs from the window's own message loop, so this timer goes on
-                    // closing the message boxes it shows.
-                    if (!done)
-                        t.BeginInvoke((Action)(() =>
-                        {
-                            try { work(t); } catch (Exception x) { failed = x; }
-                            t.Close();
-                        }));
-                    done = true;
-                    return;
-                }
-                shown.Add(top.Text + "\n" + string.Join("\n", top.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly).Where(fi => fi.FieldType == typeof(string)).Select(fi => fi.GetValue(top))));
-                top.Close();
-            };
-            timer.Start();
-            try { open(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            if (failed != null) throw new Exception(failed.ToString());
-            Assert.True(done, typeof(T).Name + " was not shown; " + string.Join(" | ", shown));
+            List<string> shown = Start.Answering(open, work);
+            Assert.True(shown.Any(s => s.StartsWith(typeof(T).Name + ": ")), typeof(T).Name + " was not shown; " + string.Join(" | ", shown));
         }
 
         [Fact]
         public void BmpAndGifAddedToTheLibraryBecomeDeviceFiles()
         {
-            string dir = TempFolder();
-            string bmp = Path.Combine(dir, "pic.bmp");
+            string bmp = Start.Temp("pic.bmp");
             using (Bitmap b = new Bitmap(16, 8))
                 b.Save(bmp, ImageFormat.Bmp);
-            string gif = Path.Combine(dir, "anim.gif");
+            string gif = Start.Temp("anim.gif");
             using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
             {
                 for (int i = 0; i < 2; i++)
@@ -109,11 +74,7 @@ namespace DisplayStudio.Tests
         public void FontEditorSavesAPixelDrawnInALibraryFont()
         {
             // A fixed-width font: width 8, height 8, 224 glyphs of one byte a row, code page 1252.
-            string dnt = Path.Combine(TempFolder(), "small.dnt");
-            byte[] font = new byte[2 + 224 * 8 + 2];
-            font[0] = 8; font[1] = 8;
-            font[font.Length - 2] = 0x04; font[font.Length - 1] = 0xE4;
-            File.WriteAllBytes(dnt, font);
+            string dnt = Start.DntFile("small", 8, false);
 
             MainForm form = Start.MainForm();
             try
@@ -158,7 +119,7 @@ namespace DisplayStudio.Tests
             {
                 // a picture of the display's size, as the editor edits
                 int w = Start.Get<int>(form, "iSirinaDispleja"), h = Start.Get<int>(form, "iVisinaDispleja");
-                string bmp = Path.Combine(TempFolder(), "pic.bmp");
+                string bmp = Start.Temp("pic.bmp");
                 using (Bitmap b = new Bitmap(w, h))
                     b.Save(bmp, ImageFormat.Bmp);
                 DMVFolder pictures = ClickFolder(form, 5);

@@ -16,17 +16,10 @@ namespace DisplayStudio.Tests
     /// </summary>
     public class MediaEditorTests
     {
-        static string Temp(string name)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "ds2017-media-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, name);
-        }
-
         /// <summary>A black 1-bit picture of w x h with the given pixels lit.</summary>
         static string Bmp(string name, int w, int h, params Point[] lit)
         {
-            string path = Temp(name + ".bmp");
+            string path = Start.Temp(name + ".bmp");
             using (Bitmap b = new Bitmap(w, h))
             {
                 using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
@@ -39,7 +32,7 @@ namespace DisplayStudio.Tests
         /// <summary>An animation of three w x h frames; frame i has column i lit.</summary>
         static string Gif(string name, int w, int h)
         {
-            string path = Temp(name + ".gif");
+            string path = Start.Temp(name + ".gif");
             using (var gif = AnimatedGif.AnimatedGif.Create(path, 33, 0))
                 for (int i = 0; i < 3; i++)
                     using (Bitmap frame = new Bitmap(w, h))
@@ -51,19 +44,9 @@ namespace DisplayStudio.Tests
             return path;
         }
 
-        static DMVFolder Folder(MainForm form, int type)
-        {
-            return Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
-        }
-
         static string[] Order(DMVFolder folder)
         {
             return File.ReadAllLines(Path.Combine(folder.Path, "order.txt"));
-        }
-
-        static IEnumerable<Control> All(Control c)
-        {
-            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
         }
 
         /// <summary>
@@ -73,23 +56,11 @@ namespace DisplayStudio.Tests
         /// </summary>
         static void InEditor(Action open, Action<MediaEditor> work, Func<string> text = null)
         {
-            Exception failed = null;
-            bool shown = false;
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            List<string> shown = Start.Answering(open, top =>
             {
-                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                ComboBox fileName = top == null ? null : All(top).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                ComboBox fileName = Start.AllControls(top).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (top is MediaEditor editor)
-                {
-                    if (!shown)
-                        editor.BeginInvoke((Action)(() =>
-                        {
-                            try { work(editor); } catch (Exception x) { failed = x; }
-                            editor.Close();
-                        }));
-                    shown = true;
-                }
+                    work(editor);
                 else if (top is SaveAsNewRenameDialog dialog && text != null)
                 {
                     dialog.tbImeElementa.Text = text();
@@ -98,16 +69,10 @@ namespace DisplayStudio.Tests
                 else if (fileName != null && text != null)
                 {
                     fileName.Text = text();
-                    All(top).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+                    Start.AllControls(top).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
                 }
-                else if (top != null)
-                    top.Close();
-            };
-            timer.Start();
-            try { open(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            if (failed != null) throw new Exception(failed.ToString());
-            Assert.True(shown, "the media editor was not shown");
+            });
+            Assert.True(shown.Any(s => s.StartsWith("MediaEditor: ")), "the media editor was not shown");
         }
 
         /// <summary>The pen (or the fill) at column x, row y of the drawing grid.</summary>
@@ -136,7 +101,7 @@ namespace DisplayStudio.Tests
             try
             {
                 // No folder is opened and no file selected: the editor opens on the first medium.
-                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                DMVFolder pictures = Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE);
                 Start.Call(form, "addFiles", new[] { Bmp("small", 32, 16, new Point(1, 1)), Bmp("wide", 128, 16) }, pictures);
                 string t005 = Path.Combine(pictures.Path, "small.t005");
                 Assert.Equal(96, Start.Get<int>(form, "iSirinaDispleja"));
@@ -172,7 +137,7 @@ namespace DisplayStudio.Tests
             string cached = null;
             try
             {
-                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                DMVFolder pictures = Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE);
                 Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16), Bmp("b", 96, 16, new Point(5, 5)) }, pictures);
                 // b is put on the main list (its properties window closed)
                 DMVFile b = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single(f => f.FileName == "b");
@@ -228,11 +193,11 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder animations = Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
+                DMVFolder animations = Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
                 Start.Call(form, "addFiles", new[] { Gif("first", 96, 16) }, animations);
                 DMVFile tile = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
                 string file = null;
-                string gif = Temp("out.gif"), avi = Temp("out.avi");
+                string gif = Start.Temp("out.gif"), avi = Start.Temp("out.avi");
 
                 // "Edit Media" on the animation's tile
                 InEditor(() => Start.Call(tile, "tsmEditMedia_Click", tile, EventArgs.Empty), editor =>
@@ -251,7 +216,7 @@ namespace DisplayStudio.Tests
                     editor.tsMediaType.SelectedIndex = 2;
                     file = Bmp("b", 32, 16);
                     Start.Call(editor, "importMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
-                    Assert.Equal(new[] { "b.t001" }, Order(Folder(form, DMVFile.FILETYPE_1C_FIXED_PICTURE)));
+                    Assert.Equal(new[] { "b.t001" }, Order(Start.Folder(form, DMVFile.FILETYPE_1C_FIXED_PICTURE)));
                     Assert.Equal("b", editor.tsMediaElements.Text);
                     Assert.Equal(32, Start.Get<int>(editor, "iSirinaDispleja"));
                 }, () => file);
@@ -279,7 +244,7 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                DMVFolder pictures = Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE);
                 Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, pictures);
                 string t005 = Path.Combine(pictures.Path, "a.t005");
 
@@ -314,7 +279,7 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder pictures = Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                DMVFolder pictures = Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE);
                 Start.Call(form, "addFiles", new[] { Bmp("a", 32, 16) }, pictures);
                 string t005 = Path.Combine(pictures.Path, "a.t005");
                 List<bool> saved = new List<bool>();
@@ -347,9 +312,9 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder animations = Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
+                DMVFolder animations = Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
                 Start.Call(form, "addFiles", new[] { Gif("anim", 96, 16) }, animations);
-                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
                 string t007 = Path.Combine(animations.Path, "anim.t007");
                 string frame = Bmp("frame", 96, 16, new Point(50, 7));
                 List<int> frames = new List<int>();

@@ -19,28 +19,12 @@ namespace DisplayStudio.Tests
         /// </summary>
         static Preview PlayingStaticText(MainForm form)
         {
-            byte[] dnt = Enumerable.Repeat((byte)0xFF, 2 + 224 * 8 + 2).ToArray();
-            dnt[0] = 8;
-            dnt[1] = 8;
-            dnt[dnt.Length - 2] = 0x04;
-            dnt[dnt.Length - 1] = 0xE4;
-            string font = Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N") + ".dnt");
-            File.WriteAllBytes(font, dnt);
-            DMVFolder fonts = Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == 4);
-            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { font }, fonts));
-            File.Delete(font);
-            Timer answer = new Timer { Interval = 100 };
-            answer.Tick += (s, e) =>
+            Start.AddFont(form, 8);
+            Start.Answering<PropText>(() => Start.Call(form, "button1_Click_2", form, EventArgs.Empty), text =>
             {
-                PropText text = Application.OpenForms.OfType<PropText>().FirstOrDefault(f => f.Modal);
-                if (text == null) return;
-                answer.Stop();
                 text.iscrtajTekst();
                 text.btnOk();
-            };
-            answer.Start();
-            Start.Call(form, "button1_Click_2", form, EventArgs.Empty);
-            answer.Dispose();
+            });
             Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
             Preview preview = Start.Get<Preview>(form, "preview");
             Application.DoEvents();
@@ -57,38 +41,18 @@ namespace DisplayStudio.Tests
         /// </summary>
         static void ExportingFrameTo(string file, Action action)
         {
-            bool saved = false;
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Start.Answering(action, f =>
             {
-                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal);
                 if (f is IzvozFrejmaUSliku izvoz)
-                {
-                    if (saved) { izvoz.Close(); return; }
-                    saved = true;
-                    // Clicked after this tick returns, so the timer keeps ticking in the dialog it opens.
-                    izvoz.BeginInvoke((Action)(() => Start.Call(izvoz, "btnSaveExportedFrame_Click", izvoz, EventArgs.Empty)));
-                }
-                else if (f != null)
+                    Start.Call(izvoz, "btnSaveExportedFrame_Click", izvoz, EventArgs.Empty);
+                else
                 {
                     // The save dialog: its file name box, then its Save button.
-                    var controls = All(f).ToList();
+                    var controls = Start.AllControls(f).ToList();
                     controls.OfType<ComboBox>().First(c => c.Text == "Displayshot").Text = file;
                     controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
                 }
-            };
-            timer.Start();
-            try { action(); }
-            finally { timer.Stop(); timer.Dispose(); }
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> All(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control d in All(child)) yield return d;
-            }
+            });
         }
 
         [Fact]
@@ -117,7 +81,7 @@ namespace DisplayStudio.Tests
         [Fact]
         public void ExportedFrameIsSavedAsABitmapOfTheLitDisplay()
         {
-            string file = Path.Combine(Path.GetTempPath(), "ds2017-frame-" + Guid.NewGuid().ToString("N") + ".bmp");
+            string file = Start.Temp("frame.bmp");
             MainForm form = Start.MainForm();
             try
             {

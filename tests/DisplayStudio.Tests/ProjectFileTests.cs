@@ -18,16 +18,9 @@ namespace DisplayStudio.Tests
     /// </summary>
     public class ProjectFileTests
     {
-        static string Temp(string name)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "ds2017-pf-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, name);
-        }
-
         static string Picture(string name, int x)
         {
-            string bmp = Temp(name + ".bmp");
+            string bmp = Start.Temp(name + ".bmp");
             using (Bitmap b = new Bitmap(16, 8))
             {
                 b.SetPixel(x, 3, Color.White);
@@ -39,7 +32,7 @@ namespace DisplayStudio.Tests
         /// <summary>Puts the file into the library folder of the type and returns its tile.</summary>
         static DMVFile AddToLibrary(MainForm form, string file, int type)
         {
-            DMVFolder folder = Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
+            DMVFolder folder = Start.Folder(form, type);
             Start.Call(form, "f_WasClicked", folder, EventArgs.Empty);
             Start.Call(form, "addFiles", new[] { file }, folder);
             return Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Last();
@@ -58,9 +51,9 @@ namespace DisplayStudio.Tests
         [Fact]
         public void PicturesWipeAndV2ImageAreShownAgainWhenTheSavedProjectIsOpened()
         {
-            string project = Temp("pictures.ddsx");
+            string project = Start.Temp("pictures.ddsx");
             string bmp = Picture("pic", 2);
-            string gif = Temp("wipe.gif");
+            string gif = Start.Temp("wipe.gif");
             using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
                 for (int i = 0; i < 2; i++)
                     using (Bitmap frame = new Bitmap(96, 16))
@@ -140,7 +133,7 @@ namespace DisplayStudio.Tests
         [Fact]
         public void SavedAndOpenedProjectsAreRecentFilesAMissingOneIsRemovedAndClearOnExitEmptiesThem()
         {
-            string first = Temp("first.ddsx"), second = Temp("second.ddsx");
+            string first = Start.Temp("first.ddsx"), second = Start.Temp("second.ddsx");
             MainForm form = Start.MainForm();
             try
             {

@@ -10,11 +10,6 @@ namespace DisplayStudio.Tests
 {
     public class ProjectTests
     {
-        static string NewProjectPath()
-        {
-            return Path.Combine(Path.GetTempPath(), "ds2017-project-" + Guid.NewGuid().ToString("N") + ".ddsx");
-        }
-
         static TabControl Lists(MainForm form)
         {
             return Start.Get<TabControl>(form, "tabControlTimeline");
@@ -25,36 +20,10 @@ namespace DisplayStudio.Tests
             return Lists(form).TabPages.Cast<TabPage>().Select(p => p.Controls[0].Controls.Count).ToArray();
         }
 
-        /// <summary>
-        /// Runs an action of the program and, when a modal window of type T opens, hands it to
-        /// answer (which has to close it).
-        /// </summary>
-        static void Answering<T>(Action action, Action<T> answer) where T : Form
-        {
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Modal);
-                if (f == null) return;
-                timer.Stop();
-                answer(f);
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Stop();
-                timer.Dispose();
-            }
-        }
-
         [Fact]
         public void ProjectWithTwoListsIsSavedAndOpenedFromTheFirstArgument()
         {
-            string project = NewProjectPath();
+            string project = Start.Temp("project.ddsx");
             MainForm form = Start.MainForm();
             string[] names;
             int[] counts;
@@ -89,13 +58,13 @@ namespace DisplayStudio.Tests
         [Fact]
         public void ScheduleAddedInTheSchedulerIsKeptInTheProject()
         {
-            string project = NewProjectPath();
+            string project = Start.Temp("project.ddsx");
             MainForm form = Start.MainForm();
             try
             {
                 Start.Call(form, "tsAddNewList_Click", form, EventArgs.Empty);
                 DateTime at = new DateTime(2027, 3, 14, 9, 30, 15);
-                Answering<SchedulerForma>(() => Start.Call(form, "tsScheduler_Click", form, EventArgs.Empty), s =>
+                Start.Answering<SchedulerForma>(() => Start.Call(form, "tsScheduler_Click", form, EventArgs.Empty), s =>
                 {
                     s.cmbList.SelectedIndex = 1;
                     Start.Get<CheckBox>(s, "cbRepeating").Checked = false;
@@ -154,16 +123,7 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                byte[] dnt = Enumerable.Repeat((byte)0xFF, 2 + 224 * 8 + 2).ToArray();
-                dnt[0] = 8;
-                dnt[1] = 8;
-                dnt[dnt.Length - 2] = 0x04;
-                dnt[dnt.Length - 1] = 0xE4;
-                string font = Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N") + ".dnt");
-                File.WriteAllBytes(font, dnt);
-                DMVFolder fonts = Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == 4);
-                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { font }, fonts));
-                File.Delete(font);
+                Start.AddFont(form, 8);
                 int lists = Lists(form).TabPages.Count;
 
                 Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));

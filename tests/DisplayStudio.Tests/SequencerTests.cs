@@ -152,7 +152,7 @@ namespace DisplayStudio.Tests
         [Fact]
         public void TwoSequencesOnTwoSequencerListsAreSavedAndOpenedIntoSequencerMode()
         {
-            string project = Path.Combine(Path.GetTempPath(), "ds2017-sequencer-" + Guid.NewGuid().ToString("N") + ".ddsx");
+            string project = Start.Temp("sequencer.ddsx");
             MainForm form = InSequencerMode();
             try
             {

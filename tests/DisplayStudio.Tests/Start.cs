@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DisplayStudio2017;
@@ -111,6 +113,85 @@ namespace DisplayStudio.Tests
                 timer.Dispose();
             }
             return shown;
+        }
+
+        /// <summary>
+        /// Runs an action of the program and works in each modal window it opens on this thread,
+        /// from that window's own loop, as a user would: answer gets the window, and a window it
+        /// leaves open is closed after it. Returns the type and title of every window shown.
+        /// </summary>
+        public static List<string> Answering(Action open, Action<Form> answer)
+        {
+            var seen = new HashSet<Form>();
+            var shown = new List<string>();
+            Exception failed = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !f.InvokeRequired);
+                if (top == null || !seen.Add(top)) return;
+                shown.Add(top.GetType().Name + ": " + top.Text);
+                top.BeginInvoke((Action)(() =>
+                {
+                    try { answer(top); } catch (Exception x) { failed = failed ?? x; }
+                    if (!top.IsDisposed && top.Visible) top.Close();
+                }));
+            };
+            timer.Start();
+            try { open(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            if (failed != null) throw new Exception(failed.ToString());
+            return shown;
+        }
+
+        /// <summary>As Answering, with answer working in the windows of type T; others are closed.</summary>
+        public static List<string> Answering<T>(Action open, Action<T> answer) where T : Form
+        {
+            return Answering(open, f => { if (f is T t) answer(t); });
+        }
+
+        /// <summary>A path named name in a fresh temporary directory.</summary>
+        public static string Temp(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ds2017-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, name);
+        }
+
+        /// <summary>The Files tab's library folder of the type.</summary>
+        public static DMVFolder Folder(MainForm form, int type)
+        {
+            return Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
+        }
+
+        /// <summary>
+        /// A fixed-width .dnt font file, name.dnt: width 8, height, 224 glyphs of one byte a row,
+        /// every pixel lit or every one dark, code page 1252.
+        /// </summary>
+        public static string DntFile(string name, int height, bool lit)
+        {
+            byte[] dnt = Enumerable.Repeat(lit ? (byte)0xFF : (byte)0, 2 + 224 * height + 2).ToArray();
+            dnt[0] = 8;
+            dnt[1] = (byte)height;
+            dnt[dnt.Length - 2] = 0x04;
+            dnt[dnt.Length - 1] = 0xE4;
+            string path = Temp(name + ".dnt");
+            File.WriteAllBytes(path, dnt);
+            return path;
+        }
+
+        /// <summary>An 8 x height font whose characters light every pixel, added to the library.</summary>
+        public static void AddFont(MainForm form, int height)
+        {
+            string font = DntFile("font", height, true);
+            ClosingDialogs(() => Call(form, "addFiles", new[] { font }, Folder(form, DMVFile.FILETYPE_FONT)));
+            File.Delete(font);
+        }
+
+        /// <summary>The controls in c, and theirs, at every depth.</summary>
+        public static IEnumerable<Control> AllControls(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(AllControls(x)));
         }
     }
 }

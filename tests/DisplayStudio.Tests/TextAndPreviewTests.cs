@@ -22,9 +22,7 @@ namespace DisplayStudio.Tests
         /// </summary>
         static string Bmp1(string name, int w, int h, Func<int, int, bool> lit)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ds2017-bmp-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string path = Path.Combine(dir, name + ".bmp");
+            string path = Start.Temp(name + ".bmp");
             int stride = (w + 31) / 32 * 4;
             using (var bw = new BinaryWriter(File.Create(path)))
             {
@@ -43,31 +41,13 @@ namespace DisplayStudio.Tests
             return path;
         }
 
-        static DMVFolder Folder(MainForm form, int type)
-        {
-            return Start.Get<FlowLayoutPanel>(form, "flData").Controls.OfType<DMVFolder>().First(f => f.Type == type);
-        }
-
-        /// <summary>An 8x12 font whose characters light every pixel, added to the library.</summary>
-        static void AddFont(MainForm form)
-        {
-            byte[] dnt = Enumerable.Repeat((byte)0xFF, 2 + 224 * 12 + 2).ToArray();
-            dnt[0] = 8;
-            dnt[1] = 12;
-            dnt[dnt.Length - 2] = 0x04;
-            dnt[dnt.Length - 1] = 0xE4;
-            string font = Path.Combine(Path.GetTempPath(), "ds2017-font-" + Guid.NewGuid().ToString("N") + ".dnt");
-            File.WriteAllBytes(font, dnt);
-            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { font }, Folder(form, DMVFile.FILETYPE_FONT)));
-        }
-
         /// <summary>
         /// Adds a BMP to a library folder and double-clicks its file onto the list shown, as a
         /// user does (the picture's properties window that opens is closed); returns the panel.
         /// </summary>
         static DisplejObjekat PictureOnTheList(MainForm form, string bmp, int type)
         {
-            DMVFolder folder = Folder(form, type);
+            DMVFolder folder = Start.Folder(form, type);
             Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, folder));
             DMVFile file = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().First(f => f.FileName == Path.GetFileNameWithoutExtension(bmp));
             Start.ClosingDialogs(() => Start.Call(form, "file_WasDoubleClicked", file, EventArgs.Empty));
@@ -85,20 +65,11 @@ namespace DisplayStudio.Tests
         /// </summary>
         static DisplejObjekat TextWorkedOn(MainForm form, Action<PropText> work)
         {
-            Exception failed = null;
-            Timer answer = new Timer { Interval = 100 };
-            answer.Tick += (s, e) =>
+            Start.Answering<PropText>(() => Start.Call(form, "button1_Click_2", form, EventArgs.Empty), text =>
             {
-                PropText text = Application.OpenForms.OfType<PropText>().FirstOrDefault(f => f.Modal);
-                if (text == null) return;
-                answer.Stop();
-                try { work(text); } catch (Exception x) { failed = x; }
+                work(text);
                 Start.Call(text, "btnOK_Click", text, EventArgs.Empty);
-            };
-            answer.Start();
-            Start.Call(form, "button1_Click_2", form, EventArgs.Empty);
-            answer.Dispose();
-            if (failed != null) throw new Exception(failed.ToString());
+            });
             return MainList(form).Last();
         }
 
@@ -152,9 +123,9 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                AddFont(form);
+                Start.AddFont(form, 12);
                 string bmp = Bmp1("pic48", 48, 16, (x, y) => x == 0);
-                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, Folder(form, DMVFile.FILETYPE_1C_PICTURE)));
+                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE)));
                 byte[] left = null, right = null;
                 DisplejObjekat panel = TextWorkedOn(form, text =>
                 {
@@ -184,7 +155,7 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                AddFont(form);
+                Start.AddFont(form, 12);
                 var starts = new List<int>();
                 DisplejObjekat panel = TextWorkedOn(form, text =>
                 {
@@ -215,7 +186,7 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                AddFont(form);
+                Start.AddFont(form, 12);
                 int before = MainList(form).Count;
                 DollarCommands dc = new DollarCommands { mainform = form };
                 Start.Get<TextBox>(dc, "tbKomanda").Text = "$T";
@@ -260,11 +231,11 @@ namespace DisplayStudio.Tests
         [Fact]
         public void ProjectIsSavedAfterAddTestList()
         {
-            string project = Path.Combine(Path.GetTempPath(), "ds2017-project-" + Guid.NewGuid().ToString("N") + ".ddsx");
+            string project = Start.Temp("project.ddsx");
             MainForm form = Start.MainForm();
             try
             {
-                AddFont(form);
+                Start.AddFont(form, 12);
                 Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
                 Start.ClosingDialogs(() => Start.Call(form, "saveDDSx", project));
                 Assert.True(File.Exists(project));
