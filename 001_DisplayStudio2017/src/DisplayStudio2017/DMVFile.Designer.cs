@@ -153,8 +153,10 @@ namespace DisplayStudio2017
 
                         
                     }
-
-                    this.pb.ImageLocation = path;
+                    // A font is no picture: loading it as one would read it on a background
+                    // thread, which holds it while the font editor rewrites it at once.
+                    else
+                        this.pb.ImageLocation = path;
                 }
             }
         }
