@@ -98,11 +98,7 @@ namespace DisplayStudio.Tests
                 string bmp = Start.Temp("pic.bmp");
                 using (Bitmap b = new Bitmap(16, 8))
                     b.Save(bmp, ImageFormat.Bmp);
-                string gif = Start.Temp("anim.gif");
-                using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
-                    for (int i = 0; i < 2; i++)
-                        using (Bitmap frame = new Bitmap(16, 8))
-                            creator.AddFrame(frame);
+                string gif = Start.Gif("anim", 16, 8, 2);
                 Start.Call(form, "addFiles", new[] { bmp }, Start.Folder(form, 5));
                 Start.Call(form, "addFiles", new[] { gif }, Start.Folder(form, 7));
                 // The Library tab shows the pictures and animations of the library cache, which

@@ -35,16 +35,7 @@ namespace DisplayStudio.Tests
             string bmp = Start.Temp("pic.bmp");
             using (Bitmap b = new Bitmap(16, 8))
                 b.Save(bmp, ImageFormat.Bmp);
-            string gif = Start.Temp("anim.gif");
-            using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
-            {
-                for (int i = 0; i < 2; i++)
-                    using (Bitmap frame = new Bitmap(16, 8))
-                    {
-                        frame.SetPixel(i, 0, Color.White);
-                        creator.AddFrame(frame);
-                    }
-            }
+            string gif = Start.Gif("anim", 16, 8, 2);
 
             MainForm form = Start.MainForm();
             try

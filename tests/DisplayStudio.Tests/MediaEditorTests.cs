@@ -30,20 +30,6 @@ namespace DisplayStudio.Tests
         }
 
         /// <summary>An animation of three w x h frames; frame i has column i lit.</summary>
-        static string Gif(string name, int w, int h)
-        {
-            string path = Start.Temp(name + ".gif");
-            using (var gif = AnimatedGif.AnimatedGif.Create(path, 33, 0))
-                for (int i = 0; i < 3; i++)
-                    using (Bitmap frame = new Bitmap(w, h))
-                    {
-                        using (Graphics g = Graphics.FromImage(frame)) g.Clear(Color.Black);
-                        for (int y = 0; y < h; y++) frame.SetPixel(i, y, Color.White);
-                        gif.AddFrame(frame);
-                    }
-            return path;
-        }
-
         static string[] Order(DMVFolder folder)
         {
             return File.ReadAllLines(Path.Combine(folder.Path, "order.txt"));
@@ -194,7 +180,7 @@ namespace DisplayStudio.Tests
             try
             {
                 DMVFolder animations = Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
-                Start.Call(form, "addFiles", new[] { Gif("first", 96, 16) }, animations);
+                Start.Call(form, "addFiles", new[] { Start.Gif("first", 96, 16, 3) }, animations);
                 DMVFile tile = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
                 string file = null;
                 string gif = Start.Temp("out.gif"), avi = Start.Temp("out.avi");
@@ -202,7 +188,7 @@ namespace DisplayStudio.Tests
                 // "Edit Media" on the animation's tile
                 InEditor(() => Start.Call(tile, "tsmEditMedia_Click", tile, EventArgs.Empty), editor =>
                 {
-                    file = Gif("second", 96, 16);
+                    file = Start.Gif("second", 96, 16, 3);
                     Start.Call(editor, "importMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
                     Assert.Equal(new[] { "first.t007", "second.t007" }, Order(animations));
                     Assert.Equal("second", editor.tsMediaElements.Text);
@@ -313,7 +299,7 @@ namespace DisplayStudio.Tests
             try
             {
                 DMVFolder animations = Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
-                Start.Call(form, "addFiles", new[] { Gif("anim", 96, 16) }, animations);
+                Start.Call(form, "addFiles", new[] { Start.Gif("anim", 96, 16, 3) }, animations);
                 Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
                 string t007 = Path.Combine(animations.Path, "anim.t007");
                 string frame = Bmp("frame", 96, 16, new Point(50, 7));

@@ -53,14 +53,7 @@ namespace DisplayStudio.Tests
         {
             string project = Start.Temp("pictures.ddsx");
             string bmp = Picture("pic", 2);
-            string gif = Start.Temp("wipe.gif");
-            using (var creator = AnimatedGif.AnimatedGif.Create(gif, 33, 0))
-                for (int i = 0; i < 2; i++)
-                    using (Bitmap frame = new Bitmap(96, 16))
-                    {
-                        frame.SetPixel(i, 0, Color.White);
-                        creator.AddFrame(frame);
-                    }
+            string gif = Start.Gif("wipe", 96, 16, 2);
             string[] media;
             MainForm form = Start.MainForm();
             try

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -156,6 +157,24 @@ namespace DisplayStudio.Tests
             string dir = Path.Combine(Path.GetTempPath(), "ds2017-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return Path.Combine(dir, name);
+        }
+
+        /// <summary>
+        /// A GIF of the given frames and size, in a fresh temporary directory: black frames, frame
+        /// i with its column i lit.
+        /// </summary>
+        public static string Gif(string name, int w, int h, int frames)
+        {
+            string path = Temp(name + ".gif");
+            using (var gif = AnimatedGif.AnimatedGif.Create(path, 33, 0))
+                for (int i = 0; i < frames; i++)
+                    using (Bitmap frame = new Bitmap(w, h))
+                    {
+                        using (Graphics g = Graphics.FromImage(frame)) g.Clear(Color.Black);
+                        for (int y = 0; y < h; y++) frame.SetPixel(i, y, Color.White);
+                        gif.AddFrame(frame);
+                    }
+            return path;
         }
 
         /// <summary>The Files tab's library folder of the type.</summary>
