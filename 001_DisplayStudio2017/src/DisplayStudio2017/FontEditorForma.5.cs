@@ -265,8 +265,10 @@ namespace DisplayStudio2017
         {
             // The pixels are kept twice: as BMP file bytes (bData inside buff) to rebuild the
             // returned bitmap, and as locked bits (rgbValues) to blit to the screen. Every write
-            // goes to both.
-            Bitmap bmpPlatno = bmp.Clone(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            // goes to both. Mono's Clone keeps 32 bits a pixel whatever format is asked, so the
+            // 24bpp copy is drawn, as in CrtajTekstPanel.
+            Bitmap bmpPlatno = new Bitmap(bmp.Width, bmp.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            using (Graphics gPlatno = Graphics.FromImage(bmpPlatno)) gPlatno.DrawImageUnscaled(bmp, 0, 0);
 
             ms = new MemoryStream();
             bmpPlatno.Save(ms, System.Drawing.Imaging.ImageFormat.Bmp);
@@ -522,7 +524,8 @@ namespace DisplayStudio2017
         /// </summary>
         private Bitmap CrtajSlovoizFonta2(byte b, int xkoor, int ykoor, Bitmap bmp, int iZoom)
         {
-            Bitmap bmpPlatno = bmp.Clone(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            Bitmap bmpPlatno = new Bitmap(bmp.Width, bmp.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            using (Graphics gPlatno = Graphics.FromImage(bmpPlatno)) gPlatno.DrawImageUnscaled(bmp, 0, 0);
 
             ms2 = new MemoryStream();
             bmpPlatno.Save(ms2, System.Drawing.Imaging.ImageFormat.Bmp);
