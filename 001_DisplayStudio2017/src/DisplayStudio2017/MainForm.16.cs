@@ -875,10 +875,10 @@ namespace DisplayStudio2017
                                 PT.iFontEncodings.Add(font.FontEncoding);
                             }
 
-                            // The background index is copied from the panel before loading. A
-                            // value of -1, set above, means no background.
+                            // The background index is taken from the panel's MediaFile before
+                            // loading. A value of -1, set above, means no background.
                             PT.TrenutniDO = dispObjekat;
-                            PT.indeksPozadine = PT.TrenutniDO.IndeksMedija;
+                            PT.indeksPozadine = dispObjekat.IndeksMedija = getBackgroundIndex(PT.backgroundImageList, dispObjekat);
                             PT.UcitajPozadinu();
 
                             PT.UcitajObjekte();

@@ -671,7 +671,7 @@ namespace DisplayStudio2017
                     addFiles(new[] { sPutanja + "\\Even.bmp" }, getFolderOfType(DMVFile.FILETYPE_1C_FIXED_PICTURE));
                     System.IO.File.Delete(sPutanja + "\\Even.bmp");
                     displejobjekat.IndeksMedija = getAllPictureFiles().FindLastIndex(f => f.FileType == DMVFile.FILETYPE_1C_FIXED_PICTURE);
-                    displejobjekat.MediaFile = sPutanja + "\\Images\\Even.bmp";
+                    displejobjekat.MediaFile = getAllPictureFiles()[displejobjekat.IndeksMedija].Path;
 
                 }
                 else if (parnost == 0)
@@ -680,7 +680,7 @@ namespace DisplayStudio2017
                     addFiles(new[] { sPutanja + "\\Odd.bmp" }, getFolderOfType(DMVFile.FILETYPE_1C_FIXED_PICTURE));
                     System.IO.File.Delete(sPutanja + "\\Odd.bmp");
                     displejobjekat.IndeksMedija = getAllPictureFiles().FindLastIndex(f => f.FileType == DMVFile.FILETYPE_1C_FIXED_PICTURE);
-                    displejobjekat.MediaFile = sPutanja + "\\Images\\Odd.bmp";
+                    displejobjekat.MediaFile = getAllPictureFiles()[displejobjekat.IndeksMedija].Path;
                 }
                 UcitajBiblioteku();
             }

@@ -1148,7 +1148,7 @@ namespace DisplayStudio2017
                         }
 
                         propForma.TrenutniDO = displejObjekat;
-                        propForma.indeksPozadine = propForma.TrenutniDO.IndeksMedija;
+                        propForma.indeksPozadine = getBackgroundIndex(propForma.backgroundImageList, propForma.TrenutniDO);
                         propForma.UcitajPozadinu();
                         propForma.UcitajObjekte();
                         propForma.SlikaTeksta();

@@ -641,6 +641,17 @@ namespace DisplayStudio2017
             return allFiles;
         }
 
+        /// <summary>
+        /// Index in pictures (getAllPictureFiles) of a text panel's background: the picture its
+        /// MediaFile names, as pictures entering a folder shift the later ones' indexes. A panel whose
+        /// MediaFile names none keeps its IndeksMedija.
+        /// </summary>
+        public int getBackgroundIndex(List<DMVFile> pictures, DisplejObjekat dobj)
+        {
+            int i = pictures.FindIndex(f => f.Path.Replace('\\', '/') == dobj.MediaFile.Replace('\\', '/'));
+            return i >= 0 ? i : dobj.IndeksMedija;
+        }
+
         private void lblConnection_Click(object sender, EventArgs e)
         {
 

@@ -374,9 +374,10 @@ namespace DisplayStudio2017
                     }
                     else if (tip == "Tekst")
                     {
-                        if (dobj.IndeksMedija >= 0 && dobj.IndeksMedija < slike.Count)
+                        int iPozadina = getBackgroundIndex(slike, dobj);
+                        if (iPozadina >= 0 && iPozadina < slike.Count)
                         {
-                            DMVFile pozadina = slike[dobj.IndeksMedija];
+                            DMVFile pozadina = slike[iPozadina];
                             el.Slika = SlikaNaDispleju(DMVFile.isLegacyFileType(pozadina.FileType) ? SlikaKon(pozadina.Path) : SlikaKon_v2(pozadina.Path, pozadina.FileType));
                         }
                         else

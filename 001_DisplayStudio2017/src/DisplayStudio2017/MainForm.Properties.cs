@@ -141,9 +141,9 @@ namespace DisplayStudio2017
                     tekst.iFontEncodings.Add(dmvFile.FontEncoding);
                 }
 
-                // The background index is set from the item before UcitajPozadinu runs, which
-                // loads the background for that index.
-                tekst.indeksPozadine = tekst.TrenutniDO.IndeksMedija;
+                // The background index is set from the item's MediaFile before UcitajPozadinu
+                // runs, which loads the background for that index.
+                tekst.indeksPozadine = getBackgroundIndex(tekst.backgroundImageList, tekst.TrenutniDO);
                 tekst.UcitajPozadinu();
                 tekst.UcitajObjekte();
                 tekst.tbName.Text = tekst.TrenutniDO.Ime.Text;
