@@ -313,7 +313,8 @@ namespace ICSharpCode.TextEditor
 
         public override string Text
         {
-            get { return primary.TextArea.Text; }
+            // Lines end in "\r\n", as in the real editor; Mono's TextBox gives "\n".
+            get { return primary.TextArea.Text.Replace("\r\n", "\n").Replace("\n", "\r\n"); }
             set { primary.TextArea.Text = value ?? ""; }
         }
 

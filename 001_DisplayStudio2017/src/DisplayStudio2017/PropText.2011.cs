@@ -136,6 +136,9 @@ namespace DisplayStudio2017
 
 		void numTop_Leave(object sender, EventArgs e)
 		{
+			decimal unet;
+			if (decimal.TryParse(numTop.Text, out unet))
+				numTop.Value = Math.Max(numTop.Minimum, Math.Min(numTop.Maximum, unet));
 			bNumTopEntered = false;
 		}
 

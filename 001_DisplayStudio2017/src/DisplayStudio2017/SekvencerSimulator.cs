@@ -65,6 +65,7 @@ namespace DisplayStudio2017
                 num.Value = Math.Max(num.Minimum, Math.Min(num.Maximum, iVrednost));
                 num.Tag = i;
                 num.ValueChanged += num_ValueChanged;
+                num.Leave += num_Leave;
                 num_ValueChanged(num, EventArgs.Empty);
                 flpParametri.Controls.Add(labela);
                 flpParametri.Controls.Add(num);
@@ -77,6 +78,15 @@ namespace DisplayStudio2017
             int i = (int)num.Tag;
             sepIzmene.Parametri[i] = (int)num.Value;
             bPS[i] = (byte)num.Value;
+        }
+
+        /// <summary>A typed value is still only in the field's text (Mono) until it is taken here.</summary>
+        private void num_Leave(object sender, EventArgs e)
+        {
+            NumericUpDown num = (NumericUpDown)sender;
+            decimal unet;
+            if (decimal.TryParse(num.Text, out unet))
+                num.Value = Math.Max(num.Minimum, Math.Min(num.Maximum, unet));
         }
 
         private void btnOK_Click(object sender, EventArgs e)
