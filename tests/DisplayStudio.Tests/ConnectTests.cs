@@ -45,12 +45,19 @@ namespace DisplayStudio.Tests
         private static void waitFor(Func<bool> done)
         {
             Stopwatch watch = Stopwatch.StartNew();
-            while (!done())
+            while (!finished(done))
             {
                 Assert.True(watch.ElapsedMilliseconds < 15000, "the job did not finish");
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
+        }
+
+        // the controller's thread may open a message box while Application.OpenForms is read
+        private static bool finished(Func<bool> done)
+        {
+            try { return done(); }
+            catch (InvalidOperationException) { return false; }
         }
 
         /// <summary>
