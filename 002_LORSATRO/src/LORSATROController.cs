@@ -4009,11 +4009,13 @@ namespace LORSATRO
                 {
                     width = gif.Width;
                     height = gif.Height;
-                    frameCount = gif.GetFrameCount(FrameDimension.Time);
+                    // libgdiplus gives a one-frame GIF the page dimension only, not the time one.
+                    FrameDimension dimension = new FrameDimension(gif.FrameDimensionsList[0]);
+                    frameCount = gif.GetFrameCount(dimension);
                     frames = new Bitmap[frameCount];
                     for (int i = 0; i < frameCount; i++)
                     {
-                        gif.SelectActiveFrame(FrameDimension.Time, i);
+                        gif.SelectActiveFrame(dimension, i);
                         frames[i] = new Bitmap(gif);
                     }
                 }

@@ -708,7 +708,7 @@ namespace DisplayStudio2017
                     {
                         fileDesc.width = img.Width;
                         fileDesc.height = img.Height;
-                        fileDesc.frames = img.GetFrameCount(FrameDimension.Time);
+                        fileDesc.frames = img.GetFrameCount(new FrameDimension(img.FrameDimensionsList[0]));
                     }
                 }
                 else
