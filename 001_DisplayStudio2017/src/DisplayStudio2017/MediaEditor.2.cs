@@ -468,10 +468,8 @@ namespace DisplayStudio2017
                         // size. A non-proportional image is stretched to fill it.
                         Bitmap dst = new Bitmap(this.IzdFr.iSirinaDispleja, this.IzdFr.iVisinaDispleja, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                         graphics1 = Graphics.FromImage((Image)dst);
-                        destrect1 = new Rectangle(0, 0, bitmap1.Width, bitmap1.Height);
-                        srcrect1 = new Rectangle(0, 0, dst.Width, dst.Height);
                         graphics1.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
-                        graphics1.DrawImage((Image)bitmap1, srcrect1, destrect1, GraphicsUnit.Pixel);
+                        graphics1.DrawImage((Image)bitmap1, 0, 0, dst.Width, dst.Height);
                         if (this.mainform.tipdispleja == MainForm.TipDispleja.BW)
                         {
                             ConvertToBpp convertToBpp = new ConvertToBpp();
