@@ -104,7 +104,7 @@ namespace DisplayStudio2017{
                 File.WriteAllLines(sOrder, sRedovi);
                 foreach (TabPage tp in mainform.tabControlTimeline.TabPages)
                     foreach (DisplejObjekat dobj in tp.Controls[0].Controls.OfType<DisplejObjekat>())
-                        if (dobj.MediaFile == fajl.Path)
+                        if (dobj.MediaFile.Replace('/', '\\') == fajl.Path.Replace('/', '\\'))
                             dobj.MediaFile = sNoviFajlPath;
                 fajl.Path = sNoviFajlPath;
                 fajl.FileName = sNovoImeMedija;
