@@ -17,7 +17,7 @@ namespace DisplayStudio.Tests
     public class MediaEditorTests
     {
         /// <summary>A black 1-bit picture of w x h with the given pixels lit.</summary>
-        static string Bmp(string name, int w, int h, params Point[] lit)
+        internal static string Bmp(string name, int w, int h, params Point[] lit)
         {
             string path = Start.Temp(name + ".bmp");
             using (Bitmap b = new Bitmap(w, h))
@@ -40,7 +40,7 @@ namespace DisplayStudio.Tests
         /// would, and the editor is closed. The name dialog gets text and OK, a file dialog gets
         /// text as its file name and Open or Save; other modal windows are closed.
         /// </summary>
-        static void InEditor(Action open, Action<MediaEditor> work, Func<string> text = null)
+        internal static void InEditor(Action open, Action<MediaEditor> work, Func<string> text = null)
         {
             List<string> shown = Start.Answering(open, top =>
             {

@@ -1,0 +1,119 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// The media editor saving what it makes: a new one-frame animation, a frame imported from a
+    /// picture of another size, and a renamed picture that an opened project's list shows.
+    /// </summary>
+    public class MediaEditorSaveTests
+    {
+        [Fact]
+        public void NewMediaOnAnimationsSavesAOneFrameAnimation()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder animations = Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
+                Start.Call(form, "addFiles", new[] { Start.Gif("ANIM3", 96, 16, 3) }, animations);
+
+                MediaEditorTests.InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    editor.tsMediaType.SelectedIndex = 0;
+                    Start.Call(editor, "newMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Assert.Equal("NEWANIM", editor.tsMediaElements.Text);
+                }, () => "NEWANIM");
+
+                Assert.Equal(new[] { "ANIM3.t007", "NEWANIM.t007" }, File.ReadAllLines(Path.Combine(animations.Path, "order.txt")));
+                // one frame, and the GIF the save passes it through (named as the one shown) is gone
+                Assert.Equal(1, File.ReadAllBytes(Path.Combine(animations.Path, "NEWANIM.t007"))[2]);
+                Assert.False(File.Exists(Path.Combine(Utils.DATA_FOLDER, "ANIM3.gif")));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void PictureOfAnotherSizeImportedAsFrameIsScaledToTheDisplay()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "addFiles", new[] { Start.Gif("anim", 96, 16, 2) }, Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION));
+                // 32 x 16 with its last column lit, for a 96 x 16 display
+                string frame = MediaEditorTests.Bmp("small", 32, 16, Enumerable.Range(0, 16).Select(y => new Point(31, y)).ToArray());
+                bool[] lit = null;
+
+                // the editor, the file dialog, and Yes to "convert this file to display resolution"
+                Start.Answering(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), top =>
+                {
+                    Button yes = Start.AllControls(top).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+                    ComboBox fileName = Start.AllControls(top).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                    if (top is MediaEditor editor)
+                    {
+                        editor.tsMediaType.SelectedIndex = 0;
+                        Start.Call(editor, "importImageAsFrameToolStripMenuItem_Click", editor, EventArgs.Empty);
+                        Start.Call(editor, "PrikaziFrejmPreview", editor.flpFrejmovi.Controls[1]);
+                        DisplayPixel[,] pixels = Start.Get<DisplayPixel[,]>(editor, "displaypixel");
+                        lit = new[] { 31, 95 }.Select(x => pixels[7, x].Boje[0].SequenceEqual(new byte[] { 255, 255, 255 })).ToArray();
+                    }
+                    else if (yes != null)
+                        yes.PerformClick();
+                    else if (fileName != null)
+                    {
+                        fileName.Text = frame;
+                        Start.AllControls(top).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                    }
+                });
+
+                Assert.Equal(new[] { false, true }, lit);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void RenamingThePictureOfAnOpenedProjectRenamesItsListElement()
+        {
+            string project = Start.Temp("project.ddsx");
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "addFiles", new[] { MediaEditorTests.Bmp("SQ96", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                DMVFile tile = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
+                Start.ClosingDialogs(() => Start.Call(form, "DodajDMVFileuTimeline", tile));
+                Start.ClosingDialogs(() => Start.Call(form, "saveDDSx", project));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+
+            MainForm opened = null;
+            Start.ClosingDialogs(() => opened = Start.MainForm(project));
+            try
+            {
+                MediaEditorTests.InEditor(() => Start.Call(opened, "mediaEditorToolStripMenuItem_Click", opened, EventArgs.Empty),
+                    editor => Start.Call(editor, "renameCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty), () => "RENAMED");
+
+                DisplejObjekat element = opened.tabControlTimeline.TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().Single();
+                Assert.Equal("RENAMED.t005", Path.GetFileName(element.MediaFile.Replace('\\', '/')));
+                Assert.True(File.Exists(element.MediaFile), element.MediaFile);
+            }
+            finally
+            {
+                opened.Dispose();
+            }
+        }
+    }
+}
