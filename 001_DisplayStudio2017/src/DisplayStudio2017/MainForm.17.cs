@@ -544,14 +544,12 @@ namespace DisplayStudio2017
 
 
         /// <summary>
-        /// Returns the clip duration in seconds as "s.hh", with freeze and the result's working
-        /// value in tenths of a second. Framerate codes 0 to 9 select base rates from 60 down to 5
-        /// fps, scaled by iFramePeriodRatio and 128/iFramePeriod. Any other code leaves the rate at
-        /// 0.
+        /// The frames per second a framerate code (the index of the frame rate lists) stands for.
+        /// Codes 0 to 9 select base rates from 60 down to 5 fps, scaled by iFramePeriodRatio and
+        /// 128/iFramePeriod. Any other code gives 0.
         /// </summary>
-        public string TrajanjeAnimPrelaza(double freeze, double numberofframes, double framerate, double loop)
+        public double FrejmovaUSekundi(double framerate)
         {
-            string ret = "";
             double framerateFloat = 0;
             if (framerate == 0)
             {
@@ -600,6 +598,17 @@ namespace DisplayStudio2017
 
                 framerateFloat = Math.Round((5d / this.iFramePeriodRatio) * (128d / this.iFramePeriod), 2);
             }
+            return framerateFloat;
+        }
+
+        /// <summary>
+        /// Returns the clip duration in seconds as "s.hh", with freeze and the result's working
+        /// value in tenths of a second, at the rate FrejmovaUSekundi gives for the framerate code.
+        /// </summary>
+        public string TrajanjeAnimPrelaza(double freeze, double numberofframes, double framerate, double loop)
+        {
+            string ret = "";
+            double framerateFloat = FrejmovaUSekundi(framerate);
             // With a ratio of 1, iFramePeriod 128, code 1 (30 fps), 60 frames, freeze 5 and loop
             // 1: (5 + 60/30*10) * 2 = 50 tenths.
             double temp = (freeze + numberofframes / framerateFloat*10) * (loop + 1);

@@ -352,7 +352,8 @@ namespace DisplayStudio2017
                     el.Path = dobj.MediaFile;
                     el.IndeksMedija = dobj.IndeksMedija;
                     el.BrFrejmova = dobj.BrFrejmova;
-                    el.Framerate = dobj.FrameRate;
+                    // In frames per second, from the rate list index: a rolling text's is RollingSpeed.
+                    el.Framerate = FrejmovaUSekundi(tip == "Tekst" ? dobj.RollingSpeed : dobj.FrameRate);
                     el.Freeze = dobj.Freeze;
                     el.Loop = dobj.Loop;
                     el.Loopafterwipe = dobj.LoopAfterWipe;

@@ -2141,13 +2141,11 @@ namespace DisplayStudio2017
 
                 if (!bFrameByFrameMode)
                 {
-                    // Freeze is in tenths of a second: 15 holds for 1500 ms before timerPlay's
-                    // next tick. The dispatcher sets the interval back to 1 on that tick, so the
-                    // hold applies once.
-                    if (elementiliste[iElTrenutni].Freeze > 0)
-                    {
-                        timerPlay.Interval = elementiliste[iElTrenutni].Freeze * 100;
-                    }
+                    // The last frame is held for its frame period as the others are, and then
+                    // for Freeze, in tenths of a second: at 5 fps Freeze 15 holds it for 200 +
+                    // 1500 ms before timerPlay's next tick. The dispatcher sets the interval back
+                    // to 1 on that tick, so the hold applies once.
+                    timerPlay.Interval = (int)(1000 / FPS) + elementiliste[iElTrenutni].Freeze * 100;
                 }
 
                 // Loop counts repeats after the first play, so Loop 2 shows the animation three

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// The Preview (toolbar Preview, then Play) playing an animation at its frame rate, and a
+    /// sequence list in sequencer mode.
+    /// </summary>
+    public class PreviewPlayTests
+    {
+        [Fact]
+        public void AnimationAtFiveFramesASecondShowsEachFrameForAFifthOfASecond()
+        {
+            MainForm form = Start.MainForm();
+            Preview preview = null;
+            try
+            {
+                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { Start.Gif("four", 96, 16, 4) }, Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION)));
+                DMVFile file = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
+                // On the list at the rate list's last entry, 5 fps.
+                Start.Answering<PropAnimation>(() => Start.Call(form, "file_WasDoubleClicked", file, EventArgs.Empty), a =>
+                {
+                    a.cmbFrameRate.SelectedIndex = a.cmbFrameRate.Items.Count - 1;
+                    Start.Call(a, "btnOK_Click", a, EventArgs.Empty);
+                });
+                Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
+                preview = Start.Get<Preview>(form, "preview");
+                Start.Call(preview, "rbPlay_Click", preview, EventArgs.Empty);
+
+                // Frame i lights the display's column i: the times at which the lit column changes.
+                int pitch = Start.Get<int>(preview, "iRazmak");
+                int led = Start.Get<Color>(form, "BojaPiksela").ToArgb();
+                var changes = new List<long>();
+                int shown = -1;
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 2500)
+                {
+                    Application.DoEvents();
+                    Bitmap frame = Start.Get<Bitmap>(preview, "bmpSlika");
+                    int lit = Enumerable.Range(0, 4).FirstOrDefault(x => frame.GetPixel(x * pitch, 8 * pitch).ToArgb() == led);
+                    if (lit != shown)
+                    {
+                        shown = lit;
+                        changes.Add(sw.ElapsedMilliseconds);
+                    }
+                }
+                // Every frame shown whole, the last one too, stays about 200 ms.
+                long[] durations = changes.Skip(1).Zip(changes.Skip(2), (a, b) => b - a).ToArray();
+                Assert.True(durations.Length >= 8, string.Join(", ", durations));
+                Assert.All(durations, d => Assert.InRange(d, 150, 350));
+            }
+            finally
+            {
+                if (preview != null) preview.Close();
+                form.Dispose();
+            }
+        }
+    }
+}
