@@ -62,5 +62,42 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void PreviewOnTheSequencesTabPlaysTheListsSequencesOnTheChannels()
+        {
+            MainForm form = SequencerTests.InSequencerMode();
+            Preview preview = null;
+            try
+            {
+                // "Blink" lights channel 0 at 255 and puts it out; "Both" sets channels 0 and 1 to 200.
+                SequencerTests.AddingSequence(form, "Blink", sim => Start.Call(sim, "btnOK_Click", sim, EventArgs.Empty));
+                SequencerTests.AddingSequence(form, "Both", sim => Start.Call(sim, "btnOK_Click", sim, EventArgs.Empty));
+                Start.Get<TabControl>(form, "tabProject").SelectedTab = form.tabSequencer;
+                Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
+                preview = Start.Get<Preview>(form, "preview");
+
+                var values = new HashSet<string>();
+                bool green = false;
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 1000)
+                {
+                    Application.DoEvents();
+                    byte[] v = Start.Get<byte[]>(preview, "bTrenutnaVrednostKanala");
+                    if (v != null) values.Add(string.Join(",", v));
+                    // Channel 1's pixel (column 1 of the top row) lit green at its level.
+                    green |= Start.Get<Bitmap>(preview, "bmpSlika").GetPixel(Start.Get<int>(preview, "iRazmak"), 0).ToArgb() == Color.FromArgb(0, 200, 0).ToArgb();
+                }
+                // Both sequences play in turn: Blink's 255 on channel 0, Both's 200 on the two.
+                Assert.Contains(values, s => s.StartsWith("255,"));
+                Assert.Contains("200,200", values);
+                Assert.True(green);
+            }
+            finally
+            {
+                if (preview != null) preview.Close();
+                form.Dispose();
+            }
+        }
     }
 }

@@ -51,7 +51,7 @@ namespace DisplayStudio.Tests
             Utils.WritePrivateProfileString("Sequencer", "ConfigurationName", on ? "Two Lamps" : null, SettingsIni);
         }
 
-        static MainForm InSequencerMode()
+        internal static MainForm InSequencerMode()
         {
             Configuration();
             SequencerOn(true);
@@ -79,7 +79,7 @@ namespace DisplayStudio.Tests
         /// Puts the library's sequence of that name on the selected sequencer list, as a double
         /// click does; the simulator that opens on it is handed to answer, which has to close it.
         /// </summary>
-        static void AddingSequence(MainForm form, string name, Action<SekvencerSimulator> answer)
+        internal static void AddingSequence(MainForm form, string name, Action<SekvencerSimulator> answer)
         {
             LibraryObjekat lo = form.flpLibrary.Controls.OfType<LibraryObjekat>().First(l => l.TipElementa == "SekvencerEfekat" && l.Labela.Text == name);
             int ticks = 0;

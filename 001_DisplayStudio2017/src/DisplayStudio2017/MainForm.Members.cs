@@ -325,6 +325,18 @@ namespace DisplayStudio2017
             preview.dOdnosRazmakRazdvajac = dOdnosRazmakRazdvajac;
             DMVFolder fontFolder = getFolderOfType(DMVFile.FILETYPE_FONT);
             preview.fontFiles = fontFolder != null ? getFiles(fontFolder.Path, fontFolder.Type) : new DMVFile[0];
+            if (bSekvencerMod)
+            {
+                // The sequences of the sequence list shown play in turn on the configuration's
+                // channels, from the first; an empty list leaves the Preview out of sequencer mode.
+                foreach (DisplejObjekat dobj in tabControlSekvencer.TabPages[tabControlSekvencer.SelectedIndex].Controls[0].Controls.OfType<DisplejObjekat>())
+                    preview.listaSekvencerParametara.Add(dobj.Sep);
+                if (preview.listaSekvencerParametara.Count > 0)
+                {
+                    preview.bSekvencerMod = true;
+                    PripremiSekvencer(preview, preview.listaSekvencerParametara[0]);
+                }
+            }
             OsveziListu();
             preview.Show();
         }

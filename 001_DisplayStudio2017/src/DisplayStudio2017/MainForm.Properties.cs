@@ -301,93 +301,104 @@ namespace DisplayStudio2017
             {
                 SekvencerSimulator sekvencer = new SekvencerSimulator();
                 sekvencer.mainform = this;
-                // Both the main and the 100 ms simulation timer intervals are set before
-                // PodesiTajmere, which configures the timers from them.
-                sekvencer.iIntervalTajmeraZaSimulaciju = iSequencerPeriod;
-                sekvencer.iIntervalTajmeraZaSimulaciju100ms = iSequencerPeriod100ms;
-                sekvencer.PodesiTajmere();
-
                 sekvencer.TrenutniDO = displejobjekat;
                 sekvencer.Text = sekvencer.Text + " - " + displejobjekat.Ime.Text;
-                sekvencer.bShowDisplayInSequencerMode = this.bShowDisplayInSequencerMode;
-                sekvencer.bShowSequencesInSequencerMode = this.bShowSequencesInSequencerMode;
-                sekvencer.iSekvencerKonfiguracija = iSekvencerKonfiguracija;
-                // Sep.Podprogram is used directly as an index into listaPodprogrami and must be in
-                // range.
-                sekvencer.sp = listaPodprogrami[displejobjekat.Sep.Podprogram];
-                // Negative parameters are skipped, so those bPS slots keep the dialog's defaults.
-                // Non-negative values are cast to byte, which in the default unchecked context
-                // keeps only the low 8 bits, so 300 becomes 44. Parametri must not be longer than
-                // bPS.
-                for (int i = 0; i < displejobjekat.Sep.Parametri.Length; i++)
-                {
-                    if (displejobjekat.Sep.Parametri[i] >= 0)
-                    {
-                        sekvencer.bPS[i] = (byte)displejobjekat.Sep.Parametri[i];
-                    }
-                }
-
-
-                // The command names and the byte codes are copied one by one. A command added to
-                // the main form must be added to both groups here, or the simulator will not know
-                // it.
-                sekvencer.sCommandSetChannel = sCommandSetChannel;
-                sekvencer.sCommandEndOfSequence = sCommandEndOfSequence;
-                sekvencer.sCommandGoBack = sCommandGoBack;
-                sekvencer.sCommandFadeInAll = sCommandFadeInAll;
-                sekvencer.sCommandGoto = sCommandGoto;
-                sekvencer.sCommandIfTimer1Sec = sCommandIfTimer1Sec;
-                sekvencer.sCommandCall = sCommandCall;
-                sekvencer.sCommandRollChannels = sCommandRollChannels;
-                sekvencer.sCommandMoveChannels = sCommandMoveChannels;
-                sekvencer.sCommandSetScene = sCommandSetScene;
-                sekvencer.sCommandFadeInRange = sCommandFadeInRange;
-                sekvencer.sCommandFadeScene = sCommandFadeScene;
-                sekvencer.sCommandShift3Channels = sCommandShift3Channels;
-                sekvencer.sCommandFadeInScene = sCommandFadeInScene;
-                sekvencer.sCommandFadeOutScene = sCommandFadeOutScene;
-                sekvencer.sCommandSetSequencerPeriod = sCommandSetSequencerPeriod;
-                sekvencer.sCommandSetTimer = sCommandSetTimer;
-                sekvencer.sCommandSetParameter = sCommandSetParameter;
-                sekvencer.sCommandSetTimer100ms = sCommandSetTimer100ms;
-                sekvencer.sCommandIfTimer100ms = sCommandIfTimer100ms;
-                sekvencer.sCommandCheckChannelValueAndJumpIfNotInRange = sCommandCheckChannelValueAndJumpIfNotInRange;
-                sekvencer.sCommandDecVariableAndJumpIfNotZero = sCommandDecVariableAndJumpIfNotZero;
-                sekvencer.sCommandSetFadeIn = sCommandSetFadeIn;
-                sekvencer.sCommandSetFadeOut = sCommandSetFadeOut;
-
-                sekvencer.bCommandSetChannel = bCommandSetChannel;
-                sekvencer.bCommandEndOfSequence = bCommandEndOfSequence;
-                sekvencer.bCommandGoBack = bCommandGoBack;
-                sekvencer.bCommandFadeInAll = bCommandFadeInAll;
-                sekvencer.bCommandGoto = bCommandGoto;
-                sekvencer.bCommandIfTimer1Sec = bCommandIfTimer1Sec;
-                sekvencer.bCommandCall = bCommandCall;
-                sekvencer.bCommandRollChannels = bCommandRollChannels;
-                sekvencer.bCommandMoveChannels = bCommandMoveChannels;
-                sekvencer.bCommandSetScene = bCommandSetScene;
-                sekvencer.bCommandFadeInRange = bCommandFadeInRange;
-                sekvencer.bCommandFadeScene = bCommandFadeScene;
-                sekvencer.bCommandShift3Channels = bCommandShift3Channels;
-                sekvencer.bCommandSetSequencerPeriod = bCommandSetSequencerPeriod;
-                sekvencer.bCommandSetTimer = bCommandSetTimer;
-                sekvencer.bCommandSetParameter = bCommandSetParameter;
-                sekvencer.bCommandSetTimer100ms = bCommandSetTimer100ms;
-                sekvencer.bCommandIfTimer100ms = bCommandIfTimer100ms;
-                sekvencer.bCommandCheckChannelValueAndJumpIfNotInRange = bCommandCheckChannelValueAndJumpIfNotInRange;
-                sekvencer.bCommandDecVariableAndJumpIfNotZero = bCommandDecVariableAndJumpIfNotZero;
-                sekvencer.bCommandSetFadeIn = bCommandSetFadeIn;
-                sekvencer.bCommandSetFadeOut = bCommandSetFadeOut;
-
-                // The simulator gets a new list, so adding or removing scenes there does not
-                // change the main list. The byte arrays are the same objects, though, so editing a
-                // scene's bytes changes the main form's scene too.
-                sekvencer.listaScene = new List<byte[]>();
-                for (int i = 0; i < listaScene.Count; i++)
-                    sekvencer.listaScene.Add(listaScene[i]);
+                PripremiSekvencer(sekvencer, displejobjekat.Sep);
                 sekvencer.ShowDialog();
             }
 
+        }
+
+        /// <summary>
+        /// Gives a sequencer simulation (an effect's SekvencerSimulator, or the Preview in
+        /// sequencer mode) the main form's sequencer settings, commands and scenes, and starts it
+        /// on sep's subprogram with sep's parameters.
+        /// </summary>
+        private void PripremiSekvencer(Preview sekvencer, SekvencerPodprogramParametri sep)
+        {
+            // Both the main and the 100 ms simulation timer intervals are set before
+            // PodesiTajmere, which configures the timers from them.
+            sekvencer.iIntervalTajmeraZaSimulaciju = iSequencerPeriod;
+            sekvencer.iIntervalTajmeraZaSimulaciju100ms = iSequencerPeriod100ms;
+            sekvencer.PodesiTajmere();
+
+            sekvencer.bShowDisplayInSequencerMode = this.bShowDisplayInSequencerMode;
+            sekvencer.bShowSequencesInSequencerMode = this.bShowSequencesInSequencerMode;
+            sekvencer.iSekvencerKonfiguracija = iSekvencerKonfiguracija;
+            // sep.Podprogram is used directly as an index into listaPodprogrami and must be in
+            // range.
+            sekvencer.iTrenutniPodprogram = sep.Podprogram;
+            sekvencer.sp = listaPodprogrami[sep.Podprogram];
+            // Negative parameters are skipped, so those bPS slots keep the dialog's defaults.
+            // Non-negative values are cast to byte, which in the default unchecked context
+            // keeps only the low 8 bits, so 300 becomes 44. Parametri must not be longer than
+            // bPS.
+            for (int i = 0; i < sep.Parametri.Length; i++)
+            {
+                if (sep.Parametri[i] >= 0)
+                {
+                    sekvencer.bPS[i] = (byte)sep.Parametri[i];
+                }
+            }
+
+
+            // The command names and the byte codes are copied one by one. A command added to
+            // the main form must be added to both groups here, or the simulator will not know
+            // it.
+            sekvencer.sCommandSetChannel = sCommandSetChannel;
+            sekvencer.sCommandEndOfSequence = sCommandEndOfSequence;
+            sekvencer.sCommandGoBack = sCommandGoBack;
+            sekvencer.sCommandFadeInAll = sCommandFadeInAll;
+            sekvencer.sCommandGoto = sCommandGoto;
+            sekvencer.sCommandIfTimer1Sec = sCommandIfTimer1Sec;
+            sekvencer.sCommandCall = sCommandCall;
+            sekvencer.sCommandRollChannels = sCommandRollChannels;
+            sekvencer.sCommandMoveChannels = sCommandMoveChannels;
+            sekvencer.sCommandSetScene = sCommandSetScene;
+            sekvencer.sCommandFadeInRange = sCommandFadeInRange;
+            sekvencer.sCommandFadeScene = sCommandFadeScene;
+            sekvencer.sCommandShift3Channels = sCommandShift3Channels;
+            sekvencer.sCommandFadeInScene = sCommandFadeInScene;
+            sekvencer.sCommandFadeOutScene = sCommandFadeOutScene;
+            sekvencer.sCommandSetSequencerPeriod = sCommandSetSequencerPeriod;
+            sekvencer.sCommandSetTimer = sCommandSetTimer;
+            sekvencer.sCommandSetParameter = sCommandSetParameter;
+            sekvencer.sCommandSetTimer100ms = sCommandSetTimer100ms;
+            sekvencer.sCommandIfTimer100ms = sCommandIfTimer100ms;
+            sekvencer.sCommandCheckChannelValueAndJumpIfNotInRange = sCommandCheckChannelValueAndJumpIfNotInRange;
+            sekvencer.sCommandDecVariableAndJumpIfNotZero = sCommandDecVariableAndJumpIfNotZero;
+            sekvencer.sCommandSetFadeIn = sCommandSetFadeIn;
+            sekvencer.sCommandSetFadeOut = sCommandSetFadeOut;
+
+            sekvencer.bCommandSetChannel = bCommandSetChannel;
+            sekvencer.bCommandEndOfSequence = bCommandEndOfSequence;
+            sekvencer.bCommandGoBack = bCommandGoBack;
+            sekvencer.bCommandFadeInAll = bCommandFadeInAll;
+            sekvencer.bCommandGoto = bCommandGoto;
+            sekvencer.bCommandIfTimer1Sec = bCommandIfTimer1Sec;
+            sekvencer.bCommandCall = bCommandCall;
+            sekvencer.bCommandRollChannels = bCommandRollChannels;
+            sekvencer.bCommandMoveChannels = bCommandMoveChannels;
+            sekvencer.bCommandSetScene = bCommandSetScene;
+            sekvencer.bCommandFadeInRange = bCommandFadeInRange;
+            sekvencer.bCommandFadeScene = bCommandFadeScene;
+            sekvencer.bCommandShift3Channels = bCommandShift3Channels;
+            sekvencer.bCommandSetSequencerPeriod = bCommandSetSequencerPeriod;
+            sekvencer.bCommandSetTimer = bCommandSetTimer;
+            sekvencer.bCommandSetParameter = bCommandSetParameter;
+            sekvencer.bCommandSetTimer100ms = bCommandSetTimer100ms;
+            sekvencer.bCommandIfTimer100ms = bCommandIfTimer100ms;
+            sekvencer.bCommandCheckChannelValueAndJumpIfNotInRange = bCommandCheckChannelValueAndJumpIfNotInRange;
+            sekvencer.bCommandDecVariableAndJumpIfNotZero = bCommandDecVariableAndJumpIfNotZero;
+            sekvencer.bCommandSetFadeIn = bCommandSetFadeIn;
+            sekvencer.bCommandSetFadeOut = bCommandSetFadeOut;
+
+            // The simulator gets a new list, so adding or removing scenes there does not
+            // change the main list. The byte arrays are the same objects, though, so editing a
+            // scene's bytes changes the main form's scene too.
+            sekvencer.listaScene = new List<byte[]>();
+            for (int i = 0; i < listaScene.Count; i++)
+                sekvencer.listaScene.Add(listaScene[i]);
         }
 
         private void displejobjekat_MouseMove(object sender, MouseEventArgs e)

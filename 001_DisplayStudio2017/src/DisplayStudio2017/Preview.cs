@@ -812,12 +812,13 @@ namespace DisplayStudio2017
         #region IscrtajFrejmnaEkranuINVOKE
         /// <summary>
         /// Callable from the sequencer thread. Invoke runs the drawing on the UI thread and waits
-        /// for it to finish.
+        /// for it to finish. A drawing still queued when UgasiMainLoop stopped the loop is left
+        /// out: Mono runs it even after the window is gone, and it would draw on no window.
         /// </summary>
         private void IscrtajFrejmnaEkranuINVOKE()
         {
             if (panelPreview.InvokeRequired)
-                panelPreview.Invoke((MethodInvoker)(() => IscrtajFrejmnaEkranuINVOKE()));
+                panelPreview.Invoke((MethodInvoker)(() => { if (!bMainLoopSuspended) IscrtajFrejmnaEkranuINVOKE(); }));
             else
                 IscrtajFrejmnaEkranu();            
         }
