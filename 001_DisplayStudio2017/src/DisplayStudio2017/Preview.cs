@@ -812,12 +812,13 @@ namespace DisplayStudio2017
         #region IscrtajFrejmnaEkranuINVOKE
         /// <summary>
         /// Callable from the sequencer thread. Invoke runs the drawing on the UI thread and waits
-        /// for it to finish.
+        /// for it to finish. A drawing still queued when UgasiMainLoop stopped the loop is left
+        /// out: Mono runs it even after the window is gone, and it would draw on no window.
         /// </summary>
         private void IscrtajFrejmnaEkranuINVOKE()
         {
             if (panelPreview.InvokeRequired)
-                panelPreview.Invoke((MethodInvoker)(() => IscrtajFrejmnaEkranuINVOKE()));
+                panelPreview.Invoke((MethodInvoker)(() => { if (!bMainLoopSuspended) IscrtajFrejmnaEkranuINVOKE(); }));
             else
                 IscrtajFrejmnaEkranu();            
         }
@@ -2141,13 +2142,11 @@ namespace DisplayStudio2017
 
                 if (!bFrameByFrameMode)
                 {
-                    // Freeze is in tenths of a second: 15 holds for 1500 ms before timerPlay's
-                    // next tick. The dispatcher sets the interval back to 1 on that tick, so the
-                    // hold applies once.
-                    if (elementiliste[iElTrenutni].Freeze > 0)
-                    {
-                        timerPlay.Interval = elementiliste[iElTrenutni].Freeze * 100;
-                    }
+                    // The last frame is held for its frame period as the others are, and then
+                    // for Freeze, in tenths of a second: at 5 fps Freeze 15 holds it for 200 +
+                    // 1500 ms before timerPlay's next tick. The dispatcher sets the interval back
+                    // to 1 on that tick, so the hold applies once.
+                    timerPlay.Interval = (int)(1000 / FPS) + elementiliste[iElTrenutni].Freeze * 100;
                 }
 
                 // Loop counts repeats after the first play, so Loop 2 shows the animation three
