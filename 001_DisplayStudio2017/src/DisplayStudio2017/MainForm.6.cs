@@ -25,6 +25,14 @@ namespace DisplayStudio2017
                 // A MouseMove can be raised again at the same point, and returning here keeps the
                 // selection from being toggled twice for one position.
                 if (e.Location == locationPoslednjaLokacija) return;
+                // A Library tab tile drags the library selection, taking the tile in as a click does.
+                LibraryObjekat lo = sender as LibraryObjekat ?? ((Control)sender).Parent as LibraryObjekat;
+                if (lo != null)
+                {
+                    if (!CopyBufferLibrary.Contains(lo)) sil_MouseClick(sender, e);
+                    flpLibrary.DoDragDrop(new DataObject("System.Collections.Generic.List(Of DisplayStudio2011.LibraryObjekat)", CopyBufferLibrary), DragDropEffects.Copy);
+                    return;
+                }
                 flFiles.Focus();
                 bLibraryFocus = true;
                 ObeleziLibrary();
