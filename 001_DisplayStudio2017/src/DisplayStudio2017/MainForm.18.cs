@@ -487,10 +487,8 @@ namespace DisplayStudio2017
                 }
                 if (vecPostoji == false)
                 {
-                    // Fonts follow the user wipes, with one extra panel item before them, hence
-                    // the trailing -1. For example, 5 + 3 + 2 + 4 items plus 1 put panel index 15
-                    // at font 0.
-                    FileInfo stariFont = fajloviFontovi[iRedniBroj - iBrojSlika - iBrojAnimacija - iBrojUgradjenihPrelaza - iBrojPrelaza - 1];
+                    // The font is the one whose file the renamed tile names.
+                    FileInfo stariFont = new FileInfo(Path.Combine(sPutanjaFontovi, ((LibraryObjekat)flpLibrary.Controls[iRedniBroj]).FontFile));
                     string imePlusEkstenzija = sNovoIme + stariFont.Extension;
                     FileRename(stariFont.FullName, Path.Combine(sPutanjaFontovi, imePlusEkstenzija));
                     // order.txt names the fonts that UcitajFontove loads, so its line follows the file.
@@ -557,12 +555,14 @@ namespace DisplayStudio2017
         }
 
         /// <summary>
-        /// The menu acts on the selected library item (POLibrary): the editor that fits its type is
-        /// offered, TRS for media and the floating entries for pictures, and TRS and Floating are
-        /// checked as that item is set.
+        /// The menu acts on the library item right-clicked, which becomes POLibrary (else on the
+        /// selected one): the editor that fits its type is offered, TRS for media and the floating
+        /// entries for pictures, and TRS and Floating are checked as that item is set.
         /// </summary>
         private void cmsLibrary_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            LibraryObjekat desniKlik = cmsLibrary.SourceControl as LibraryObjekat ?? cmsLibrary.SourceControl?.Parent as LibraryObjekat;
+            if (desniKlik != null) POLibrary = desniKlik;
             string sTip = POLibrary == null ? "" : POLibrary.TipElementa;
             bool bMedij = sTip == "Slika" || sTip == "Animacija" || sTip == "Prelaz";
             tsmEditFont.Visible = sTip == "Font";
