@@ -930,12 +930,17 @@ namespace DisplayStudio2017
             return sPocetak + iAdresa.ToString().PadLeft(4, '0') + @"(0x" + iAdresa.ToString("X4") + @") Number of bytes: " + iDuzina.ToString().PadLeft(4, '0') + @"(0x" + iDuzina.ToString("X4") + @")";
         }
         /// <summary>
-        /// Sorts the library folder of the selected type (the highlighted folder) by name.
+        /// Sorts by name the library folder of the right-clicked item's kind that has an order.txt
+        /// (the highlighted folder first, if it is of that kind), shown on the Files tab; without
+        /// such a folder, the highlighted folder.
         /// </summary>
         private void AranzirajImenaMedijauLibrary(bool bAscending)
         {
-            DMVFolder folder = getSelectedFolder();
+            string sVrsta = POLibrary == null ? "" : POLibrary.TipElementa;
+            DMVFolder folder = flData.Controls.OfType<DMVFolder>().OrderBy(f => !f.Highlight)
+                .FirstOrDefault(f => File.Exists(Path.Combine(f.Path, "order.txt")) && new DMVFile { FileType = f.Type }.elementType() == sVrsta) ?? getSelectedFolder();
             if (folder == null) return;
+            f_WasClicked(folder, EventArgs.Empty);
             sortInTxtFile(bAscending, folder.Path, folder.Type);
         }
         private void ascendingToolStripMenuItem_Click(object sender, EventArgs e)

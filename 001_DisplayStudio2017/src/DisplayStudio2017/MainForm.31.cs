@@ -765,7 +765,8 @@ namespace DisplayStudio2017
 
         /// <summary>
         /// Sorts the names in order.txt, ascending or descending; throws when order.txt is missing.
-        /// The list objects, which name their file or font by its line in order.txt, follow it.
+        /// The list objects, which name their file or font by its line in order.txt, follow it, and
+        /// fonts are read again in the new order, as after an import.
         /// </summary>
         private void sortInTxtFile(bool ascending, string path, int fileType)
         {
@@ -791,6 +792,11 @@ namespace DisplayStudio2017
                 }
             }
             loadFiles(path, fileType);
+            if (DMVFile.isFont(fileType))
+            {
+                UcitajFontove();
+                UbaciFontoveuListu();
+            }
         }
 
         //embeded wipes
