@@ -472,9 +472,25 @@ namespace DisplayStudio2017
 
         }
 
+        /// <summary>
+        /// Removes the library item's file, found by kind and name as Edit Media finds it, as the
+        /// Files tab's Remove does (a font's tile goes with it). Embedded wipes have no file and stay.
+        /// </summary>
         private void tsmRemoveElement_Click(object sender, EventArgs e)
         {
-
+            if (POLibrary == null) return;
+            if (POLibrary.TipElementa == "Prelaz" && POLibrary.IndeksUgradjenogPrelaza >= 0)
+            {
+                MessageBox.Show(sCantRemoveEmbeddedWipe, sNotAllowed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
+            string sIme = Path.GetFileNameWithoutExtension(POLibrary.TipElementa == "Font" ? POLibrary.FontFile : POLibrary.MediaFile);
+            DMVFile file = flData.Controls.OfType<DMVFolder>().SelectMany(f => getFiles(f.Path, f.Type))
+                .FirstOrDefault(f => f.elementType() == POLibrary.TipElementa && f.FileName == sIme);
+            if (file == null) return;
+            f_WasClicked(getFolderOfType(file.FileType), e);
+            file_Delete(file, e);
+            POLibrary = null;
         }
 
         private void flpMainList_MouseMove(object sender, MouseEventArgs e)

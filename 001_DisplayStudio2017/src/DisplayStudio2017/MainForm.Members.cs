@@ -170,6 +170,12 @@ namespace DisplayStudio2017
             string filePath = file.Path;
             loadFiles(folder.Path, folder.Type);
             if (File.Exists(filePath)) File.Delete(filePath);
+            // The fonts left are read again, as after an import; the removed one's tile goes.
+            if (DMVFile.isFont(folder.Type))
+            {
+                UcitajFontove();
+                UbaciFontoveuListu();
+            }
             bSaveProject = true;
         }
 
