@@ -230,7 +230,7 @@ namespace DisplayStudio.Tests
         }
 
         /// <summary>A keyboard and pointer on the X display of the tests (DISPLAY), through XTEST.</summary>
-        static class XTest
+        internal static class XTest
         {
             [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
             [DllImport("libX11.so.6")] static extern UIntPtr XStringToKeysym(string name);
