@@ -829,7 +829,7 @@ namespace DisplayStudio2017
             else
                 flpSekvencerVremenskaLinija.Visible = false;
 
-            UbaciDinamickePaneleUListu();
+            UbaciTekstPaneleuListu();
 
             UcitajFontove();
             UbaciFontoveuListu();
