@@ -188,6 +188,9 @@ namespace DisplayStudio.Tests
             {
                 Start.Call(u, "btnOpenFile_Click", u, EventArgs.Empty);
                 Start.Call(u, "btnWriteToDisplay_Click", u, EventArgs.Empty);
+                // a second Write lands as the first, over an emptied memory
+                Array.Clear((byte[])Start.Call(sign, "tabela", 1, 0), 0, 0x4000);
+                Start.Call(u, "btnWriteToDisplay_Click", u, EventArgs.Empty);
             });
 
             // names of 20, nations of 3 and clubs of 16 characters at 0x1000, 0x2000 and 0x3000

@@ -1551,7 +1551,8 @@ namespace DisplayStudio2017
         /// <summary>
         /// The progress dialog runs on its own thread with its own message loop, so it keeps
         /// repainting while the UI thread is blocked in sends and sleeps. Any running dialog is
-        /// closed first. The loop spins until the new thread has started.
+        /// closed first. The loop spins until the new thread's progress form has its window, which
+        /// the callers invoke on (the field holds the previous run's closed form until then).
         /// </summary>
         public void UkljuciProgres() //crta progres bar
         {
@@ -1565,7 +1566,7 @@ namespace DisplayStudio2017
             tsOpenProjectProgres = new ThreadStart(OpenProjectProgres);
             tredOpenProjectProgres = new Thread(tsOpenProjectProgres);
             tredOpenProjectProgres.Start();
-            while (!tredOpenProjectProgres.IsAlive) ;
+            while (!opensaveprojectprogress.IsHandleCreated) ;
         }
         public void UgasiProgres()
         {
