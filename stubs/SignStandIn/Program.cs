@@ -7,7 +7,7 @@ namespace SignStandIn
     internal static class Program
     {
         /// <summary>
-        /// mono SignStandIn.exe [port]: listens on 127.0.0.1 at port (51812 by default) until
+        /// mono SignStandIn.exe [port]: listens on every address at port (51812 by default) until
         /// Ctrl-C ends the process.
         /// </summary>
         private static int Main(string[] args)
@@ -20,7 +20,7 @@ namespace SignStandIn
             }
             Sign sign = new Sign();
             sign.Start(port);
-            Console.WriteLine("Sign stand-in (SN " + sign.SerialNumber + ") on 127.0.0.1, UDP " + sign.Port + ". Ctrl-C stops it.");
+            Console.WriteLine("Sign stand-in (SN " + sign.SerialNumber + ") on every address, UDP " + sign.Port + ". Ctrl-C stops it.");
             foreach (int zauzet in sign.StartOtherPorts())
                 Console.WriteLine("Port " + zauzet + " is in use; the sign does not answer on it.");
             Thread.Sleep(Timeout.Infinite);

@@ -27,9 +27,8 @@ namespace SignStandIn
         }
 
         /// <summary>
-        /// Also listens at the fixed ports of the older protocols, on 127.0.0.1, and on every
-        /// address for 1898, which the device search reaches by broadcast. Returns the ports that
-        /// could not be opened.
+        /// Also listens at the fixed ports of the older protocols, on every address (the device
+        /// search reaches 1898 by broadcast). Returns the ports that could not be opened.
         /// </summary>
         public List<int> StartOtherPorts()
         {
@@ -48,7 +47,7 @@ namespace SignStandIn
         {
             try
             {
-                return new UdpClient(new System.Net.IPEndPoint(port == PORT_PRETRAGA ? System.Net.IPAddress.Any : System.Net.IPAddress.Loopback, port));
+                return new UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Any, port));
             }
             catch (SocketException)
             {
@@ -95,16 +94,23 @@ namespace SignStandIn
 
         /// <summary>
         /// Port 1898, 20-byte frames: 0, 0 and zeros is a search, answered with 0, 1, the MAC, IP
-        /// address, gateway and subnet mask (4 bytes each, in written order); 0, 2 with the same
-        /// fields sets them when the MAC is the sign's, which then goes quiet to take the new
-        /// address.
+        /// address, gateway and subnet mask (4 bytes each, in written order); the IP address is
+        /// this machine's on the network the search came from, where the stand-in answers (a
+        /// real sign's own). 0, 2 with the same fields sets them when the MAC is the sign's, which
+        /// then goes quiet to take the new address; the stand-in only keeps them.
         /// </summary>
         private byte[] pretraga(byte[] z)
         {
             if (z.Length != 20 || z[0] != 0)
                 return null;
             if (z[1] == 0)
-                return new byte[] { 0, 1 }.Concat(mac).Concat(ipAdresa).Concat(gateway).Concat(maska).ToArray();
+                using (UdpClient put = new UdpClient())
+                {
+                    // the address this machine sends to the searcher from
+                    put.Connect(pitao, PORT_PRETRAGA);
+                    return new byte[] { 0, 1 }.Concat(mac).Concat(((System.Net.IPEndPoint)put.Client.LocalEndPoint).Address.GetAddressBytes())
+                        .Concat(gateway).Concat(maska).ToArray();
+                }
             if (z[1] == 2 && z.Skip(2).Take(6).SequenceEqual(mac))
             {
                 ipAdresa = z.Skip(8).Take(4).ToArray();

@@ -25,7 +25,7 @@ namespace SignStandIn
         {
             try
             {
-                tcpSoh = new TcpListener(IPAddress.Loopback, PORT_SOH);
+                tcpSoh = new TcpListener(IPAddress.Any, PORT_SOH);
                 tcpSoh.Start();
             }
             catch (SocketException)

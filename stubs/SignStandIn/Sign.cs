@@ -69,6 +69,8 @@ namespace SignStandIn
         private UdpClient udp;
         private readonly List<Thread> niti = new List<Thread>();
         private volatile bool radi;
+        // the sender of the datagram being answered
+        private IPAddress pitao;
 
         public int Port { get; private set; }
 
@@ -78,12 +80,12 @@ namespace SignStandIn
         }
 
         /// <summary>
-        /// Listens on 127.0.0.1 at port (0 picks a free one; Port tells which).
+        /// Listens on every address at port (0 picks a free one; Port tells which).
         /// </summary>
         public void Start(int port)
         {
             radi = true;
-            udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
+            udp = new UdpClient(new IPEndPoint(IPAddress.Any, port));
             Port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
             pokreni(() => slusajUdp(udp, obradi));
         }
@@ -119,7 +121,10 @@ namespace SignStandIn
                     byte[] zahtev = klijent.Receive(ref posiljalac);
                     byte[] odgovor;
                     lock (stanje)
+                    {
+                        pitao = posiljalac.Address;
                         odgovor = obrada(zahtev);
+                    }
                     if (odgovor != null)
                         klijent.Send(odgovor, odgovor.Length, posiljalac);
                 }

@@ -86,7 +86,8 @@ namespace DisplayStudio.Tests
             dialog.Show();
             Start.Call(dialog, "btnSearch_Click", dialog, EventArgs.Empty);
             ComboBox found = Start.Get<ComboBox>(dialog, "cmbSearch");
-            Assert.Equal(new[] { "127.0.0.1 MAC:02-00-00-00-03-E9" }, found.Items.Cast<string>());
+            // the sign's address on the network of the search's host address
+            Assert.Equal(new[] { dialog.cmbHostIp.Text }, found.Items.Cast<string>().Select(s => s.Split(' ')[0]));
             Answering(() =>
             {
                 Start.Call(dialog, "btnConnect_Click", dialog, EventArgs.Empty);
@@ -127,7 +128,6 @@ namespace DisplayStudio.Tests
             connect();
             // the sign stands on this machine's network, as the form requires
             string host = form.getMyIPs().Last();
-            settings["IPAddress"] = host;
             Start.Call(form, "setupIPAddressToolStripMenuItem_Click", form, EventArgs.Empty);
             SetupIPConfig setup = Application.OpenForms.OfType<SetupIPConfig>().Single();
             string net = host.Substring(0, host.LastIndexOf('.'));
@@ -150,9 +150,9 @@ namespace DisplayStudio.Tests
         {
             connect();
             SetupIPConfig setup = new SetupIPConfig { mf = form };
-            Assert.False((bool)Start.Call(setup, "IsAddressFreeOnNetwork", "127.0.0.1"));
+            Assert.False((bool)Start.Call(setup, "IsAddressFreeOnNetwork", settings["IPAddress"]));
             sign.Dispose();
-            Assert.True((bool)Start.Call(setup, "IsAddressFreeOnNetwork", "127.0.0.1"));
+            Assert.True((bool)Start.Call(setup, "IsAddressFreeOnNetwork", settings["IPAddress"]));
             setup.Dispose();
         }
 
