@@ -1552,7 +1552,7 @@ namespace DisplayStudio2017
         /// The progress dialog runs on its own thread with its own message loop, so it keeps
         /// repainting while the UI thread is blocked in sends and sleeps. Any running dialog is
         /// closed first. The loop spins until the new thread's progress form has its window, which
-        /// the callers invoke on (the field holds the previous run's closed form until then).
+        /// the callers invoke on (a closed form keeps its window a moment after Close returns).
         /// </summary>
         public void UkljuciProgres() //crta progres bar
         {
@@ -1565,8 +1565,9 @@ namespace DisplayStudio2017
             }
             tsOpenProjectProgres = new ThreadStart(OpenProjectProgres);
             tredOpenProjectProgres = new Thread(tsOpenProjectProgres);
+            opensaveprojectprogress = null;
             tredOpenProjectProgres.Start();
-            while (!opensaveprojectprogress.IsHandleCreated) ;
+            while (opensaveprojectprogress == null || !opensaveprojectprogress.IsHandleCreated) ;
         }
         public void UgasiProgres()
         {
