@@ -20,8 +20,9 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                DMVFolder animations = Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION);
-                Start.Call(form, "addFiles", new[] { Start.Gif("ANIM3", 96, 16, 3) }, animations);
+                // a picture only: no animation yet, the first animation folder takes the new one
+                Start.Call(form, "addFiles", new[] { MediaEditorTests.Bmp("SQ96", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                DMVFolder animations = Start.Folder(form, DMVFile.FILETYPE_1C_FIXED_ANIMATION);
 
                 MediaEditorTests.InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
                 {
@@ -30,10 +31,10 @@ namespace DisplayStudio.Tests
                     Assert.Equal("NEWANIM", editor.tsMediaElements.Text);
                 }, () => "NEWANIM");
 
-                Assert.Equal(new[] { "ANIM3.t007", "NEWANIM.t007" }, File.ReadAllLines(Path.Combine(animations.Path, "order.txt")));
-                // one frame, and the GIF the save passes it through (named as the one shown) is gone
-                Assert.Equal(1, File.ReadAllBytes(Path.Combine(animations.Path, "NEWANIM.t007"))[2]);
-                Assert.False(File.Exists(Path.Combine(Utils.DATA_FOLDER, "ANIM3.gif")));
+                Assert.Equal(new[] { "NEWANIM.t003" }, File.ReadAllLines(Path.Combine(animations.Path, "order.txt")));
+                // one frame, and the GIF the save passes it through is gone
+                Assert.Equal(1, File.ReadAllBytes(Path.Combine(animations.Path, "NEWANIM.t003"))[2]);
+                Assert.False(File.Exists(Path.Combine(Utils.DATA_FOLDER, "NEWANIM.gif")));
             }
             finally
             {

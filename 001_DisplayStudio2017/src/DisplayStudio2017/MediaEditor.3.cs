@@ -335,9 +335,9 @@ namespace DisplayStudio2017
 
         /// <summary>
         /// Writes the current frames into the selected element's library file, or with
-        /// sPutanjaFajla into that new file of the same folder and type.
+        /// noviFajl into that new file, of its folder and type.
         /// </summary>
-        private void SacuvajMedij(string sPutanjaFajla = null)
+        private void SacuvajMedij(DMVFile noviFajl = null)
         {
             if (mainform.tipdispleja == MainForm.TipDispleja.BW)
             {
@@ -406,20 +406,20 @@ namespace DisplayStudio2017
 
 
                 }
-                DMVFile fileToReplace = null;
-                if (iPoslednjiIndeksMediaType == 0)
+                DMVFile fileToReplace = noviFajl;
+                if (noviFajl == null && iPoslednjiIndeksMediaType == 0)
                 {
                     fileToReplace = animationFiles[iPoslednjiIndeksMediaElement];
                 }
-                if (iPoslednjiIndeksMediaType == 1)
+                if (noviFajl == null && iPoslednjiIndeksMediaType == 1)
                 {
                     fileToReplace = wipeFiles[iPoslednjiIndeksMediaElement];
                 }
-                if (iPoslednjiIndeksMediaType == 2)
+                if (noviFajl == null && iPoslednjiIndeksMediaType == 2)
                 {
                     fileToReplace = imageFiles[iPoslednjiIndeksMediaElement];
                 }
-                string sCilj = sPutanjaFajla ?? fileToReplace.Path;
+                string sCilj = fileToReplace.Path;
                 // The target file is deleted before a new one is written. If a later step throws,
                 // the media file is gone until the next successful save.
                 if (System.IO.File.Exists(sCilj))
@@ -582,20 +582,20 @@ namespace DisplayStudio2017
 
                 }
 
-                DMVFile fileToReplace = null;
-                if (iPoslednjiIndeksMediaType == 0)
+                DMVFile fileToReplace = noviFajl;
+                if (noviFajl == null && iPoslednjiIndeksMediaType == 0)
                 {
                     fileToReplace = animationFiles[iPoslednjiIndeksMediaElement];
                 }
-                if (iPoslednjiIndeksMediaType == 1)
+                if (noviFajl == null && iPoslednjiIndeksMediaType == 1)
                 {
                     fileToReplace = wipeFiles[iPoslednjiIndeksMediaElement];
                 }
-                if (iPoslednjiIndeksMediaType == 2)
+                if (noviFajl == null && iPoslednjiIndeksMediaType == 2)
                 {
                     fileToReplace = imageFiles[iPoslednjiIndeksMediaElement];
                 }
-                string sCilj = sPutanjaFajla ?? fileToReplace.Path;
+                string sCilj = fileToReplace.Path;
                 if (System.IO.File.Exists(sCilj))
                 {
                     System.IO.File.Delete(sCilj);

@@ -43,18 +43,21 @@ namespace DisplayStudio2017{
         /// <summary>
         /// Writes the current frames as sNovoImeMedija, a new file of the selected element's
         /// library folder and type listed at the end of that folder's order.txt, and lists it.
+        /// With no element of the type yet, the first library folder of the type, as the Files
+        /// tab lists them, takes it, and its order.txt is made if it has none.
         /// </summary>
         private void SacuvajKaoNovi()
         {
             List<DMVFile> fajlovi = new[] { animationFiles, wipeFiles, imageFiles }[tsMediaType.SelectedIndex];
-            DMVFile fajl = fajlovi[tsMediaElements.SelectedIndex];
+            Func<int, bool> tip = new Func<int, bool>[] { DMVFile.isAnimation, DMVFile.isWipe, DMVFile.isImage }[tsMediaType.SelectedIndex];
+            DMVFolder folder = fajlovi.Count > 0 ? mainform.getFolderOfType(fajlovi[tsMediaElements.SelectedIndex].FileType) : mainform.flData.Controls.OfType<DMVFolder>().First(f => tip(f.Type));
             DMVFile novi = new DMVFile();
-            novi.FileType = fajl.FileType;
+            novi.FileType = folder.Type;
             novi.FileName = sNovoImeMedija;
-            novi.Path = Path.Combine(Path.GetDirectoryName(fajl.Path), sNovoImeMedija + Path.GetExtension(fajl.Path));
-            SacuvajMedij(novi.Path);
-            string sOrder = Path.Combine(Path.GetDirectoryName(fajl.Path), "order.txt");
-            novi.Index = File.ReadAllLines(sOrder).Length;
+            novi.Path = Path.Combine(folder.Path, sNovoImeMedija + ".t" + folder.Type.ToString().PadLeft(3, '0'));
+            SacuvajMedij(novi);
+            string sOrder = Path.Combine(folder.Path, "order.txt");
+            novi.Index = File.Exists(sOrder) ? File.ReadAllLines(sOrder).Length : 0;
             File.AppendAllLines(sOrder, new[] { Path.GetFileName(novi.Path) });
             fajlovi.Add(novi);
             new[] { sImenaAnimacija, sImenaPrelaza, sImenaSlika }[tsMediaType.SelectedIndex].Add(sNovoImeMedija);
