@@ -347,5 +347,95 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void PencilDragDrawsALine()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder pictures = Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE);
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, pictures);
+                string t005 = Path.Combine(pictures.Path, "a.t005");
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    Start.Get<RadioButton>(editor, "rbCrtaj").Checked = true;
+                    int cell = Start.Get<int>(editor, "iRazmak");
+                    Func<int, Point> at = x => Start.Get<Panel>(editor, "panelCrtanje").PointToScreen(new Point(
+                        Start.Get<int>(editor, "iPocetnaX") + x * cell + cell / 2, Start.Get<int>(editor, "iPocetnaY") + 8 * cell + cell / 2));
+                    // the button held down from column 10 to 20 of row 8
+                    ProjectFileTests.XTest.Move(at(10).X, at(10).Y);
+                    ProjectFileTests.XTest.Button(true);
+                    for (int x = 10; x <= 20; x++)
+                    {
+                        ProjectFileTests.XTest.Move(at(x).X, at(x).Y);
+                        System.Threading.Thread.Sleep(50);
+                        Application.DoEvents();
+                    }
+                    ProjectFileTests.XTest.Button(false);
+                    Application.DoEvents();
+                    Save(editor);
+                });
+
+                Assert.True(Enumerable.Range(10, 11).All(x => Lit(t005, x, 8)));
+            }
+            finally
+            {
+                ProjectFileTests.XTest.Button(false);
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AfterImportIntoATypeWithNoElementAFrameIsAddedAndTheToolbarSaves()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                string t003 = Path.Combine(Start.Folder(form, DMVFile.FILETYPE_1C_FIXED_ANIMATION).Path, "anim.t003");
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    editor.tsMediaType.SelectedIndex = 0;
+                    Start.Call(editor, "importMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    Start.Get<Button>(editor, "btnDodajFrejm").PerformClick();
+                    Start.Get<Button>(editor, "btnSave").PerformClick();
+                }, () => Start.Gif("anim", 96, 16, 2));
+
+                Assert.Equal(3, File.ReadAllBytes(t003)[2]);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ExportRightAfterSaveWritesWhatWasSaved()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                string bmp = Start.Temp("out.bmp");
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    Start.Get<RadioButton>(editor, "rbCrtaj").Checked = true;
+                    Click(editor, 5, 5);
+                    Save(editor);
+                    Start.Call(editor, "exportMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                }, () => bmp);
+
+                using (Bitmap b = new Bitmap(bmp))
+                    Assert.NotEqual(Color.Black.ToArgb(), b.GetPixel(5, 5).ToArgb());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

@@ -463,6 +463,8 @@ namespace DisplayStudio2017
                 // file is written.
                 System.IO.File.Delete(stringggg);
                 System.IO.File.WriteAllBytes(sCilj, animationGifBytes);
+                // Export reads IzdFr: it is loaded from what was saved, as selecting the element does.
+                IzdFr = mainform.UcitajAnimacijaPrelaz(sCilj);
 
             }
 

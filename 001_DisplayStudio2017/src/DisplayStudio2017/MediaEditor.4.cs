@@ -243,15 +243,11 @@ namespace DisplayStudio2017{
                         this.tsMediaElements.Items.Add(f.FileName);
                     }
                 }
-                // The save, rename, delete and export items are enabled once at least one file was
-                // imported.
+                // Once at least one file was imported, the list is filled again and editing is
+                // turned on as for a media type with elements, as Delete turns it off with none left.
                 if (bDaLiJeSaUcitanZBL)
                 {
-                    this.saveMediaToolStripMenuItem.Enabled = true;
-                    this.saveMediaAsNewToolStripMenuItem.Enabled = true;
-                    this.renameCurrentMediaToolStripMenuItem.Enabled = true;
-                    this.deleteCurrentMediaToolStripMenuItem.Enabled = true;
-                    this.exportMediaToolStripMenuItem.Enabled = true;
+                    tsMediaType_SelectedIndexChanged(sender, e);
                 }
                 emitSaved();
                 this.Cursor = csKursor;

@@ -496,9 +496,10 @@ namespace DisplayStudio2017
 
         private void panelCrtanje_MouseMove(object sender, MouseEventArgs e)
         {
-            // Single | binds tighter than &&, so this reads as (left or right) and Clicks == 0,
+            // Single | binds tighter than &&, so this reads as (left or right) and Clicks <= 1,
             // which means a held-button drag.
-            if (e.Button == MouseButtons.Left | e.Button == MouseButtons.Right && e.Clicks == 0)
+            // (a move has no click count on Windows; Mono gives it the last press's count, 1)
+            if (e.Button == MouseButtons.Left | e.Button == MouseButtons.Right && e.Clicks <= 1)
             {
                 panelCrtanje.Focus();
                 bPanelCrtanjeFocus = true;
