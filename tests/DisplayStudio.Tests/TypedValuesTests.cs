@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
 using DisplayStudio2017;
@@ -9,8 +11,9 @@ namespace DisplayStudio.Tests
 {
     /// <summary>
     /// Numbers typed into fields and followed by Tab or OK (Mono keeps them in the field's text
-    /// until then): $ Commands, Text Properties' Top, the sequencer simulator's parameters; a
-    /// script of several lines in DScript.
+    /// until then): $ Commands, Text Properties' Top, the sequencer simulator's parameters, the
+    /// Freeze of Image and Animation Properties, a dynamic panel's index; $ Commands onto the list
+    /// shown; a script of several lines in DScript.
     /// </summary>
     public class TypedValuesTests
     {
@@ -40,6 +43,74 @@ namespace DisplayStudio.Tests
 
                 var added = Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().Skip(before);
                 Assert.Equal(new[] { "$B007", "$B009" }, added.Select(p => p.Textobjects.Single().Text).ToArray());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DollarCommandsAddToTheListShown()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.AddFont(form, 8);
+                for (int i = 0; i < 3; i++)
+                    Start.Call(form, "tsAddNewList_Click", form, EventArgs.Empty);
+                TabControl lists = Start.Get<TabControl>(form, "tabControlTimeline");
+                lists.SelectedIndex = 0;
+                DollarCommands dc = new DollarCommands { mainform = form };
+                Start.Get<TextBox>(dc, "tbKomanda").Text = "$T";
+                Start.Call(dc, "btnOK_Click", dc, EventArgs.Empty);
+
+                Assert.Equal(new[] { 1, 0, 0, 0 }, lists.TabPages.Cast<TabPage>().Select(p => p.Controls[0].Controls.OfType<DisplejObjekat>().Count()).ToArray());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        /// <summary>The dialog that open shows, with text typed into its field and OK clicked.</summary>
+        static void TypedAndOK(Action open, string field, params string[] typed)
+        {
+            Start.Answering<Form>(open, f =>
+            {
+                NumericUpDown num = Start.Get<NumericUpDown>(f, field);
+                // Each value before the last is left with Tab.
+                foreach (string t in typed.Take(typed.Length - 1))
+                {
+                    Typed(num, t);
+                    Start.Call(num, "OnLostFocus", EventArgs.Empty);
+                }
+                Typed(num, typed.Last(), false);
+                Start.Call(f, "btnOK_Click", f, EventArgs.Empty);
+            });
+        }
+
+        [Fact]
+        public void FreezeAndPanelIndexTypedAreStoredOnOK()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                string bmp = Start.Temp("pic.bmp");
+                using (Bitmap b = new Bitmap(96, 16))
+                    b.Save(bmp, ImageFormat.Bmp);
+                var panels = Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0].Controls;
+                foreach (var added in new[] { Tuple.Create(bmp, 5, new[] { "50", "7" }), Tuple.Create(Start.Gif("anim", 96, 16, 2), 7, new[] { "5" }) })
+                {
+                    Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { added.Item1 }, Start.Folder(form, added.Item2)));
+                    DMVFile file = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
+                    TypedAndOK(() => Start.Call(form, "file_WasDoubleClicked", file, EventArgs.Empty), "numFreeze", added.Item3);
+                }
+                Start.Call(form, "button2_Click", form, EventArgs.Empty);
+                TypedAndOK(() => Start.Call(form, "OtvoriProperties", panels[2]), "numIndex", "3");
+
+                DisplejObjekat[] on = panels.OfType<DisplejObjekat>().ToArray();
+                Assert.Equal(new[] { 7, 5, 3 }, new[] { on[0].Freeze, on[1].Freeze, on[2].dynamicPanelIndex });
             }
             finally
             {

@@ -81,7 +81,7 @@ namespace DisplayStudio2017
             }
         }
         /// <summary>
-        /// Appends iNumber / iStep new text panels to the current timeline list (tab iBrojacListi).
+        /// Appends iNumber / iStep new text panels to the current timeline list (the tab shown).
         /// Integer division drops any remainder, and a zero iStep throws. Panel k carries the
         /// command sKomanda followed by its number iStart + k * iStep, padded with zeros to iFormat
         /// digits: "$T" from 10 gives "$T10", "$T11", ..., or "$T010" with format 3.
@@ -256,7 +256,7 @@ namespace DisplayStudio2017
 
                 // The panel goes into the first control of the current list's tab page, which is
                 // expected to be a FlowLayoutPanel.
-                FlowLayoutPanel flplv = (FlowLayoutPanel)tabControlTimeline.TabPages[iBrojacListi].Controls[0];
+                FlowLayoutPanel flplv = (FlowLayoutPanel)tabControlTimeline.TabPages[tabControlTimeline.SelectedIndex].Controls[0];
 
                 flplv.Controls.Add(displejobjekat);
             }
