@@ -224,6 +224,32 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void UdpTimeoutTypedAsZeroIsSavedAsOneAndPlayReachesTheSign()
+        {
+            try
+            {
+                Start.Answering<ProtocolSettings>(() => Start.Call(form, "timerSettingsToolStripMenuItem_Click", form, EventArgs.Empty), dialog =>
+                {
+                    Start.Get<NumericUpDown>(dialog, "numU_RetTimer").Controls.OfType<TextBox>().Single().Text = "0";
+                    Start.Get<Button>(dialog, "btnOK").PerformClick();
+                });
+                Assert.Equal(1, settings["U_RetTimer"]);
+                RemoteControl remote = new RemoteControl(form);
+                Start.Get<RadioButton>(remote, "rbStop").PerformClick();
+                waitFor(() => !Start.Get<bool>(sign, "Playing"));
+                Start.Get<RadioButton>(remote, "rbPlay").PerformClick();
+                waitFor(() => Start.Get<bool>(sign, "Playing"));
+                remote.Dispose();
+            }
+            finally
+            {
+                // the saved settings and LORSATRO's timers back at the defaults for the other tests
+                settings.Reset();
+                Start.Call(form, "LoadTimers");
+            }
+        }
+
+        [Fact]
         public void BrightnessSetsTheFixedBrightnessParameter()
         {
             connect();

@@ -61,6 +61,7 @@ namespace DisplayStudio2017
             // 
             this.numU_RetNum.Location = new System.Drawing.Point(170, 12);
             this.numU_RetNum.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
+            this.numU_RetNum.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numU_RetNum.Name = "numU_RetNum";
             this.numU_RetNum.Size = new System.Drawing.Size(80, 20);
             this.numU_RetNum.TabIndex = 0;
@@ -76,6 +77,7 @@ namespace DisplayStudio2017
             // 
             this.numU_RetTimer.Location = new System.Drawing.Point(170, 38);
             this.numU_RetTimer.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
+            this.numU_RetTimer.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numU_RetTimer.Name = "numU_RetTimer";
             this.numU_RetTimer.Size = new System.Drawing.Size(80, 20);
             this.numU_RetTimer.TabIndex = 1;
@@ -91,6 +93,7 @@ namespace DisplayStudio2017
             // 
             this.numT_RetNum.Location = new System.Drawing.Point(170, 64);
             this.numT_RetNum.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
+            this.numT_RetNum.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numT_RetNum.Name = "numT_RetNum";
             this.numT_RetNum.Size = new System.Drawing.Size(80, 20);
             this.numT_RetNum.TabIndex = 2;
@@ -106,6 +109,7 @@ namespace DisplayStudio2017
             // 
             this.numT_RetTimer.Location = new System.Drawing.Point(170, 90);
             this.numT_RetTimer.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
+            this.numT_RetTimer.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numT_RetTimer.Name = "numT_RetTimer";
             this.numT_RetTimer.Size = new System.Drawing.Size(80, 20);
             this.numT_RetTimer.TabIndex = 3;
@@ -136,6 +140,7 @@ namespace DisplayStudio2017
             // 
             this.numS_RetTimer.Location = new System.Drawing.Point(170, 142);
             this.numS_RetTimer.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
+            this.numS_RetTimer.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numS_RetTimer.Name = "numS_RetTimer";
             this.numS_RetTimer.Size = new System.Drawing.Size(80, 20);
             this.numS_RetTimer.TabIndex = 5;
@@ -151,6 +156,7 @@ namespace DisplayStudio2017
             // 
             this.numS_ShortTimer.Location = new System.Drawing.Point(170, 168);
             this.numS_ShortTimer.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
+            this.numS_ShortTimer.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numS_ShortTimer.Name = "numS_ShortTimer";
             this.numS_ShortTimer.Size = new System.Drawing.Size(80, 20);
             this.numS_ShortTimer.TabIndex = 6;

@@ -6,6 +6,7 @@ namespace DisplayStudio2017
     /// <summary>
     /// Retries, timeouts and delays of the communication protocol. OK saves them to the settings
     /// and puts them into LORSATRO.Utils at once, the same way MainForm.LoadTimers does at start.
+    /// A saved value below a field's minimum (0, saved before the minimums) opens as the minimum.
     /// </summary>
     public partial class ProtocolSettings : Form
     {
@@ -14,13 +15,13 @@ namespace DisplayStudio2017
             InitializeComponent();
 
             Properties.Settings s = Properties.Settings.Default;
-            numU_RetNum.Value = s.U_RetNum;
-            numU_RetTimer.Value = s.U_RetTimer;
-            numT_RetNum.Value = s.T_RetNum;
-            numT_RetTimer.Value = s.T_RetTimer;
+            numU_RetNum.Value = Math.Max(numU_RetNum.Minimum, s.U_RetNum);
+            numU_RetTimer.Value = Math.Max(numU_RetTimer.Minimum, s.U_RetTimer);
+            numT_RetNum.Value = Math.Max(numT_RetNum.Minimum, s.T_RetNum);
+            numT_RetTimer.Value = Math.Max(numT_RetTimer.Minimum, s.T_RetTimer);
             numS_RetNum.Value = s.S_RetNum;
-            numS_RetTimer.Value = s.S_RetTimer;
-            numS_ShortTimer.Value = s.S_ShortTimer;
+            numS_RetTimer.Value = Math.Max(numS_RetTimer.Minimum, s.S_RetTimer);
+            numS_ShortTimer.Value = Math.Max(numS_ShortTimer.Minimum, s.S_ShortTimer);
             numWrite_File_Delay.Value = s.Write_File_Delay;
             numWrite_table_Delay.Value = s.Write_table_Delay;
             numTCP_Delay.Value = s.TCP_Delay;
