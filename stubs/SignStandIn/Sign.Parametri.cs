@@ -83,7 +83,7 @@ namespace SignStandIn
             dodaj(EDITABLE | UCHAR, 1, "Brightness", 50);
             dodaj(EDITABLE | UCHAR, 1, "Fixed brightness", 0);
             dodaj(EDITABLE | STRING | 12, 1, "Name", Encoding.ASCII.GetBytes("Display 1\0\0\0"));
-            dodajTabelu("[Memory]Table-Libraries", 1 + 6 + 6 + 2 + 64, 4, new[] { "FT1", "FT4", "FT5", "FT22" },
+            dodajTabelu("[Memory]Table-Libraries", 1 + 6 + 6 + 2 + 64, 8, new[] { "FT1", "FT2", "FT3", "FT4", "FT5", "FT7", "FT8", "FT22" },
                 "Loaded", F_UCHAR, 1, "Uploaded;Changed", F_VREME6, 1, "Files", F_UINT, 1, "MD5", F_STRING, 64);
             dodajTabelu("Table-Panel pointers", 3, 64, null, "Address", F_UINT, 1, "Next", F_UCHAR, 1);
             dodajTabelu("Table-List pointers", 1, 16, null, "Panel", F_UCHAR, 1);

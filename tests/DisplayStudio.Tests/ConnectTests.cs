@@ -129,6 +129,38 @@ namespace DisplayStudio.Tests
             Assert.Equal("02-00-00-00-03-E9", settings["MACaddress"]);
         }
 
+        /// <summary>
+        /// An animation and a wipe made from GIFs on the Files tab stay in the library on Connect
+        /// (its folders follow the sign's file types), and Upload puts each on the sign as its
+        /// library payload.
+        /// </summary>
+        [Fact]
+        public void AnimationAndWipeStayInTheLibraryAndUpload()
+        {
+            string[] files = new[] { 7, 8 }.Select(type =>
+            {
+                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { Start.Gif("m" + type, 16, 8, 3) }, Start.Folder(form, type)));
+                return Path.Combine(Start.Folder(form, type).Path, "m" + type + ".t00" + type);
+            }).ToArray();
+            // Connect as the toolbar opens the dialog, with the folders following the sign's types
+            settings.Reset();
+            Start.Answering<CommunicationSingle>(() => Start.Call(form, "optionsToolStripMenuItem_Click", form, EventArgs.Empty), d =>
+            {
+                Start.Call(d, "btnSearch_Click", d, EventArgs.Empty);
+                Start.Call(d, "btnConnect_Click", d, EventArgs.Empty);
+                waitFor(() => form.Connected);
+            });
+            Assert.All(files, f => Assert.True(File.Exists(f)));
+
+            Start.Answering<LoadDisplayForm>(() => Start.Call(form, "tsLoadDisplay_Click", form, EventArgs.Empty), d =>
+            {
+                Start.Call(d, "btnLoadDisplay_Click", d, EventArgs.Empty);
+                waitFor(() => !form.tredLoadDisplay.IsAlive);
+            });
+            var held = Start.Get<System.Collections.IList>(sign, "fajlovi").Cast<object>().ToDictionary(f => (int)Start.Get<byte>(f, "Tip"), f => Start.Get<byte[]>(f, "Podaci"));
+            Assert.All(files, f => Assert.Equal(DMVFile.removeFAT(File.ReadAllBytes(f)), held[f.EndsWith("7") ? 7 : 8]));
+        }
+
         [Fact]
         public void SetupIpSendsTheTypedAddressesToTheSign()
         {

@@ -63,7 +63,7 @@ namespace DisplayStudio.Tests
             Assert.Equal("1001", controller.SerialNumber);
             Assert.Equal("128", parameters.GetParamValue("Display width", "Display"));
             List<string> rows = parameters.getTableRows(parameters.RedniBrojParametra("Table-Libraries"));
-            Assert.Equal(new[] { "FT1", "FT4", "FT5", "FT22" }, rows);
+            Assert.Equal(new[] { "FT1", "FT2", "FT3", "FT4", "FT5", "FT7", "FT8", "FT22" }, rows);
             Assert.True(parameters.GetParamIndex("Table-Panel memory", "Memory") > 3);
         }
 

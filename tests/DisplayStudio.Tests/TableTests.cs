@@ -78,7 +78,7 @@ namespace DisplayStudio.Tests
 
                 lock (errors) Assert.Empty(errors);
                 Assert.Equal(new[] { "Loaded", "Uploaded", "Changed", "Files", "MD5" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
-                Assert.Equal(new object[] { "FT1", "FT4", "FT5", "FT22" }, grid.Rows.Cast<DataGridViewRow>().Take(4).Select(r => r.HeaderCell.Value));
+                Assert.Equal(new object[] { "FT1", "FT2", "FT3", "FT4", "FT5", "FT7", "FT8", "FT22" }, grid.Rows.Cast<DataGridViewRow>().Take(8).Select(r => r.HeaderCell.Value));
                 Assert.All(grid.Rows.Cast<DataGridViewRow>().Take(4), r => Assert.Equal("0", r.Cells[0].Value));
                 // a selected cell paints in the selection's white on the grid's white
                 Assert.All(grid.Rows.Cast<DataGridViewRow>().Skip(1), r => Assert.False(r.Cells[0].Selected));

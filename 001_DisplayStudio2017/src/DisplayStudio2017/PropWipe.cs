@@ -427,7 +427,8 @@ namespace DisplayStudio2017
         {
             if (panelPreview.InvokeRequired)
             {
-                panelPreview.Invoke((MethodInvoker)(() => IscrtajFrejmnaEkranuINVOKE()));
+                // A frame queued as the dialog closes runs after UgasiMainLoop and is not drawn.
+                panelPreview.Invoke((MethodInvoker)(() => { if (!bMainLoopSuspended) IscrtajFrejmnaEkranuINVOKE(); }));
             }
             else
             {
