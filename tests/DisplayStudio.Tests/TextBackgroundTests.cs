@@ -60,5 +60,39 @@ namespace DisplayStudio.Tests
                 File.Delete(project);
             }
         }
+
+        [Fact]
+        public void TextBackgroundReachesTheSignAsItsPictureAfterAddTestList()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.AddFont(form, 12);
+                string bmp = (string)Start.Call(typeof(TextAndPreviewTests), "Bmp1", "bg96", 96, 16, (Func<int, int, bool>)((x, y) => x == 0));
+                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE)));
+                DisplejObjekat panel = (DisplejObjekat)Start.Call(typeof(TextAndPreviewTests), "TextWorkedOn", form, (Action<PropText>)(text =>
+                {
+                    Start.Call(text, "btnAddBackground_Click", text, EventArgs.Empty);
+                    BackgroundSelection selection = Start.Get<BackgroundSelection>(text, "backgroundselection");
+                    Control picture = Start.Get<FlowLayoutPanel>(selection, "flpBackgrounds").Controls[0];
+                    Start.Call(selection, "pb_MouseDown", picture, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
+                }));
+                // Even and Odd enter 1C FIXED PICTURE, ahead of 1C PICTURE.
+                Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
+
+                // As OK sets it for a blinking text object: the blink frame draws the background again.
+                panel.Blinking = true;
+                // CLBUF, BLOCK and BACKGRD2 (0x12, 0x00) name the picture by its index among all pictures.
+                byte[] code = (byte[])Start.Call(form, "KompajlerPanela", panel, 0, 0, 0, false);
+                List<DMVFile> pictures = (List<DMVFile>)Start.Call(form, "getAllPictureFiles");
+                IEnumerable<string> named = Enumerable.Range(0, code.Length - 5).Where(i => code[i] == 0x0D && code[i + 1] == 0x05 && code[i + 2] == 0x12 && code[i + 3] == 0)
+                    .Select(i => pictures[code[i + 4] * 256 + code[i + 5]].FileName);
+                Assert.Equal(new[] { "bg96", "bg96" }, named);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

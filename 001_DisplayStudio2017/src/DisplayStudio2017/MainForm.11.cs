@@ -633,6 +633,9 @@ namespace DisplayStudio2017
                 {
                     int medijindeks = 0;
                     int fastrolllc = 0;
+                    // The background is found by its MediaFile, as the screens find it: pictures
+                    // entering an earlier folder shift the stored IndeksMedija.
+                    Displejobjekat.IndeksMedija = getBackgroundIndex(getAllPictureFiles(), Displejobjekat);
 
                     // Fast rolling is the default unless globally disabled.
                     if (bFastRollingAlwaysOff == false)
@@ -1601,10 +1604,8 @@ namespace DisplayStudio2017
                             ar.Add(0x12);//BACKGRD2
                             ar.Add(0x00);
 
-                            // In the blink frame, the background index is looked up again through
-                            // RbrMedija by file name, unlike the first frame, which uses
-                            // IndeksMedija directly.
-                            medijindeks = RbrMedija(sNizMedija, iVrstaMedija, fajloviSlike[Displejobjekat.IndeksMedija].Name, 1);
+                            // The blink frame names the same background as the first frame.
+                            medijindeks = Displejobjekat.IndeksMedija;
                             ar.Add((byte)(medijindeks / 256));
                             ar.Add((byte)(medijindeks % 256));
 
@@ -2306,9 +2307,8 @@ namespace DisplayStudio2017
                                     ar.Add(0x12);//BACKGRD2
                                     ar.Add(0x00);
 
-                                    // The background is re-resolved through RbrMedija by file
-                                    // name, as in the blink frame.
-                                    medijindeks = RbrMedija(sNizMedija, iVrstaMedija, fajloviSlike[Displejobjekat.IndeksMedija].Name, 1);
+                                    // The same background as the first frame.
+                                    medijindeks = Displejobjekat.IndeksMedija;
                                     ar.Add((byte)(medijindeks / 256));
                                     ar.Add((byte)(medijindeks % 256));
 
