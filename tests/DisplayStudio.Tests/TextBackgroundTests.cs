@@ -62,14 +62,14 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
-        public void TextBackgroundReachesTheSignAsItsPictureAfterAddTestList()
+        public void PictureAndTextBackgroundReachTheSignAsTheirPictureAfterAddTestList()
         {
             MainForm form = Start.MainForm();
             try
             {
                 Start.AddFont(form, 12);
                 string bmp = (string)Start.Call(typeof(TextAndPreviewTests), "Bmp1", "bg96", 96, 16, (Func<int, int, bool>)((x, y) => x == 0));
-                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE)));
+                DisplejObjekat shown = (DisplejObjekat)Start.Call(typeof(TextAndPreviewTests), "PictureOnTheList", form, bmp, DMVFile.FILETYPE_1C_PICTURE);
                 DisplejObjekat panel = (DisplejObjekat)Start.Call(typeof(TextAndPreviewTests), "TextWorkedOn", form, (Action<PropText>)(text =>
                 {
                     Start.Call(text, "btnAddBackground_Click", text, EventArgs.Empty);
@@ -83,11 +83,11 @@ namespace DisplayStudio.Tests
                 // As OK sets it for a blinking text object: the blink frame draws the background again.
                 panel.Blinking = true;
                 // CLBUF, BLOCK and BACKGRD2 (0x12, 0x00) name the picture by its index among all pictures.
-                byte[] code = (byte[])Start.Call(form, "KompajlerPanela", panel, 0, 0, 0, false);
+                byte[] code = new[] { shown, panel }.SelectMany(p => (byte[])Start.Call(form, "KompajlerPanela", p, 0, 0, 0, false)).ToArray();
                 List<DMVFile> pictures = (List<DMVFile>)Start.Call(form, "getAllPictureFiles");
                 IEnumerable<string> named = Enumerable.Range(0, code.Length - 5).Where(i => code[i] == 0x0D && code[i + 1] == 0x05 && code[i + 2] == 0x12 && code[i + 3] == 0)
                     .Select(i => pictures[code[i + 4] * 256 + code[i + 5]].FileName);
-                Assert.Equal(new[] { "bg96", "bg96" }, named);
+                Assert.Equal(new[] { "bg96", "bg96", "bg96" }, named);
             }
             finally
             {

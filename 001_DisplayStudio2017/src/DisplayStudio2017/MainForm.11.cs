@@ -571,7 +571,9 @@ namespace DisplayStudio2017
                     ar.Add(0x12);//BACKGRD2
                     ar.Add(0x00);                 
 
-                    medijindeks = Displejobjekat.IndeksMedija;
+                    // Numbered among all pictures, as a text panel's background is, where IndeksMedija
+                    // counts only the picture's own folder.
+                    medijindeks = getBackgroundIndex(getAllPictureFiles(), Displejobjekat);
                     ar.Add((byte)(medijindeks / 256));
                     ar.Add((byte)(medijindeks % 256));
 
