@@ -19,11 +19,7 @@ namespace DisplayStudio2017
         {
             // A typed number is still only in the field's text (Mono), as OK may come before Leave.
             foreach (NumericUpDown num in new[] { numStart, numNumber, numStep, numFormat })
-            {
-                decimal unet;
-                if (decimal.TryParse(num.Text, out unet))
-                    num.Value = Math.Max(num.Minimum, Math.Min(num.Maximum, unet));
-            }
+                Utils.uzmiUnetuVrednost(num);
             mainform.DodajDolarKomande(tbKomanda.Text, (int)numStart.Value, (int)numNumber.Value, (int)numStep.Value, (int)numFormat.Value);
             this.DialogResult = DialogResult.OK;
             this.Close();

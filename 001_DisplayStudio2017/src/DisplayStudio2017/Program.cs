@@ -1220,6 +1220,17 @@ namespace DisplayStudio2017
             return true;
         }
 
+        /// <summary>
+        /// Takes a number typed into the field into its Value, kept within its bounds: under Mono
+        /// the typed text reaches Value only after Leave, and not always then.
+        /// </summary>
+        internal static void uzmiUnetuVrednost(NumericUpDown num)
+        {
+            decimal unet;
+            if (decimal.TryParse(num.Text, out unet))
+                num.Value = Math.Max(num.Minimum, Math.Min(num.Maximum, unet));
+        }
+
         internal static void deleteLineFromTxtFile(string path, string rLine, int index)
         {
 

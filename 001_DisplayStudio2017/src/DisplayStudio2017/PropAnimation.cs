@@ -37,11 +37,7 @@ namespace DisplayStudio2017
         {
             // A typed number is still only in the field's text (Mono), as OK may come before Leave.
             foreach (NumericUpDown num in new[] { numFreeze, numLoop })
-            {
-                decimal unet;
-                if (decimal.TryParse(num.Text, out unet))
-                    num.Value = Math.Max(num.Minimum, Math.Min(num.Maximum, unet));
-            }
+                Utils.uzmiUnetuVrednost(num);
             // FrameRate is the list index (0 is 60 fps, 9 is 5 fps), as for wipes.
             TrenutniDO.FrameRate = cmbFrameRate.SelectedIndex;
             TrenutniDO.Freeze = (int)numFreeze.Value;

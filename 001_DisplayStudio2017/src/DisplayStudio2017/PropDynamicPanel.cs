@@ -20,9 +20,7 @@ namespace DisplayStudio2017
         private void btnOK_Click(object sender, EventArgs e)
         {
             // A typed number is still only in the field's text (Mono), as OK may come before Leave.
-            decimal unet;
-            if (decimal.TryParse(numIndex.Text, out unet))
-                numIndex.Value = Math.Max(numIndex.Minimum, Math.Min(numIndex.Maximum, unet));
+            Utils.uzmiUnetuVrednost(numIndex);
             dpIndex = (int)numIndex.Value;
             this.DialogResult = DialogResult.OK;
             this.Close();

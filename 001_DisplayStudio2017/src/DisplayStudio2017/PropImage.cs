@@ -300,9 +300,7 @@ namespace DisplayStudio2017
         private void btnOK_Click(object sender, EventArgs e)
         {
             // A typed number is still only in the field's text (Mono), as OK may come before Leave.
-            decimal unet;
-            if (decimal.TryParse(numFreeze.Text, out unet))
-                numFreeze.Value = Math.Max(numFreeze.Minimum, Math.Min(numFreeze.Maximum, unet));
+            Utils.uzmiUnetuVrednost(numFreeze);
             // Anulira se Loop i Last frame wipe posle promene parametara slike na prozoru.
             TrenutniDO.Freeze = (Int32)numFreeze.Value;
             // Loop and LoopAfterWipe are reset before TrajanjeSlike and

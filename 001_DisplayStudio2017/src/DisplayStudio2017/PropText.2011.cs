@@ -128,17 +128,13 @@ namespace DisplayStudio2017
 		{
 			// A typed value is taken here, while the field still counts as entered, so that it
 			// moves the object: the field itself takes it only after Leave (under Mono, not on Tab).
-			decimal unet;
-			if (decimal.TryParse(numLeft.Text, out unet))
-				numLeft.Value = Math.Max(numLeft.Minimum, Math.Min(numLeft.Maximum, unet));
+			Utils.uzmiUnetuVrednost(numLeft);
 			bNumLeftEntered = false;
 		}
 
 		void numTop_Leave(object sender, EventArgs e)
 		{
-			decimal unet;
-			if (decimal.TryParse(numTop.Text, out unet))
-				numTop.Value = Math.Max(numTop.Minimum, Math.Min(numTop.Maximum, unet));
+			Utils.uzmiUnetuVrednost(numTop);
 			bNumTopEntered = false;
 		}
 

@@ -83,10 +83,7 @@ namespace DisplayStudio2017
         /// <summary>A typed value is still only in the field's text (Mono) until it is taken here.</summary>
         private void num_Leave(object sender, EventArgs e)
         {
-            NumericUpDown num = (NumericUpDown)sender;
-            decimal unet;
-            if (decimal.TryParse(num.Text, out unet))
-                num.Value = Math.Max(num.Minimum, Math.Min(num.Maximum, unet));
+            Utils.uzmiUnetuVrednost((NumericUpDown)sender);
         }
 
         private void btnOK_Click(object sender, EventArgs e)
