@@ -48,7 +48,9 @@ namespace DisplayStudio2017
                 if (displejobjekat.TipElementa == "Animacija")
                 {
                     string sFajl;
-                    byte[] bFile = getTFileFromOrderTxt(displejobjekat.IndeksMedija, 3, out sFajl);
+                    // FileType is the animation's type as ProveraAnimacije read it (3 or 7); its
+                    // index counts that type's own folder.
+                    byte[] bFile = getTFileFromOrderTxt(displejobjekat.IndeksMedija, displejobjekat.FileType, out sFajl);
                     byte[] Param = DMVFile.getFileParamsFromFile(bFile);
                     byte[] bFile1;
                     DMVFile.removeFAT(bFile, out bFile1);
@@ -57,7 +59,6 @@ namespace DisplayStudio2017
                     // Param[0]=1 and Param[1]=44 give 1*256+44 = 300 frames.
                     int iBrFrejm = Param[1] + Param[0] * 256;
                     displejobjekat.BrFrejmova = iBrFrejm;
-                    displejobjekat.FileType = 3;
                     displejobjekat.MediaFile = sFajl;
                     displejobjekat.Ime.Text = sIme;
                     displejobjekat.lblText.Text = (TrajanjeAnimPrelaza(displejobjekat.Freeze, displejobjekat.BrFrejmova, displejobjekat.FrameRate, displejobjekat.Loop)) + " s";
@@ -69,15 +70,19 @@ namespace DisplayStudio2017
                 }
                 if (displejobjekat.TipElementa == "Slika")
                 {
-                    string sFajl;
-                    byte[] bFile = getTFileFromOrderTxt(displejobjekat.IndeksMedija, 1, out sFajl);
+                    // The upload numbers a picture among all pictures (getBackgroundIndex); the element
+                    // keeps its file's index in its own folder, as one taken from the Files tab.
+                    DMVFile dfSlika = getAllPictureFiles()[displejobjekat.IndeksMedija];
+                    string sFajl = dfSlika.Path;
+                    byte[] bFile = File.ReadAllBytes(sFajl);
                     byte[] bFile1 = null;
                     DMVFile.removeFAT(bFile, out bFile1);
-                    displejobjekat.FileType = 1;
+                    displejobjekat.FileType = dfSlika.FileType;
+                    displejobjekat.IndeksMedija = dfSlika.Index;
                     string sIme = DMVFile.getFileNameFromFAT(bFile1);
                     displejobjekat.MediaFile = sFajl;
                     displejobjekat.Ime.Text = sIme;  // Ucitavamo bajt niz slike
-                    Bitmap bmap = (Bitmap)DMVFile.generateFileImage(displejobjekat.MediaFile, 1);
+                    Bitmap bmap = (Bitmap)DMVFile.generateFileImage(displejobjekat.MediaFile, displejobjekat.FileType);
                     
                     // Ako je širina dispeja manja od širine displej objekta, mora se uvećati, a ako je veća, mora se umanjiti
                     if (iSirinaDispleja > iSirinaDisplejObjekta)
@@ -148,7 +153,10 @@ namespace DisplayStudio2017
                     if (displejobjekat.IndeksMedija >= 0) // Ucitavanje prelaza koji se nalazi u Order.txt
                     {
                         string sFajl;
-                        byte[] bFile = getTFileFromOrderTxt(displejobjekat.IndeksMedija, 2, out sFajl);
+                        // The upload sends a wipe by its index in its own folder (PWIPE_T8): a 1C
+                        // WIPE when that folder holds the index, otherwise a 1C FIXED WIPE.
+                        displejobjekat.FileType = getFiles(getFolderOfType(8).Path, 8).Length > displejobjekat.IndeksMedija ? 8 : 2;
+                        byte[] bFile = getTFileFromOrderTxt(displejobjekat.IndeksMedija, displejobjekat.FileType, out sFajl);
                         byte[] Param = DMVFile.getFileParamsFromFile(bFile);
                         byte[] bFile1;
                         DMVFile.removeFAT(bFile, out bFile1);
@@ -157,7 +165,6 @@ namespace DisplayStudio2017
                         displejobjekat.BrFrejmova = iBrFrejm;
                         displejobjekat.MediaFile = sFajl;
                         displejobjekat.Ime.Text = sIme;
-                        displejobjekat.FileType = 2;
                         displejobjekat.lblText.Text = (TrajanjeAnimPrelaza(displejobjekat.Freeze, displejobjekat.BrFrejmova,
                             displejobjekat.FrameRate, displejobjekat.Loop)) + " s";
                     }
@@ -230,6 +237,9 @@ namespace DisplayStudio2017
                     // duration are loaded, since those steps read from TrenutniDO.
                     proptext.TrenutniDO = displejobjekat;
                     proptext.indeksPozadine = proptext.TrenutniDO.IndeksMedija;
+                    // The background's library file, as PropText keeps it on OK.
+                    if (displejobjekat.IndeksMedija > -1)
+                        displejobjekat.MediaFile = proptext.backgroundImageList[displejobjekat.IndeksMedija].Path;
                     proptext.UcitajPozadinu();
                     proptext.UcitajObjekte();
                     proptext.SlikaTeksta();

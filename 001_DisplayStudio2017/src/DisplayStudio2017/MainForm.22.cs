@@ -163,6 +163,7 @@ namespace DisplayStudio2017
                             {
                                 DisplayObject.FrameRate = PrelazObject.FrameRate;
                                 DisplayObject.IndeksMedija = PrelazObject.IndeksMedija;
+                                DisplayObject.FileType = PrelazObject.FileType;
                                 DisplayObject.TipElementa = "Animacija";
                                 // An animation reference advances 6 bytes. With an active loop and
                                 // no failure so far, 4 more bytes are skipped.
@@ -252,6 +253,7 @@ namespace DisplayStudio2017
                                 {
                                     DisplayObject.FrameRate = PrelazObject.FrameRate;
                                     DisplayObject.IndeksMedija = PrelazObject.IndeksMedija;
+                                    DisplayObject.FileType = PrelazObject.FileType;
                                     DisplayObject.TipElementa = "Animacija";
                                     ixx = ixx + 6;
                                     bProveraAnimacije = true;

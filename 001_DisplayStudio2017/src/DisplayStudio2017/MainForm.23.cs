@@ -452,10 +452,12 @@ namespace DisplayStudio2017
         {
             DisplejObjekat displayObject = new DisplejObjekat();
             displayObject.FrameRate = bKod[1];
-            // Only the 0x01 form is read as an animation. Any other form yields null, even though
-            // FrameRate was already set.
-            if (bKod[2] == 0x01)
+            // The upload writes a type-3 animation as 0x01 and a type-7 one as 0x2B
+            // (PANIM_T7_AT_0_0), each with its index in its own folder. Any other form yields null,
+            // even though FrameRate was already set.
+            if (bKod[2] == 0x01 || bKod[2] == 0x2B)
             {
+                displayObject.FileType = bKod[2] == 0x01 ? DMVFile.FILETYPE_1C_FIXED_ANIMATION : DMVFile.FILETYPE_1C_ANIMATION;
                 displayObject.IndeksMedija = bKod[4] * 256 + bKod[5];
             }
             else

@@ -114,28 +114,17 @@ namespace DisplayStudio2017
         }
 
         /// <summary>
-        /// index selects a line of the type's order.txt, and that line names the file inside the
-        /// folder. When there is no order.txt, both the result and filePath are null.
+        /// index selects a line of the order.txt of the type's library folder, and that line names
+        /// the file inside the folder. When there is no order.txt, both the result and filePath are
+        /// null.
         /// </summary>
         private byte[] getTFileFromOrderTxt(int index, int type, out String filePath)
         {
-            String dataLocation = "";
-            if (type == 1)
+            String dataLocation = getFolderOfType(type).Path;
+            if (File.Exists(dataLocation + "order.txt"))
             {
-                dataLocation = Path.Combine(Utils.DATA_FOLDER, "Data") + "\\1 1C FIXED PICTURE";
-            }
-            else if (type == 2)
-            {
-                dataLocation = Path.Combine(Utils.DATA_FOLDER, "Data") + "\\2 1C FIXED WIPE";
-            }
-            else if (type == 3)
-            {
-                dataLocation = Path.Combine(Utils.DATA_FOLDER, "Data") + "\\3 1C FIXED ANIMATION";
-            }
-            if (File.Exists(dataLocation + "\\order.txt"))
-            {
-                var order = File.ReadAllLines(dataLocation + "\\order.txt");
-                String imageLocation = dataLocation + "\\" + order[index];
+                var order = File.ReadAllLines(dataLocation + "order.txt");
+                String imageLocation = Path.Combine(dataLocation, order[index]);
                 filePath = imageLocation;
                 return File.ReadAllBytes(imageLocation);
             }
