@@ -5204,7 +5204,7 @@ namespace LORSATRO
 
             public bool isWipe()
             {
-                return type == 2;
+                return type == 2 || type == 8;
             }
 
             internal bool isAnimation()

@@ -85,13 +85,13 @@ namespace DisplayStudio.Tests
         private List<string> mainList()
         {
             return Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>()
-                .Select(d => d.TipElementa + " " + d.FileType + " " + Path.GetFileName(d.MediaFile.Replace('\\', '/'))).ToList();
+                .Select(d => d.TipElementa + " " + d.FileType + " " + Path.GetFileName(d.MediaFile.Replace('\\', '/')) + " " + d.BrFrejmova).ToList();
         }
 
         /// <summary>
         /// A 1C FIXED PICTURE picture, a 1C PICTURE one (numbered among all pictures), a 1C
         /// ANIMATION animation and a 1C WIPE wipe in front of a picture come back in their order,
-        /// each naming its own file.
+        /// each naming its own file, with its frames.
         /// </summary>
         [Fact]
         public void DownloadGivesBackTheListThatUploadWrote()

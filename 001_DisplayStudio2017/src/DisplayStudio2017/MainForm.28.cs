@@ -646,7 +646,7 @@ namespace DisplayStudio2017
                     header[1] = (byte)dmvFile.width;
                     header[2] = (byte)dmvFile.height;
                 }
-                else if (type == 2 || type == 3)
+                else if (type == 2 || type == 3 || type == 7 || type == 8)
                 {
                     header[1] = (byte)(dmvFile.frames / 256);
                     header[2] = (byte)(dmvFile.frames % 256);
@@ -681,7 +681,7 @@ namespace DisplayStudio2017
                     header[1] = (byte)dmvFile.width;
                     header[2] = (byte)dmvFile.height;
                 }
-                else if (type == 24 || type == 7)
+                else if (type == 24)
                 {
                     header[1] = dmvFile.fatPar1;
                     header[2] = dmvFile.fatPar2;
