@@ -99,5 +99,30 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void A1CAnimationOnAnRGBOrGrayscaleDisplayGivesItsFramesInTheDisplaysLayout()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { Start.Gif("two", 96, 16, 2) }, Start.Folder(form, DMVFile.FILETYPE_1C_ANIMATION)));
+                string path = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single().Path;
+                foreach (var tip in new[] { MainForm.TipDispleja.RGB, MainForm.TipDispleja.Grayscale })
+                {
+                    // Preview, the editor and the properties read frames as the display's type gives them.
+                    form.tipdispleja = tip;
+                    IzdvajanjeFrejmova animacija = form.UcitajAnimacijaPrelaz(path);
+                    Assert.Equal(2, animacija.iBrojFrejmova);
+                    Bitmap frame = tip == MainForm.TipDispleja.RGB ? animacija.IzdvojFrejmRGB(1) : animacija.IzdvojFrejmGrayscale(1);
+                    Assert.NotEqual(Color.Black.ToArgb(), frame.GetPixel(1, 8).ToArgb());
+                    Assert.Equal(Color.Black.ToArgb(), frame.GetPixel(0, 8).ToArgb());
+                }
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

@@ -516,6 +516,25 @@ namespace DisplayStudio2017
 				}
 			}
 			izdvajanjeFrejmova.bRawData = LORSATROController.DecompressAnimationOld(dataBytes, num4, num, num2, num3, bSlika);
+			if (num4 == 0 && tipdispleja != TipDispleja.BW)
+			{
+				// A 1C file decodes to 1 bit a pixel, rows padded to 32 pixels. On RGB and
+				// Grayscale its frames are given in the display's layout below: a lit bit becomes
+				// white, 3 bytes on RGB and 1 on Grayscale, rows padded to 4 pixels.
+				int iBajtova = (tipdispleja == TipDispleja.RGB) ? 3 : 1;
+				int iRed1C = (int)(Math.Ceiling((double)num / 32.0) * 4.0);
+				int iRed = (int)(Math.Ceiling((double)num / 4.0) * 4.0) * iBajtova;
+				byte[] array2 = new byte[izdvajanjeFrejmova.bRawData.Length / iRed1C * iRed];
+				for (int i = 0; i < array2.Length; i++)
+				{
+					int kolona = i % iRed / iBajtova;
+					if (kolona < num && (izdvajanjeFrejmova.bRawData[i / iRed * iRed1C + kolona / 8] & (0x80 >> kolona % 8)) != 0)
+					{
+						array2[i] = 0xFF;
+					}
+				}
+				izdvajanjeFrejmova.bRawData = array2;
+			}
 			// The frames keep the size the file's header gives, which may differ from the display's.
 			izdvajanjeFrejmova.iSirinaDispleja = num;
 			izdvajanjeFrejmova.iVisinaDispleja = num2;
