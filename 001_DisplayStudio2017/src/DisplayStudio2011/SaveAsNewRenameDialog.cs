@@ -35,8 +35,8 @@ namespace DisplayStudio2017
         string sNotAllowed = "Not Allowed";
         string sElementWithSameName = "There is element with the same name already!";
         /// <summary>
-        /// Selects the mode btnOK_Click uses: font names are checked with the .dnt rule and written
-        /// to forma, otherwise media names are written to frameeditor.
+        /// Selects the mode btnOK_Click uses: font names are checked without the file extension and
+        /// written to forma, otherwise media names are written to frameeditor.
         /// </summary>
         public bool bFontForma = true;
 
@@ -131,11 +131,9 @@ namespace DisplayStudio2017
                     {
                         for (int i = 0; i < this.sPostojeciElementi.Count; i++)
                         {
-                            // Font entries carry three leading characters and a .dnt extension, so
-                            // the entry "abcTitle.dnt" matches the typed "Title". Every entry
-                            // needs at least three characters or Substring throws, and the
-                            // comparison is case-sensitive.
-                            if (tbImeElementa.Text + ".dnt" == this.sPostojeciElementi[i].Substring(3))
+                            // Font entries are library file names, so the entry "Title.t004"
+                            // matches the typed "Title". The comparison is case-sensitive.
+                            if (tbImeElementa.Text == Path.GetFileNameWithoutExtension(this.sPostojeciElementi[i]))
                             {
                                 bIsti = true;
                                 break;

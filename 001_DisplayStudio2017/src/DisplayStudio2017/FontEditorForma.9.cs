@@ -564,15 +564,13 @@ namespace DisplayStudio2017
 				SaveAsNewRenameDialog dlg = new SaveAsNewRenameDialog();
 				dlg.forma = this;
 				dlg.Text = sSaveElementAsNew;
-				dlg.tbImeElementa.Text = cmbFont.SelectedItem.ToString();
+				dlg.tbImeElementa.Text = Path.GetFileNameWithoutExtension(cmbFont.SelectedItem.ToString());
 				dlg.sPostojeciElementi = this.sFontovi;
 				
 	            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 	            {
-					// A new font gets the next free 3-digit number. With 5 fonts, the prefix is
-					// "005" and the file is "005Name.dnt".
-					string sBrojFonta = sFontovi.Count.ToString().PadLeft(3,'0');
-					string sFontPath = sAppFolder+sBrojFonta+dlg.tbImeElementa.Text+".dnt";
+					// The library file takes the typed name: "Name" becomes "Name.t004".
+					string sFontPath = sAppFolder+dlg.tbImeElementa.Text+".dnt";
 				
 					if (File.Exists(sFontPath))
 					{
@@ -619,13 +617,12 @@ namespace DisplayStudio2017
 					SaveAsNewRenameDialog dlg = new SaveAsNewRenameDialog();
 					dlg.forma = this;
 					dlg.Text = sSaveElementAsNew;
-					dlg.tbImeElementa.Text = cmbFont2.SelectedItem.ToString();
+					dlg.tbImeElementa.Text = Path.GetFileNameWithoutExtension(cmbFont2.SelectedItem.ToString());
 					dlg.sPostojeciElementi = this.sFontovi;
 				
 	            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 	            {
-					string sBrojFonta = sFontovi.Count.ToString().PadLeft(3,'0');
-					string sFontPath = sAppFolder+sBrojFonta+dlg.tbImeElementa.Text+".dnt";
+					string sFontPath = sAppFolder+dlg.tbImeElementa.Text+".dnt";
 				
 					if (File.Exists(sFontPath))
 					{
@@ -816,7 +813,7 @@ namespace DisplayStudio2017
 				SaveAsNewRenameDialog dlg = new SaveAsNewRenameDialog();
 				dlg.forma = this;
 				dlg.Text = sRenameElement;
-				dlg.tbImeElementa.Text = cmbFont.SelectedItem.ToString();
+				dlg.tbImeElementa.Text = Path.GetFileNameWithoutExtension(cmbFont.SelectedItem.ToString());
 				dlg.sPostojeciElementi = this.sFontovi;
 
 			    if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -862,7 +859,7 @@ namespace DisplayStudio2017
 					SaveAsNewRenameDialog dlg = new SaveAsNewRenameDialog();
 					dlg.forma = this;
 					dlg.Text = sRenameElement;
-					dlg.tbImeElementa.Text = cmbFont2.SelectedItem.ToString();
+					dlg.tbImeElementa.Text = Path.GetFileNameWithoutExtension(cmbFont2.SelectedItem.ToString());
 					dlg.sPostojeciElementi = this.sFontovi;
 				
 	            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
