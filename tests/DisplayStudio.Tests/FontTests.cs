@@ -66,7 +66,7 @@ namespace DisplayStudio.Tests
                 if (f is FontEditorForma fef) work(fef);
                 else
                 {
-                    if (f is SaveAsNewRenameDialog) Start.Get<TextBox>(f, "tbImeElementa").Text = name;
+                    if (f is SaveAsNewRenameDialog && name != null) Start.Get<TextBox>(f, "tbImeElementa").Text = name;
                     f.AcceptButton?.PerformClick();
                 }
             });
@@ -202,13 +202,31 @@ namespace DisplayStudio.Tests
                     Start.Call(fef, "deleteCurrentFontToolStripMenuItem_Click", fef, EventArgs.Empty);
                 });
 
-                Assert.Equal(new[] { "Latin8x8.t004", "Narrow6x10.t004", "002Kopija.t004" }, afterSave);
+                Assert.Equal(new[] { "Latin8x8.t004", "Narrow6x10.t004", "Kopija.t004" }, afterSave);
                 Assert.Equal(new[] { "Latin8x8.t004", "Narrow6x10.t004", "Novo.t004" }, afterRename);
                 Assert.Equal(new[] { "Narrow6x10.t004", "Novo.t004" }, Order(fonts));
                 Assert.Equal(new[] { "Narrow6x10.t004", "Novo.t004", "order.txt" }, Directory.GetFiles(fonts.Path).Select(Path.GetFileName).OrderBy(n => n));
                 // the copy keeps the encoding of the font it was saved from
                 Assert.Equal(new[] { 1251, 1250 }, Start.Get<FlowLayoutPanel>(form, "flpLibrary").Controls.OfType<LibraryObjekat>()
                     .Where(l => l.TipElementa == "Font").Select(l => l.FontEncoding));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SaveAsNewRefusesTheUnchangedProposedName()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DMVFolder fonts = AddFonts(form, Dnt("Latin8x8", 8, 8, 1250));
+                var shown = InFontEditor(form, fef => Start.Call(fef, "saveAsToolStripMenuItem_Click", fef, EventArgs.Empty));
+
+                Assert.Contains(shown, s => s.EndsWith("Not Allowed"));
+                Assert.Equal(new[] { "Latin8x8.t004" }, Order(fonts));
             }
             finally
             {
