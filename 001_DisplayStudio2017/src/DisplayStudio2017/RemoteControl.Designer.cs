@@ -61,6 +61,7 @@ namespace DisplayStudio2017 {
             this.numBrightness.TabIndex = 5;
             this.numBrightness.Value = new decimal(new int[] { 100, 0, 0, 0 });
             this.numBrightness.ValueChanged += new System.EventHandler(this.numBrightness_ValueChanged);
+            this.numBrightness.Leave += new System.EventHandler(this.numBrightness_Leave);
             // 
             // lbLists
             // 

@@ -129,6 +129,11 @@ namespace DisplayStudio2017 {
             mt.setBrightness((Int32)numBrightness.Value);
         }
 
+        /// <summary>A typed value is still only in the field's text (Mono) until it is taken here.</summary>
+        void numBrightness_Leave(object sender, EventArgs e) {
+            Utils.uzmiUnetuVrednost(numBrightness);
+        }
+
         /// <summary>
         /// Tooltip text is read once here, so strings changed after Load do not show. Delays are in
         /// milliseconds. ShowAlways lets tips appear while the form is inactive.
