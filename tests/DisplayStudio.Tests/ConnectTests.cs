@@ -256,6 +256,23 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void RemoteControlBrightnessTypedAndLeftReachesTheSign()
+        {
+            connect();
+            RemoteControl remote = new RemoteControl(form);
+            remote.Show();
+            NumericUpDown num = Start.Get<NumericUpDown>(remote, "numBrightness");
+            foreach (byte typed in new byte[] { 7, 8, 3 })
+            {
+                // typed into the field and left with Tab
+                num.Controls.OfType<TextBox>().Single().Text = typed.ToString();
+                Start.Call(num, "OnLeave", EventArgs.Empty);
+                waitFor(() => Start.Get<byte[]>(Start.Call(sign, "nadji", "Brightness"), "Value")[0] == typed);
+            }
+            remote.Dispose();
+        }
+
+        [Fact]
         public void UdpTimeoutTypedAsZeroIsSavedAsOneAndPlayReachesTheSign()
         {
             try
