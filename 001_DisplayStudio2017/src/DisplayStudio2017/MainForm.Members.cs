@@ -195,8 +195,9 @@ namespace DisplayStudio2017
         }
 
         /// <summary>
-        /// Opens the media editor on the animations, wipes and images of the library, with the
-        /// chosen file selected. A saved medium reloads the library.
+        /// Opens the media editor on the animations, wipes and images of the library that it loads
+        /// and saves in the display's layout (1C files on a BW display, the others on a colour one),
+        /// with the chosen file selected. A saved medium reloads the library.
         /// </summary>
         private void file_Editor(object sender, EventArgs e)
         {
@@ -222,7 +223,7 @@ namespace DisplayStudio2017
                     if (DMVFile.isAnimation(f.FileType)) { files = editor.animationFiles; names = editor.sImenaAnimacija; type = 0; }
                     else if (DMVFile.isWipe(f.FileType)) { files = editor.wipeFiles; names = editor.sImenaPrelaza; type = 1; }
                     else if (DMVFile.isImage(f.FileType)) { files = editor.imageFiles; names = editor.sImenaSlika; type = 2; }
-                    if (files == null) continue;
+                    if (files == null || (DMVFile.isBWImage(f.FileType) || DMVFile.isBWAnimWipe(f.FileType)) != (tipdispleja == TipDispleja.BW)) continue;
                     if (f.Path == file.Path) { mediaType = type; mediaIndex = files.Count; }
                     files.Add(f);
                     names.Add(f.FileName);

@@ -634,6 +634,7 @@ namespace DisplayStudio2017
                 animationGifBytes = DMVFile.addPrefixAndSuffix(animationGifBytes, properused);
                 System.IO.File.Delete(stringggg);
                 System.IO.File.WriteAllBytes(sCilj, animationGifBytes);
+                IzdFr = mainform.UcitajAnimacijaPrelaz(sCilj);
 
             }
         }

@@ -44,7 +44,7 @@ namespace DisplayStudio2017
 				IzdFr.bGreen = 255;
 				IzdFr.bBlue = 255;
 				IzdFr.bOblikKrsta = false;
-				Bitmap exportImage = IzdFr.IzdvojFrejm(0);
+				Bitmap exportImage = mainform.tipdispleja == MainForm.TipDispleja.RGB ? IzdFr.IzdvojFrejmRGB(0) : mainform.tipdispleja == MainForm.TipDispleja.Grayscale ? IzdFr.IzdvojFrejmGrayscale(0) : IzdFr.IzdvojFrejm(0);
 				// The extracted frame comes out upside down compared with the display, so it is
 				// turned 180 degrees and mirrored on X, which together amount to a vertical flip.
 				exportImage.RotateFlip(RotateFlipType.Rotate180FlipX);
