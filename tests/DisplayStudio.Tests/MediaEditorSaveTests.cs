@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -114,6 +115,84 @@ namespace DisplayStudio.Tests
             finally
             {
                 opened.Dispose();
+            }
+        }
+
+        /// <summary>The display's Color Type as the Connect dialog keeps it over a restart (null: BW).</summary>
+        static void ColorType(string type)
+        {
+            Utils.WritePrivateProfileString("Displays", "ColorType", type, Start.DataFolder + "\\Settings.ini");
+        }
+
+        /// <summary>A 96 x 16 24-bit picture, black with the column x in the colour c.</summary>
+        static string Trs(string name, int x, Color c)
+        {
+            string path = Start.Temp(name + ".bmp");
+            using (Bitmap b = new Bitmap(96, 16, PixelFormat.Format24bppRgb))
+            {
+                using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
+                for (int y = 0; y < 16; y++) b.SetPixel(x, y, c);
+                b.Save(path, ImageFormat.Bmp);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void EditMediaOnAnRgbDisplayOpensOnTheChosenTrsPictureBeside1CMedia()
+        {
+            ColorType("RGB");
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "addFiles", new[] { MediaEditorTests.Bmp("ONEC", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                Start.Call(form, "addFiles", new[] { Trs("RED", 1, Color.Red), Trs("GREEN", 2, Color.Lime) }, Start.Folder(form, DMVFile.FILETYPE_TRS_PICTURE));
+                DMVFile tile = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single(f => f.FileName == "GREEN");
+
+                // the 1C picture, which the editor cannot take in the RGB layout, is left out
+                MediaEditorTests.InEditor(() => Start.Call(tile, "tsmEditMedia_Click", tile, EventArgs.Empty), editor =>
+                {
+                    Assert.Equal(new[] { "RED", "GREEN" }, editor.tsMediaElements.Items.Cast<string>());
+                    Assert.Equal("GREEN", editor.tsMediaElements.Text);
+                });
+            }
+            finally
+            {
+                form.Dispose();
+                ColorType(null);
+            }
+        }
+
+        [Fact]
+        public void ExportOnAnRgbDisplayWritesTheSavedPictureInItsColours()
+        {
+            ColorType("RGB");
+            MainForm form = Start.MainForm();
+            string bmp = Start.Temp("out.bmp");
+            try
+            {
+                Start.Call(form, "addFiles", new[] { Trs("RED", 1, Color.Red) }, Start.Folder(form, DMVFile.FILETYPE_TRS_PICTURE));
+                DMVFile tile = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
+
+                MediaEditorTests.InEditor(() => Start.Call(tile, "tsmEditMedia_Click", tile, EventArgs.Empty), editor =>
+                {
+                    // a green cell drawn at column 20, row 8, saved, then exported
+                    editor.BojaPikselaPrva = new byte[] { 0, 255, 0 };
+                    Start.Get<RadioButton>(editor, "rbCrtaj").Checked = true;
+                    int cell = Start.Get<int>(editor, "iRazmak");
+                    Start.Call(editor, "panelCrtanje_MouseDown", editor, new MouseEventArgs(MouseButtons.Left, 1, Start.Get<int>(editor, "iPocetnaX") + 20 * cell + cell / 2, Start.Get<int>(editor, "iPocetnaY") + 8 * cell + cell / 2, 0));
+                    Start.Call(editor, "saveMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    // Export Media with bmp chosen in its file dialog
+                    Start.Call(editor, "IzveziElement", bmp, "NodeImages");
+                });
+
+                // in the TRS colours: red, green and black are 255,1,1 / 0,255,0 / 1,1,1
+                using (Bitmap b = new Bitmap(bmp))
+                    Assert.Equal(new[] { Color.FromArgb(255, 1, 1), Color.Lime, Color.FromArgb(1, 1, 1) }.Select(c => c.ToArgb()), new[] { b.GetPixel(1, 5), b.GetPixel(20, 8), b.GetPixel(21, 8) }.Select(c => c.ToArgb()));
+            }
+            finally
+            {
+                form.Dispose();
+                ColorType(null);
             }
         }
     }
