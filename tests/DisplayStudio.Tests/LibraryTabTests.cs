@@ -9,8 +9,8 @@ using Xunit;
 namespace DisplayStudio.Tests
 {
     /// <summary>
-    /// The Library tab's tiles: dragging one onto a list, and Rename, Sort and Remove of the menu
-    /// opened on a tile (cmsLibrary).
+    /// The Library tab's tiles: dragging one onto a list, a Code panel's index, and Rename, Sort and
+    /// Remove of the menu opened on a tile (cmsLibrary); Rename in the media editor.
     /// </summary>
     public class LibraryTabTests
     {
@@ -100,6 +100,65 @@ namespace DisplayStudio.Tests
             finally
             {
                 ProjectFileTests.XTest.Button(false);
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void CodePanelIndexStaysOnASecondOK()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                LibraryObjekat tile = Tiles(form).First(t => t.Labela.Text == "Code panel");
+                Start.Answering<PropDynamicPanel>(() => Start.Call(form, "DodajIzLibraryuTimeline", new System.Collections.Generic.List<LibraryObjekat> { tile }), f =>
+                {
+                    Start.Get<NumericUpDown>(f, "numIndex").Value = 42;
+                    Start.Call(f, "btnOK_Click", f, EventArgs.Empty);
+                });
+                DisplejObjekat panel = form.tabControlTimeline.TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().Single();
+                Start.Answering<PropDynamicPanel>(() => Start.Call(form, "OtvoriProperties", panel), f => Start.Call(f, "btnOK_Click", f, EventArgs.Empty));
+
+                Assert.Equal(142, panel.dynamicPanelIndex);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void MediaEditorSaveAsNewProposesTheNameGivenByRename()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "addFiles", new[] { MediaEditorTests.Bmp("tnew", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                DMVFile file = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().Single();
+                var proposed = new System.Collections.Generic.List<string>();
+                Start.Answering(() => Start.Call(file, "tsmEditMedia_Click", file, EventArgs.Empty), f =>
+                {
+                    if (f is MediaEditor editor)
+                    {
+                        Start.Call(editor, "renameCurrentMediaToolStripMenuItem_Click", editor, EventArgs.Empty);
+                        Start.Call(editor, "saveMediaAsNewToolStripMenuItem_Click", editor, EventArgs.Empty);
+                    }
+                    else if (f is SaveAsNewRenameDialog dialog)
+                    {
+                        proposed.Add(dialog.tbImeElementa.Text);
+                        // Rename gets the new name; Save Media As New is closed.
+                        if (proposed.Count == 1)
+                        {
+                            dialog.tbImeElementa.Text = "tren";
+                            Start.Call(dialog, "btnOK_Click", dialog, EventArgs.Empty);
+                        }
+                    }
+                });
+
+                Assert.Equal(new[] { "tnew", "tren" }, proposed);
+            }
+            finally
+            {
                 form.Dispose();
             }
         }

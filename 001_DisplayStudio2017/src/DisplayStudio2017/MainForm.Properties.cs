@@ -185,7 +185,9 @@ namespace DisplayStudio2017
                 int panelType = displejobjekat.dynamicPanelType;
                 int panelIndex = displejobjekat.dynamicPanelIndex;
 
-                PropDynamicPanel pdp = new PropDynamicPanel(panelIndex);
+                // CODE panel indexes are stored with an offset of 100, so the dialog is opened
+                // with the index before the offset, and an unchanged OK keeps the stored value.
+                PropDynamicPanel pdp = new PropDynamicPanel(panelType == 1 ? panelIndex - 100 : panelIndex);
                 // The item changes only when the dialog returns OK. Cancelling leaves the type,
                 // text and index as they were.
                 if (pdp.ShowDialog() == DialogResult.OK)
@@ -198,10 +200,8 @@ namespace DisplayStudio2017
                     else if (panelType == 1)
                     {
                         displejobjekat.Text = "CODE Panel " + panelIndex.ToString();
-                        // CODE panel indexes are stored with an offset of 100, so choosing 5
-                        // stores 105. The caption shows the index before the offset, but the label
-                        // shows it after. The dialog is opened with the stored value, offset
-                        // included.
+                        // Choosing 5 stores 105. The caption shows the index before the offset,
+                        // but the label shows it after.
                         panelIndex += 100;
                     }
 

@@ -111,6 +111,7 @@ namespace DisplayStudio2017{
                             dobj.MediaFile = sNoviFajlPath;
                 fajl.Path = sNoviFajlPath;
                 fajl.FileName = sNovoImeMedija;
+                sImeMedija = sNovoImeMedija;
                 if (tsMediaType.SelectedIndex == 0)
                 {
                     sImenaAnimacija[tsMediaElements.SelectedIndex] = sNovoImeMedija;
