@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -15,12 +17,12 @@ namespace DisplayStudio.Tests
     /// <summary>
     /// The sign jobs of a new user, through the program's own forms, against the sign stand-in on
     /// its fixed ports: connect from the search, Setup IP, BIBs, the Excel start list, remote
-    /// control, brightness and the memory dump.
+    /// control, brightness, the memory dump, upload and download.
     /// </summary>
     public class ConnectTests : IDisposable
     {
         private readonly Sign sign = new Sign();
-        private readonly MainForm form;
+        private MainForm form;
 
         /// <summary>
         /// The program's settings (Properties.Settings.Default).
@@ -103,6 +105,27 @@ namespace DisplayStudio.Tests
             dialog.Dispose();
         }
 
+        /// <summary>Connect as the toolbar opens the dialog: search, take the sign, Connect.</summary>
+        private void connectFromTheToolbar()
+        {
+            settings.Reset();
+            Start.Answering<CommunicationSingle>(() => Start.Call(form, "optionsToolStripMenuItem_Click", form, EventArgs.Empty), d =>
+            {
+                Start.Call(d, "btnSearch_Click", d, EventArgs.Empty);
+                Start.Call(d, "btnConnect_Click", d, EventArgs.Empty);
+                waitFor(() => form.Connected);
+            });
+        }
+
+        private void upload()
+        {
+            Start.Answering<LoadDisplayForm>(() => Start.Call(form, "tsLoadDisplay_Click", form, EventArgs.Empty), d =>
+            {
+                Start.Call(d, "btnLoadDisplay_Click", d, EventArgs.Empty);
+                waitFor(() => !form.tredLoadDisplay.IsAlive);
+            });
+        }
+
         private static string startList()
         {
             string file = Start.Temp("start.xlsx");
@@ -142,21 +165,11 @@ namespace DisplayStudio.Tests
                 Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { Start.Gif("m" + type, 16, 8, 3) }, Start.Folder(form, type)));
                 return Path.Combine(Start.Folder(form, type).Path, "m" + type + ".t00" + type);
             }).ToArray();
-            // Connect as the toolbar opens the dialog, with the folders following the sign's types
-            settings.Reset();
-            Start.Answering<CommunicationSingle>(() => Start.Call(form, "optionsToolStripMenuItem_Click", form, EventArgs.Empty), d =>
-            {
-                Start.Call(d, "btnSearch_Click", d, EventArgs.Empty);
-                Start.Call(d, "btnConnect_Click", d, EventArgs.Empty);
-                waitFor(() => form.Connected);
-            });
+            // the folders follow the sign's types
+            connectFromTheToolbar();
             Assert.All(files, f => Assert.True(File.Exists(f)));
 
-            Start.Answering<LoadDisplayForm>(() => Start.Call(form, "tsLoadDisplay_Click", form, EventArgs.Empty), d =>
-            {
-                Start.Call(d, "btnLoadDisplay_Click", d, EventArgs.Empty);
-                waitFor(() => !form.tredLoadDisplay.IsAlive);
-            });
+            upload();
             var held = Start.Get<System.Collections.IList>(sign, "fajlovi").Cast<object>().ToDictionary(f => (int)Start.Get<byte>(f, "Tip"), f => Start.Get<byte[]>(f, "Podaci"));
             Assert.All(files, f => Assert.Equal(DMVFile.removeFAT(File.ReadAllBytes(f)), held[f.EndsWith("7") ? 7 : 8]));
         }
@@ -339,6 +352,59 @@ namespace DisplayStudio.Tests
             sign.Dispose();
             List<string> shown = Start.ClosingDialogs(dumpTwoBlocks);
             Assert.Contains(shown, s => s.Contains("Could not connect to TCP port"));
+        }
+
+        /// <summary>The file added to the library folder of the type, double-clicked onto the list.</summary>
+        private void onTheList(string file, int type)
+        {
+            DMVFolder folder = Start.Folder(form, type);
+            Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { file }, folder));
+            DMVFile added = ((DMVFile[])Start.Call(form, "getFiles", folder.Path, type)).Single(f => f.FileName == Path.GetFileNameWithoutExtension(file));
+            Start.ClosingDialogs(() => Start.Call(form, "file_WasDoubleClicked", added, EventArgs.Empty));
+        }
+
+        private static string bmp(string name)
+        {
+            string path = Start.Temp(name + ".bmp");
+            using (Bitmap b = new Bitmap(96, 16))
+            {
+                using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
+                b.SetPixel(name.Length, 1, Color.White);
+                b.Save(path, ImageFormat.Bmp);
+            }
+            return path;
+        }
+
+        private List<string> mainList()
+        {
+            return Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>()
+                .Select(d => d.TipElementa + " " + d.FileType + " " + Path.GetFileName(d.MediaFile.Replace('\\', '/')) + " " + d.BrFrejmova).ToList();
+        }
+
+        /// <summary>
+        /// A 1C FIXED PICTURE picture, a 1C PICTURE one (numbered among all pictures), a 1C
+        /// ANIMATION animation and a 1C WIPE wipe in front of a picture come back in their order,
+        /// each naming its own file, with its frames.
+        /// </summary>
+        [Fact]
+        public void DownloadGivesBackTheListThatUploadWrote()
+        {
+            connectFromTheToolbar();
+            onTheList(bmp("fix"), DMVFile.FILETYPE_1C_FIXED_PICTURE);
+            onTheList(bmp("bgA"), DMVFile.FILETYPE_1C_PICTURE);
+            onTheList(Start.Gif("animV", 96, 16, 3), DMVFile.FILETYPE_1C_ANIMATION);
+            onTheList(Start.Gif("wipeV", 96, 16, 3), DMVFile.FILETYPE_1C_WIPE);
+            onTheList(bmp("bgB"), DMVFile.FILETYPE_1C_PICTURE);
+            List<string> uploaded = mainList();
+            Assert.Equal(5, uploaded.Count);
+            upload();
+
+            // a fresh start empties the library
+            form.Dispose();
+            form = Start.MainForm();
+            connectFromTheToolbar();
+            Start.ClosingDialogs(() => Start.Call(form, "tsLoadFromDisplay_Click", form, EventArgs.Empty));
+            Assert.Equal(uploaded, mainList());
         }
     }
 }
