@@ -12,6 +12,18 @@ namespace DisplayStudio.Tests
     /// <summary>A text panel's background picture after other pictures enter the library.</summary>
     public class TextBackgroundTests
     {
+        /// <summary>A text panel whose background is the first picture of Background Selection.</summary>
+        static DisplejObjekat TextOnTheFirstBackground(MainForm form)
+        {
+            return (DisplejObjekat)Start.Call(typeof(TextAndPreviewTests), "TextWorkedOn", form, (Action<PropText>)(text =>
+            {
+                Start.Call(text, "btnAddBackground_Click", text, EventArgs.Empty);
+                BackgroundSelection selection = Start.Get<BackgroundSelection>(text, "backgroundselection");
+                Control picture = Start.Get<FlowLayoutPanel>(selection, "flpBackgrounds").Controls[0];
+                Start.Call(selection, "pb_MouseDown", picture, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
+            }));
+        }
+
         [Fact]
         public void TextBackgroundStaysItsPictureAfterAddTestListAndReopening()
         {
@@ -23,13 +35,7 @@ namespace DisplayStudio.Tests
                 // Column 0 lit: neither Even (odd columns) nor Odd (every even column) of the test list.
                 string bmp = (string)Start.Call(typeof(TextAndPreviewTests), "Bmp1", "pic96", 96, 16, (Func<int, int, bool>)((x, y) => x == 0));
                 Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { bmp }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE)));
-                DisplejObjekat panel = (DisplejObjekat)Start.Call(typeof(TextAndPreviewTests), "TextWorkedOn", form, (Action<PropText>)(text =>
-                {
-                    Start.Call(text, "btnAddBackground_Click", text, EventArgs.Empty);
-                    BackgroundSelection selection = Start.Get<BackgroundSelection>(text, "backgroundselection");
-                    Control picture = Start.Get<FlowLayoutPanel>(selection, "flpBackgrounds").Controls[0];
-                    Start.Call(selection, "pb_MouseDown", picture, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
-                }));
+                DisplejObjekat panel = TextOnTheFirstBackground(form);
                 // Even and Odd enter 1C FIXED PICTURE, ahead of 1C PICTURE.
                 Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
 
@@ -70,13 +76,7 @@ namespace DisplayStudio.Tests
                 Start.AddFont(form, 12);
                 string bmp = (string)Start.Call(typeof(TextAndPreviewTests), "Bmp1", "bg96", 96, 16, (Func<int, int, bool>)((x, y) => x == 0));
                 DisplejObjekat shown = (DisplejObjekat)Start.Call(typeof(TextAndPreviewTests), "PictureOnTheList", form, bmp, DMVFile.FILETYPE_1C_PICTURE);
-                DisplejObjekat panel = (DisplejObjekat)Start.Call(typeof(TextAndPreviewTests), "TextWorkedOn", form, (Action<PropText>)(text =>
-                {
-                    Start.Call(text, "btnAddBackground_Click", text, EventArgs.Empty);
-                    BackgroundSelection selection = Start.Get<BackgroundSelection>(text, "backgroundselection");
-                    Control picture = Start.Get<FlowLayoutPanel>(selection, "flpBackgrounds").Controls[0];
-                    Start.Call(selection, "pb_MouseDown", picture, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
-                }));
+                DisplejObjekat panel = TextOnTheFirstBackground(form);
                 // Even and Odd enter 1C FIXED PICTURE, ahead of 1C PICTURE.
                 Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
 
