@@ -53,6 +53,18 @@ namespace DisplayStudio.Tests
             Start.Get<ContextMenuStrip>(form, "cmsLibrary").Close();
         }
 
+        /// <summary>Puts the Code panel tile on the list, its dialog set to index, and returns it.</summary>
+        static DisplejObjekat CodePanel(MainForm form, int index)
+        {
+            LibraryObjekat tile = Tiles(form).First(t => t.Labela.Text == "Code panel");
+            Start.Answering<PropDynamicPanel>(() => Start.Call(form, "DodajIzLibraryuTimeline", new System.Collections.Generic.List<LibraryObjekat> { tile }), f =>
+            {
+                Start.Get<NumericUpDown>(f, "numIndex").Value = index;
+                Start.Call(f, "btnOK_Click", f, EventArgs.Empty);
+            });
+            return form.tabControlTimeline.TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().Single();
+        }
+
         static string[] Order(MainForm form)
         {
             return File.ReadAllLines(Path.Combine(Start.Folder(form, DMVFile.FILETYPE_FONT).Path, "order.txt"));
@@ -110,16 +122,31 @@ namespace DisplayStudio.Tests
             MainForm form = Start.MainForm();
             try
             {
-                LibraryObjekat tile = Tiles(form).First(t => t.Labela.Text == "Code panel");
-                Start.Answering<PropDynamicPanel>(() => Start.Call(form, "DodajIzLibraryuTimeline", new System.Collections.Generic.List<LibraryObjekat> { tile }), f =>
-                {
-                    Start.Get<NumericUpDown>(f, "numIndex").Value = 42;
-                    Start.Call(f, "btnOK_Click", f, EventArgs.Empty);
-                });
-                DisplejObjekat panel = form.tabControlTimeline.TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().Single();
+                DisplejObjekat panel = CodePanel(form, 42);
                 Start.Answering<PropDynamicPanel>(() => Start.Call(form, "OtvoriProperties", panel), f => Start.Call(f, "btnOK_Click", f, EventArgs.Empty));
 
                 Assert.Equal(142, panel.dynamicPanelIndex);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void CopiedAndPastedCodePanelKeepsItsIndex()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                form.POTimeline = CodePanel(form, 42);
+                Start.Call(form, "tsmCopy_Click", form, EventArgs.Empty);
+                Start.Call(form, "tsmPaste_Click", form, EventArgs.Empty);
+                DisplejObjekat pasted = (DisplejObjekat)form.POTimeline.Parent.Controls[1];
+                decimal shown = 0;
+                Start.Answering<PropDynamicPanel>(() => Start.Call(form, "OtvoriProperties", pasted), f => shown = Start.Get<NumericUpDown>(f, "numIndex").Value);
+
+                Assert.Equal(("Index: 142", 42m, 142), (pasted.lblText.Text, shown, pasted.dynamicPanelIndex));
             }
             finally
             {

@@ -325,6 +325,15 @@ namespace DisplayStudio2017
                         }
                         displejobjekat.Sep = sep;
                     }
+                    //za dinamicke panele
+                    if (displejobjekat.TipElementa == "DynamicPanel")
+                    {
+                        displejobjekat.ContextMenuStrip = CopyBufferTimeline[i].ContextMenuStrip;
+                        displejobjekat.lblText.Text = CopyBufferTimeline[i].lblText.Text;
+                        displejobjekat.pbTipMedija.BackgroundImage = CopyBufferTimeline[i].pbTipMedija.BackgroundImage;
+                        displejobjekat.dynamicPanelType = CopyBufferTimeline[i].dynamicPanelType;
+                        displejobjekat.dynamicPanelIndex = CopyBufferTimeline[i].dynamicPanelIndex;
+                    }
                     if (displejobjekat.TipElementa == "Tekst")
                     {
                         PasteBufferTimeline.Add(displejobjekat);
