@@ -375,16 +375,22 @@ namespace DisplayStudio.Tests
             return path;
         }
 
+        private List<DisplejObjekat> mainListObjects()
+        {
+            return Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>().ToList();
+        }
+
         private List<string> mainList()
         {
-            return Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0].Controls.OfType<DisplejObjekat>()
-                .Select(d => d.TipElementa + " " + d.FileType + " " + Path.GetFileName(d.MediaFile.Replace('\\', '/')) + " " + d.BrFrejmova).ToList();
+            return mainListObjects().Select(d => d.TipElementa + " " + d.FileType + " " + Path.GetFileName(d.MediaFile.Replace('\\', '/')) + " " + d.BrFrejmova
+                + " " + d.FrameRate + " " + d.Freeze + " " + d.Loop).ToList();
         }
 
         /// <summary>
-        /// A 1C FIXED PICTURE picture, a 1C PICTURE one (numbered among all pictures), a 1C
-        /// ANIMATION animation and a 1C WIPE wipe in front of a picture come back in their order,
-        /// each naming its own file, with its frames.
+        /// A 1C FIXED PICTURE picture, a 1C PICTURE one (numbered among all pictures), a 1C WIPE
+        /// wipe (placed in front of the last element) before a 1C ANIMATION animation with a
+        /// freeze, a picture and an animation with a freeze and a loop come back in their order,
+        /// each naming its own file, with its frames, frame rate, freeze and loop.
         /// </summary>
         [Fact]
         public void DownloadGivesBackTheListThatUploadWrote()
@@ -395,8 +401,14 @@ namespace DisplayStudio.Tests
             onTheList(Start.Gif("animV", 96, 16, 3), DMVFile.FILETYPE_1C_ANIMATION);
             onTheList(Start.Gif("wipeV", 96, 16, 3), DMVFile.FILETYPE_1C_WIPE);
             onTheList(bmp("bgB"), DMVFile.FILETYPE_1C_PICTURE);
+            onTheList(Start.Gif("animW", 96, 16, 3), DMVFile.FILETYPE_1C_ANIMATION);
+            // the animation behind the wipe with a freeze, the last one with a freeze and a loop
+            List<DisplejObjekat> placed = mainListObjects();
+            placed[3].Freeze = 5;
+            placed[5].Freeze = 12;
+            placed[5].Loop = 3;
             List<string> uploaded = mainList();
-            Assert.Equal(5, uploaded.Count);
+            Assert.Equal(6, uploaded.Count);
             upload();
 
             // a fresh start empties the library

@@ -165,12 +165,19 @@ namespace DisplayStudio2017
                                 DisplayObject.IndeksMedija = PrelazObject.IndeksMedija;
                                 DisplayObject.FileType = PrelazObject.FileType;
                                 DisplayObject.TipElementa = "Animacija";
-                                // An animation reference advances 6 bytes. With an active loop and
-                                // no failure so far, 4 more bytes are skipped.
+                                // An animation reference advances 6 bytes. A type-7 animation's
+                                // freeze, which the upload always writes, follows it. With an
+                                // active loop and no failure so far, the 4 bytes of the loop end
+                                // are then skipped.
                                 ixx = ixx + 6;
                                 // Once an animation is found, the whole text and image header
                                 // section below is skipped.
                                 bProveraAnimacije = true;
+                                if (bPanel[ixx] == 3)//3 - Freeze (type 7)
+                                {
+                                    DisplayObject.Freeze = bPanel[ixx + 2] * 256 + bPanel[ixx + 3];
+                                    ixx = ixx + 4;
+                                }
                                 if (DisplayObject.Loop > 0)
                                 {
                                     if (bProveraDekompajlera)
@@ -257,6 +264,11 @@ namespace DisplayStudio2017
                                     DisplayObject.TipElementa = "Animacija";
                                     ixx = ixx + 6;
                                     bProveraAnimacije = true;
+                                    if (bPanel[ixx] == 3)//3 - Freeze (type 7)
+                                    {
+                                        DisplayObject.Freeze = bPanel[ixx + 2] * 256 + bPanel[ixx + 3];
+                                        ixx = ixx + 4;
+                                    }
                                     if (DisplayObject.Loop > 0)
                                     {
                                         if (bProveraDekompajlera)
