@@ -229,6 +229,11 @@ namespace DisplayStudio2011
             return val >= 0x0621 && val <= 0x064A;
         }
 
+        static bool IsDiacritic(char ch)
+        {
+            return ch >= 0x064B && ch <= 0x0652;
+        }
+
         static bool IsInSet1(char ch)
         {
             return BinarySearch(set1, ch) >= 0;
@@ -307,21 +312,27 @@ namespace DisplayStudio2011
                 if(index >= 0 && index < lookupArray.GetLength(0))
                 {
                     //Determine if next and previous characters are Arabic and set booleans.
-                    if (i == input.Length - 1)
+                    int next = i + 1;
+                    while (next < input.Length && IsDiacritic(input[next]))
+                        next++;
+                    if (next >= input.Length)
                         nextIsConnector = false;
                     else
-                        nextIsConnector = IsInSet1(input[i + 1]) || IsInSet2(input[i + 1]);
+                        nextIsConnector = IsInSet1(input[next]) || IsInSet2(input[next]);
                     // Only set1 letters join forward, so only they make the current letter connect
                     // to the one before.
-                    if (i == 0)
+                    int prev = i - 1;
+                    while (prev >= 0 && IsDiacritic(input[prev]))
+                        prev--;
+                    if (prev < 0)
                         prevIsConnector = false;
                     else
-                        prevIsConnector = IsInSet1(input[i - 1]);
+                        prevIsConnector = IsInSet1(input[prev]);
 
                     /*Stage 2: Lam-Alef.*/
                     if (nextIsConnector && ch == lamUnicode)
                     {
-                        char nextChar = input[i+1];
+                        char nextChar = input[next];
                         int k = 0;
                         for (; k < lamalefarray.GetLength(0); k++)
                         {
@@ -331,10 +342,10 @@ namespace DisplayStudio2011
                                 // on the letter before, because the alef never joins the letter
                                 // after.
                                 builder[j] = (char)lamalefarray[k,prevIsConnector?midIdx:iniIdx];
-                                builder.Remove(j + 1, 1);
-                                // The extra i++ pairs with the removal; j still moves one place,
-                                // which is right since builder lost a character.
-                                i++; //skip next char, since we've already dealt with it
+                                builder.Remove(j + 1, next - i);
+                                // Moving i to the alef pairs with the removal; j still moves one
+                                // place, which is right since builder lost those characters.
+                                i = next; //skip next char, since we've already dealt with it
                                 break;
                             }
                         }

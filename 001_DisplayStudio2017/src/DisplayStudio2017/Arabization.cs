@@ -221,6 +221,11 @@ namespace DisplayStudio2017
             return (xch >= 1569 && xch <= 1610);
         }
 
+        private static bool IsDiacritic(char ch)
+        {
+            return ch >= 1611 && ch <= 1618;
+        }
+
         private static bool IsInSet1(char ch)
         {
             return BinarySearch(set1, (int)ch) >= 0;
@@ -296,20 +301,26 @@ namespace DisplayStudio2017
 
                 if (n >= 0 && n < lookupArray.GetLength(0))
                 {
-                    if (i == input.Length - 1)
+                    int nx = i + 1;
+                    while (nx < input.Length && IsDiacritic(input[nx]))
+                        nx++;
+                    if (nx >= input.Length)
                         nW = false;
                     else
-                        nW = (IsInSet1(input[i + 1]) || IsInSet2(input[i + 1]));
-                    if (i == 0)
+                        nW = (IsInSet1(input[nx]) || IsInSet2(input[nx]));
+                    int pv = i - 1;
+                    while (pv >= 0 && IsDiacritic(input[pv]))
+                        pv--;
+                    if (pv < 0)
                         pW = false;
                     else
-                        pW = IsInSet1(input[i - 1]);
+                        pW = IsInSet1(input[pv]);
 
                     // Lam followed by one of the lamalefarray letters becomes a single ligature
                     // glyph.
                     if (nW && (int)c == lamUnicode)
                     {
-                        char cL = input[i + 1];
+                        char cL = input[nx];
                         int k;
 
                         for (k = 0; k < lamalefarray.GetLength(0); k++)
@@ -317,10 +328,10 @@ namespace DisplayStudio2017
                             if (cL == lamalefarray[k, 0])
                             {
                                 res[j] = (char)lamalefarray[k, pW ? midIdx : iniIdx];
-                                // The ligature stands for both characters, so the second one is
-                                // removed from res and skipped in input.
-                                res.Remove(j + 1, 1);
-                                i++;
+                                // The ligature stands for both letters, so the second one and any
+                                // marks between them are removed from res and skipped in input.
+                                res.Remove(j + 1, nx - i);
+                                i = nx;
                                 break;
                             }
                         }
