@@ -865,9 +865,9 @@ namespace DisplayStudio2011
                     {
                         if (parametri.VrednostParametra("Large font support") != null)
                         {
-                            int iIndex = parametri.RedniBrojParametra("Large font support");
+                            int iVrednost;
 
-                            if (iIndex > 0)
+                            if (int.TryParse(parametri.VrednostParametra("Large font support"), out iVrednost) && iVrednost > 0)
                             {
                                 bWideFonts = true;
                             }
@@ -918,6 +918,7 @@ namespace DisplayStudio2011
                         else
                         {
                             MessageBox.Show(sThisDeviceIsNOTDisplay, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return false;
                         } 
                         #endregion
 
@@ -977,10 +978,11 @@ namespace DisplayStudio2011
                             {
                                 // Both parts are parsed as whole numbers, so the result does not
                                 // depend on the culture's decimal separator: "2.1" gives 2 + 1/10
-                                // = 2.1. Version 2 or higher enables sequencer mode when applied.
+                                // = 2.1, "1.10" gives 1 + 10/100. Version 2 or higher enables
+                                // sequencer mode when applied.
                                 string sGlavniBroj = sSekVer.Substring(0, sSekVer.IndexOf("."));
                                 string sDecimalniBroj = sSekVer.Substring(sSekVer.IndexOf(".") + 1);
-                                dSekvencerVerzija = decimal.Parse(sGlavniBroj) + decimal.Parse(sDecimalniBroj) / 10;
+                                dSekvencerVerzija = decimal.Parse(sGlavniBroj) + decimal.Parse(sDecimalniBroj) / (decimal)Math.Pow(10, sDecimalniBroj.Length);
                             }
                             else
                             {
