@@ -830,8 +830,8 @@ namespace DisplayStudio2011
                     {
                         if (parametriIzTabele.VrednostParametra("Large font support") != null)
                         {
-                            int iRedniBroj = parametriIzTabele.RedniBrojParametra("Large font support");
-                            if (iRedniBroj > 0)
+                            int iVrednost;
+                            if (int.TryParse(parametriIzTabele.VrednostParametra("Large font support"), out iVrednost) && iVrednost > 0)
                             {
                                 bWideFonts = true;
                             }
@@ -881,6 +881,8 @@ namespace DisplayStudio2011
                         else
                         {
                             MessageBox.Show(sThisDeviceIsNOTDisplay, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            bDobrePostavljanjeVrednosti = false;
+                            break; //>> izlazak iz FOR
                         }
 
                         if (parametriIzTabele.VrednostParametra("Vertical segments width") != null)
@@ -936,10 +938,10 @@ namespace DisplayStudio2011
                             {
                                 string veliki = sVerzija.Substring(0, sVerzija.IndexOf("."));
                                 string mali = sVerzija.Substring(sVerzija.IndexOf(".") + 1);
-                                // The part after the dot is divided by 10, so "2.3" gives 2 + 3/10
-                                // = 2.3. A version of 2 or more enables sequencer mode in
+                                // The part after the dot is divided by 10 per digit, so "2.3" gives
+                                // 2 + 3/10 = 2.3. A version of 2 or more enables sequencer mode in
                                 // PamtiKonfiguraciju.
-                                dSekvencerVerzija = decimal.Parse(veliki) + decimal.Parse(mali) / 10;
+                                dSekvencerVerzija = decimal.Parse(veliki) + decimal.Parse(mali) / (decimal)Math.Pow(10, mali.Length);
                             }
                             else
                             {
