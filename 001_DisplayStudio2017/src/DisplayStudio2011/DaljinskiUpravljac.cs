@@ -233,7 +233,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //set list
@@ -289,7 +297,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //insert list
@@ -338,7 +354,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //Reset
@@ -395,7 +419,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     for (int i = 0; i < sDeviceIPaddresses.Length; i++)
@@ -558,7 +590,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //PLAY
@@ -622,7 +662,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //FRAME
@@ -692,7 +740,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //Skip
@@ -740,7 +796,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //Pause
@@ -787,7 +851,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //STOP
@@ -857,7 +929,15 @@ namespace DisplayStudio2011
                 {
                     if (!bConnect)
                     {
-                        TCPKonekcija();
+                        try
+                        {
+                            TCPKonekcija();
+                        }
+                        catch
+                        {
+                            MessageBox.Show(sCantConnecttoDevice, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         bConnect = true;
                     }
                     //Brightness
