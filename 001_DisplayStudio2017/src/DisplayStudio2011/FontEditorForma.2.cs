@@ -14,20 +14,20 @@ namespace DisplayStudio2011
         private byte[] BajtoviKaraktera(int iRedniBrojKaraktera)
         {
             // Byte 0 of a font is the width code and byte 1 the height; glyph data starts at
-            // offset 2 with character 32. Returns null when the index is at or past the last
+            // offset 2 with character 32. Returns null when the index is past the last
             // character of the active font.
             bool bPostojiMesto = false;
             byte[] bBajtoviKaraktera = null;
 
             if (bFont1)
             {
-                // The bound is exclusive, so the character equal to iPoslednjiKarakter returns
-                // null even though the scan in CrtajKaraktereDNTFont counts it as present.
-                if (iRedniBrojKaraktera < iPoslednjiKarakter) bPostojiMesto = true;
+                // The bound is inclusive, matching the scan in CrtajKaraktereDNTFont that counts
+                // the character equal to iPoslednjiKarakter as present.
+                if (iRedniBrojKaraktera <= iPoslednjiKarakter) bPostojiMesto = true;
             }
             else
             {
-                if (iRedniBrojKaraktera < iPoslednjiKarakter2) bPostojiMesto = true;
+                if (iRedniBrojKaraktera <= iPoslednjiKarakter2) bPostojiMesto = true;
             }
 
             if (bPostojiMesto)
