@@ -321,7 +321,7 @@ namespace DisplayStudio2011
                         iBajtPoRedu = bFontBajtovi[iRbrFonta][0] - 128 + 1;
                     }
 
-                    iSirinaFonta = bFontBajtovi[iRbrFonta][(iRbrKaraktera - 32) * (iVisinaFonta * iBajtPoRedu + 1) + 2 + iVisinaFonta * iBajtPoRedu];
+                    iSirinaFonta = bFontBajtovi[iRbrFonta][(iRedniBrojKaraktera - 32) * (iVisinaFonta * iBajtPoRedu + 1) + 2 + iVisinaFonta * iBajtPoRedu];
                 }
 
                 iVisinaDispleja = iVisinaFonta;
@@ -383,7 +383,7 @@ namespace DisplayStudio2011
                         iBajtPoRedu = bFontBajtovi[iRbrFonta2][0] - 128 + 1;
                     }
 
-                    iSirinaFonta2 = bFontBajtovi[iRbrFonta2][(iRbrKaraktera2 - 32) * (iVisinaFonta2 * iBajtPoRedu + 1) + 2 + iVisinaFonta2 * iBajtPoRedu];
+                    iSirinaFonta2 = bFontBajtovi[iRbrFonta2][(iRedniBrojKaraktera - 32) * (iVisinaFonta2 * iBajtPoRedu + 1) + 2 + iVisinaFonta2 * iBajtPoRedu];
                 }
 
                 iVisinaDispleja2 = iVisinaFonta2;
@@ -539,7 +539,7 @@ namespace DisplayStudio2011
                         {
                             // Bits are packed most significant first: column 9 sets byte 1, value
                             // 2^(7−1) = 64.
-                            bekiNiz[i * iBajtaPoRedu + j / 8] = (byte)(bekiNiz[i * iBajtaPoRedu + j / 8] + (int)(Math.Pow(2, 7 - j % 8)));
+                            bekiNiz[i * iBajtaPoRedu + j / 8] = (byte)(bekiNiz[i * iBajtaPoRedu + j / 8] | (int)(Math.Pow(2, 7 - j % 8)));
                         }
                     }
                 }
@@ -672,7 +672,7 @@ namespace DisplayStudio2011
                         iDopuna = (iVisinaDispleja2 - 1 - i) * (iSirinaDispleja2 * 3 + iDodatnaRedova) + j * 3;
                         if (bData2[iDopuna + 2] > 127 | bData2[iDopuna + 1] > 127 | bData2[iDopuna] > 127)
                         {
-                            bekiNiz[i * iBajtaPoRedu + j / 8] = (byte)(bekiNiz[i * iBajtaPoRedu + j / 8] + (int)(Math.Pow(2, 7 - j % 8)));
+                            bekiNiz[i * iBajtaPoRedu + j / 8] = (byte)(bekiNiz[i * iBajtaPoRedu + j / 8] | (int)(Math.Pow(2, 7 - j % 8)));
                         }
                     }
                 }

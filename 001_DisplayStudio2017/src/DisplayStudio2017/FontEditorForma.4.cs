@@ -881,9 +881,9 @@ namespace DisplayStudio2017
                         if (bData[ip + 2] > 127 | bData[ip + 1] > 127 | bData[ip + 0] > 127)
                         {
                             // Bits are packed most significant first, so column 0 is 0x80 and
-                            // column 9 is 0x40 of the second byte. Adding the bit value assumes
-                            // the copied bytes start clear.
-                            bSlikaKaraktera[i * iBitMapWidth + j / 8] = (byte)(bSlikaKaraktera[i * iBitMapWidth + j / 8] + Math.Pow(2, 7 - j % 8));
+                            // column 9 is 0x40 of the second byte. The bit is ORed in, so a bit
+                            // already set in the copied bytes stays as it is.
+                            bSlikaKaraktera[i * iBitMapWidth + j / 8] = (byte)(bSlikaKaraktera[i * iBitMapWidth + j / 8] | (int)Math.Pow(2, 7 - j % 8));
                         }
                     }
                 }

@@ -153,7 +153,7 @@ namespace DisplayStudio2017
                         if (bData2[pozicija + 2] > 127 | bData2[pozicija + 1] > 127 | bData2[pozicija + 0] > 127)
                         {
                             // Pixels are packed MSB-first: pixel i goes in byte i/8 at bit 7-i%8.
-                            bWinBajtovi[j*iSirBajtova+i/8] += (byte)(System.Math.Pow(2, (7 - (i % 8))));
+                            bWinBajtovi[j*iSirBajtova+i/8] |= (byte)(System.Math.Pow(2, (7 - (i % 8))));
                         }
                     }
                 }
