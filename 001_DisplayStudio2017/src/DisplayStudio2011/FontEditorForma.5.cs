@@ -70,7 +70,7 @@ namespace DisplayStudio2011
                     // Glyphs start at code 32. Example: width 6, height 8, 'A' (65) gives
                     // (65-32)*8*1+2 = 266. A code past the end of the data sets the break flag,
                     // and then nothing is drawn and the character counter does not advance.
-                    if ((b - 32) * iVisinaFonta * ib + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * iVisinaFonta * ib + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
@@ -167,7 +167,7 @@ namespace DisplayStudio2011
                 {
                     // Each variable-width glyph has one trailing byte holding its own width, so
                     // the glyph stride is h*ib+1. Example: h=16 and ib=2 give 33 bytes per glyph.
-                    if ((b - 32) * (iVisinaFonta * ib + 1) + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * (iVisinaFonta * ib + 1) + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
@@ -297,6 +297,7 @@ namespace DisplayStudio2011
             IntPtr ptr = bd.Scan0;
             int byteCount = bd.Stride * bmp2.Height;
             rgbValues2 = new byte[byteCount];
+            System.Runtime.InteropServices.Marshal.Copy(ptr, rgbValues2, 0, byteCount);
             int padding = bd.Stride - bmp2.Width * 3;
 
             #region Read Font from Picture
@@ -324,7 +325,7 @@ namespace DisplayStudio2011
                 for (int i = 0; i < iVisinaFonta2; i++)
                 {
                     // Fixed-width glyph offset: (b-32)*height*bytesPerRow+2.
-                    if ((b - 32) * iVisinaFonta2 * ib + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * iVisinaFonta2 * ib + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
@@ -404,7 +405,7 @@ namespace DisplayStudio2011
                 for (int i = 0; i < iVisinaFonta2; i++)
                 {
                     // Variable-width glyphs are h*ib bytes plus one trailing width byte each.
-                    if ((b - 32) * (iVisinaFonta2 * ib + 1) + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * (iVisinaFonta2 * ib + 1) + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
