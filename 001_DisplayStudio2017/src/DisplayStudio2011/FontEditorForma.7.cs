@@ -686,7 +686,7 @@ namespace DisplayStudio2011
 						}
 						else
 						{
-							if (((i - 32) * iVisinaFonta * iBrojBajtovaPoLiniji + 2 + iVisinaFonta * iBrojBajtovaPoLiniji) < bFont.Length)
+							if (((i - 32) * iVisinaFonta * iBrojBajtovaPoLiniji + 2 + iVisinaFonta * iBrojBajtovaPoLiniji) <= bFont.Length)
 							{
 								bOkBajt = true;
 							}
@@ -798,7 +798,7 @@ namespace DisplayStudio2011
 					}
 					else
 					{
-						if (((i - 32) * iVisinaFonta * iBrojBajtovaPoLiniji + 2 + iVisinaFonta * iBrojBajtovaPoLiniji) < bFont.Length)
+						if (((i - 32) * iVisinaFonta * iBrojBajtovaPoLiniji + 2 + iVisinaFonta * iBrojBajtovaPoLiniji) <= bFont.Length)
 						{
 							bOkBajt = true;
 						}

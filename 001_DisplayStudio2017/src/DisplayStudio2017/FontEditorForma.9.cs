@@ -66,9 +66,9 @@ namespace DisplayStudio2017
 							else 
 							{
 								// The fixed stride is height*bytesPerRow with no width byte. The
-								// strict < means the last glyph is only processed if at least one
-								// byte follows it.
-								if((i-32)*iVisinaFonta*iBajtovaPoKomandi+2+iVisinaFonta*iBajtovaPoKomandi<bFont.Length)
+								// check is inclusive (<=), so a last glyph that ends exactly at the
+								// end of the buffer is processed too.
+								if((i-32)*iVisinaFonta*iBajtovaPoKomandi+2+iVisinaFonta*iBajtovaPoKomandi<=bFont.Length)
 									bFontOK=true;
 								else bFontOK=false;
 							}
@@ -184,7 +184,7 @@ namespace DisplayStudio2017
 						}
 						else 
 						{
-							if((i-32)*iVisinaFonta*iBajtovaPoKomandi+2+iVisinaFonta*iBajtovaPoKomandi<bFont.Length)
+							if((i-32)*iVisinaFonta*iBajtovaPoKomandi+2+iVisinaFonta*iBajtovaPoKomandi<=bFont.Length)
 								bFontOK=true;
 							else bFontOK=false;
 						}
@@ -287,7 +287,7 @@ namespace DisplayStudio2017
 							}
 							else 
 							{
-								if((i-32)*iVisinaFonta2*iBajtovaPoKomandi+2+iVisinaFonta2*iBajtovaPoKomandi<bFont.Length)
+								if((i-32)*iVisinaFonta2*iBajtovaPoKomandi+2+iVisinaFonta2*iBajtovaPoKomandi<=bFont.Length)
 									bFontOK=true;
 								else bFontOK=false;
 							}
@@ -382,7 +382,7 @@ namespace DisplayStudio2017
 						}
 						else 
 						{
-							if((i-32)*iVisinaFonta2*iBajtovaPoKomandi+2+iVisinaFonta2*iBajtovaPoKomandi<bFont.Length)
+							if((i-32)*iVisinaFonta2*iBajtovaPoKomandi+2+iVisinaFonta2*iBajtovaPoKomandi<=bFont.Length)
 								bFontOK=true;
 							else bFontOK=false;
 						}
