@@ -607,6 +607,8 @@ namespace DisplayStudio2011
         {
             grafika = null;
             System.Text.Encoding enc436 = System.Text.Encoding.GetEncoding(iEnkoding);
+            iWindowsVisinaFonta = 0;
+            iWindowsSirinaFonta = 0;
 
             byte[] bajt = new Byte[1];
             String s = null;
@@ -718,6 +720,8 @@ namespace DisplayStudio2011
         {
             grafika2 = null;
             System.Text.Encoding enc436 = System.Text.Encoding.GetEncoding(iEnkoding);
+            iWindowsVisinaFonta2 = 0;
+            iWindowsSirinaFonta2 = 0;
 
             byte[] bajt = new Byte[1];
             String s = null;

@@ -81,6 +81,8 @@ namespace DisplayStudio2017
             // chosen code page rather than Unicode.
             byte[] niz = new byte[1];
             string sKarakter = null;
+            iWindowsVisinaFonta = 0;
+            iWindowsSirinaFonta = 0;
 
             for (int i = 32; i < 256; i++)
             {
@@ -92,9 +94,9 @@ namespace DisplayStudio2017
                 Bitmap pbMerenje = new Bitmap(1, 1);
                 grafika = Graphics.FromImage(pbMerenje);
                 SizeF velicina = grafika.MeasureString(sKarakter, fontTrenutni);
-                // The height and width fields are not reset here, so they keep the largest size
-                // measured in this and in any earlier call. That maximum across all 224 glyphs
-                // sets the cell size of the byte array.
+                // The height and width fields are reset before the loop, so they keep the largest
+                // size measured in this call. That maximum across all 224 glyphs sets the cell size
+                // of the byte array.
                 if ((int)Math.Ceiling(velicina.Height) > iWindowsVisinaFonta)
                 {
                     iWindowsVisinaFonta = (int)Math.Ceiling(velicina.Height);
@@ -189,6 +191,8 @@ namespace DisplayStudio2017
             }
             byte[] niz = new byte[1];
             string sKarakter = null;
+            iWindowsVisinaFonta2 = 0;
+            iWindowsSirinaFonta2 = 0;
 
             for (int i = 32; i < 256; i++)
             {
