@@ -106,9 +106,9 @@ namespace DisplayStudio2011
 
             // BMP rows are stored bottom-up. Source row i therefore goes to file row H-1-i, and
             // iIndeksGore is the offset of the last stored row.
-            int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-            // The destination row step here is width*3 bytes.
-            int iPomeraj = iSirinaDispleja * 3;
+            int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+            // The destination row step here is width*3 bytes padded to a multiple of 4.
+            int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
             
 			//Raw podaci u nizu nisu rounded nego su samo u punoj pikesl sirini. iBytePath nam znaci koliko bajtova ima po redu
 			//iBytePath = 134 za iSirinaDispleja = 1072 odnosno iBitmapSirina = 1072
@@ -126,7 +126,7 @@ namespace DisplayStudio2011
 					{
 						// Pixel address = 54 header bytes + offset of row H-1-i + 3 bytes per
 						// column. For example, with W=10 and H=4, pixel (i=0, y=2) lands at 54 +
-						// 90 + 6 = 150.
+						// 96 + 6 = 156.
 						iIndeks = 54 + iIndeksGore - i*iPomeraj + y*3;
 						// Pixels are packed most significant bit first. For example, column y=10
 						// tests mask 128>>2 = 0x20 in byte 1 of the row.
@@ -235,8 +235,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 
 			//iBytePath nam znaci koliko bajtova ima po redu
 			int iBytePath = iBitmapSirina;
@@ -330,8 +330,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 
 			//iBytePath nam znaci koliko bajtova ima po redu
 			int iBytePath = iBitmapSirina * 3;
@@ -421,8 +421,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 			
 			//Raw podaci u nizu nisu rounded nego su samo u punoj pikesl sirini. iBytePath nam znaci koliko bajtova ima po redu
 			//iBytePath = 134 za iSirinaDispleja = 1072 odnosno iBitmapSirina = 1072
@@ -527,8 +527,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 
 			//iBytePath nam znaci koliko bajtova ima po redu
 			int iBytePath = iBitmapSirina;
@@ -612,8 +612,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 
 			//iBytePath nam znaci koliko bajtova ima po redu
 			int iBytePath = iBitmapSirina * 3;
@@ -693,8 +693,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 			
 			//Raw podaci u nizu nisu rounded nego su samo u punoj pikesl sirini. iBytePath nam znaci koliko bajtova ima po redu
 			//iBytePath = 134 za iSirinaDispleja = 1072 odnosno iBitmapSirina = 1072
@@ -794,8 +794,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 
 			//iBytePath nam znaci koliko bajtova ima po redu
 			int iBytePath = iBitmapSirina;
@@ -874,8 +874,8 @@ namespace DisplayStudio2011
 			int iStartX = 0;
 			int iEndX = iSirinaDispleja;
 
-			int iIndeksGore = (iEndY - 1) * iSirinaDispleja * 3;
-			int iPomeraj = iSirinaDispleja * 3;
+			int iIndeksGore = (iEndY - 1) * (((iSirinaDispleja * 3 + 3) / 4) * 4);
+			int iPomeraj = ((iSirinaDispleja * 3 + 3) / 4) * 4;
 
 			//iBytePath nam znaci koliko bajtova ima po redu
 			int iBytePath = iBitmapSirina * 3;
@@ -1202,7 +1202,7 @@ namespace DisplayStudio2011
 				int iEndX = iSirinaDispleja;
 			
 				// In reduced mode the row offset and step come from the size divided by iZoom+1,
-				// and source pixels are sampled every 2*iZoom rows and columns.
+				// and source pixels are sampled every 2*iZoom rows and columns (every one when iZoom is 0).
 				int iIndeksGore = (iEndY/(iZoom + 1) - 1) * (iSirinaDispleja/(iZoom + 1)) * 3;
 				int iPomeraj = iSirinaDispleja/(iZoom + 1) * 3/(iZoom + 1);
 			
@@ -1214,9 +1214,9 @@ namespace DisplayStudio2011
 				///////////////////////////Sredjivanje bajtova u fejmu///
 				if (!bOblikKrsta)
 				{
-					for (int i = iStartY; i < iEndY; i +=2*iZoom)
+					for (int i = iStartY; i < iEndY; i += Math.Max(1, 2*iZoom))
 					{
-						for(int y = iStartX; y < iEndX; y +=2*iZoom)
+						for(int y = iStartX; y < iEndX; y += Math.Max(1, 2*iZoom))
 						{
 							iIndeks = 54 + iIndeksGore - i*iPomeraj + y/(iZoom + 1)*3;
 							dzaba = Convert.ToByte(128 >> y%8);
@@ -1238,9 +1238,9 @@ namespace DisplayStudio2011
 				}
 				else
 				{
-					for (int i = iStartY; i < iEndY; i +=2*iZoom)
+					for (int i = iStartY; i < iEndY; i += Math.Max(1, 2*iZoom))
 					{
-						for(int y = iStartX; y < iEndX; y +=2*iZoom)
+						for(int y = iStartX; y < iEndX; y += Math.Max(1, 2*iZoom))
 						{
 							iIndeks = 54 + iIndeksGore - i*iPomeraj + y/(iZoom + 1)*3;
 							if(y < iVisinaDispleja/3 & (i >= iVisinaDispleja/3 & i < 2 * iVisinaDispleja/3) |
