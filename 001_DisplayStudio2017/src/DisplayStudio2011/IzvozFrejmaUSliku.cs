@@ -558,7 +558,7 @@ namespace DisplayStudio2011
                 CrtajSliku();
                 bPamtiuFajl = false;
                 // then save it based on file name extension 
-                switch (Path.GetExtension(saveFileDialog1.FileName))
+                switch (Path.GetExtension(saveFileDialog1.FileName).ToLowerInvariant())
                 {
                     // The file type follows the extension in the file name, not the selected
                     // filter. AddExtension supplies an extension only when the name has none.
@@ -567,6 +567,7 @@ namespace DisplayStudio2011
                         break;
 
                     case ".jpg":
+                    case ".jpeg":
                         bitmap.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
                         break;
                 }

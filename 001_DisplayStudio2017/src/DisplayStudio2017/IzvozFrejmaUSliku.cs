@@ -545,14 +545,15 @@ namespace DisplayStudio2017
                 this.bPamtiuFajl = true;
                 this.CrtajSliku();
                 this.bPamtiuFajl = false;
-                // The match is exact and case-sensitive. Only ".bmp" and ".jpg" are written, and
+                // The match ignores case. Only ".bmp" and ".jpg" or ".jpeg" are written, and
                 // any other extension produces no file.
-                switch (System.IO.Path.GetExtension(saveFileDialog1.FileName))
+                switch (System.IO.Path.GetExtension(saveFileDialog1.FileName).ToLowerInvariant())
                 {
                     case ".bmp":
                         bitmap.Save(saveFileDialog1.FileName, ImageFormat.Bmp);
                         break;
                     case ".jpg":
+                    case ".jpeg":
                         bitmap.Save(saveFileDialog1.FileName, ImageFormat.Jpeg);
                         break;
                 }
