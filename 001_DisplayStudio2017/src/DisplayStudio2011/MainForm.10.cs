@@ -189,7 +189,7 @@ namespace DisplayStudio2011
                                     }
                                     else
                                     {
-                                        DisplejObjekat destinacijaprethodnaobjekat = (DisplejObjekat)flp.Controls[sourceindex - 1];//ako samo 1 prelaz u nizu
+                                        DisplejObjekat destinacijaprethodnaobjekat = (DisplejObjekat)flp.Controls[sourceindex];//ako samo 1 prelaz u nizu
                                         if (!(destinacijaprethodnaobjekat.TipElementa == "Prelaz"))
                                         {
                                             IzmeniPozicijuLabeleNaVremenskojLiniji(sourceobjekat, destinacija);
@@ -715,14 +715,14 @@ namespace DisplayStudio2011
                             }
                         }
                     }
-                    // bDodajUCopyBafer is never reset inside the loop, so once one item has been
-                    // added, later items that were rejected also reach this block, some with
-                    // dispobject null.
+                    // bDodajUCopyBafer is reset after each handled item, so only items that were
+                    // actually inserted reach this block.
                     if (bDodajUCopyBafer)
                     {
                         UbaciLabeluNaVremenskuLiniju(dispobject);
                         IzmeniPozicijuLabeleNaVremenskojLiniji(dispobject, destinacija);
                         OtvoriProperties(dispobject);
+                        bDodajUCopyBafer = false;
                     }
                 }
             }
