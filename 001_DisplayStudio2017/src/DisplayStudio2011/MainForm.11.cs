@@ -560,9 +560,10 @@ public int iCheckSpace = 0;
                 Microsoft.Win32.RegistryKey currentUser = Microsoft.Win32.Registry.CurrentUser;
                 currentUser.DeleteSubKey(mruRegKey + @"\MRU", false);
             }
-            // The MRU list is saved after the optional delete, so even when clearing is chosen the
-            // registry ends up holding the current list again.
-            mruMenu.SaveToRegistry();
+            // The MRU list is saved only when clearing is not chosen, so a cleared list stays
+            // cleared.
+            if (!menuClearRegistryOnExit.Checked)
+                mruMenu.SaveToRegistry();
         }
 
         private void optionsToolStripMenuItem_Click(object sender, EventArgs e)
