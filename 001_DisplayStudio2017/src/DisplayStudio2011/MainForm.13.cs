@@ -360,8 +360,8 @@ namespace DisplayStudio2011
                             string first = currentverstr.Substring(0, currentverstr.IndexOf("."));
                             string second = currentverstr.Substring(currentverstr.IndexOf(".") + 1);
                             // The version is split at the dot and the part after it is divided by
-                            // 10. "2.3" gives 2.3, but "2.10" gives 3.0.
-                            currentver = double.Parse(first) + double.Parse(second) / 10.0;
+                            // 10 per digit. "2.3" gives 2.3 and "2.10" gives 2.1.
+                            currentver = double.Parse(first) + double.Parse(second) / Math.Pow(10, second.Length);
                         }
                         else if (currentverstr.Length > 0)
                         {
@@ -681,9 +681,10 @@ namespace DisplayStudio2011
                     {
                         // Each FAT entry is 18 bytes. Each FAT block gives up 2 header bytes, 2
                         // next-block bytes and 8 more bytes from the block size, leaving
-                        // iBlockSize - 12. With iBlockSize 264, 30 media need ceil(540 / 252) = 3
+                        // iBlockSize - 12, which holds (iBlockSize - 12) / 18 whole entries. With
+                        // iBlockSize 264, 30 media need ceil(30 / 14) = 3
                         // blocks. With no media the FAT takes no blocks at all.
-                        iFATNumOfBlocks = (int)Math.Ceiling((decimal)(byKompresovano.Length * 18) / (decimal)(iBlockSize - 2-2 - 8));
+                        iFATNumOfBlocks = (int)Math.Ceiling((decimal)byKompresovano.Length / (decimal)((iBlockSize - 2-2 - 8) / 18));
                     }
                     byte[] byFAT = new byte[(iFATNumOfBlocks) * (iBlockSize - 8)];
                     //--------------------------------------------FAT END
@@ -959,7 +960,7 @@ namespace DisplayStudio2011
 
 
                     //fill with 0xff for undefined Lists
-                    byte[] byListPointersTable = new byte[iListPointersCount];
+                    byte[] byListPointersTable = new byte[Math.Max(iListPointersCount, tabControlTimeline.TabPages.Count)];
                     int ind2;
                     for (ind2 = 0; ind2 < iListPointersCount; ind2++)
                     {
@@ -1759,14 +1760,14 @@ namespace DisplayStudio2011
                             // length.
                             List<byte> bytesekv = new List<byte>();
 
-                            byListPointers = new byte[iSeqListCnt * 2];
+                            byListPointers = new byte[Math.Max(iSeqListCnt, tabControlSekvencer.TabPages.Count) * 2];
                             if (bMemoryMap)
                             {
                                 TreeListViewItem treesequencerlists = new TreeListViewItem("List Pointers");
                                 treesequencerlists.SubItems.Add(iSeqListAddr.ToString());
                                 treesequencerlists.SubItems.Add((tabControlSekvencer.TabPages.Count * 2).ToString());
-                                treesequencerlists.SubItems.Add(byListPointers.Length.ToString());
-                                double percentmem = (double)(tabControlSekvencer.TabPages.Count * 2) / (double)byListPointers.Length * 100;
+                                treesequencerlists.SubItems.Add((iSeqListCnt * 2).ToString());
+                                double percentmem = (double)(tabControlSekvencer.TabPages.Count * 2) / (double)(iSeqListCnt * 2) * 100;
                                 treesequencerlists.SubItems.Add(percentmem.ToString("0.00") + " %");
                                 if (percentmem > 100)
                                 {
@@ -1826,6 +1827,14 @@ namespace DisplayStudio2011
                                 // command lines must line up by index.
                                 int[] iPoslednjauGrupi = new int[listaPodprogrami[k].Komande.Count];
 
+                                // The subprogram is emitted twice; the first pass records every
+                                // line address, so labels later in the subprogram resolve in the second.
+                                int iPocetakBajtova = bytesekv.Count;
+                                int iPocetakUpisano = sekvencerupisano.Count;
+                                for (int prolaz = 0; prolaz < 2; prolaz++)
+                                {
+                                bytesekv.RemoveRange(iPocetakBajtova, bytesekv.Count - iPocetakBajtova);
+                                sekvencerupisano.RemoveRange(iPocetakUpisano, sekvencerupisano.Count - iPocetakUpisano);
                                 for (int i1 = 0; i1 < listaPodprogrami[k].Komande.Count; i1++)
                                 {
                                     iPoslednjauGrupi[i1] = iSeqMemAddr + bytesekv.Count;
@@ -1927,6 +1936,7 @@ namespace DisplayStudio2011
                                     {
                                         sekvencerupisano.Add(Environment.NewLine);
                                     }
+                                }
                                 }
                                 sekvencerupisano.Add(Environment.NewLine);
                             }
@@ -2098,7 +2108,7 @@ namespace DisplayStudio2011
                         {
                             // These checks run after the dump file is written. A failure only
                             // blocks the upload through bdozvoli; it does not return.
-                            if (byScenes.Length > iScenesCnt * iBrojKanalaSekvencera)
+                            if (listaScene.Count > iScenesCnt)
                             {
                                 bdozvoli = false;
                                 bContinueLoad = false;
