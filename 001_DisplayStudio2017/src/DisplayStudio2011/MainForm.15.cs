@@ -18,8 +18,8 @@ namespace DisplayStudio2011
 		{
 			// When there is a previous element and it is not a transition, the loop-after-wipe
 			// flag on the object itself is cleared. The set-counter code below then takes the path
-			// without a wipe. With no previous element at all, the flag stays as it is.
-			if (Displejobjekat.LoopAfterWipe & PoslednjiobjekatK != null && PoslednjiobjekatK.TipElementa != "Prelaz")
+			// without a wipe. With no previous element at all, the flag is cleared as well.
+			if (Displejobjekat.LoopAfterWipe & (PoslednjiobjekatK == null || PoslednjiobjekatK.TipElementa != "Prelaz"))
 			{
 				Displejobjekat.LoopAfterWipe = false;
 			}
@@ -715,9 +715,9 @@ namespace DisplayStudio2011
 					LCompilate.Add(0x2d);
 					if (bSourceCode) swSourceCode.WriteLine("COPY");
 				}
-				// The freeze is only emitted here for static text in fast mode. Slow-mode static
-				// text has no freeze at this point.
-				if (bFastRolling && !Displejobjekat.RollingText)
+				// The freeze is only emitted here for static text, whether or not fast rolling is
+				// in effect.
+				if (!Displejobjekat.RollingText)
 				{
 					if (Displejobjekat.Freeze > 0)
 					{
