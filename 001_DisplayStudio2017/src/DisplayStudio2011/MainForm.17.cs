@@ -367,20 +367,20 @@ namespace DisplayStudio2011
                 newelement.Name = "Objekat" + iBrojac.ToString();
                 newelement.AllowDrop = true;
                 // For a non-transition element, loop-after-wipe is kept only when the element
-                // copied just before it is a transition. This flag is cleared on the source
-                // element itself, not just on the copy.
+                // copied just before it is a transition. This flag is cleared on the copy only.
                 if (CopyBufferTimeline[i].TipElementa != "Prelaz")
                 {
+                    bool loopafterwipe = CopyBufferTimeline[i].LoopAfterWipe;
                     if (i > 0)
                     {
                         if (CopyBufferTimeline[i - 1].TipElementa != "Prelaz")
                         {
-                            CopyBufferTimeline[i].LoopAfterWipe = false;
+                            loopafterwipe = false;
                         }
                     }
                     else
                     {
-                        CopyBufferTimeline[i].LoopAfterWipe = false;
+                        loopafterwipe = false;
                     }
                     newelement.Ime.Text = CopyBufferTimeline[i].Ime.Text;
                     newelement.form1 = this;
@@ -407,7 +407,7 @@ namespace DisplayStudio2011
                     newelement.Freeze = CopyBufferTimeline[i].Freeze;
                     newelement.FrameRate = CopyBufferTimeline[i].FrameRate;
                     newelement.Loop = CopyBufferTimeline[i].Loop;
-                    newelement.LoopAfterWipe = CopyBufferTimeline[i].LoopAfterWipe;
+                    newelement.LoopAfterWipe = loopafterwipe;
                     // animacija
                     if (newelement.TipElementa == "Animacija")
                     {
@@ -647,11 +647,17 @@ namespace DisplayStudio2011
             // The suspended flag is set after the loop is stopped, so that the steps that follow
             // can tell the loop was stopped on purpose.
             bMainLoopSuspended = true;
-            NoviProjekat();
-            UbaciFontoveuFLP();
+            DialogResult rezultat = NoviProjekat();
+            if (rezultat != DialogResult.Cancel)
+            {
+                UbaciFontoveuFLP();
+            }
             UkljuciMainLoop();
-            PripremiAktivniPaneliTabelu();
-            ListScheduler.Clear();
+            if (rezultat != DialogResult.Cancel)
+            {
+                PripremiAktivniPaneliTabelu();
+                ListScheduler.Clear();
+            }
         }
 
         private DialogResult NoviProjekat()
