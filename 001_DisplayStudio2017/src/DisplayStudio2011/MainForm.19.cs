@@ -1211,6 +1211,7 @@ namespace DisplayStudio2011
                 //sada provjeri da li se u listi imena konfiguracija nalazi nesekvencerkonfiguracija
                 // i ako ne, ispisi poruku greske, ako ima onda je postavi na trenutnu konfiguraciju
 
+                string prethodnaSekvencerKonfiguracija = sSekvencerKonfiguracijaIme;
                 if (listaImenaSekvencerskihKonfiguracija.Count > 0)
                 {
                     sSekvencerKonfiguracijaIme = listaImenaSekvencerskihKonfiguracija[0];
@@ -1220,12 +1221,12 @@ namespace DisplayStudio2011
                 {
                     if (nesekvencerkonfiguracija == listaImenaSekvencerskihKonfiguracija[i])
                     {
-                        if (nesekvencerkonfiguracija != sSekvencerKonfiguracijaIme)
+                        if (nesekvencerkonfiguracija != prethodnaSekvencerKonfiguracija)
                         {
                             bApdejtujKonfiguraciju = true;
-                            sSekvencerKonfiguracijaIme = nesekvencerkonfiguracija;
                             iSekvencerKonfiguracija = i;
                         }
+                        sSekvencerKonfiguracijaIme = nesekvencerkonfiguracija;
                         bUpitajZaIzborKonfiguracijeSekvencera = false;
                         System.Windows.Forms.MessageBox.Show(new Form { TopMost = true }, sSequencerConfiguration + ": " + sSekvencerKonfiguracijaIme, sSequencerConfiguration, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         break;
