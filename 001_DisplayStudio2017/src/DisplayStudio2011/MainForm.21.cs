@@ -145,6 +145,7 @@ namespace DisplayStudio2011
                 Graphics g = CopyBufferLibrary[i].CreateGraphics();
 
                 ControlPaint.DrawBorder(g, CopyBufferLibrary[i].ClientRectangle, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
+                g.Dispose();
 
                 CopyBufferLibrary[i].Labela.BackColor = SystemColors.Highlight;
                 CopyBufferLibrary[i].Labela.ForeColor = Color.White;
@@ -160,6 +161,7 @@ namespace DisplayStudio2011
                     Graphics g = CopyBufferTimeline[i].CreateGraphics();
 
                     ControlPaint.DrawBorder(g, CopyBufferTimeline[i].ClientRectangle, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
+                    g.Dispose();
                 }
                 else
                 {
@@ -178,6 +180,7 @@ namespace DisplayStudio2011
                 Graphics g = POFonts.CreateGraphics();
 
                 ControlPaint.DrawBorder(g, POFonts.ClientRectangle, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
+                g.Dispose();
             }
         }
 
@@ -302,6 +305,7 @@ namespace DisplayStudio2011
             // Releases the target HDC taken from the Graphics. It must be paired with GetHdc
             // before the Graphics is used again.
             eLO.ReleaseHdc(pTargetLO);
+            eLO.Dispose();
         }
 
         /// <summary>
@@ -329,6 +333,7 @@ namespace DisplayStudio2011
             DeleteObject(pNewDO);
             DeleteDC(pSourceDO);
             eDO.ReleaseHdc(pTargetDO);
+            eDO.Dispose();
         }
         
         /// <summary>
@@ -509,9 +514,9 @@ namespace DisplayStudio2011
                             iPocetniDisplejObjekat = (int)(iPomerajSkrolBara) / (iSirinaDisplejObjekta + iMargineDisplejObjekta);
                             // Caps the count so a short timeline, with fewer elements than fit on
                             // screen, is not indexed past its end.
-                            if (iBrojVidljivihDisplejObjekata > flp.Controls.Count)
+                            if (iBrojVidljivihDisplejObjekata + iPocetniDisplejObjekat > flp.Controls.Count)
                             {
-                                iBrojVidljivihDisplejObjekata = flp.Controls.Count;
+                                iBrojVidljivihDisplejObjekata = flp.Controls.Count - iPocetniDisplejObjekat;
                             }
 
                             int i;
@@ -919,7 +924,7 @@ namespace DisplayStudio2011
 
                         for (int i = 0; i < CopyBufferLibrary.Count; i++)
                         {
-                            if (sPodfolder == "NodeWipes" && i < 0)
+                            if (sPodfolder == "NodeWipes" && flpLibrary.Controls.GetChildIndex(CopyBufferLibrary[i]) - flp_index < 0)
                             {
                                 MessageBox.Show(sCantExportEmbeddedWipe, sNotAllowed, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             }
