@@ -175,8 +175,8 @@ namespace DisplayStudio2011 {
 		{
 			if (sTipElementa == "NodeImages")//imamo image
 			{
-				// The bitmap opened from the library file is not disposed here, so that file may
-				// stay locked afterwards.
+				// The bitmap opened from the library file is disposed after saving, so that file
+				// does not stay locked afterwards.
 				Bitmap bitmap = (Bitmap)Bitmap.FromFile(fajloviSlike[indeks].FullName);
 				// The export format follows the target extension; an unknown extension writes
 				// nothing.
@@ -200,6 +200,7 @@ namespace DisplayStudio2011 {
 						bitmap.Save(sFajlIzvoz, ImageFormat.Gif);
 					}
                 }
+				bitmap.Dispose();
 			}
 
 			if (sTipElementa == "NodeAnimations")//imamo animaciju
