@@ -32,9 +32,17 @@ public partial class MainForm : Form
 				for (int i = 0; i < CopyBufferLibrary.Count; i++)
 				{
 					// Images are added to flpLibrary first, so an image's child index in the panel
-					// is also its index in fajloviSlike and the IndeksMedija stored on timeline
-					// entries.
-					iIndeksMedia = flpLibrary.Controls.GetChildIndex(CopyBufferLibrary[i]);
+					// is also its index in fajloviSlike. The IndeksMedija stored on timeline
+					// entries has already shifted down once for each earlier processed image below it.
+					int iOriginalniIndeks = flpLibrary.Controls.GetChildIndex(CopyBufferLibrary[i]);
+					iIndeksMedia = iOriginalniIndeks;
+					for (int p = 0; p < i; p++)
+					{
+						if (flpLibrary.Controls.GetChildIndex(CopyBufferLibrary[p]) < iOriginalniIndeks)
+						{
+							iIndeksMedia--;
+						}
+					}
 					string sImeSlike = CopyBufferLibrary[i].Labela.Text;
 					for (int j = 0; j < CopyBufferTimeline.Count; j++)
 					{
@@ -191,9 +199,9 @@ public partial class MainForm : Form
 						}
 					}
 					string sFolder = sPutanja + "\\Images\\";
-					// fajloviSlike still holds the listing from before this pass, so iIndeksMedia
+					// fajloviSlike still holds the listing from before this pass, so iOriginalniIndeks
 					// indexes the same array the library was built from.
-					System.IO.File.Delete(sFolder + fajloviSlike[iIndeksMedia].Name);
+					System.IO.File.Delete(sFolder + fajloviSlike[iOriginalniIndeks].Name);
 				}
 				// Clearing runs only after every selected item has been processed, because the
 				// loop reads the buffer by position.
@@ -825,6 +833,10 @@ public partial class MainForm : Form
 			{
 				UgasiMainLoop();
 				base.WndProc(ref m);
+			}
+			else if (modrada == ModRada.AktivniPaneli)
+			{
+				UkljuciMainLoop();
 			}
 		}
 		else
