@@ -39,6 +39,8 @@ namespace DisplayStudio2011
             // From here on the file is rebuilt from scratch. Every later write goes in file order,
             // so moving a block changes the format a reader expects.
             fs = new FileStream(sFile, FileMode.Create);
+            try
+            {
             Byte[] data0 = defaultEnkoding.GetBytes(sDisplayStudioVersion);//prvo se pisu simboli i sistemska oznaka verzije
             fs.Write(data0, 0, data0.Length);
             data0 = new byte[2];
@@ -310,6 +312,13 @@ namespace DisplayStudio2011
             fs.Write(data0, 0, data0.Length);
             fs.Write(bData, 0, bData.Length); // sve listu
             #endregion
+            }
+            catch
+            {
+                fs.Close();
+                File.WriteAllBytes(sFile, bData);
+                throw;
+            }
 
             fs.Close();
         }
