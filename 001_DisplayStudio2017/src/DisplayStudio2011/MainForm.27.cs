@@ -350,7 +350,13 @@ namespace DisplayStudio2011
                         // The reply is expected as iBlockSize data bytes plus 9 framing bytes (7
                         // header and 2 trailing). The 512-byte buffer therefore limits iBlockSize
                         // to 503.
-                        stream.Read(bOcitaj, 0, iBlockSize + 9);
+                        int iProcitano = 0;
+                        while (iProcitano < iBlockSize + 9)
+                        {
+                            int iN = stream.Read(bOcitaj, iProcitano, iBlockSize + 9 - iProcitano);
+                            if (iN <= 0) break;
+                            iProcitano += iN;
+                        }
                         bOcitaniPodaciIzSOH = new Byte[0];
                         bOcitaj = IskopirajIzNiza(bOcitaj, 0, iBlockSize + 9);
                         // Failures here do not break the loop, so verification goes on with the
@@ -635,7 +641,13 @@ namespace DisplayStudio2011
                         bOcitaj = new Byte[512];
                         // The reply length follows the requested length, so a short last packet
                         // expects fewer bytes. bPodatak.Length + 9 must stay within 512.
-                        stream.Read(bOcitaj, 0, bPodatak.Length + 9);
+                        int iProcitano = 0;
+                        while (iProcitano < bPodatak.Length + 9)
+                        {
+                            int iN = stream.Read(bOcitaj, iProcitano, bPodatak.Length + 9 - iProcitano);
+                            if (iN <= 0) break;
+                            iProcitano += iN;
+                        }
                         bOcitaniPodaciIzSOH = new Byte[0];
                         bOcitaj = IskopirajIzNiza(bOcitaj, 0, bPodatak.Length + 9);
                         if (!ValidSOH(bOcitaj))
