@@ -259,7 +259,7 @@ namespace DisplayStudio2011
                                             {
                                                 string sVeci_1 = sOcitanaVerzija.Substring(0, sOcitanaVerzija.IndexOf("."));
                                                 string sManji_1 = sOcitanaVerzija.Substring(sOcitanaVerzija.IndexOf(".") + 1);
-                                                dSeqVersion = Double.Parse(sVeci_1) + Double.Parse(sManji_1) / 10;
+                                                dSeqVersion = Double.Parse(sVeci_1) + Double.Parse(sManji_1) / Math.Pow(10, sManji_1.Length);
                                             }
                                             else
                                             {
@@ -393,7 +393,11 @@ namespace DisplayStudio2011
                                 }
                                 if (VrednostRegistra)
                                 {
-                                    bNoAnswer= OtvoriKomunikaciju();
+                                    bNoAnswer= OtvoriKomunikaciju() || bNoAnswer;
+                                }
+                                else
+                                {
+                                    bNoAnswer = true;
                                 }
 
                                 if (!bNoAnswer)
@@ -602,7 +606,7 @@ namespace DisplayStudio2011
                                                                             List<List<SekvencerPodprogramParametri>> listaPodprogramaZaParce = new List<List<SekvencerPodprogramParametri>>();  // U OVOJ LISTI SU INFO O TOME KOJA KOMANDA POSTOJI U PODPROGRAMU, N
                                                                             int iBrojacListe = 0;
                                                                             int iMemoryStart = 0;
-                                                                            while (iNizZaListuStartAdresaSekvencerskogPrograma[iBrojacListe] > 0)
+                                                                            while (iBrojacListe < iNizZaListuStartAdresaSekvencerskogPrograma.Length && iNizZaListuStartAdresaSekvencerskogPrograma[iBrojacListe] > 0)
                                                                             {
                                                                                 int iMemIndeks = iNizZaListuStartAdresaSekvencerskogPrograma[iBrojacListe] - iSeqMemAddr;
                                                                                 List<SekvencerPodprogramParametri> parametriZaPodprogram = new List<SekvencerPodprogramParametri>();
@@ -766,6 +770,7 @@ namespace DisplayStudio2011
 
                                                                                             }
                                                                                             iForCounter += iBrojac;
+                                                                                            break;
                                                                                         }
                                                                                         else if (listaKomandi[iLocalCounter] == sCommandSetScene)
                                                                                         {
@@ -915,14 +920,14 @@ namespace DisplayStudio2011
 
                                                                                             String sNazivPodprograma = "";
                                                                                             String sTrajanjePodprograma = "0 s";
-                                                                                            for (int iForCounter2 = 0; iForCounter2 < listaPodprogrami[iForCounter1].ParametarTekstovi.Length; iForCounter2++)
+                                                                                            for (int iForCounter2 = 0; iForCounter1 < listaPodprogrami.Count && iForCounter2 < listaPodprogrami[iForCounter1].ParametarTekstovi.Length; iForCounter2++)
                                                                                             {
                                                                                                 if (listaPodprogrami[iForCounter1].ParametarTekstovi[iForCounter2] == "Duration")
                                                                                                 {
                                                                                                     sTrajanjePodprograma = listaPodprogramaZaParce[iForCounter][iLocalCounter].Parametri[iForCounter2].ToString() + " s";
                                                                                                 }
                                                                                             }
-                                                                                            if (listaPodprogrami[iForCounter1].FormulaZaTrajanje != null)  // UKOLIKO POSTOJI FORMULA.. REKURZIVNOM VEZOM PRORACUNAVA TRAJANJE
+                                                                                            if (iForCounter1 < listaPodprogrami.Count && listaPodprogrami[iForCounter1].FormulaZaTrajanje != null)  // UKOLIKO POSTOJI FORMULA.. REKURZIVNOM VEZOM PRORACUNAVA TRAJANJE
                                                                                             {
                                                                                                 string sZaFormulu = listaPodprogrami[iForCounter1].FormulaZaTrajanje;
                                                                                                 for (int iForCounter2 = iMaksimalniBrojParametaraSekvencera - 1; iForCounter2 >= 0; iForCounter2--)
@@ -1314,6 +1319,18 @@ namespace DisplayStudio2011
                                                                 {
                                                                     listaArraya.Add(bNizMedija);
                                                                 }
+                                                                else
+                                                                {
+                                                                    listaFATentry.RemoveAt(iForCounter);
+                                                                    listaImenaMedija.RemoveAt(iForCounter);
+                                                                    listaTipovaMedija.RemoveAt(iForCounter);
+                                                                    listaDuzinaPaketa.RemoveAt(iForCounter);
+                                                                    listaAdresaPocetka.RemoveAt(iForCounter);
+                                                                    listaDuzinaMedija.RemoveAt(iForCounter);
+                                                                    listaBrojBlokova.RemoveAt(iForCounter);
+                                                                    listaChecksum.RemoveAt(iForCounter);
+                                                                    iForCounter--;
+                                                                }
                                                             }
                                                             else
                                                             {
@@ -1598,7 +1615,7 @@ namespace DisplayStudio2011
                     Thread.Sleep(500);
                     MessageBox.Show(new Form() { TopMost = true }, sDownloadError, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
-                if (bVerifyLoging)
+                if (bDownloadLoging && fsOcitavanje != null)
                 {
                     fsOcitavanje.Close();
                 }
