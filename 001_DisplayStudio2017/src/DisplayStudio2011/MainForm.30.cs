@@ -320,7 +320,10 @@ namespace DisplayStudio2011
                   index2 += 4;
                 }
                 else
+                {
                   flag1 = false;
+                  break;
+                }
               }
               if ((int) bPanel[index2] == 10)
               {
@@ -331,7 +334,10 @@ namespace DisplayStudio2011
                   index2 += 3;
                 }
                 else
+                {
                   flag1 = false;
+                  break;
+                }
               }
               if (textObject1 != null)
               {
@@ -785,7 +791,10 @@ namespace DisplayStudio2011
                                 flag1 = false;
                             }
                             else
+                            {
                               flag1 = false;
+                              break;
+                            }
                           }
                           if ((int) bPanel[index2] == 10)
                           {
@@ -798,7 +807,10 @@ namespace DisplayStudio2011
                                 flag1 = false;
                             }
                             else
+                            {
                               flag1 = false;
+                              break;
+                            }
                           }
                           if (textObject1 != null)
                           {
@@ -952,7 +964,7 @@ namespace DisplayStudio2011
                             // The inner loop end closes the repeated frame at index4. When the
                             // panel also loops, an outer loop end follows, matched against num1,
                             // before the closing opcode 44.
-                            flag1 = this.ProveraLoopaKraj(this.IskopirajIzNiza(bPanel, index2, 4), index4, iDuzinaLC);
+                            flag1 = flag1 && this.ProveraLoopaKraj(this.IskopirajIzNiza(bPanel, index2, 4), index4, iDuzinaLC);
                             if (flag1)
                             {
                               index2 += 4;
@@ -1017,7 +1029,10 @@ namespace DisplayStudio2011
                           index2 += 4;
                         }
                         else
+                        {
                           flag1 = false;
+                          break;
+                        }
                       }
                       if ((int) bPanel[index2] == 10)
                       {
@@ -1028,7 +1043,10 @@ namespace DisplayStudio2011
                           index2 += 3;
                         }
                         else
+                        {
                           flag1 = false;
+                          break;
+                        }
                       }
                       if (textObject1 != null)
                       {
