@@ -670,7 +670,6 @@ namespace DisplayStudio2011 {
                 // An image uses only its first frame. It is converted to the bit depth of the
                 // display type before saving under the Images folder.
                 if (iVrstaMedijaDispleji[0][i] == 1) {
-                    bOut[0].RotateFlip(RotateFlipType.Rotate180FlipX);
                     ConvertToBpp convToBpp = new ConvertToBpp();
                     if (tipdispleja == TipDispleja.BWB) {
                         Bitmap bmp = convToBpp.copyToBpp(bOut[0], 1);

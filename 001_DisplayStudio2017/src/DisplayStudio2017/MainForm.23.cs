@@ -635,9 +635,6 @@ namespace DisplayStudio2017
                 }
                 if ((iVrstaMedijaDispleji[0][i] == 1) | (iVrstaMedijaDispleji[0][i] == 5) | (iVrstaMedijaDispleji[0][i] == 22)) // ukoliko je slika u pitanju moramo okrenuti da bi bila vertikalno i horizontalno ogledalno okrenuta
                 {
-                    // Still images are flipped here because the loop above skipped the flip for
-                    // them.
-                    bDecompressedFrames[0].RotateFlip(RotateFlipType.Rotate180FlipX);
                     LORSATRO.ConvertToBpp convertToBpp = new LORSATRO.ConvertToBpp();
                     if (tipdispleja == MainForm.TipDispleja.BW)
                     {
