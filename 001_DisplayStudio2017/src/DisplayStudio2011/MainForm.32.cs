@@ -216,6 +216,8 @@ namespace DisplayStudio2011
                                 string sTempindeks = i.ToString().PadLeft(3, '0');
                                 FileRename(sPutanja + "\\Images\\" + sImeMedija, sPutanja + "\\Images\\" +
                                     sTempindeks + sImeMedija);
+                                fajloviSlike = new DirectoryInfo(sPutanja + "\\Images\\").GetFiles("*.bmp");
+                                ListaSlika[i] = SlikaKon(sPutanja + "\\Images\\" + sTempindeks + sImeMedija);
                                 MemorijskaLokacijaDownloadSlike.Add(iMemorijskaLokacija);
                                 LibraryIndeksDownloadSlike.Add(i);
                                 #endregion
@@ -335,6 +337,11 @@ namespace DisplayStudio2011
                                 string sTempindeks = i.ToString().PadLeft(3, '0');
                                 FileRename(sPutanja + "\\Wipes\\" + sImeMedija, sPutanja + "\\Wipes\\" +
                                     sTempindeks + sImeMedija);
+                                fajloviPrelazi = new DirectoryInfo(sPutanja + "\\Wipes\\").GetFiles("*.gif");
+                                ListaPrelazaIF[i] = UcitajAnimacijaPrelaz(sPutanja + "\\Wipes\\" + sTempindeks + sImeMedija);
+                                iGifBrFrPrelaza[i] = ListaPrelazaIF[i].iBrojFrejmova;
+                                iGifTrFrPrelazaLibrary[i] = 0;
+                                iGifTrFrPrelazaTimeline[i] = 0;
                                 MemorijskaLokacijaDownloadPrelazi.Add(iMemorijskaLokacija);
                                 LibraryIndeksDownloadPrelazi.Add(i);
                                 BrojFrejmovaDownloadPrelazi.Add(iBrojFrejmova);
@@ -451,6 +458,11 @@ namespace DisplayStudio2011
                                 string sTempindeks = i.ToString().PadLeft(3, '0');
                                 FileRename(sPutanja + "\\Animations\\" + sImeMedija, sPutanja +
                                     "\\Animations\\" + sTempindeks + sImeMedija);
+                                fajloviAnimacije = new DirectoryInfo(sPutanja + "\\Animations\\").GetFiles("*.gif");
+                                ListaAnimacijaIF[i] = UcitajAnimacijaPrelaz(sPutanja + "\\Animations\\" + sTempindeks + sImeMedija);
+                                iGifBrFrAnimacija[i] = ListaAnimacijaIF[i].iBrojFrejmova;
+                                iGifTrFrAnimacijaLibrary[i] = 0;
+                                iGifTrFrAnimacijaTimeline[i] = 0;
 
                                 MemorijskaLokacijaDownloadAnimacije.Add(iMemorijskaLokacija);
                                 LibraryIndeksDownloadAnimacije.Add(i);
@@ -579,6 +591,8 @@ namespace DisplayStudio2011
                                     FileRename(sPutanjaFontovi + sImeMedija, sPutanjaFontovi + sTempindeks
                                             + sImeMedija);
                                     iLibraryIndex = i;
+                                    MemorijskaLokacijaDownloadFontovi.Add(iMemorijskaLokacija);
+                                    LibraryIndeksDownloadFontovi.Add(i);
                                     UcitajFontove();
                                     #endregion
                                     break;
