@@ -86,7 +86,7 @@ namespace DisplayStudio2011
                      // + 9, so iBlockSize must not exceed 503 or Read throws and the catch reports
                      // a TCP error.
                      bOcitaj = new Byte[512];
-                     stream.Read(bOcitaj, 0, iBlockSize + 9);
+                     ProcitajPotpuno(bOcitaj, iBlockSize + 9);
                      // A reply frame is the payload plus 9 framing bytes, with the payload
                      // starting at offset 7.
                      bOcitaj = IskopirajIzNiza(bOcitaj, 0, iBlockSize + 9);
@@ -250,7 +250,7 @@ namespace DisplayStudio2011
                      {
                          stream.Write(bDisplejResponse, 0, bDisplejResponse.Length);
                          bOcitaj = new Byte[512];
-                         stream.Read(bOcitaj, 0, iBlockSize + 9);
+                         ProcitajPotpuno(bOcitaj, iBlockSize + 9);
                          bOcitaj = IskopirajIzNiza(bOcitaj, 0, iBlockSize + 9);
                     
                                  if (!ValidSOH(bOcitaj))
@@ -391,7 +391,7 @@ namespace DisplayStudio2011
                      stream.ReadTimeout = 3000;
                      // The expected frame length follows the size of this packet, which is smaller
                      // for the last one, and it must fit in the 512-byte buffer.
-                     stream.Read(bOcitaj, 0, bNeki.Length + 9);
+                     ProcitajPotpuno(bOcitaj, bNeki.Length + 9);
                      bOcitaj = IskopirajIzNiza(bOcitaj, 0, bNeki.Length + 9);
                              if (!ValidSOH(bOcitaj))
                              {
@@ -480,6 +480,20 @@ namespace DisplayStudio2011
        bOsnovni.CopyTo(combinedByte, 0);
        bDodati.CopyTo(combinedByte, bOsnovni.Length);       
        return combinedByte;
+     }
+
+     private void ProcitajPotpuno(Byte[] bBafer, Int32 iBroj)
+     {
+         Int32 iProcitano = 0;
+         while (iProcitano < iBroj)
+         {
+             Int32 iN = stream.Read(bBafer, iProcitano, iBroj - iProcitano);
+             if (iN <= 0)
+             {
+                 throw new IOException();
+             }
+             iProcitano += iN;
+         }
      }
 
      /// <summary>
