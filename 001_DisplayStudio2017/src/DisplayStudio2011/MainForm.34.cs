@@ -384,10 +384,10 @@ namespace DisplayStudio2011
                                 if (displejObjekat.Textobjects[k].Text.Contains("$R"))
                                 {
                                     int pos = displejObjekat.Textobjects[k].Text.IndexOf("$R");
-                                    // This length check guarantees two characters after the "$R"
-                                    // marker. The substring that follows takes
+                                    // This length check guarantees iFormatAktivnihPanela characters
+                                    // after the "$R" marker. The substring that follows takes
                                     // iFormatAktivnihPanela characters.
-                                    if (displejObjekat.Textobjects[k].Text.Length >= (pos + 4))
+                                    if (displejObjekat.Textobjects[k].Text.Length >= (pos + 2 + iFormatAktivnihPanela))
                                     {
                                         // The placeholder is "$R" followed by
                                         // iFormatAktivnihPanela digits. For example, with a format
@@ -431,7 +431,7 @@ namespace DisplayStudio2011
                                 else if (displejObjekat.Textobjects[k].Text.Contains("$C"))
                                 {
                                     int pos = displejObjekat.Textobjects[k].Text.IndexOf("$C");
-                                    if (displejObjekat.Textobjects[k].Text.Length >= (pos + 4))
+                                    if (displejObjekat.Textobjects[k].Text.Length >= (pos + 2 + iFormatAktivnihPanela))
                                     {
                                         string lista = displejObjekat.Textobjects[k].Text.Substring(pos + 2, iFormatAktivnihPanela);
                                         int redni = 0;
