@@ -45,7 +45,7 @@ namespace DisplayStudio2011
 					string iniFileString = MainForm.GetIniFileString(text, category, key, empty);
 					if (iniFileString == "BW")
 					{
-						this.tipdispleja = MainForm.TipDispleja.Grayscale;
+						this.tipdispleja = MainForm.TipDispleja.BW;
 						Settings.Default.TipDispleja = "BW";
 					}
 					if (iniFileString == "Grayscale")
