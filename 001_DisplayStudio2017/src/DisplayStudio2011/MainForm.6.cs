@@ -100,6 +100,11 @@ namespace DisplayStudio2011
                     else
                     {
                         bOK = false;
+                        aviManager.Close();
+                        if (System.IO.File.Exists(sPom + ".avi"))
+                        {
+                            System.IO.File.Delete(sPom + ".avi");
+                        }
                     }
                 }                                        
 

@@ -745,6 +745,11 @@ namespace DisplayStudio2017
                     else
                     {
                         bOK = false;
+                        aviManager.Close();
+                        if (System.IO.File.Exists(sPom + ".avi"))
+                        {
+                            System.IO.File.Delete(sPom + ".avi");
+                        }
                     }
                 }                                        
 
