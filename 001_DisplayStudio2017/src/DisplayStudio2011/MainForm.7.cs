@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.IO.Ports;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Windows.Forms.TreeListView;
 
@@ -15,6 +16,11 @@ using System.Windows.Forms.TreeListView;
 /// </summary>
 public partial class MainForm : Form
 {
+    [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+    private static extern bool UnistiIkonuKursora(IntPtr hIcon);
+
+    // Icon handle behind the current library drag cursor.
+    private IntPtr hIkonaKursoraLibrary = IntPtr.Zero;
     /// <summary>
     /// Obezbedjuje povlacenje prvog objkta u seriji, ali obeljezenog povlacenjem
     /// misa.
@@ -90,6 +96,7 @@ public partial class MainForm : Form
                     {
                         pLODD = (LibraryObjekat)COLODD[i];
                         sourceindex = flpLibrary.Controls.IndexOf(pLODD);
+                        if (sourceindex < iIndeksTarget) iIndeksTarget--;
                         flpLibrary.Controls.SetChildIndex(pLODD, iIndeksTarget);
                     }
 
@@ -339,7 +346,9 @@ public partial class MainForm : Form
             iIndeksSlikeAnimTekst = flpLibrary.Controls.GetChildIndex(pLOSender);
             // The Bitmap made from the item's size is replaced by the type icon for every known
             // type. It is kept only for a type not listed here.
+            if (bmpFeedBack != null) bmpFeedBack.Dispose();
             bmpFeedBack = new Bitmap(pLOSender.Width, pLOSender.Height);
+            Bitmap bmpPrazna = bmpFeedBack;
             if (pLOSender.TipElementa == "Animacija")
                   bmpFeedBack  = (Bitmap)ilIkone.Images[0];
             if (pLOSender.TipElementa == "Prelaz")
@@ -352,9 +361,13 @@ public partial class MainForm : Form
                 bmpFeedBack = (Bitmap)ilIkone.Images[4];
             if (pLOSender.TipElementa == "SekvencerEfekat")
                 bmpFeedBack = (Bitmap)ilIkone.Images[0];
+            if (bmpFeedBack != bmpPrazna) bmpPrazna.Dispose();
 
             // The drag cursor is built from the icon chosen for the item's type.
-            this.cursorSlika = new Cursor(bmpFeedBack.GetHicon());
+            IntPtr hNovaIkona = bmpFeedBack.GetHicon();
+            this.cursorSlika = new Cursor(hNovaIkona);
+            if (hIkonaKursoraLibrary != IntPtr.Zero) UnistiIkonuKursora(hIkonaKursoraLibrary);
+            hIkonaKursoraLibrary = hNovaIkona;
             // The first item touched becomes the anchor for Shift range selection.
             if (POLibrary == null) POLibrary = pLOSender;
             if ((POLibrary != pLOSender))

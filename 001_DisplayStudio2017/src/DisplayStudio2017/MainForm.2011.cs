@@ -1298,6 +1298,7 @@ namespace DisplayStudio2017
                         {
                             pLODD = (LibraryObjekat)COLODD[i];
                             sourceindex = flpLibrary.Controls.IndexOf(pLODD);
+                            if (sourceindex < iIndeksTarget) iIndeksTarget--;
                             flpLibrary.Controls.SetChildIndex(pLODD, iIndeksTarget);
                         }
 
