@@ -536,15 +536,14 @@ namespace DisplayStudio2011
                             }
                             if (flp != null)
                             {
-                                // If either item is not on flp, IndexOf returns -1 and the loop
-                                // would start at index -1, which throws. Both items are assumed to
-                                // be on the active track.
+                                // If either item is not on flp, IndexOf returns -1 and no range
+                                // is selected.
                                 int indexPO = flp.Controls.IndexOf(POTimeline);
                                 int indextrenutnogDO = flp.Controls.IndexOf(displejobjektekat);
         
                                 // The range includes both ends in either direction. Only the
                                 // anchor is left without a new border, since it is already drawn.
-                                if (indextrenutnogDO > indexPO)
+                                if (indexPO >= 0 && indextrenutnogDO > indexPO)
                                 {
                                     for (int j = indexPO; j <= indextrenutnogDO; j++)
                                     {
@@ -557,7 +556,7 @@ namespace DisplayStudio2011
                                         }
                                     }
                                 }
-                                else
+                                else if (indextrenutnogDO >= 0)
                                 {
                                     for (int j = indextrenutnogDO; j <= indexPO; j++)
                                     {

@@ -587,7 +587,7 @@ namespace DisplayStudio2017
                                     int iIndexTemp = panelTempTimeline.Controls.IndexOf(displejObjekat);
                                     // The range is walked in either direction. The anchor is added
                                     // but not redrawn, because its outline is already painted.
-                                    if (iIndexTemp > iIndexPOTimeline)
+                                    if (iIndexPOTimeline >= 0 && iIndexTemp > iIndexPOTimeline)
                                     {
                                         for (int page = iIndexPOTimeline; page <= iIndexTemp; page++)
                                         {
@@ -614,7 +614,7 @@ namespace DisplayStudio2017
                                             }
                                         }
                                     }
-                                    else
+                                    else if (iIndexTemp >= 0)
                                     {
                                         for (int page = iIndexTemp; page <= iIndexPOTimeline; page++)
                                         {
