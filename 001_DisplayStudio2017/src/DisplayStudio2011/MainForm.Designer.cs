@@ -211,7 +211,7 @@ namespace DisplayStudio2011
                                     pix[index + 0] = 255;
                                 }
                             }
-                            else if (col % 2 != 0)
+                            else if (parnost == 2 || col % 2 != 0)
                             {
                                 int index = ((_brick_correctedEndRow - 1 - row + _brick_srcRow) * _brick_stride) + (col * 3);
                                 pix[index + 2] = 255;
@@ -243,6 +243,14 @@ namespace DisplayStudio2011
                         File.Delete(sPutanja + "\\Odd.bmp");
                         displejobjekat.IndeksMedija = fajloviSlike.Length - 1;
                         displejobjekat.MediaFile = sPutanja + "\\Images\\" + (fajloviSlike.Length - 1).ToString().PadLeft(3, '0') + "Odd.bmp";
+                    }
+                    else if (parnost == 2)
+                    {
+                        img.Save(sPutanja + "\\Both.bmp", ImageFormat.Bmp);
+                        UcitajElement(sPutanja + "\\Both.bmp", "NodeImages");
+                        File.Delete(sPutanja + "\\Both.bmp");
+                        displejobjekat.IndeksMedija = fajloviSlike.Length - 1;
+                        displejobjekat.MediaFile = sPutanja + "\\Images\\" + (fajloviSlike.Length - 1).ToString().PadLeft(3, '0') + "Both.bmp";
                     }
                     UcitajBiblioteku();
                 }
