@@ -105,8 +105,8 @@ namespace DisplayStudio2011
 
             if (bUpload)
             {
-                // The code sequence is 5 bytes, so with a single-byte code page both directions
-                // keep the length equal and later indices stay correct.
+                // The code sequence is 5 bytes and the text 6, so matches are replaced from the
+                // last one back and earlier indices stay correct.
                 kursor = iTo.GetBytes("dd.mon");
                 zamena = new byte[] { 1, 6, (byte)'.', 1, 8 };
             }
@@ -116,7 +116,7 @@ namespace DisplayStudio2011
                 kursor = new byte[] { 1, 6, (byte)'.', 1, 8 };
             }
             indeksi = TraziBajtNizUBajtNizu(kursor, bUlaz);
-            for (int i = 0; i < indeksi.Count; i++)
+            for (int i = indeksi.Count - 1; i >= 0; i--)
             {
                 bUlaz = ZameniBajtNizuBajtNizu(kursor, zamena, bUlaz, indeksi[i]);
             }
@@ -132,7 +132,7 @@ namespace DisplayStudio2011
                 kursor = new byte[] { 1, 6, (byte)'.', 1, 7, (byte)'.', 1, 9 };
             }
             indeksi = TraziBajtNizUBajtNizu(kursor, bUlaz);
-            for (int i = 0; i < indeksi.Count; i++)
+            for (int i = indeksi.Count - 1; i >= 0; i--)
             {
                 bUlaz = ZameniBajtNizuBajtNizu(kursor, zamena, bUlaz, indeksi[i]);
             }
