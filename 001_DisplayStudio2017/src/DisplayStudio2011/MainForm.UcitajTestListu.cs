@@ -37,6 +37,7 @@ namespace DisplayStudio2011 {
                 // Defaults when keys are absent: no parity, empty type, height 8, and 0 for
                 // duration and loop count.
                 nov.Visina = 8;
+                int iVrednost;
                 foreach (string k in Keys)
                 {
                     if (k == "Type")
@@ -57,18 +58,17 @@ namespace DisplayStudio2011 {
                     }
                     if (k == "Duration")
                     {
-                        // A key with an empty or non-numeric value makes int.Parse throw
-                        // FormatException, which ends the whole method with the main loop still
-                        // stopped.
-                        nov.Trajanje = int.Parse(GetIniFileString(sTestList, Object, k, DEFAULT));
+                        // A key with an empty or non-numeric value is ignored and the default
+                        // is kept.
+                        if (int.TryParse(GetIniFileString(sTestList, Object, k, DEFAULT), out iVrednost)) nov.Trajanje = iVrednost;
                     }
                     if (k == "Loop")
                     {
-                        nov.Ponavljanje = int.Parse(GetIniFileString(sTestList, Object, k, DEFAULT));
+                        if (int.TryParse(GetIniFileString(sTestList, Object, k, DEFAULT), out iVrednost)) nov.Ponavljanje = iVrednost;
                     }
                     if (k == "Height")
                     {
-                        nov.Visina = int.Parse(GetIniFileString(sTestList, Object, k, DEFAULT));
+                        if (int.TryParse(GetIniFileString(sTestList, Object, k, DEFAULT), out iVrednost)) nov.Visina = iVrednost;
                     }
                 }
                 Lista1.Add(nov);

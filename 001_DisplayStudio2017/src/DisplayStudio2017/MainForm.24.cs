@@ -394,6 +394,7 @@ namespace DisplayStudio2017
                 testobjekat.Parnost = false;
                 testobjekat.Tip = "";
                 testobjekat.Visina = 8;
+                int iVrednost;
                 foreach (string kljuc in keys)
                 {
                     if (kljuc == "Type")
@@ -403,12 +404,12 @@ namespace DisplayStudio2017
                         string sParnost = Utils.GetIniFileString(sPutanja, sSekcija, kljuc, sDefault);
                         if (sParnost == "Even") testobjekat.Parnost = true; else testobjekat.Parnost = false;
                     }
-                    if (kljuc == "Duration")
-                        testobjekat.Trajanje = int.Parse(Utils.GetIniFileString(sPutanja, sSekcija, kljuc, sDefault));
-                    if (kljuc == "Loop")
-                        testobjekat.Ponavljanje = int.Parse(Utils.GetIniFileString(sPutanja, sSekcija, kljuc, sDefault));
-                    if (kljuc == "Height")
-                        testobjekat.Visina = int.Parse(Utils.GetIniFileString(sPutanja, sSekcija, kljuc, sDefault));
+                    if (kljuc == "Duration" && int.TryParse(Utils.GetIniFileString(sPutanja, sSekcija, kljuc, sDefault), out iVrednost))
+                        testobjekat.Trajanje = iVrednost;
+                    if (kljuc == "Loop" && int.TryParse(Utils.GetIniFileString(sPutanja, sSekcija, kljuc, sDefault), out iVrednost))
+                        testobjekat.Ponavljanje = iVrednost;
+                    if (kljuc == "Height" && int.TryParse(Utils.GetIniFileString(sPutanja, sSekcija, kljuc, sDefault), out iVrednost))
+                        testobjekat.Visina = iVrednost;
                 }
                 listatestova.Add(testobjekat);
                 iSekcija++;
