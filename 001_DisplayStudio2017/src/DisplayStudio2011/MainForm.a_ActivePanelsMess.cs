@@ -814,7 +814,7 @@ namespace DisplayStudio2011
                 {
                     for (int i = 0; i < aktivnipaneliBufferZaUpis.Count; i++)
                     {
-                        bSuccesfulSend = PosaljiAPString(AktivniPaneliString[i], aktivnipaneliBufferZaUpis[i].Enkoding);
+                        bSuccesfulSend = PosaljiAPString(AktivniPaneliString[i], aktivnipaneliBufferZaUpis[i].Enkoding) || bOneWireCommunication;
                         PromeniProgresbar(loaddisplayform.pbProgress, i);
                         // In one-wire mode a failed send does not stop the loop, because no
                         // acknowledgement can arrive.
