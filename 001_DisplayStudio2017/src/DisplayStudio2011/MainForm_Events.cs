@@ -133,7 +133,20 @@ namespace DisplayStudio2011
                         // only 3 to 5 get a new border because 2 already has one.
                         int index1 = POTimelineFLP.Controls.IndexOf(POTimeline);
                         int index2 = POTimelineFLP.Controls.IndexOf(displejobjekat);
-                        if (index2 > index1)
+                        if (index1 < 0)
+                        {
+                            // An anchor from another tab cannot bound a range here, so only the
+                            // clicked item is selected.
+                            POTimeline.Invalidate();
+                            DodajDisplejObjekatuCopyBafer(displejobjekat);
+                            Graphics g = displejobjekat.CreateGraphics();
+                            ControlPaint.DrawBorder(g, displejobjekat.ClientRectangle,
+                                SystemColors.Highlight, 3, ButtonBorderStyle.Solid,
+                                SystemColors.Highlight, 3, ButtonBorderStyle.Solid,
+                                SystemColors.Highlight, 3, ButtonBorderStyle.Solid,
+                                SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
+                        }
+                        else if (index2 > index1)
                         {
                             for (int i = index1; i <= index2; i++)
                             {
@@ -374,7 +387,20 @@ namespace DisplayStudio2011
                             {
                                 int index1 = SelectedTimelineFLP.Controls.IndexOf(POTimeline);
                                 int index2 = SelectedTimelineFLP.Controls.IndexOf(displejobjekat);
-                                if (index2 > index1)
+                                if (index1 < 0)
+                                {
+                                    // An anchor from another tab cannot bound a range here, so
+                                    // only the clicked item is selected.
+                                    POTimeline.Invalidate();
+                                    DodajDisplejObjekatuCopyBafer(displejobjekat);
+                                    Graphics g = displejobjekat.CreateGraphics();
+                                    ControlPaint.DrawBorder(g, displejobjekat.ClientRectangle,
+                                        SystemColors.Highlight, 3, ButtonBorderStyle.Solid,
+                                        SystemColors.Highlight, 3, ButtonBorderStyle.Solid,
+                                        SystemColors.Highlight, 3, ButtonBorderStyle.Solid,
+                                        SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
+                                }
+                                else if (index2 > index1)
                                 {
                                     for (int i = index1; i <= index2; i++)
                                     {

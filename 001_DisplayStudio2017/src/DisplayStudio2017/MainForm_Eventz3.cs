@@ -83,7 +83,16 @@ namespace DisplayStudio2017
                                 int iIndedxPozicijeOvog = FLP.Controls.IndexOf(DO);
                                 // Both ends are inclusive whichever way the range runs. For
                                 // example, anchor at 2 and click at 5 selects 2, 3, 4 and 5.
-                                if (iIndedxPozicijeOvog > iIndedxPozicije)
+                                if (iIndedxPozicije < 0)
+                                {
+                                    // An anchor from another tab cannot bound a range here, so only the
+                                    // clicked item is selected.
+                                    POTimeline.Invalidate();
+                                    DodajDisplejObjekatuCopyBafer(DO);
+                                    Graphics g = DO.CreateGraphics();
+                                    ControlPaint.DrawBorder(g, DO.ClientRectangle, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
+                                }
+                                else if (iIndedxPozicijeOvog > iIndedxPozicije)
                                 {
                                     for (int i = iIndedxPozicije; i <= iIndedxPozicijeOvog; i++)
                                     {
@@ -333,7 +342,16 @@ namespace DisplayStudio2017
                                     int iIndedxPozicijeOvog = panelDOs.Controls.IndexOf(DO);
                                     // The range includes both ends. For example, anchor 4 and
                                     // click 1 covers 1 to 4.
-                                    if (iIndedxPozicijeOvog > iIndedxPozicije)
+                                    if (iIndedxPozicije < 0)
+                                    {
+                                        // An anchor from another tab cannot bound a range here, so only
+                                        // the clicked item is selected.
+                                        POTimeline.Invalidate();
+                                        DodajDisplejObjekatuCopyBafer(DO);
+                                        Graphics g = DO.CreateGraphics();
+                                        ControlPaint.DrawBorder(g, DO.ClientRectangle, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
+                                    }
+                                    else if (iIndedxPozicijeOvog > iIndedxPozicije)
                                     {
                                         for (int i = iIndedxPozicije; i <= iIndedxPozicijeOvog; i++)
                                         {
