@@ -10,6 +10,8 @@ namespace DisplayStudio2011
 {
     public partial class MediaEditor : Form
     {
+        private bool bVracanjeTipaMedija = false;
+
         private void exportMediaToolStripMenuItem_Click(object sender, EventArgs e)
         {
             SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -248,13 +250,24 @@ namespace DisplayStudio2011
 
         private void tsMediaType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // The flag is cleared before asking, so choosing No or Cancel discards the pending
-            // changes. Cancel does not undo the switch of media type.
+            // Choosing No discards the pending changes. Cancel puts the previous media type back
+            // and keeps the changes.
+            if (bVracanjeTipaMedija)
+                return;
+
             if (bMedijIzmenjen)
             {
-                bMedijIzmenjen = false;
-
                 DialogResult DialogResult = MessageBox.Show(sSaveMediaText, sSaveMediaCaption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+
+                if (DialogResult == DialogResult.Cancel)
+                {
+                    bVracanjeTipaMedija = true;
+                    tsMediaType.SelectedIndex = iPoslednjiIndeksMediaType;
+                    bVracanjeTipaMedija = false;
+                    return;
+                }
+
+                bMedijIzmenjen = false;
                 
                 if (DialogResult == DialogResult.Yes)
                 {
@@ -666,13 +679,12 @@ namespace DisplayStudio2011
             // Each display cell is an iRazmak-square block of the bitmap, so one display row spans
             // iRazmak scan lines of iSirinaDispleja * iRazmak pixels at 3 bytes each. For example
             // 64 columns with iRazmak 5 give 64 * 5 * 3 * 5 = 4800 bytes per display row.
-            int jOffset = iSirinaDispleja * iRazmak * 3 * iRazmak;
+            int jOffset = bmpData.Stride * iRazmak;
             // Each step in display column moves iRazmak pixels, which is 3 * iRazmak bytes.
             int jOffset2 = 3 * iRazmak;
             // After a cell's line of iSirK pixels, this many bytes reach the same column on the
-            // next scan line. The stride is taken as width * 3, so this only holds while
-            // iSirinaDispleja * iRazmak * 3 is a multiple of 4.
-            int jOffset3 = (iSirinaDispleja * iRazmak - iSirK) * 3;
+            // next scan line, using the stride reported by LockBits.
+            int jOffset3 = bmpData.Stride - iSirK * 3;
             byte[] boja = null;
 
             while (j < iSirinaDispleja)
@@ -779,9 +791,9 @@ namespace DisplayStudio2011
             int j3 = 0;
             int j4 = 0;
             int jArrayIndex = 0;
-            int jOffset = iSirinaDispleja * iRazmak * 3 * iRazmak;
+            int jOffset = bmpData.Stride * iRazmak;
             int jOffset2 = 3 * iRazmak;
-            int jOffset3 = (iSirinaDispleja * iRazmak - iSirK) * 3;
+            int jOffset3 = bmpData.Stride - iSirK * 3;
             // Resetting the image leaves a single black layer on every pixel.
             UkupnoPostojecihSlojeva = 1;
 

@@ -154,14 +154,24 @@ namespace DisplayStudio2017
 		#endregion
 
 		#region TsMediaType_SelectedIndexChanged
+		private bool bVracanjeTipaMedija = false;
+
 		private void tsMediaType_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			// The flag is cleared before asking, so choosing No or Cancel throws the changes away,
-			// and this question is not asked again by the handler that fires when the element list
-			// changes.
+			// Cancel puts the previous media type back and keeps the changes. Otherwise the flag
+			// is cleared, so choosing No throws the changes away, and this question is not asked
+			// again by the handler that fires when the element list changes.
+			if (bVracanjeTipaMedija)
+				return;
 			if (bMedijIzmenjen) {
-				bMedijIzmenjen = false;
 				DialogResult result = MessageBox.Show(sSaveMediaText, sSaveMediaCaption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+				if (result == DialogResult.Cancel) {
+					bVracanjeTipaMedija = true;
+					tsMediaType.SelectedIndex = iPoslednjiIndeksMediaType;
+					bVracanjeTipaMedija = false;
+					return;
+				}
+				bMedijIzmenjen = false;
 				if (result == DialogResult.Yes)
 					SacuvajMedij();
 			}
