@@ -689,6 +689,9 @@ namespace DisplayStudio2011
 								
 								IzEditovanjauAnimaciju();
 							}
+							
+							iXPomeranjeStari = iXPomeranjeNovi;
+							iYPomeranjeStari = iYPomeranjeNovi;
 						}
 						break;
 				}

@@ -770,6 +770,9 @@ namespace DisplayStudio2017
                                     }
                                 }
                             }
+
+                            iXPomeranjeStari = iXPomeranjeNovi;
+                            iYPomeranjeStari = iYPomeranjeNovi;
                         }
 
 
