@@ -356,10 +356,14 @@ namespace DisplayStudio2011
         {
             if (this.bMedijIzmenjen)
             {
-                // The flag is cleared before asking, so choosing No or Cancel still goes on to
-                // create the new medium.
-                this.bMedijIzmenjen = false;
+                // Cancel keeps the changes and stops here; choosing Yes or No clears the flag
+                // and goes on to create the new medium.
                 DialogResult resultSave = MessageBox.Show(sSaveMediaText, sSaveMediaCaption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                if (resultSave == DialogResult.Cancel)
+                {
+                    return;
+                }
+                this.bMedijIzmenjen = false;
                 if (resultSave == DialogResult.Yes)
                 {
                     SacuvajMedij();
@@ -644,7 +648,13 @@ namespace DisplayStudio2011
                         byte[] jedanFrejam = x.ToArray();
                         if (this.tsMediaType.SelectedIndex != 2)
                         {
-                            jedanFrejam = IskopirajIzNiza(jedanFrejam, 54, iDuzinaReda);
+                            int iStrideBmp = (int)(Math.Ceiling((double)IzdFr.iSirinaDispleja * 3 / 4) * 4);
+                            byte[] bSacuvaniBmp = jedanFrejam;
+                            jedanFrejam = new byte[iDuzinaReda];
+                            for (int red = 0; red < IzdFr.iVisinaDispleja; red++)
+                            {
+                                Array.Copy(bSacuvaniBmp, 54 + red * iStrideBmp, jedanFrejam, red * iBrojBajta * 3, IzdFr.iSirinaDispleja * 3);
+                            }
                         }
                         jedanFrejam.CopyTo(sviBajtoviAnimacije, i * iDuzinaReda);
                     }

@@ -234,11 +234,15 @@ namespace DisplayStudio2017
         {
             if (bMedijIzmenjen)
             {
-                // The modified flag is cleared before asking. Only Yes saves, and both No and
-                // Cancel go on to the name dialog.
-                bMedijIzmenjen = false;
+                // Cancel keeps the changes and stops here. Only Yes saves, and No goes on to the
+                // name dialog.
                 DialogResult drSave = MessageBox.Show(sSaveMediaText, sSaveMediaCaption, MessageBoxButtons.YesNoCancel,
                     MessageBoxIcon.Question);
+                if (drSave == DialogResult.Cancel)
+                {
+                    return;
+                }
+                bMedijIzmenjen = false;
                 if (drSave == DialogResult.Yes)
                 {
                     SacuvajMedij();
