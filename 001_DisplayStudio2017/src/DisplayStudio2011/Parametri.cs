@@ -251,7 +251,7 @@ namespace DisplayStudio2017
                                                 {
                                                     break;
                                                 }
-                                                udpParameters.Send(bSend, 0, DeviceIPAddress, 51800);
+                                                udpParameters.Send(bSend, 2, DeviceIPAddress, 51800);
                                             }
                                         }
                                         
@@ -488,6 +488,7 @@ namespace DisplayStudio2017
         public bool OcitajParametreSerial()
         {
             bOcitavanjeSvihParametaraSerial = true;
+            bENQReading = true;
 
             iBrojParametraCOM = 0;
             iBrojacCekanjaCOM = 0;
@@ -796,17 +797,16 @@ namespace DisplayStudio2017
                                 }
                                 else
                                 {
-                                    // This branch reads two's complement: 0xFF 0xFB = 65531, which
-                                    // becomes -(65536 - 65531) = -5.
-                                    int iSignedInt = bIzdvojenaVrednost[bIzdvojenaVrednost.Length - 2] * 0x100 + bIzdvojenaVrednost[bIzdvojenaVrednost.Length - 1];
-                                    if (iSignedInt >= 0x8000)
+                                    // This branch reads sign and magnitude: 0x80 0x05 gives "-5"
+                                    // and 0x00 0x05 gives "+5".
+                                    int iSignedInt = (bIzdvojenaVrednost[bIzdvojenaVrednost.Length - 2] & 0x7F) * 0x100 + bIzdvojenaVrednost[bIzdvojenaVrednost.Length - 1];
+                                    if (bIzdvojenaVrednost[bIzdvojenaVrednost.Length - 2] >= 0x80)
                                     {
-                                        iSignedInt = -(0x10000 - iSignedInt);
-                                        parametar[i].Vrednost = iSignedInt.ToString();
+                                        parametar[i].Vrednost = "-" + iSignedInt.ToString();
                                     }
                                     else
                                     {
-                                        parametar[i].Vrednost = iSignedInt.ToString();
+                                        parametar[i].Vrednost = "+" + iSignedInt.ToString();
                                     }
                                 }
                                 if ((bIzdvojenaVrednost[1] / 0x80) == 0x00)
@@ -1048,7 +1048,7 @@ namespace DisplayStudio2017
                                 // The date and the time are separated by two spaces.
                                 string s = YY + "." + MM + "." + DD + "  " + HH + ":" + Minutes + ":" + Seconds;
                                 parametar[i].Vrednost = s;
-                                if (bIzdvojenaVrednost.Length <= 8 || (bIzdvojenaVrednost[8] / 0x80) == 0x00)
+                                if ((bIzdvojenaVrednost[1] / 0x80) == 0x00)
                                 {
                                     parametar[i].Promenljiv = false;
                                 }
@@ -1072,7 +1072,7 @@ namespace DisplayStudio2017
 
                                 string s = YY + "." + MM + "." + DD + "  " + HH + ":" + Minutes + ":" + Seconds;
                                 parametar[i].Vrednost = s;
-                                if (bIzdvojenaVrednost.Length <= 8 || (bIzdvojenaVrednost[8] / 0x80) == 0x00)
+                                if ((bIzdvojenaVrednost[1] / 0x80) == 0x00)
                                 {
                                     parametar[i].Promenljiv = false;
                                 }
@@ -1555,10 +1555,10 @@ namespace DisplayStudio2017
                 {
                     // Big-endian: 305419896 is sent as 12 34 56 78.
                     b = new Byte[4];
-                    b[0] = (byte)(Int32.Parse(sVrednost) / 0x1000000);
-                    b[1] = (byte)((Int32.Parse(sVrednost) / 0x10000) % 0x100);
-                    b[2] = (byte)((Int32.Parse(sVrednost) / 0x100) % 0x100);
-                    b[3] = (byte)(Int32.Parse(sVrednost) % 0x100);
+                    b[0] = (byte)(Int32.Parse(sVrednost) >> 24);
+                    b[1] = (byte)(Int32.Parse(sVrednost) >> 16);
+                    b[2] = (byte)(Int32.Parse(sVrednost) >> 8);
+                    b[3] = (byte)Int32.Parse(sVrednost);
                 }
 
             }
@@ -1598,27 +1598,27 @@ namespace DisplayStudio2017
                 bSuccesseParse = byte.TryParse(sYY, out iConvTemp);
                 if (bSuccesseParse)
                 {
-                    b[0] = byte.Parse(sYY);
+                    b[0] = (byte)(iConvTemp / 10 * 0x10 + iConvTemp % 10);
                     bSuccesseParse = byte.TryParse(sMM, out iConvTemp);
                     if (bSuccesseParse)
                     {
-                        b[1] = byte.Parse(sMM);
+                        b[1] = (byte)(iConvTemp / 10 * 0x10 + iConvTemp % 10);
                         bSuccesseParse = byte.TryParse(sDD, out iConvTemp);
                         if (bSuccesseParse)
                         {
-                            b[2] = byte.Parse(sDD);
+                            b[2] = (byte)(iConvTemp / 10 * 0x10 + iConvTemp % 10);
                             bSuccesseParse = byte.TryParse(sHH, out iConvTemp);
                             if (bSuccesseParse)
                             {
-                                b[3] = byte.Parse(sHH);
+                                b[3] = (byte)(iConvTemp / 10 * 0x10 + iConvTemp % 10);
                                 bSuccesseParse = byte.TryParse(sMinutes, out iConvTemp);
                                 if (bSuccesseParse)
                                 {
-                                    b[4] = byte.Parse(sMinutes);
+                                    b[4] = (byte)(iConvTemp / 10 * 0x10 + iConvTemp % 10);
                                     bSuccesseParse = byte.TryParse(sSeconds, out iConvTemp);
                                     if (bSuccesseParse)
                                     {
-                                        b[5] = byte.Parse(sSeconds);
+                                        b[5] = (byte)(iConvTemp / 10 * 0x10 + iConvTemp % 10);
                                         bSuccesseParse = true;
                                     }
                                 }
@@ -1655,6 +1655,7 @@ namespace DisplayStudio2017
                 }
 
             }
+            bVrednostIzmenjena = bSuccesseParse;
             if (bSuccesseParse)
             {
                 if (Properties.Settings.Default.bEthernet)
@@ -1774,6 +1775,10 @@ namespace DisplayStudio2017
                         do
                         { }
                         while (SerijskaKom.comport.IsOpen);
+                    }
+                    else
+                    {
+                        bVrednostIzmenjena = false;
                     }
 
                 }
