@@ -338,7 +338,7 @@ namespace DisplayStudio2011
                 ulaz = ulaz.Substring(ulaz.IndexOf("(") + 1); //pocni nakon prve '('
                 if (ulaz.Contains(")"))
                 {
-                    ulaz = ulaz.Substring(0, ulaz.LastIndexOf(")") - 1);
+                    ulaz = ulaz.Substring(0, Math.Max(0, ulaz.LastIndexOf(")") - 1));
                     if (ulaz.Length > 0)
                     {
                         izlaz = true;
@@ -459,7 +459,15 @@ namespace DisplayStudio2011
             {
                 if (tbType.Text!="Char[]")
                 {
-                    bRVal = parametri.IzmeniVrednost(Int32.Parse(tbNumber.Text), Int32.Parse(tbValue.Text, System.Globalization.NumberStyles.HexNumber).ToString());
+                    // Hex input is read as unsigned; signed types keep the 32-bit two's complement
+                    // reading, so "FFFFFFFB" is -5 there.
+                    uint iHex;
+                    if (!uint.TryParse(tbValue.Text, System.Globalization.NumberStyles.HexNumber, null, out iHex))
+                    {
+                        MessageBox.Show(sParameterCouldNotBeChanged, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return false;
+                    }
+                    bRVal = parametri.IzmeniVrednost(Int32.Parse(tbNumber.Text), tbType.Text.StartsWith("S") ? unchecked((int)iHex).ToString() : iHex.ToString());
                 }
                 else
                 {
@@ -644,8 +652,8 @@ namespace DisplayStudio2011
         }
 
         /// <summary>
-        /// Writes the Parameters sheet to sFileName. Any exception inside the try is swallowed, and
-        /// Excel is still quit and released.
+        /// Writes the Parameters sheet to sFileName. Any exception is reported, and Excel is still
+        /// quit and released.
         /// </summary>
         private void WriteParameterstoExcelFile(string sFileName)
         {
@@ -657,6 +665,11 @@ namespace DisplayStudio2011
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
             Excel.Workbook wb = null;
+            Excel.Sheets wss = null;
+            Excel.Worksheet ws = null;
+
+            try
+            {
             // An existing file is opened and only its Parameters sheet is replaced, so other
             // sheets are kept.
             if (File.Exists(sFileName))
@@ -669,11 +682,7 @@ namespace DisplayStudio2011
             wb = xlApp.Workbooks.Add(Excel.XlWBATemplate.xlWBATWorksheet);
             }
 
-            Excel.Sheets wss = wb.Worksheets;
-            Excel.Worksheet ws = null;
-
-            try
-            {
+            wss = wb.Worksheets;
                 string sTableParameters = "Parameters";
                 for (int j = 1; j <= wss.Count; j++)
                 {
@@ -725,10 +734,11 @@ namespace DisplayStudio2011
                 range.Value2 = data;
 
                 ws.Columns.AutoFit();
-                wb.SaveAs(sFileName, Excel.XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                wb.SaveAs(sFileName, Path.GetExtension(sFileName).ToLower() == ".xlsx" ? Excel.XlFileFormat.xlOpenXMLWorkbook : Excel.XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -736,8 +746,8 @@ namespace DisplayStudio2011
 
                 xlApp.Quit();
 
-                releaseObject(wss);
-                releaseObject(wb);
+                if (wss != null) releaseObject(wss);
+                if (wb != null) releaseObject(wb);
                 releaseObject(xlApp);
             }
         }
@@ -787,7 +797,7 @@ namespace DisplayStudio2011
                         }
                         if (TLVitem.SubItems[4].Text == "Ulong" | TLVitem.SubItems[4].Text == "Slong")
                         {
-                            int x = Int32.Parse(TLVitem.SubItems[2].Text);
+                            int x = unchecked((int)Int64.Parse(TLVitem.SubItems[2].Text));
                             tbValue.Text = x.ToString("X8");
                         }
                     }
@@ -813,7 +823,7 @@ namespace DisplayStudio2011
                         }
                         if (tlvParametri.Items[i].Items[j].SubItems[4].Text == "Ulong" | tlvParametri.Items[i].Items[j].SubItems[4].Text == "Slong")
                         {
-                            int x = Int32.Parse(tlvParametri.Items[i].Items[j].SubItems[2].Text);
+                            int x = unchecked((int)Int64.Parse(tlvParametri.Items[i].Items[j].SubItems[2].Text));
                             string sHex = x.ToString("X8");
                             tlvParametri.Items[i].Items[j].SubItems[2].Text = sHex;
                         }
@@ -826,9 +836,9 @@ namespace DisplayStudio2011
                 if (!(indeksiItem == null) && indeksiItem.Count > 0)
                 {
                     TLVitem = indeksiItem[0];
-                    // Char[], Time and IPAddress values are never shown in hex, so they are not
+                    // Char[], String, Time and IPAddress values are never shown in hex, so they are not
                     // parsed here.
-                    if (TLVitem.SubItems.Count == 5 && TLVitem.SubItems[4].Text != "Char[]" & TLVitem.SubItems[4].Text != "Time" & TLVitem.SubItems[4].Text != "IPAddress")
+                    if (TLVitem.SubItems.Count == 5 && TLVitem.SubItems[4].Text != "Char[]" & TLVitem.SubItems[4].Text != "String" & TLVitem.SubItems[4].Text != "Time" & TLVitem.SubItems[4].Text != "IPAddress")
                     {
                         int x = Int32.Parse(TLVitem.SubItems[2].Text, System.Globalization.NumberStyles.HexNumber);
                         tbValue.Text = x.ToString();
@@ -1308,8 +1318,13 @@ namespace DisplayStudio2011
                         ExcelFajl = ofd.FileName;
                         UpamtiuExcelFajl();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        if (dzc != null)
+                        {
+                            IskljuciDijalog(dzc);
+                        }
+                        MessageBox.Show(ex.Message, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         
                     }
                     finally
@@ -1337,7 +1352,7 @@ namespace DisplayStudio2011
                 LoadValues();
             }
 
-            if (Properties.Settings.Default.bEthernet)
+            else if (Properties.Settings.Default.bEthernet)
             {
                 if (Properties.Settings.Default.IPAddress.Length > 0)
                 {
@@ -1629,6 +1644,7 @@ namespace DisplayStudio2011
                                 if (iMem == 1) iCmd = 4;
                                 if (iMem == 2) iCmd = 6;
                                 bNoAnswer = false;
+                                bool bTabelaNepotpuna = false;
                                 for (int i = 0; i < n; i++)
                                 {
                                     int iTmpLen = 0;
@@ -1654,15 +1670,29 @@ namespace DisplayStudio2011
                                     }
                                     if (Properties.Settings.Default.bEthernet) // za TCP/IP port
                                     {
-                                        stream.Write(tmpbyte, 0, tmpbyte.Length);
-                                        // The reply buffer is sized to the full expected reply
-                                        // (payload + 9). On this path the length test below passes
-                                        // by construction, and acceptance rests on ValidSOH.
-                                        bOcitaj = new byte[iTmpLen + 9];
-                                        bytes = stream.Read(bOcitaj, 0, iTmpLen + 9);
+                                        try
+                                        {
+                                            stream.Write(tmpbyte, 0, tmpbyte.Length);
+                                            // The reply buffer is sized to the full expected reply
+                                            // (payload + 9). When the read completes, the length test
+                                            // below passes by construction, and acceptance rests on ValidSOH.
+                                            bOcitaj = new byte[iTmpLen + 9];
+                                            bytes = 0;
+                                            int iProcitano = 1;
+                                            while (bytes < bOcitaj.Length && iProcitano > 0)
+                                            {
+                                                iProcitano = stream.Read(bOcitaj, bytes, bOcitaj.Length - bytes);
+                                                bytes += iProcitano;
+                                            }
+                                        }
+                                        catch (IOException)
+                                        {
+                                            bOcitaj = new byte[0];
+                                        }
                                     }
                                     if (!Properties.Settings.Default.bEthernet) // za com port
                                     {
+                                        bOcitaj = new byte[0];
                                         if (SerijskaKom.comport.IsOpen)
                                         {
                                             bNoAnswer = true;
@@ -1711,12 +1741,13 @@ namespace DisplayStudio2011
                                     else
                                     {
                                         bNoAnswer = true;
+                                        bTabelaNepotpuna = true;
                                     }
                                 }//end for int i
 
-                                // boolTableReadSuccesses gets one entry per table, while
-                                // bDataTables gets one only for tables whose every packet passed.
-                                if (!bNoAnswer)
+                                // boolTableReadSuccesses and bDataTables each get one entry per
+                                // table; a table whose packets did not all pass is stored as null.
+                                if (!bNoAnswer && !bTabelaNepotpuna)
                                 {
                                     //sada memorisi ocitane tabele u listu
                                     bDataTables.Add(bData);
@@ -1725,6 +1756,7 @@ namespace DisplayStudio2011
                                 else
                                 {
                                         boolTableReadSuccesses.Add(false);
+                                        bDataTables.Add(null);
                                         DodajuListBoxReport(dzc.lbReport, "Can't read table: " + sTableNames[iTableNumber]);
                                         SelektujItemuListBoxReport(dzc.lbReport, dzc.lbReport.Items.Count - 1);
                                 }
@@ -1815,7 +1847,13 @@ namespace DisplayStudio2011
             System.Globalization.CultureInfo currentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
-            Excel.Workbook wb = xlApp.Workbooks.Open(filename, 0,
+            Excel.Workbook wb = null;
+            Excel.Sheets wss = null;
+            Excel.Worksheet ws = null;
+
+            try
+            {
+            wb = xlApp.Workbooks.Open(filename, 0,
                  Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                  Type.Missing,
                  Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
@@ -1825,11 +1863,7 @@ namespace DisplayStudio2011
             xlApp.Calculation = Excel.XlCalculation.xlCalculationManual;
             xlApp.CalculateBeforeSave = true;
 
-            Excel.Sheets wss = wb.Worksheets;
-            Excel.Worksheet ws = null;
-
-            try
-            {
+            wss = wb.Worksheets;
                 string sTableParameters = "";
 
                 DodajuListBoxReport(dzc.lbReport, "Writing parameters...");
@@ -2053,8 +2087,8 @@ namespace DisplayStudio2011
 
                 xlApp.Quit();
 
-                releaseObject(wss);
-                releaseObject(wb);
+                if (wss != null) releaseObject(wss);
+                if (wb != null) releaseObject(wb);
                 releaseObject(xlApp);
 
                 // Excel was quit and released above, so the saved file is opened in a new, visible
@@ -2245,14 +2279,15 @@ namespace DisplayStudio2011
             System.Globalization.CultureInfo currentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
-            string filename = sFajl;
-            wb = xlApp.Workbooks.Open(filename, 0, false, 5, "", "", false, Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
-
-            Excel.Sheets wss = wb.Worksheets;
+            Excel.Sheets wss = null;
             Excel.Worksheet ws = null;
 
             try
             {
+            string filename = sFajl;
+            wb = xlApp.Workbooks.Open(filename, 0, false, 5, "", "", false, Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
+
+            wss = wb.Worksheets;
                 string sTableParameters = "Parameters";
 
                 for (int j = 1; j <= wss.Count; j++)
@@ -2344,15 +2379,17 @@ namespace DisplayStudio2011
                         }
 
                     }
-                    PromeniProgresbar(opensaveprojectprogress.pbProgress, iProgres);
+                    PromeniProgresbar(opensaveprojectprogress.pbProgress, Math.Min(iProgres, 255));
                 }
                 UgasiProgres();
                 System.Threading.Thread.Sleep(500);
                 MessageBox.Show(sParametersFromFileRestored, sParametersFromFileRestoredCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 OsveziParametre();
             }
-            catch
+            catch (Exception ex)
             {
+                UgasiProgres();
+                MessageBox.Show(ex.Message, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -2360,8 +2397,8 @@ namespace DisplayStudio2011
                 
                 xlApp.Quit();
 
-                releaseObject(wss);
-                releaseObject(wb);
+                if (wss != null) releaseObject(wss);
+                if (wb != null) releaseObject(wb);
                 releaseObject(xlApp);
             }
         }
@@ -2401,7 +2438,7 @@ namespace DisplayStudio2011
                         {
                             while (reader.ReadRow(r))
                             {
-                                if (r[3] == "True" && r[4] != "Time")
+                                if (r.Count >= 6 && r[3] == "True" && r[4] != "Time")
                                 {
                                     if (r[4] != "Char[]")
                                     {
@@ -2415,6 +2452,10 @@ namespace DisplayStudio2011
                                         // writes them.
                                         for (int i = 5; i < r.Count; i++)
                                         {
+                                            if (r[i] == "")
+                                            {
+                                                break;
+                                            }
                                             string shex = Int32.Parse(r[i]).ToString("X2");
                                             sVrednost += shex;
                                         }
@@ -2422,7 +2463,7 @@ namespace DisplayStudio2011
                                     }
                                 }
                                 iProgres++;
-                                PromeniProgresbar(opensaveprojectprogress.pbProgress, iProgres);
+                                PromeniProgresbar(opensaveprojectprogress.pbProgress, Math.Min(iProgres, 255));
                             }
                             UgasiProgres();
                             System.Threading.Thread.Sleep(500);
@@ -2433,12 +2474,12 @@ namespace DisplayStudio2011
                         {
                             while (reader.ReadRow(r))
                             {
-                                if (r[5] == "Y" && r[2] != "date")
+                                if (r.Count >= 6 && r[5] == "Y" && r[2] != "date")
                                 {
                                     parametri.IzmeniVrednost(r[1], r[0], r[3]);
                                 }
                                 iProgres++;
-                                PromeniProgresbar(opensaveprojectprogress.pbProgress, iProgres);
+                                PromeniProgresbar(opensaveprojectprogress.pbProgress, Math.Min(iProgres, 255));
                             }
                             UgasiProgres();
                             System.Threading.Thread.Sleep(500);
@@ -2461,8 +2502,8 @@ namespace DisplayStudio2011
 
         /// <summary>
         /// The progress dialog runs ShowDialog on its own thread, so it keeps its own message loop
-        /// while the restore runs on the UI thread. Any earlier one is closed first. The spin
-        /// returns once the thread has started.
+        /// while the restore runs on the UI thread. Any earlier one is closed first. The wait
+        /// returns once the thread has shown the progress window.
         /// </summary>
         public void UkljuciProgres()
         {
@@ -2471,10 +2512,13 @@ namespace DisplayStudio2011
                 UgasiProgres();
             }
 
+            opensaveprojectprogress = null;
             tsOpenProjectProgres = new ThreadStart(OpenProjectProgres);
             tredOpenProjectProgres = new Thread(tsOpenProjectProgres);
             tredOpenProjectProgres.Start();
             while (!tredOpenProjectProgres.IsAlive) ;
+            while (tredOpenProjectProgres.IsAlive && (opensaveprojectprogress == null || !opensaveprojectprogress.IsHandleCreated))
+                Thread.Sleep(1);
 
         }
 
