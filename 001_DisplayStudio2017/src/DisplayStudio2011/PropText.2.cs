@@ -737,7 +737,7 @@ namespace DisplayStudio2011
                                         displaycoordinates.Y = (iZoom + 1) * j + ykoor + n;   //j1
                                    
                                         displaycoordinates.Boje = CrnaBojaBajtNiz;
-                                        displayobject.Pixelcoordinates.Add(displaycoordinates);
+                                        displayobjects[Sloj].Pixelcoordinates.Add(displaycoordinates);
 
                                         if ((displayobjects[Sloj].Xend < (iTrenutnaPozKar + (iZoom + 1) * i + xkoor + m)) ||
                                             (displayobjects[Sloj].Yend < ((iZoom + 1) * j + ykoor + n)))
