@@ -212,8 +212,8 @@ namespace DisplayStudio2011
                                 iXofsegmenta = (int)((X - iPocetnaX) / (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca));
                                 iPix = (int)(X - iPocetnaX - iXofsegmenta * (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca));
                                 // The remainder inside the segment is converted to a pixel index.
-                                // A click on the separator maps to a nearby pixel instead of being
-                                // ignored; the result comes from iPix / iRazmak - 1.
+                                // A click on the separator maps to the last pixel of the segment
+                                // before it instead of being ignored.
                                 if (iPix < iSirinaSegmenta * iRazmak) //Ako je u okviru segmenta
                                 {
                                     iPix = (int)(iPix / iRazmak);
@@ -221,7 +221,7 @@ namespace DisplayStudio2011
                                 }
                                 else //Ako je u prostoru izmedju segmenta
                                 {
-                                    iPix = (int)(iPix / iRazmak - 1);
+                                    iPix = (int)(iSirinaSegmenta - 1);
                                     iX = (int)(iXofsegmenta * iSirinaSegmenta + iPix);
                                 }
                             }
@@ -243,7 +243,7 @@ namespace DisplayStudio2011
                                 }
                                 else //Ako je izmedju segmenata
                                 {
-                                    iPiy = (int)(iPiy / iRazmak - 1);
+                                    iPiy = (int)(iVisinaSegmenta - 1);
                                     iY = (int)(iYofsegmenta * iVisinaSegmenta + iPiy);
                                 }
                             }
@@ -895,6 +895,7 @@ namespace DisplayStudio2011
                     // bytes and the saved rows share the locked data's stride.
                     rgbValues[z] = byteArray[54 + z];
                 }
+                bmpTekstPanel.UnlockBits(bmpData);
                 z = 0; int iPiksel = 0;
                 // One source row is iSirinaDispleja * 3 bytes plus the padding, so this equals the
                 // stride only when the image is exactly as wide as the display. Example: a width

@@ -61,9 +61,9 @@ namespace DisplayStudio2017
                                 else
                                 {
                                     // The offset falls in the separator strip past the last LED of
-                                    // the box. Subtracting one maps it back onto the last LED, so
-                                    // a click on a gap still selects a real column.
-                                    indeksUBoxu = x1 / iRazmak - 1;
+                                    // the box. It maps back onto the last LED, so a click on a gap
+                                    // still selects a real column.
+                                    indeksUBoxu = iSirinaSegmenta - 1;
                                     xPoz = indeksBoxaX * iSirinaSegmenta + indeksUBoxu;
                                 }
                             }
@@ -87,7 +87,7 @@ namespace DisplayStudio2017
                                 }
                                 else
                                 {
-                                    indeksUBoxu = (Int32)(y1 / iRazmak - 1);
+                                    indeksUBoxu = iVisinaSegmenta - 1;
                                     yPoz = indeksBoxaY * iVisinaSegmenta + indeksUBoxu;
                                 }
                             }
@@ -737,6 +737,7 @@ namespace DisplayStudio2017
                     // with the standard info header.
                     rgbValues[i] = bmpBytes[54 + i];
                 }
+                bmpTekstPanel.UnlockBits(bmpData);
                 i = 0;
                 int Pozicija;
 
