@@ -191,6 +191,10 @@ namespace DisplayStudio2011
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                mmtimer.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -339,11 +343,9 @@ namespace DisplayStudio2011
 
             Prevedi();
 
-            // The timer runs from construction on. Ticks before the loop starts only leave the
-            // event set.
+            // The timer runs only while the dialog shows its loop, from Shown to FormClosing.
             mmtimer.Tick += new EventHandler(mmtimer_Tick);
             mmtimer.Period = TickFrequency;
-            mmtimer.Start(); 
         }
 
         public void PripremiIzdvajanjeFrejmova()
@@ -1030,12 +1032,14 @@ namespace DisplayStudio2011
             // draws into them.
             PripremiIzdvajanjeFrejmova();
 
+            mmtimer.Start();
             UkljuciMainLoop();
         }
 
         public void PropWipe_FormClosing(object sender, FormClosingEventArgs e)
         {
             UgasiMainLoop();
+            mmtimer.Stop();
         }
 
         public void UgasiMainLoop()
