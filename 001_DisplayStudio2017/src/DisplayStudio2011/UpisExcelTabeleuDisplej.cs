@@ -358,7 +358,7 @@ namespace DisplayStudio2011
             // and sKlubovi with the same counter and depend on this.
             for (int i = 0; i < this.dgwExcelTabela.Rows.Count; i++)
             {
-                if (this.dgwExcelTabela.Rows[i].Cells[0].Value != null)
+                if ((this.dgwExcelTabela.Rows[i].Cells[0].Value != null) && !(this.dgwExcelTabela.Rows[i].Cells[0].Value is DBNull))
                 {
                     // Entries are kept dense so that list index equals start number, with a start
                     // number of 0 at index 0. Gaps are filled with empty entries. A number not
@@ -860,15 +860,17 @@ namespace DisplayStudio2011
             }
             // The progress dialog runs modally on its own thread, so this thread is free to
             // upload. All updates to it go through the Invoke helpers.
+            ProjectProgress previous = this.opensaveprojectprogress;
             this.tsOpenProjectProgres = new ThreadStart(this.OpenProjectProgres);
             this.tredOpenProjectProgres = new Thread(this.tsOpenProjectProgres);
             this.tredOpenProjectProgres.Start();
-            // The spin waits until the new thread has started before the caller touches the
-            // progress dialog.
+            // The spin waits until the new thread has created the new progress dialog's window
+            // before the caller touches the progress dialog.
             do
             {
+                Thread.Sleep(1);
             }
-            while (!this.tredOpenProjectProgres.IsAlive);
+            while (this.tredOpenProjectProgres.IsAlive && ((this.opensaveprojectprogress == previous) || !this.opensaveprojectprogress.IsHandleCreated));
         }
 
         private void UpisExcelTabeleuDisplej_FormClosing(object sender, FormClosingEventArgs e)

@@ -450,7 +450,7 @@ namespace DisplayStudio2017
             for (int i = 0; i < dgwExcelTabela.Rows.Count; i++)
             {
                 // Rows with an empty first cell are skipped entirely.
-                if (dgwExcelTabela.Rows[i].Cells[0].Value != null)
+                if (dgwExcelTabela.Rows[i].Cells[0].Value != null && !(dgwExcelTabela.Rows[i].Cells[0].Value is DBNull))
                 {
                     string sRedniBroj = dgwExcelTabela.Rows[i].Cells[0].Value.ToString();
                     int iRedniBroj = int.Parse(sRedniBroj);
