@@ -760,10 +760,10 @@ namespace DisplayStudio2017
 
                         if (parametri.VrednostParametra("Large font support") != null)
                         {
-                            int brojParametraIliTabele = parametri.RedniBrojParametra("Large font support");
-                            // bWideFonts is true only when RedniBrojParametra returns more than
-                            // zero.
-                            if (brojParametraIliTabele > 0)
+                            int vrednostParametra;
+                            // bWideFonts is true only when the parameter's value is a number
+                            // greater than zero.
+                            if (int.TryParse(parametri.VrednostParametra("Large font support"), out vrednostParametra) && vrednostParametra > 0)
                             {
                                 bWideFonts = true;
                             }
@@ -812,6 +812,7 @@ namespace DisplayStudio2017
                         else
                         {
                             MessageBox.Show(sThisDeviceIsNOTDisplay, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return false;
                         }
 
                         if (parametri.VrednostParametra("Vertical segments width") != null)
@@ -866,10 +867,10 @@ namespace DisplayStudio2017
                             {
                                 string sstr1 = sstr.Substring(0, sstr.IndexOf("."));
                                 string sstr2 = sstr.Substring(sstr.IndexOf(".") + 1);
-                                // The part after the point is divided by 10, e.g. "2.1" gives 2 +
-                                // 1/10 = 2.1. PamtiKonfiguraciju treats 2 or more as sequencer
-                                // mode.
-                                dSekvencerVerzija = decimal.Parse(sstr1) + decimal.Parse(sstr2) / 10;
+                                // The part after the point is divided by 10 per digit, e.g. "2.1"
+                                // gives 2 + 1/10 = 2.1. PamtiKonfiguraciju treats 2 or more as
+                                // sequencer mode.
+                                dSekvencerVerzija = decimal.Parse(sstr1) + decimal.Parse(sstr2) / (decimal)Math.Pow(10, sstr2.Length);
                             }
                             else
                             {

@@ -947,6 +947,7 @@ namespace DisplayStudio2017
                             else
                             {
                                 MessageBox.Show(sThisDeviceIsNOTDisplay, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                return false;
                             }
                             if (P.VrednostParametra("Vertical segments width") != null)
                             {
