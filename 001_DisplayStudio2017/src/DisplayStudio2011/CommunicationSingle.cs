@@ -1204,12 +1204,11 @@ namespace DisplayStudio2017
 			if (bParametriUredu == true)
 			{
 				//4.11.2014
-				int iRedniBroj;
-				// Wide fonts are on only when the parameter exists and its index is above zero.
+				int iVrednost;
+				// Wide fonts are on only when the parameter exists and its value is above zero.
 				if (parametri.VrednostParametra("Large font support") != null)
 				{
-					iRedniBroj = parametri.RedniBrojParametra("Large font support");
-					if (iRedniBroj > 0)
+					if (int.TryParse(parametri.VrednostParametra("Large font support"), out iVrednost) && iVrednost > 0)
 					{
 						bWideFonts = true;
 					}
@@ -1310,13 +1309,13 @@ namespace DisplayStudio2017
 					{
 						dSekvencerVerzija = 1.0M;
 						string sSekvencerVerzija = parametri.VrednostParametra("SeqVersion");
-						// The part after the dot is divided by 10 as a whole number. "2.5" gives
-						// 2.5, and "1.12" gives 1 + 12/10 = 2.2. A missing version means 1.0.
+						// The part after the dot is divided by 10 per digit. "2.5" gives 2.5, and
+						// "1.12" gives 1 + 12/100 = 1.12. A missing version means 1.0.
 						if (sSekvencerVerzija.Contains("."))
 						{
 							string s1 = sSekvencerVerzija.Substring(0, sSekvencerVerzija.IndexOf("."));
 							string s2 = sSekvencerVerzija.Substring(sSekvencerVerzija.IndexOf(".") + 1);
-							dSekvencerVerzija = decimal.Parse(s1) + decimal.Parse(s2) / 10;
+							dSekvencerVerzija = decimal.Parse(s1) + decimal.Parse(s2) / (decimal)Math.Pow(10, s2.Length);
 						}
 						else
 						{

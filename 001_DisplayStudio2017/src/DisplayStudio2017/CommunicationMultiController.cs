@@ -899,10 +899,10 @@ namespace DisplayStudio2017
                         {
                             if (P.VrednostParametra("Large font support") != null)
                             {
-                                int iRedniBrojLargeFonts = P.RedniBrojParametra("Large font support");
-                                // Wide fonts are on only when the entry's index is above 0. A
+                                int iVrednostLargeFonts;
+                                // Wide fonts are on only when the entry's value is above 0. A
                                 // missing entry turns them off.
-                                if (iRedniBrojLargeFonts > 0)
+                                if (int.TryParse(P.VrednostParametra("Large font support"), out iVrednostLargeFonts) && iVrednostLargeFonts > 0)
                                 {
                                     bWideFonts = true;
                                 }
@@ -998,10 +998,10 @@ namespace DisplayStudio2017
                                 {
                                     string sPrviBroj = sSekvencerVerzija.Substring(0, sSekvencerVerzija.IndexOf("."));
                                     string sPreostaliBroj = sSekvencerVerzija.Substring(sSekvencerVerzija.IndexOf(".") + 1);
-                                    // The part after the dot is divided by 10, so "2.3" becomes
-                                    // 2.3 and "2" stays 2. Version 2 and above turns on the named
-                                    // sequencer configuration in PamtiKonfiguraciju.
-                                    dSekvencerVerzija = decimal.Parse(sPrviBroj) + decimal.Parse(sPreostaliBroj) / 10;
+                                    // The part after the dot is divided by 10 per digit, so "2.3"
+                                    // becomes 2.3 and "2" stays 2. Version 2 and above turns on the
+                                    // named sequencer configuration in PamtiKonfiguraciju.
+                                    dSekvencerVerzija = decimal.Parse(sPrviBroj) + decimal.Parse(sPreostaliBroj) / (decimal)Math.Pow(10, sPreostaliBroj.Length);
                                 }
                                 else
                                 {

@@ -769,10 +769,10 @@ namespace DisplayStudio2017
                     {
                         if (cp.VrednostParametra("Large font support") != null)
                         {
-                            int iRB = cp.RedniBrojParametra("Large font support");
-                            // Wide fonts count as supported only when RedniBrojParametra gives
-                            // more than 0 for this parameter.
-                            if (iRB > 0)
+                            // Wide fonts count as supported only when the parameter's value is
+                            // a number greater than 0.
+                            int iVrednost;
+                            if (int.TryParse(cp.VrednostParametra("Large font support"), out iVrednost) && iVrednost > 0)
                             {
                                 bWideFonts = true;
                             }
@@ -820,6 +820,7 @@ namespace DisplayStudio2017
                         else
                         {
                             MessageBox.Show(sThisDeviceIsNOTDisplay, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return false;
                         }
 
                         if (cp.VrednostParametra("Vertical segments width") != null)
@@ -878,10 +879,10 @@ namespace DisplayStudio2017
                                 string sDecimalnIDeo = sVerzija.Substring(0, sVerzija.IndexOf("."));
                                 string sRazlomljeniDeo = sVerzija.Substring(sVerzija.IndexOf(".") + 1);
                                 // The integer and fraction parts are parsed separately and the
-                                // fraction is divided by 10, e.g. "2.5" gives 2 + 5/10 = 2.5.
+                                // fraction is divided by 10 per digit, e.g. "2.5" gives 2 + 5/10 = 2.5.
                                 // Version 2 and above switches the editor to sequencer mode in
                                 // PamtiKonfiguraciju.
-                                dSekvencerVerzija = decimal.Parse(sDecimalnIDeo) + decimal.Parse(sRazlomljeniDeo) / 10;
+                                dSekvencerVerzija = decimal.Parse(sDecimalnIDeo) + decimal.Parse(sRazlomljeniDeo) / (decimal)Math.Pow(10, sRazlomljeniDeo.Length);
                             }
                             else
                             {
