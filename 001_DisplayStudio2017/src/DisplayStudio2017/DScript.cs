@@ -940,7 +940,7 @@ namespace DisplayStudio2017
                 // 'continue', which skips the ++i at the bottom of the loop, so GOTO and GOTOIFE
                 // targets are 1-based positions in assm.code. Example: "VAR = 0; PRINT; VAR + 1;
                 // GOTO 2" runs PRINT and VAR + 1 forever, until Stop.
-                for (int i = 0; i < assm.code.Count;)
+                for (int i = 0; i >= 0 && i < assm.code.Count;)
                 {
                     switch (assm.code[i].command)
                     {
@@ -1054,7 +1054,7 @@ namespace DisplayStudio2017
                             }
                             break;
                         case READ_VAR:
-                            if (fileListI.Count != 0)
+                            if (var >= 0 && var < fileListI.Count)
                             {
                                 UInt16 addr = fileListI[var].addr;
                                 UInt32 fileSize = fileListI[var].length;
@@ -1066,7 +1066,7 @@ namespace DisplayStudio2017
                         // The counter is used both as the position in the last received file list
                         // and as the index sent to the device.
                         case DELETE_VAR:
-                            if (fileListI.Count != 0)
+                            if (var >= 0 && var < fileListI.Count)
                             {
                                 UInt16 addr = fileListI[var].addr;
                                 UInt32 fileSize = fileListI[var].length;
