@@ -536,7 +536,10 @@ namespace DisplayStudio2017
                     iBrojBajtovaPoLinijiKaraktera = iSirinaFonta - 128 + 1;
                 }
                 //sirina slova se upisuje u poslednji bajt karaktera
-                bFontBajtovi[iFontRbr][((iRedniBrojKaraktera - 32) * ((iVisinaFonta * iBrojBajtovaPoLinijiKaraktera) + 1)) + 2 + (iVisinaFonta * iBrojBajtovaPoLinijiKaraktera)] = bSlovo[bSlovo.Length - 1];
+                if (((iRedniBrojKaraktera - 32) * ((iVisinaFonta * iBrojBajtovaPoLinijiKaraktera) + 1)) + 2 + (iVisinaFonta * iBrojBajtovaPoLinijiKaraktera) < bFontBajtovi[iFontRbr].Length)
+                {
+                    bFontBajtovi[iFontRbr][((iRedniBrojKaraktera - 32) * ((iVisinaFonta * iBrojBajtovaPoLinijiKaraktera) + 1)) + 2 + (iVisinaFonta * iBrojBajtovaPoLinijiKaraktera)] = bSlovo[bSlovo.Length - 1];
+                }
                 for (int i = 0; i < iVisinaFonta; i++)
                 {
                     if (((iRedniBrojKaraktera - 32) * ((iVisinaFonta * iBrojBajtovaPoLinijiKaraktera) + 1)) + 2 + (i * iBrojBajtovaPoLinijiKaraktera) < bFontBajtovi[iFontRbr].Length)
