@@ -136,10 +136,7 @@ namespace DisplayStudio2011
             }
 
             pb.Image = null;
-            // A zero width from a short array gives a zero-sized Bitmap, which throws; only glyphs
-            // inside the font are expected here.
-            pb.Image = new Bitmap((int)iSirinaFonta2 * iRazmak2, (int)iVisinaFonta2 * iRazmak2);
-            grafika2 = Graphics.FromImage(pb.Image);
+            // A glyph with zero width or height is left without an image.
 
             // For code page 1256 bytes 128 and up become the UTF-16 little-endian value 0xFE00 +
             // code, not a decode through the code page.
@@ -156,7 +153,12 @@ namespace DisplayStudio2011
             fk.lKarakter.Text = s;
 
             // metod za iscrtavanje selektovanog karaktera - nije potreban na panelu za redosled karaktera
-            CrtajTekstPanel2(s, true, 0, 0);
+            if (iSirinaFonta2 > 0 & iVisinaFonta2 > 0)
+            {
+                pb.Image = new Bitmap((int)iSirinaFonta2 * iRazmak2, (int)iVisinaFonta2 * iRazmak2);
+                grafika2 = Graphics.FromImage(pb.Image);
+                CrtajTekstPanel2(s, true, 0, 0);
+            }
         }
 
         private void CrtajKaraktereDNTFont(int iVertikala, int iHorizontala)

@@ -849,8 +849,6 @@ namespace DisplayStudio2011
             }
 
             pb.Image = null;
-            pb.Image = new Bitmap(iSirinaFonta * iRazmak, iVisinaFonta * iRazmak);
-            grafika = Graphics.FromImage(pb.Image);
 
             if ((iFontEncodings[iRbrFonta] == 1256) && (iRedniBrojKaraktera >= 128))
             {
@@ -866,7 +864,12 @@ namespace DisplayStudio2011
             }
 
             fk.lKarakter.Text = s;
-            CrtajTekstPanel(s, true, 0, 0);
+            if (iSirinaFonta > 0 & iVisinaFonta > 0)
+            {
+                pb.Image = new Bitmap(iSirinaFonta * iRazmak, iVisinaFonta * iRazmak);
+                grafika = Graphics.FromImage(pb.Image);
+                CrtajTekstPanel(s, true, 0, 0);
+            }
         }
 
         /// <summary>

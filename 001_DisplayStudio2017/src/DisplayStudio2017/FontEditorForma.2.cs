@@ -312,14 +312,17 @@ namespace DisplayStudio2017
             }
 
             pb.Image = null;
-            // A width of 0 still creates a bitmap, which then has zero width.
-            pb.Image = new Bitmap(iSirinaFonta * iRazmak, iVisinaFonta * iRazmak);
-            grafika = Graphics.FromImage(pb.Image);
+            // A glyph with zero width or height is left without an image.
             sKarakter = enkoding.GetString(niz);
 
             fk.lKarakter.Text = sKarakter;
 
-            CrtajTekstPanel(sKarakter,true,0,0);
+            if (iSirinaFonta > 0 & iVisinaFonta > 0)
+            {
+                pb.Image = new Bitmap(iSirinaFonta * iRazmak, iVisinaFonta * iRazmak);
+                grafika = Graphics.FromImage(pb.Image);
+                CrtajTekstPanel(sKarakter,true,0,0);
+            }
         }
 
         private int SirinaKaraktera(int iRedniBrojKaraktera)
@@ -371,16 +374,16 @@ namespace DisplayStudio2017
             byte[] niz = null;
             if (bFont1)
             {
-                // Only codes below the last defined character return bytes. Any other code returns
-                // null.
-                if (iRedniBrojKaraktera < iPoslednjiKarakter)
+                // Only codes up to and including the last defined character return bytes. Any
+                // other code returns null.
+                if (iRedniBrojKaraktera <= iPoslednjiKarakter)
                 {
                     bInicijalizovan = true;
                 }
             }
             else
             {
-                if (iRedniBrojKaraktera < iPoslednjiKarakter2)
+                if (iRedniBrojKaraktera <= iPoslednjiKarakter2)
                 {
                     bInicijalizovan = true;
                 }
@@ -503,14 +506,16 @@ namespace DisplayStudio2017
             }
 
             pb.Image = null;
-            pb.Image = new Bitmap(iSirinaFonta2 * iRazmak2, iVisinaFonta2 * iRazmak2);
-            grafika2 = Graphics.FromImage(pb.Image);
-
             sKarakter = enkoding.GetString(niz);
 
             fk.lKarakter.Text = sKarakter;
 
-            CrtajTekstPanel2(sKarakter,true,0,0);
+            if (iSirinaFonta2 > 0 & iVisinaFonta2 > 0)
+            {
+                pb.Image = new Bitmap(iSirinaFonta2 * iRazmak2, iVisinaFonta2 * iRazmak2);
+                grafika2 = Graphics.FromImage(pb.Image);
+                CrtajTekstPanel2(sKarakter,true,0,0);
+            }
         }
 
         private void CrtajKaraktereDNTFont(int iVertikala, int iHorizontala)
