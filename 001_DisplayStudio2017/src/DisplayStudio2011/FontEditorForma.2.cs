@@ -682,7 +682,7 @@ namespace DisplayStudio2011
                     // SELECTING RANGE - SELECTIM KARAKTERE OD POSLEDNJE IZABRANOG, DO SADA IZABRANOG
                     if (iRedniBrojNovogKaraktera > iRbrKaraktera)
                     {
-                        for (int iRedni = iRbrKaraktera; iRedni <= iRedniBrojNovogKaraktera; iRedni++)
+                        for (int iRedni = Math.Max(iRbrKaraktera, 32); iRedni <= iRedniBrojNovogKaraktera; iRedni++)
                         {
                             KarakterCopy ksr = new KarakterCopy();
                             ksr.RedniBroj = iRedni;

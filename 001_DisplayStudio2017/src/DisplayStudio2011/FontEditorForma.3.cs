@@ -128,7 +128,7 @@ namespace DisplayStudio2011
 
                     if (RbrKaraktera > iRbrKaraktera2)
                     {
-                        for (int iii = iRbrKaraktera2; iii <= RbrKaraktera; iii++)
+                        for (int iii = Math.Max(iRbrKaraktera2, 32); iii <= RbrKaraktera; iii++)
                         {
                             KarakterCopy kc = new KarakterCopy();
                             kc.RedniBroj = iii;
@@ -632,7 +632,7 @@ namespace DisplayStudio2011
 
                     if (RbrKaraktera > iRbrKaraktera)
                     {
-                        for (int iii = iRbrKaraktera; iii <= RbrKaraktera; iii++)
+                        for (int iii = Math.Max(iRbrKaraktera, 32); iii <= RbrKaraktera; iii++)
                         {
                             KarakterCopy kc = new KarakterCopy();
                             kc.RedniBroj = iii;

@@ -93,7 +93,7 @@ namespace DisplayStudio2011
                     // 40..45 into the copy buffer, six entries in ascending order.
                     if (redniBroj > iRbrKaraktera2)
                     {
-                        for (int i = iRbrKaraktera2; i <= redniBroj; i++)
+                        for (int i = Math.Max(iRbrKaraktera2, 32); i <= redniBroj; i++)
                         {
                             KarakterCopy kcKarakter = new KarakterCopy();
                             kcKarakter.RedniBroj = i;

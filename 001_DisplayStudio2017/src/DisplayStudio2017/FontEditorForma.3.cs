@@ -132,7 +132,7 @@ namespace DisplayStudio2017
                         // The Shift range is inclusive at both ends and always starts from the
                         // anchor, which is the current character. Only the characters other than
                         // the anchor get highlighted here, since the anchor already is.
-                        for (int i = iRbrKaraktera; i <= rbr; i++)
+                        for (int i = Math.Max(iRbrKaraktera, 32); i <= rbr; i++)
                         {
                             KarakterCopy kc = new KarakterCopy();
                             kc.RedniBroj = i;
@@ -448,7 +448,7 @@ namespace DisplayStudio2017
                     // Only the non-anchor tiles are highlighted.
                     if (rbr > iRbrKaraktera2)
                     {
-                        for (int i = iRbrKaraktera2; i <= rbr; i++)
+                        for (int i = Math.Max(iRbrKaraktera2, 32); i <= rbr; i++)
                         {
                             KarakterCopy kc = new KarakterCopy();
                             kc.RedniBroj = i;

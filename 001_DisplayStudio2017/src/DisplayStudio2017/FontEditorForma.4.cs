@@ -97,7 +97,7 @@ namespace DisplayStudio2017
 
                     if (iRBKarakter > iRbrKaraktera)
                     {
-                        for (int i = iRbrKaraktera; i <= iRBKarakter; i++)
+                        for (int i = Math.Max(iRbrKaraktera, 32); i <= iRBKarakter; i++)
                         {
                             KarakterCopy kcUbaci = new KarakterCopy();
                             kcUbaci.RedniBroj = i;
@@ -380,7 +380,7 @@ namespace DisplayStudio2017
 
                     if (iRBKarakter > iRbrKaraktera2)
                     {
-                        for (int i = iRbrKaraktera2; i <= iRBKarakter; i++)
+                        for (int i = Math.Max(iRbrKaraktera2, 32); i <= iRBKarakter; i++)
                         {
                             KarakterCopy kcUbaci = new KarakterCopy();
                             kcUbaci.RedniBroj = i;
@@ -618,9 +618,9 @@ namespace DisplayStudio2017
                     if (bFontBajtovi[iRbrFonta][0] >= 128)
                         iMnozilac = bFontBajtovi[iRbrFonta][0] - 128 + 1;
 
-                    // The width byte is read for the current iRbrKaraktera, using the same layout
+                    // The width byte is read for iRedniBrojKaraktera, using the same layout
                     // as in PrikaziKarakterPreview.
-                    iSirinaFonta = bFontBajtovi[iRbrFonta][(iRbrKaraktera - 32) * (iVisinaFonta * iMnozilac + 1) + 2 + iVisinaFonta * iMnozilac];
+                    iSirinaFonta = bFontBajtovi[iRbrFonta][(iRedniBrojKaraktera - 32) * (iVisinaFonta * iMnozilac + 1) + 2 + iVisinaFonta * iMnozilac];
                 }
 
                 iVisinaDispleja = iVisinaFonta;
@@ -703,7 +703,7 @@ namespace DisplayStudio2017
                     if (bFontBajtovi[iRbrFonta2][0] >= 128)
                         iMnozilac = bFontBajtovi[iRbrFonta2][0] - 128 + 1;
 
-                    iSirinaFonta2 = bFontBajtovi[iRbrFonta2][(iRbrKaraktera2 - 32) * (iVisinaFonta2 * iMnozilac + 1) + 2 + iVisinaFonta2 * iMnozilac];
+                    iSirinaFonta2 = bFontBajtovi[iRbrFonta2][(iRedniBrojKaraktera - 32) * (iVisinaFonta2 * iMnozilac + 1) + 2 + iVisinaFonta2 * iMnozilac];
                 }
 
                 iVisinaDispleja2 = iVisinaFonta2;
