@@ -117,9 +117,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = BojaPiksela.G;
                                             bData[r1] = BojaPiksela.B;
 
-                                            ImgBytes[r1 + 2] = BojaPiksela.R;
-                                            ImgBytes[r1 + 1] = BojaPiksela.G;
-                                            ImgBytes[r1] = BojaPiksela.B;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = BojaPiksela.R;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = BojaPiksela.G;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -141,9 +141,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = 0;
                                             bData[r1] = 0;
 
-                                            ImgBytes[r1 + 2] = 0;
-                                            ImgBytes[r1 + 1] = 0;
-                                            ImgBytes[r1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = 0;
                                         }
                                     }
                                 }
@@ -212,9 +212,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = BojaPiksela.G;
                                             bData[r1] = BojaPiksela.B;
 
-                                            ImgBytes[r1 + 2] = BojaPiksela.R;
-                                            ImgBytes[r1 + 1] = BojaPiksela.G;
-                                            ImgBytes[r1] = BojaPiksela.B;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = BojaPiksela.R;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = BojaPiksela.G;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -234,9 +234,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = 0;
                                             bData[r1] = 0;
 
-                                            ImgBytes[r1 + 2] = 0;
-                                            ImgBytes[r1 + 1] = 0;
-                                            ImgBytes[r1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = 0;
                                         }
                                     }
                                 }
@@ -280,6 +280,11 @@ namespace DisplayStudio2011
             DeleteDC(hdc2);
             grafika.ReleaseHdc(hdc);
             return bmp;
+        }
+
+        private static int PozicijaOdozgo(int pozicija, int iVisina, int iRedBajtova)
+        {
+            return (iVisina - 1 - pozicija / iRedBajtova) * iRedBajtova + pozicija % iRedBajtova;
         }
 
         /// <summary>
@@ -362,9 +367,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = BojaPiksela.G;
                                             bData2[r1] = BojaPiksela.B;
 
-                                            rgbValues2[r1 + 2] = BojaPiksela.R;
-                                            rgbValues2[r1 + 1] = BojaPiksela.G;
-                                            rgbValues2[r1] = BojaPiksela.B;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -384,9 +389,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = 0;
                                             bData2[r1] = 0;
 
-                                            rgbValues2[r1 + 2] = 0;
-                                            rgbValues2[r1 + 1] = 0;
-                                            rgbValues2[r1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = 0;
                                         }
                                     }
                                 }
@@ -444,9 +449,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = BojaPiksela.G;
                                             bData2[r1] = BojaPiksela.B;
 
-                                            rgbValues2[r1 + 2] = BojaPiksela.R;
-                                            rgbValues2[r1 + 1] = BojaPiksela.G;
-                                            rgbValues2[r1] = BojaPiksela.B;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -466,9 +471,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = 0;
                                             bData2[r1] = 0;
 
-                                            rgbValues2[r1 + 2] = 0;
-                                            rgbValues2[r1 + 1] = 0;
-                                            rgbValues2[r1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = 0;
                                         }
                                     }
                                 }

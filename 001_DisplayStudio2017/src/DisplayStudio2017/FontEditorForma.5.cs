@@ -284,8 +284,8 @@ namespace DisplayStudio2017
 
             Marshal.Copy(u, rgbValues, 0, iBr);
 
-            // This is the same row padding as the BMP pixel rows, so one pozicija indexes both
-            // buffers.
+            // This is the same row padding as the BMP pixel rows, so one pozicija, with its row
+            // order reversed for the locked bits, indexes both buffers.
             int iStrudla = bmpData.Stride - bmpPlatno.Width * 3; // Stride ukljucuje 4-bajtnu strudlu, tako da je iStrudla razlika izmedju strudle i broja bajtova po redu
 
             
@@ -320,7 +320,7 @@ namespace DisplayStudio2017
 
                     // Codes below 32, or glyphs past the end of the font data, set bLoadError.
                     // Nothing is drawn and the pen does not advance.
-                    if ((((b - 32) * iVisinaFonta * iWinfontSirinaBajt) + 2 + (i * iWinfontSirinaBajt)) < bTmp.Length)
+                    if (b >= 32 && (((b - 32) * iVisinaFonta * iWinfontSirinaBajt) + 2 + (i * iWinfontSirinaBajt)) < bTmp.Length)
                     {
                         for (int j = 0; j < iWinfontSirinaBajt; j++)
                         {
@@ -363,9 +363,9 @@ namespace DisplayStudio2017
                                             bData[pozicija + 2] = BojaPiksela.R;
                                             bData[pozicija + 1] = BojaPiksela.G;
                                             bData[pozicija + 0] = BojaPiksela.B;
-                                            rgbValues[pozicija + 2] = BojaPiksela.R;
-                                            rgbValues[pozicija + 1] = BojaPiksela.G;
-                                            rgbValues[pozicija + 0] = BojaPiksela.B;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 0] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -387,9 +387,9 @@ namespace DisplayStudio2017
                                             bData[pozicija + 2] = 0;
                                             bData[pozicija + 1] = 0;
                                             bData[pozicija + 0] = 0;
-                                            rgbValues[pozicija + 2] = 0;
-                                            rgbValues[pozicija + 1] = 0;
-                                            rgbValues[pozicija + 0] = 0;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 2] = 0;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 1] = 0;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 0] = 0;
                                         }
                                     }
                                 }
@@ -417,7 +417,7 @@ namespace DisplayStudio2017
 
                     // A proportional record is height*bytesPerRow data bytes plus 1 width byte,
                     // counted from code 32 after the 2-byte header.
-                    if ((((b - 32) * (iVisinaFonta * iWinfontSirinaBajt + 1)) + 2 + i * iWinfontSirinaBajt) < bTmp.Length)
+                    if (b >= 32 && (((b - 32) * (iVisinaFonta * iWinfontSirinaBajt + 1)) + 2 + i * iWinfontSirinaBajt) < bTmp.Length)
                     {
                         for (int j = 0; j < iWinfontSirinaBajt; j++)
                         {
@@ -462,9 +462,9 @@ namespace DisplayStudio2017
                                             bData[pozicija + 2] = BojaPiksela.R;
                                             bData[pozicija + 1] = BojaPiksela.G;
                                             bData[pozicija + 0] = BojaPiksela.B;
-                                            rgbValues[pozicija + 2] = BojaPiksela.R;
-                                            rgbValues[pozicija + 1] = BojaPiksela.G;
-                                            rgbValues[pozicija + 0] = BojaPiksela.B;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 0] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -482,9 +482,9 @@ namespace DisplayStudio2017
                                             bData[pozicija + 2] = 0;
                                             bData[pozicija + 1] = 0;
                                             bData[pozicija + 0] = 0;
-                                            rgbValues[pozicija + 2] = 0;
-                                            rgbValues[pozicija + 1] = 0;
-                                            rgbValues[pozicija + 0] = 0;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 2] = 0;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 1] = 0;
+                                            rgbValues[PozicijaOdozgo(pozicija, iVisinaDispleja, bmpData.Stride) + 0] = 0;
                                         }
                                     }
                                 }
@@ -517,6 +517,11 @@ namespace DisplayStudio2017
             return bmp;
         }
 
+        private static int PozicijaOdozgo(int pozicija, int iVisina, int iRedBajtova)
+        {
+            return (iVisina - 1 - pozicija / iRedBajtova) * iRedBajtova + pozicija % iRedBajtova;
+        }
+
         /// <summary>
         /// Same as CrtajSlovoizFonta, but for the second view: it uses iRbrFonta2, the *2 counters
         /// and sizes, and grafika2. It also stores the font's width and height in iSirinaFonta2 and
@@ -538,6 +543,8 @@ namespace DisplayStudio2017
             int iBr = bmpData.Stride * bmpPlatno.Height; // Declare an array to hold the bytes of the bitmap.
 
             rgbValues2 = new byte[iBr];
+
+            Marshal.Copy(u, rgbValues2, 0, iBr);
 
             int iStrudla = bmpData.Stride - bmpPlatno.Width * 3; // Stride ukljucuje 4-bajtnu strudlu, tako da je iStrudla razlika izmedju strudle i broja bajtova po redu
 
@@ -567,7 +574,7 @@ namespace DisplayStudio2017
                 for (int i = 0; i < iVisinaFonta2; i++)
                 {
 
-                    if ((((b - 32) * iVisinaFonta2 * iWinfontSirinaBajt) + 2 + (i * iWinfontSirinaBajt)) < bTmp.Length)
+                    if (b >= 32 && (((b - 32) * iVisinaFonta2 * iWinfontSirinaBajt) + 2 + (i * iWinfontSirinaBajt)) < bTmp.Length)
                     {
                         for (int j = 0; j < iWinfontSirinaBajt; j++)
                         {
@@ -603,9 +610,9 @@ namespace DisplayStudio2017
                                             bData2[pozicija + 2] = BojaPiksela.R;
                                             bData2[pozicija + 1] = BojaPiksela.G;
                                             bData2[pozicija + 0] = BojaPiksela.B;
-                                            rgbValues2[pozicija + 2] = BojaPiksela.R;
-                                            rgbValues2[pozicija + 1] = BojaPiksela.G;
-                                            rgbValues2[pozicija + 0] = BojaPiksela.B;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 0] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -625,9 +632,9 @@ namespace DisplayStudio2017
                                             bData2[pozicija + 2] = 0;
                                             bData2[pozicija + 1] = 0;
                                             bData2[pozicija + 0] = 0;
-                                            rgbValues2[pozicija + 2] = 0;
-                                            rgbValues2[pozicija + 1] = 0;
-                                            rgbValues2[pozicija + 0] = 0;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 2] = 0;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 1] = 0;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 0] = 0;
                                         }
                                     }
                                 }
@@ -649,7 +656,7 @@ namespace DisplayStudio2017
                 for (int i = 0; i < iVisinaFonta2; i++)
                 {
 
-                    if ((((b - 32) * (iVisinaFonta2 * iWinfontSirinaBajt + 1)) + 2 + i * iWinfontSirinaBajt) < bTmp.Length)
+                    if (b >= 32 && (((b - 32) * (iVisinaFonta2 * iWinfontSirinaBajt + 1)) + 2 + i * iWinfontSirinaBajt) < bTmp.Length)
                     {
                         for (int j = 0; j < iWinfontSirinaBajt; j++)
                         {
@@ -690,9 +697,9 @@ namespace DisplayStudio2017
                                             bData2[pozicija + 2] = BojaPiksela.R;
                                             bData2[pozicija + 1] = BojaPiksela.G;
                                             bData2[pozicija + 0] = BojaPiksela.B;
-                                            rgbValues2[pozicija + 2] = BojaPiksela.R;
-                                            rgbValues2[pozicija + 1] = BojaPiksela.G;
-                                            rgbValues2[pozicija + 0] = BojaPiksela.B;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 0] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -710,9 +717,9 @@ namespace DisplayStudio2017
                                             bData2[pozicija + 2] = 0;
                                             bData2[pozicija + 1] = 0;
                                             bData2[pozicija + 0] = 0;
-                                            rgbValues2[pozicija + 2] = 0;
-                                            rgbValues2[pozicija + 1] = 0;
-                                            rgbValues2[pozicija + 0] = 0;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 2] = 0;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 1] = 0;
+                                            rgbValues2[PozicijaOdozgo(pozicija, iVisinaDispleja2, bmpData.Stride) + 0] = 0;
                                         }
                                     }
                                 }
