@@ -432,10 +432,10 @@ namespace DisplayStudio2017
                                 // Same algoritam for Y-axes
                                 if (yBroj != 0)
                                 {
-                                    // The Y filler row reuses the display height as its X range,
-                                    // so it covers columns 0..height-1 of row 0 or of the last
+                                    // The Y filler row uses the display width as its X range,
+                                    // so it covers columns 0..width-1 of row 0 or of the last
                                     // row.
-                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iVisinaDispleja) - 1; iIndex++)
+                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iSirinaDispleja) - 1; iIndex++)
                                     {
                                         if (yBroj > 0)
                                         {
@@ -654,7 +654,7 @@ namespace DisplayStudio2017
                                 // Same algoritam for Y-axes
                                 if (yBroj != 0)
                                 {
-                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iVisinaDispleja2) - 1; iIndex++)
+                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iSirinaDispleja2) - 1; iIndex++)
                                     {
                                         if (yBroj > 0)
                                         {
