@@ -74,10 +74,10 @@ namespace DisplayStudio2017
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
             // This is the offset of the last stored row, which is the top row of the picture,
-            // because BMP stores rows bottom-up. Each row is taken as iSirinaDispleja * 3 bytes,
-            // which matches the saved file only when that product is a multiple of 4.
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            // because BMP stores rows bottom-up. Each row is iSirinaDispleja * 3 bytes rounded
+            // up to a multiple of 4, as in the saved file.
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
             // This is the number of source bytes per padded row.
             Int32 red = iBitmapSirina / 8;
             Int32 pozicija = 0;
@@ -204,8 +204,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina;
             Int32 pozicija = 0;
@@ -299,8 +299,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina*3;
             Int32 pozicija = 0;
@@ -663,8 +663,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina / 8;
             Int32 pozicija = 0;
@@ -760,8 +760,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina;
             Int32 pozicija = 0;
@@ -839,8 +839,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina*3;
             Int32 pozicija = 0;
@@ -1203,10 +1203,10 @@ namespace DisplayStudio2017
 
                 if (bOblikKrsta == false)
                 {
-                    // Rows and columns step by 2 * iZoom.
-                    for (trenutniBrojSirokog = i1h; trenutniBrojSirokog < i1v; trenutniBrojSirokog += (iZoom) * 2)
+                    // Rows and columns step by 2 * iZoom, or by 1 when the zoom is 0.
+                    for (trenutniBrojSirokog = i1h; trenutniBrojSirokog < i1v; trenutniBrojSirokog += Math.Max((iZoom) * 2, 1))
                     {
-                        for (trenutniBrojUskog = i2h; trenutniBrojUskog < i2v; trenutniBrojUskog += (iZoom) * 2)
+                        for (trenutniBrojUskog = i2h; trenutniBrojUskog < i2v; trenutniBrojUskog += Math.Max((iZoom) * 2, 1))
                         {
 
                             pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog / (iZoom + 1) * 3;
@@ -1233,9 +1233,9 @@ namespace DisplayStudio2017
                 }
                 else
                 {
-                    for (trenutniBrojSirokog = i1h; trenutniBrojSirokog < i1v; trenutniBrojSirokog += (iZoom) * 2)
+                    for (trenutniBrojSirokog = i1h; trenutniBrojSirokog < i1v; trenutniBrojSirokog += Math.Max((iZoom) * 2, 1))
                     {
-                        for (trenutniBrojUskog = i2h; trenutniBrojUskog < i2v; trenutniBrojUskog += (iZoom) * 2)
+                        for (trenutniBrojUskog = i2h; trenutniBrojUskog < i2v; trenutniBrojUskog += Math.Max((iZoom) * 2, 1))
                         {
 
                             pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog / (iZoom + 1) * 3;
