@@ -545,7 +545,7 @@ namespace DisplayStudio2011
 
             DialogResult myDialogResult;
             myDialogResult = saveFileDialog1.ShowDialog(this);
-            if (myDialogResult == DialogResult.OK)
+            if (myDialogResult == DialogResult.OK && iRazmak > 0)
             {
                 Cursor c = this.Cursor;
                 this.Cursor = Cursors.WaitCursor;

@@ -532,7 +532,7 @@ namespace DisplayStudio2017
 
             DialogResult result = saveFileDialog1.ShowDialog(this);
 
-            if (result == DialogResult.OK)
+            if (result == DialogResult.OK && this.iRazmak > 0)
             {
                 Cursor oldCursor = this.Cursor;
                 this.Cursor = Cursors.WaitCursor;
