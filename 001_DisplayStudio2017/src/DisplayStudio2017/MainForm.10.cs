@@ -198,6 +198,7 @@ namespace DisplayStudio2017 {
             }
 
             bool dispSizeSet = true;
+            PoslednjiobjekatK = null;
             viseListiDaLiIme = 0; // Koristi se za adresiranje lokacija panelu maticnog lista u pandl pointers tabeli
 
             for (int i = 0; i < tabControlTimeline.TabPages.Count; i++) {
@@ -314,6 +315,7 @@ namespace DisplayStudio2017 {
 
             int pozicijaTekstualnoObjekat = 0;
             iKompajliranihPanela = 0;
+            PoslednjiobjekatK = null;
             dispSizeSet = true;
             viseListiDaLiIme = 0;
 
@@ -452,6 +454,16 @@ namespace DisplayStudio2017 {
                 swSourceCode = null;
             }
            
+            // Rounds up to whole table records. For example, 1000 bytes with 64-byte records need
+            // 16 rows, and the last row is padded with zeros.
+            int iTableRows = (maticniRezultat.Length + tslPanelMemory - 1) / tslPanelMemory;
+            DeviceTable tabPM = new DeviceTable(deviceParameters, TptPanelMemory);
+            if (iTableRows > tabPM.RecordsNum) {
+                MessageBox.Show("Insufficient panel memory.", "Load Failed",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return null;
+            }
+
             // Removing the handlers first keeps them from being attached twice when the load runs
             // again.
             dmvController.Error -= mtLoad_Error;
@@ -501,15 +513,6 @@ namespace DisplayStudio2017 {
             // Dodavanje podataka za slanje - sadrzaj liste pointera
             alRezultat.AddRange(startniPanel);
 
-            // Rounds up to whole table records. For example, 1000 bytes with 64-byte records need
-            // 16 rows, and the last row is padded with zeros.
-            int iTableRows = (maticniRezultat.Length + tslPanelMemory - 1) / tslPanelMemory;
-            DeviceTable tabPM = new DeviceTable(deviceParameters, TptPanelMemory);
-            if (iTableRows > tabPM.RecordsNum) {
-                MessageBox.Show("Insufficient panel memory.", "Load Failed",
-                    MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return null;
-            }
             mtResponse = false;
             changes.Clear();
             danges.Clear();
