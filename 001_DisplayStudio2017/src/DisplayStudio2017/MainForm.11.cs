@@ -42,7 +42,7 @@ namespace DisplayStudio2017
             // LoopAfterWipe only has meaning right after a transition element. It is cleared here
             // when the previous element is not "Prelaz", so later branches put the loop start
             // after the begin-block instead of after a wipe. When there is no previous element,
-            // the flag is left as it was.
+            // the flag is cleared as well.
             if (Displejobjekat.LoopAfterWipe == true)
             {
                 if (PoslednjiobjekatK != null)
@@ -51,6 +51,10 @@ namespace DisplayStudio2017
                     {
                         Displejobjekat.LoopAfterWipe = false;
                     }
+                }
+                else
+                {
+                    Displejobjekat.LoopAfterWipe = false;
                 }
             }
 
@@ -225,11 +229,11 @@ namespace DisplayStudio2017
                     }
 
                 }               
-                // Loop-back target measured from the start of the command area. It points at
+                // Absolute loop-back target, as in the legacy branches. It points at
                 // PANSF, so each pass resets the frame rate and then replays the animation. It is
-                // taken before PANSF is added. Unlike the legacy branches, iIntFlashAddr is not
+                // taken before PANSF is added. As in the legacy branches, iIntFlashAddr is
                 // added here.
-                int mestoPocetkaLoopa = iDuzinaLC + ar.Count;
+                int mestoPocetkaLoopa = iIntFlashAddr + iDuzinaLC + ar.Count;
 
                 ar.Add(16);//PANSF
                 ar.Add(Displejobjekat.FrameRate);
@@ -260,13 +264,13 @@ namespace DisplayStudio2017
                 }
                
                 // LOOP_VAR_X on variable 1 jumps back to mestoPocetkaLoopa while the counter runs.
-                // Only one byte of the target is written, so the target must be 255 or less.
+                // The target is written as 16 bits, high byte first.
                 if (Displejobjekat.Loop > 0)
                 {
                     ar.Add(17);//LOOP_VAR_X
                     ar.Add(0x01);
-                    ar.Add(0x00);
-                    ar.Add(mestoPocetkaLoopa);
+                    ar.Add((byte)(mestoPocetkaLoopa / 256));
+                    ar.Add((byte)(mestoPocetkaLoopa % 256));
 
                     if (bSourceCode && writeToFile)
                     {
@@ -350,13 +354,13 @@ namespace DisplayStudio2017
                                 swSourceCode.WriteLine("0x10 ; SET_FR_INT_ANIM: " + PoslednjiobjekatK.FrameRate);
                             }
 
-                            ar.Add(2);//PWIPE_T8
-                            ar.Add(0x00);
                                                 
                             // A non-negative media index means a wipe taken from a media file and
                             // needs a 16-bit index.
                             if (PoslednjiobjekatK.IndeksMedija >= 0)
                             {
+                                ar.Add(2);//PWIPE_T8
+                                ar.Add(0x00);
                                 medijindeks = PoslednjiobjekatK.IndeksMedija;
                                 ar.Add((byte)(medijindeks/ 256));
                                 ar.Add((byte)(medijindeks % 256));
@@ -370,14 +374,14 @@ namespace DisplayStudio2017
                             {
                                 // A negative media index means a built-in transition, identified
                                 // by IndeksUgradjenogPrelaza. Only its low byte is written after
-                                // opcode 2 and the zero byte, so the operand is one byte shorter
-                                // than the file-wipe form.
+                                // opcode 6 (E-WIPE), as in the picture and text branches.
+                                ar.Add(6);//E-WIPE
                                 medijindeks = PoslednjiobjekatK.IndeksUgradjenogPrelaza;
                                 ar.Add((byte)(medijindeks % 256));
 
                                 if (bSourceCode && writeToFile)
                                 {
-                                    swSourceCode.WriteLine("0x02,0x00 ; WIPE2: " + medijindeks);
+                                    swSourceCode.WriteLine("0x06; E-WIPE: " + medijindeks);
                                 }
                             }
 
@@ -1563,9 +1567,9 @@ namespace DisplayStudio2017
 
 
 
-                    // Fast-rolling elements without RollingText freeze here. Rolling elements
+                    // Elements without RollingText freeze here. Rolling elements
                     // freeze inside their own branches instead.
-                    if (bFastRolling && Displejobjekat.RollingText == false && Displejobjekat.Freeze > 0)
+                    if (Displejobjekat.RollingText == false && Displejobjekat.Freeze > 0)
                     {
                         ar.Add(03);//Freeze
                         ar.Add(0x00);
