@@ -114,7 +114,7 @@ namespace DisplayStudio2017
                         {
                             b[iCounter] = CompressedImage(fajloviSlike[lo.IndeksMedija].FullName, bWriteToDisplay, trsFlag, DDSv2, floating, fWidth, fHeight);
                         }
-                        catch { }
+                        catch { throw; }
                         iBrojFrejmovaMedija[iCounter] = 1;
                         iCounter++;
                     }
@@ -371,6 +371,11 @@ namespace DisplayStudio2017
             else if(tipdispleja == TipDispleja.Grayscale)
             {
                 byte[] CompressedIM = null;
+                // A floating picture on the display is read with the floating size as the frame size.
+                int iSacuvanaSirina = iSirinaDispleja, iSacuvanaVisina = iVisinaDispleja;
+                if (floating & bWriteToDisplay) { iSirinaDispleja = flWidth; iVisinaDispleja = flHeight; }
+                try
+                {
                 if (sliMain.PixelFormat != PixelFormat.Format24bppRgb)
                 {
                     Bitmap Temp = new Bitmap(sliMain.Width, sliMain.Height, PixelFormat.Format24bppRgb);
@@ -382,6 +387,12 @@ namespace DisplayStudio2017
                 else
                 {
                     CompressedIM = CompressedFrameGrayscale(sliMain, bLastFrame, bWriteToDisplay);
+                }
+                }
+                finally
+                {
+                    iSirinaDispleja = iSacuvanaSirina;
+                    iVisinaDispleja = iSacuvanaVisina;
                 }
                 sliMain.Dispose();
                 return CompressedIM;
