@@ -405,10 +405,10 @@ namespace DisplayStudio2017
                     {
                         Utils.umetniBrojacUBajt(ref zaglavljeKopii, brojacKopije);
                         outputRLETMP[outRLETMP_index] = zaglavljeKopii;
+                        outRLETMP_index++;
                     }
-                    // In the short-run case the final header was stored without advancing the
-                    // index, which is why one is added.
-                    length = outRLETMP_index + 1;
+                    // Both cases leave the index just past the last byte written.
+                    length = outRLETMP_index;
                 }
                 else
                 {
