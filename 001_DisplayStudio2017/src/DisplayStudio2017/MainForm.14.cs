@@ -221,18 +221,18 @@ namespace DisplayStudio2017
                 {
 #region
                     // LoopAfterWipe is kept only when the item before it in the buffer is a
-                    // transition. Note that the flag is cleared on the source object, not just on
-                    // the copy.
+                    // transition. The flag is cleared on the copy only; the source object keeps it.
+                    Boolean loopAfterWipe = CopyBufferTimeline[i].LoopAfterWipe;
                     if (i > 0)
                     {
                         if (CopyBufferTimeline[i - 1].TipElementa != "Prelaz")
                         {
-                            CopyBufferTimeline[i].LoopAfterWipe = false;
+                            loopAfterWipe = false;
                         }
                     }
                     else
                     {
-                        CopyBufferTimeline[i].LoopAfterWipe = false;
+                        loopAfterWipe = false;
                     }
                     displejobjekat.Ime.Text = CopyBufferTimeline[i].Ime.Text;
                     displejobjekat.form1 = this;
@@ -257,7 +257,7 @@ namespace DisplayStudio2017
                     displejobjekat.Freeze = CopyBufferTimeline[i].Freeze;
                     displejobjekat.FrameRate = CopyBufferTimeline[i].FrameRate;
                     displejobjekat.Loop = CopyBufferTimeline[i].Loop;
-                    displejobjekat.LoopAfterWipe = CopyBufferTimeline[i].LoopAfterWipe;
+                    displejobjekat.LoopAfterWipe = loopAfterWipe;
 
                     //za animacije
                     if (displejobjekat.TipElementa == "Animacija")
@@ -490,7 +490,11 @@ namespace DisplayStudio2017
         {
             UgasiMainLoop();
             bMainLoopSuspended = true;
-            NoviProjekatDijalog(askToSave);
+            if (NoviProjekatDijalog(askToSave) == DialogResult.Cancel)
+            {
+                UkljuciMainLoop();
+                return;
+            }
             deleteLibraryCache();
             // A failure to set up the data folder is reported, but the reset carries on.
             if (!Utils.clearAndInitializeDataFolder())
@@ -840,6 +844,7 @@ namespace DisplayStudio2017
                 if (tredMainLoop != null && tredMainLoop.IsAlive)
                 {
                     UgasiMainLoop();
+                    mmtimer.Start();
                 }
                if (bMainLoopSuspended)
                {
