@@ -1139,11 +1139,15 @@ namespace DisplayStudio2017
                     on_different_configuration = true;
                 }
 
-                // The first known configuration is the default. It stays in use when the stored
+                // The first known configuration is the default. It is switched to when the stored
                 // name is not found, and the warning below names it.
-                if (listaImenaSekvencerskihKonfiguracija.Count > 0)
+                if (listaImenaSekvencerskihKonfiguracija.Count > 0
+                    && !listaImenaSekvencerskihKonfiguracija.Contains(sSekvencerIme)
+                    && sSekvencerKonfiguracijaIme != listaImenaSekvencerskihKonfiguracija[0])
                 {
                     sSekvencerKonfiguracijaIme = listaImenaSekvencerskihKonfiguracija[0];
+                    iSekvencerKonfiguracija = 0;
+                    on_different_configuration = true;
                 }
                 for (var i = 0; i < listaImenaSekvencerskihKonfiguracija.Count; i++)
                 {
