@@ -84,6 +84,7 @@ namespace DisplayStudio2017
                                     ButtonBorderStyle.Solid, SystemColors.Highlight, 3,
                                     ButtonBorderStyle.Solid, SystemColors.Highlight, 3,
                                     ButtonBorderStyle.Solid);
+                    g.Dispose();
                 }
                 else
                 {
@@ -142,7 +143,7 @@ namespace DisplayStudio2017
             if (field.InvokeRequired)
             {
                 field.Invoke(new MethodInvoker(delegate {
-                    UcitajFLP(field);
+                    ret = UcitajFLP(field);
                 }));
             }
                 
@@ -157,7 +158,7 @@ namespace DisplayStudio2017
             {
                 field.Invoke(new MethodInvoker(delegate
                 {
-                    SelektovaniTapPage(field);
+                    ret = SelektovaniTapPage(field);
                 }));
             }
             else
@@ -200,6 +201,7 @@ namespace DisplayStudio2017
                 DeleteObject(pNewLO);
                 DeleteDC(pSourceLO);
                 eLO.ReleaseHdc(pTargetLO);
+                eLO.Dispose();
             }
         }
 
@@ -227,6 +229,7 @@ namespace DisplayStudio2017
                 DeleteObject(pNewDO);
                 DeleteDC(pSourceDO);
                 eDO.ReleaseHdc(pTargetDO);
+                eDO.Dispose();
             }
         }
 
@@ -417,10 +420,10 @@ namespace DisplayStudio2017
                             // object 250/100 = 2.
                             iBrojVidljivihDisplejObjekata = (int)Math.Ceiling((decimal)iSirinaFLPa / (decimal)(iSirinaDisplejObjekta + iMargineDisplejObjekta));
                             iPocetniDisplejObjekat = iPomerajSkrolBara / (iSirinaDisplejObjekta + iMargineDisplejObjekta);
-                            // This caps the visible count at the number of controls, so short
-                            // timelines draw all of their objects.
-                            if (iBrojVidljivihDisplejObjekata > flpMain.Controls.Count)
-                                iBrojVidljivihDisplejObjekata = flpMain.Controls.Count;
+                            // This caps the visible count at the controls from the first visible one
+                            // on, so neither a short nor a scrolled timeline is indexed past its end.
+                            if (iBrojVidljivihDisplejObjekata + iPocetniDisplejObjekat > flpMain.Controls.Count)
+                                iBrojVidljivihDisplejObjekata = flpMain.Controls.Count - iPocetniDisplejObjekat;
                             if (flpMain.Controls.Count > 0)
                             {
                                 for (int iy = iPocetniDisplejObjekat; iy < iBrojVidljivihDisplejObjekata + iPocetniDisplejObjekat; iy++)
@@ -682,6 +685,7 @@ namespace DisplayStudio2017
                 {
                     slika.Save(sFajlIzvoz, ImageFormat.Gif);
                 }
+                slika.Dispose();
             }
             if (sTipElementa == "NodeFloatingImages")
             {
@@ -703,6 +707,7 @@ namespace DisplayStudio2017
                 {
                     slika.Save(sFajlIzvoz, ImageFormat.Gif);
                 }
+                slika.Dispose();
             }
             if (sTipElementa == "NodeAnimations")
             {
