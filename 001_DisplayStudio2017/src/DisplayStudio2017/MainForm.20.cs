@@ -914,6 +914,10 @@ namespace DisplayStudio2017
                                 }
                             }
                         }
+                        if (!bOcitaoCOM)
+                        {
+                            return false;
+                        }
                         #endregion
                     }
                     else
@@ -925,6 +929,10 @@ namespace DisplayStudio2017
                         //ceka dok se ne izvrsi setovanje
                         Cekaj(bSlanje.Length * 8000 / Properties.Settings.Default.BaudRate + iOneWireTimeout);
                     }
+                }
+                else
+                {
+                    return false;
                 }
                 #endregion
             }
