@@ -380,8 +380,8 @@ namespace DisplayStudio2017
                         {
                             DisplayObject.LoopAfterWipe = false;
                         }
-                        // A transition after the rolling command advances only 6 of its 7 bytes,
-                        // matching the earlier transition reads.
+                        // A transition after the rolling command advances 4 or 6 bytes, matching
+                        // the earlier transition reads.
                         if (bPanel[ixx] == 16)// 16 – Asinhroni link - prozor
                         {
                             Poseduje = ProveraPrelaza(IskopirajIzNiza(bPanel, ixx, 7));
@@ -392,7 +392,14 @@ namespace DisplayStudio2017
                                 {
                                     DisplayObject.LoopAfterWipe = true; ;
                                 }
-                                ixx = ixx + 6;
+                                if (Poseduje.IndeksMedija == -1)
+                                {
+                                    ixx = ixx + 4;
+                                }
+                                else
+                                {
+                                    ixx = ixx + 6;
+                                }
                             }
                             else
                             {
@@ -465,6 +472,7 @@ namespace DisplayStudio2017
                                     else
                                     {
                                         bProveraDekompajlera = false;
+                                        break;
                                     }
 
                                 }
@@ -480,6 +488,7 @@ namespace DisplayStudio2017
                                     else
                                     {
                                         bProveraDekompajlera = false;
+                                        break;
                                     }
                                 }
 
@@ -1113,6 +1122,7 @@ namespace DisplayStudio2017
                                                                 else
                                                                 {
                                                                     bProveraDekompajlera = false;
+                                                                    break;
                                                                 }
 
                                                             }
@@ -1128,6 +1138,7 @@ namespace DisplayStudio2017
                                                                 else
                                                                 {
                                                                     bProveraDekompajlera = false;
+                                                                    break;
                                                                 }
 
                                                             }
@@ -1440,6 +1451,7 @@ namespace DisplayStudio2017
                                                         else
                                                         {
                                                             bProveraDekompajlera = false;
+                                                            break;
                                                         }
 
 
@@ -1456,6 +1468,7 @@ namespace DisplayStudio2017
                                                         else
                                                         {
                                                             bProveraDekompajlera = false;
+                                                            break;
                                                         }
 
                                                     }
