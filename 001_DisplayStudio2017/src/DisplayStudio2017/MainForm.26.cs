@@ -411,7 +411,7 @@ namespace DisplayStudio2017
                     // A command starting with "L:" (any case) declares a label. Labele is kept
                     // parallel to Komande, with an empty string for lines that are not labels, so
                     // index i in both refers to the same line.
-                    if (sKomanda.Substring(0, 2).ToUpper() == "L:")
+                    if (sKomanda.Length >= 2 && sKomanda.Substring(0, 2).ToUpper() == "L:")
                     {
                         string sLabela = sKomanda.Substring(2);
                         char[] charsToTrim = { ' ' };
