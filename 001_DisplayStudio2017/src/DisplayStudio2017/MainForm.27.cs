@@ -271,12 +271,14 @@ namespace DisplayStudio2017
                 iniSectionName = "TRS";
                 keys = DisplayStudio2017.Utils.GetKeys(iniFilePath, iniSectionName);//dohvatanje svih ključeva iz sekcije
 
-                // Both palettes are reallocated to NumberOfColors entries, which drops the six
-                // defaults set above. An entry stays all zero unless its key appears in the file.
+                // Both palettes are reallocated to NumberOfColors entries. The display palette
+                // keeps the defaults set above; a TRS entry stays all zero unless its key appears in the file.
                 // Fewer than six colours makes the fixed indexes 0 to 5 below throw, and a missing
                 // or non-numeric count throws from Parse.
                 int brBoja = Int32.Parse(DisplayStudio2017.Utils.GetIniFileString(iniFilePath, iniSectionName, "NumberOfColors", defaultVal));
+                TRS_Boje.Boja[] tmpBoje = TRS_Boje.boje;
                 TRS_Boje.boje = new TRS_Boje.Boja[brBoja];
+                Array.Copy(tmpBoje, TRS_Boje.boje, Math.Min(tmpBoje.Length, brBoja));
 
                 TRS_Boje.bojeTRS = new TRS_Boje.Boja[brBoja];
 
@@ -284,8 +286,8 @@ namespace DisplayStudio2017
                 {
                     // Each value is "R,G,B" with every part from 0 to 255. Fewer than three parts,
                     // or a part that is not a byte, throws. The display palette is only
-                    // overwritten when TRSKompresija is set, otherwise it keeps zeros after the
-                    // reallocation.
+                    // overwritten when TRSKompresija is set, otherwise it keeps the default
+                    // colours.
                     if (key == "Black")
                     {
                         string tmpBoja = DisplayStudio2017.Utils.GetIniFileString(iniFilePath, iniSectionName, key, defaultVal);
