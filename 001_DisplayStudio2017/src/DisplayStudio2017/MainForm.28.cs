@@ -85,8 +85,8 @@ namespace DisplayStudio2017
         private void listTRSclient_ReceivedDebugMode(byte[] data)
         {
             String messg = "FILES";
-            if (data == null || data.Length < 12 || data[9] != 0x89 || data[12] != 0x01)
-                messg = "error - Data received: " + Utils.byteArrayToHexString(data);
+            if (data == null || data.Length < 19 || data[9] != 0x89 || data[12] != 0x01)
+                return;
             messg += " - Type: " + data[13].ToString() + ", ";
 
             int from = data[14] * 0x100 + data[15];
@@ -139,8 +139,12 @@ namespace DisplayStudio2017
         private void listTRSclient_Received(byte[] data)
         {
             String messg = "FILES";
-            if (data == null || data.Length < 12 || data[9] != 0x89 || data[12] != 0x01)
+            if (data == null || data.Length < 19 || data[9] != 0x89 || data[12] != 0x01)
+            {
                 messg = "error - Data received: " + Utils.byteArrayToHexString(data);
+                MessageBox.Show(messg);
+                return;
+            }
             messg += " - Type: " + data[13].ToString() + ", ";
 
             int from = data[14] * 0x100 + data[15];
