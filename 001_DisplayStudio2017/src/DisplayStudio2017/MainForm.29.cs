@@ -127,6 +127,8 @@ namespace DisplayStudio2017
             }
             // Clear the flag before any data is sent. If the upload breaks off partway, the row
             // still reads "0".
+            mtResponse = false;
+            mtError = false;
             dmvController.setTableFieldsDisconitguous(tableIndex, fields.ToArray(), newValues.ToArray());
 
             if (!waitMt())
@@ -164,11 +166,11 @@ namespace DisplayStudio2017
 
                     dmvController.sendFile(fileName, (byte)type, CONTROLED_FAT, size, address, 0);
 
-                    // A failed send stops the file loop. The flag and work-mode steps after the
-                    // loop still run.
+                    // A failed send stops the upload before the table is flagged.
                     if (!waitMt())
                     {
-                        break;
+                        frm.Close();
+                        return null;
                     }
                 }
             }
@@ -312,7 +314,15 @@ namespace DisplayStudio2017
             dmvController.formatMemory();
 
             if (!waitMt())
+            {
+                loaddisplayform.addStatus("ERROR!");
+                PromeniLabelu(loaddisplayform.labelStatus, "Finished with error");
+                PromeniProgresbar(loaddisplayform.pbProgress, 1000);
+                PromeniButtonEnabled(loaddisplayform.btnClose, true);
+                dmvController.Error -= mtLoad_Error;
+                dmvController.Finished -= mtLoad_Finished;
                 return;
+            }
 
             PromeniLabelu(loaddisplayform.labelStatus, "Loading...");
             loaddisplayform.addStatus("Loading...");
@@ -578,7 +588,7 @@ namespace DisplayStudio2017
 
                 // 2 bajta prazna lista je adresa memorije na koju upucuje poslednja komanda goto
 
-                liste = new byte[this.iSeqListCnt * 2];
+                liste = new byte[Math.Max(this.iSeqListCnt, this.tabControlSekvencer.TabPages.Count) * 2];
 
                 if (this.bMemoryMap)
                 {
@@ -586,8 +596,8 @@ namespace DisplayStudio2017
                     
                     itemListPointers.SubItems.Add(this.iSeqListAddr.ToString());
                     itemListPointers.SubItems.Add((this.tabControlSekvencer.TabPages.Count * 2).ToString());
-                    itemListPointers.SubItems.Add(liste.Length.ToString());
-                    double percentListPtr = ((double)(this.tabControlSekvencer.TabPages.Count * 2) / (double)liste.Length) * 100;
+                    itemListPointers.SubItems.Add((this.iSeqListCnt * 2).ToString());
+                    double percentListPtr = ((double)(this.tabControlSekvencer.TabPages.Count * 2) / (double)(this.iSeqListCnt * 2)) * 100;
                     itemListPointers.SubItems.Add(percentListPtr.ToString("0.00") + " %");
                     if (percentListPtr > 100)
                     {
@@ -663,6 +673,14 @@ namespace DisplayStudio2017
                     adresaPodprograma[z] = this.iSeqMemAddr + lista.Count;
 
                     int[] adresaKomande = new int[listaPodprogrami[z].Komande.Count];
+                    // The subprogram is emitted twice; the first pass records every line
+                    // address, so labels later in the subprogram resolve in the second.
+                    int pocetakBajtova = lista.Count;
+                    int pocetakImena = pomListaImenaKomandi.Count;
+                    for (int prolaz = 0; prolaz < 2; prolaz++)
+                    {
+                    lista.RemoveRange(pocetakBajtova, lista.Count - pocetakBajtova);
+                    pomListaImenaKomandi.RemoveRange(pocetakImena, pomListaImenaKomandi.Count - pocetakImena);
                     for (int i = 0; i < listaPodprogrami[z].Komande.Count; i++)
                     {
                         adresaKomande[i] = this.iSeqMemAddr + lista.Count;
@@ -771,6 +789,7 @@ namespace DisplayStudio2017
                         {
                             pomListaImenaKomandi.Add(Environment.NewLine);
                         }
+                    }
                     }
 
                     // kod svakog podprograma mora da se terminiara sa 2 entera i jednim zarezom
@@ -989,9 +1008,7 @@ namespace DisplayStudio2017
             // Provera memorija
             if ((this.bSekvencerMod) & (sveOK))
             {
-                // The scene table was sized to exactly this limit, so this test cannot fail as
-                // written. Scenes above the limit were dropped when the table was filled.
-                if (scene.Length > this.iScenesCnt * this.iBrojKanalaSekvencera)
+                if (this.listaScene.Count > this.iScenesCnt)
                 {
                     uploadSveStaneOk = false;
 
@@ -1013,8 +1030,8 @@ namespace DisplayStudio2017
                     return;
                 }
 
-                // The pointer table was sized to exactly iSeqListCnt * 2. Tabs beyond iSeqListCnt
-                // show up only in the memory-map percentage.
+                // The pointer table grows past iSeqListCnt * 2 when there are more tabs than the
+                // device's list count.
                 if (liste.Length > this.iSeqListCnt * 2)
                 {
                     uploadSveStaneOk = false;
