@@ -307,9 +307,9 @@ namespace DisplayStudio2017
                     string vrednost = Utils.GetIniFileString(sINIFajl, section, key, sNotFound);
                     if (vrednost == "BW")
                     {
-                        // The value "BW" selects the Grayscale display type in memory, while the
-                        // setting keeps the text "BW".
-                        tipdispleja = TipDispleja.Grayscale;
+                        // The value "BW" selects the BW display type in memory, and the setting
+                        // keeps the text "BW".
+                        tipdispleja = TipDispleja.BW;
                         Properties.Settings.Default.TipDispleja = "BW";
                     }
 
