@@ -313,11 +313,10 @@ namespace DisplayStudio2017
                     for (int k = c; k < this.bListCompiledDownload.Length; k++)
                     {
                         // Otherwise the last panel runs up to and including the first byte 44 from
-                        // its start. Note that k+1 is an absolute position, not a length measured
-                        // from c.
+                        // its start; its length is measured from c.
                         if (this.bListCompiledDownload[k] == 44)
                         {
-                            duzinapanela.Add(k + 1);
+                            duzinapanela.Add(k + 1 - c);
                             break;
                         }
 
@@ -375,7 +374,13 @@ namespace DisplayStudio2017
                                 }
                                 if (displejobjekat2 != null)
                                 {
-                                    flp.Controls.Add(displejobjekat2);
+                                    if (flp.InvokeRequired)
+                                        flp.Invoke(new MethodInvoker(delegate
+                                        {
+                                            flp.Controls.Add(displejobjekat2);
+                                        }));
+                                    else
+                                        flp.Controls.Add(displejobjekat2);
                                     UbaciLabeluNaVremenskuLiniju(displejobjekat2);
                                     bSaveProject = true;
                                 }
@@ -689,103 +694,103 @@ namespace DisplayStudio2017
                     Scheduler s = new Scheduler();
                     sfm.ListScheduler.Add(s);
 
-                    // Rows are reached by i, which only matches the added items while no schedule
-                    // before this one was skipped.
-                    sfm.lvScheduler.Items[i].Text = tabControlTimeline.TabPages[ListScheduler[i].List].Text;
-                    sfm.ListScheduler[i].Imeliste = tabControlTimeline.TabPages[ListScheduler[i].List].Text;
+                    // Rows are reached through the item and schedule just added, so skipped
+                    // schedules do not shift them.
+                    lvi.Text = tabControlTimeline.TabPages[ListScheduler[i].List].Text;
+                    s.Imeliste = tabControlTimeline.TabPages[ListScheduler[i].List].Text;
                     // The stored schedule takes the tab's current name too, so renamed lists stay
                     // in sync.
                     ListScheduler[i].Imeliste = tabControlTimeline.TabPages[ListScheduler[i].List].Text;
 
-                    sfm.ListScheduler[i].List = ListScheduler[i].List;
+                    s.List = ListScheduler[i].List;
 
                     // Day options are checked in a fixed order and only the first match is shown;
                     // a schedule with none of them is shown by its date.
                     if (ListScheduler[i].Everyday)
                     {
-                        sfm.lvScheduler.Items[i].SubItems.Add(this.sSchedulerEveryDay);
-                        sfm.ListScheduler[i].Everyday = true;
+                        lvi.SubItems.Add(this.sSchedulerEveryDay);
+                        s.Everyday = true;
                     }
                     else
                     {
                         if (ListScheduler[i].Weekends)
                         {
-                            sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerWeekends);
-                            sfm.ListScheduler[i].Weekends = true;
+                            lvi.SubItems.Add(sSchedulerWeekends);
+                            s.Weekends = true;
                         }
                         else
                         {
                             if (ListScheduler[i].Workdays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerWorkdays);
-                                sfm.ListScheduler[i].Workdays = true;
+                                lvi.SubItems.Add(sSchedulerWorkdays);
+                                s.Workdays = true;
                             }
                             else if (ListScheduler[i].Mondays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerMondays);
-                                sfm.ListScheduler[i].Mondays = true;
+                                lvi.SubItems.Add(sSchedulerMondays);
+                                s.Mondays = true;
                             }
                             else if (ListScheduler[i].Tuesdays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerTuesdays);
-                                sfm.ListScheduler[i].Tuesdays = true;
+                                lvi.SubItems.Add(sSchedulerTuesdays);
+                                s.Tuesdays = true;
                             }
                             else if (ListScheduler[i].Wednesdays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerWednesdays);
-                                sfm.ListScheduler[i].Wednesdays = true;
+                                lvi.SubItems.Add(sSchedulerWednesdays);
+                                s.Wednesdays = true;
                             }
                             else if (ListScheduler[i].Thursdays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerThursdays);
-                                sfm.ListScheduler[i].Thursdays = true;
+                                lvi.SubItems.Add(sSchedulerThursdays);
+                                s.Thursdays = true;
                             }
                             else if (ListScheduler[i].Fridays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerFridays);
-                                sfm.ListScheduler[i].Fridays = true;
+                                lvi.SubItems.Add(sSchedulerFridays);
+                                s.Fridays = true;
                             }
                             else if (ListScheduler[i].Saturdays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerSaturdays);
-                                sfm.ListScheduler[i].Saturdays = true;
+                                lvi.SubItems.Add(sSchedulerSaturdays);
+                                s.Saturdays = true;
                             }
                             else if (ListScheduler[i].Sundays)
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerSundays);
-                                sfm.ListScheduler[i].Sundays = true;
+                                lvi.SubItems.Add(sSchedulerSundays);
+                                s.Sundays = true;
                             }
                             else
                             {
-                                sfm.lvScheduler.Items[i].SubItems.Add(ListScheduler[i].Date.ToShortDateString());
-                                sfm.ListScheduler[i].Date = ListScheduler[i].Date;
+                                lvi.SubItems.Add(ListScheduler[i].Date.ToShortDateString());
+                                s.Date = ListScheduler[i].Date;
 
-                                sfm.ListScheduler[i].Everyday = false;
-                                sfm.ListScheduler[i].Weekends = false;
-                                sfm.ListScheduler[i].Workdays = false;
-                                sfm.ListScheduler[i].Mondays = false;
-                                sfm.ListScheduler[i].Tuesdays = false;
-                                sfm.ListScheduler[i].Wednesdays = false;
-                                sfm.ListScheduler[i].Thursdays = false;
-                                sfm.ListScheduler[i].Fridays = false;
-                                sfm.ListScheduler[i].Saturdays = false;
-                                sfm.ListScheduler[i].Sundays = false;
+                                s.Everyday = false;
+                                s.Weekends = false;
+                                s.Workdays = false;
+                                s.Mondays = false;
+                                s.Tuesdays = false;
+                                s.Wednesdays = false;
+                                s.Thursdays = false;
+                                s.Fridays = false;
+                                s.Saturdays = false;
+                                s.Sundays = false;
                         }
                     }
                 }
 
-                    sfm.lvScheduler.Items[i].SubItems.Add(ListScheduler[i].Time.ToLongTimeString());
-                    sfm.ListScheduler[i].Time = ListScheduler[i].Time;
+                    lvi.SubItems.Add(ListScheduler[i].Time.ToLongTimeString());
+                    s.Time = ListScheduler[i].Time;
 
                     if (ListScheduler[i].Method == (int)SchedulerForma.Method.SET)
                     {
-                        sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerSet);
-                        sfm.ListScheduler[i].Method = (int)SchedulerForma.Method.SET;
+                        lvi.SubItems.Add(sSchedulerSet);
+                        s.Method = (int)SchedulerForma.Method.SET;
                     }
                     else
                     {
-                        sfm.lvScheduler.Items[i].SubItems.Add(sSchedulerInsert);
-                        sfm.ListScheduler[i].Method = (int)SchedulerForma.Method.INSERT;
+                        lvi.SubItems.Add(sSchedulerInsert);
+                        s.Method = (int)SchedulerForma.Method.INSERT;
                     }
                 }
             }
