@@ -39,7 +39,7 @@ namespace DisplayStudio2017
             // on every paint of the list.
             for (int i = 0; i < CopyBufferLibrary.Count; i++)
             {
-                Graphics g = CopyBufferLibrary[i].CreateGraphics();
+                using (Graphics g = CopyBufferLibrary[i].CreateGraphics())
                 ControlPaint.DrawBorder(g, CopyBufferLibrary[i].ClientRectangle,
                 SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid, SystemColors.Highlight, 3, ButtonBorderStyle.Solid);
                 CopyBufferLibrary[i].Labela.BackColor = SystemColors.Highlight;
