@@ -13,6 +13,7 @@
  *            a new libgdiplus GpBitmap*, so a memory DC is a small record holding its selected bitmap
  *            and BitBlt copies the pixels with libgdiplus itself.
  *  USER32    GetKeyState: whether the key is down on the X display the program runs on ($DISPLAY).
+ *            DestroyIcon: Bitmap.GetHicon() under Mono hands out a new libgdiplus GpBitmap*, which it frees.
  *  UXTHEME   SetWindowTheme (S_OK).
  *  WINMM     timeBeginPeriod, timeEndPeriod (TIMERR_NOERROR).
  */
@@ -769,6 +770,12 @@ int DeleteObject(void *obj)
     if (obj == &stock_bitmap)
         return 1;
     return obj && gdip_load() && gdip.DisposeImage(obj) == 0;
+}
+
+/* The icons the program destroys come from Bitmap.GetHicon: a GpBitmap* under Mono. */
+int DestroyIcon(void *icon)
+{
+    return icon && gdip_load() && gdip.DisposeImage(icon) == 0;
 }
 
 void *CreateCompatibleBitmap(void *hdc, int width, int height)

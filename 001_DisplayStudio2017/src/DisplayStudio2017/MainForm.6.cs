@@ -6,12 +6,18 @@ using System.IO;
 using LORSATRO;
 using System.Windows.Forms;
 using System.Linq;
+using System.Runtime.InteropServices;
 using DisplayStudio2017;
 
 namespace DisplayStudio2017
 {
     public partial class MainForm : Form
     {
+        [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+        private static extern bool UnistiIkonuKursora(IntPtr hIcon);
+
+        // Icon handle behind the current library drag cursor.
+        private IntPtr hIkonaKursoraLibrary = IntPtr.Zero;
         /// <summary>
         /// Runs only while the left button is held with a click count of 0, so plain pointer
         /// movement over a library item does nothing and only a drag gesture updates the selection.
@@ -60,17 +66,23 @@ namespace DisplayStudio2017
                 }
                 // This first bitmap only survives for file types that none of the four checks
                 // below matches; each match replaces it with an icon from ilIkone.
+                if (bmpFeedBack != null) bmpFeedBack.Dispose();
                 bmpFeedBack = new Bitmap(f.Width, f.Height);
+                Bitmap bmpPrazna = bmpFeedBack;
                 // The checks are not exclusive, so if a type matched more than one, the last match
                 // would decide the drag icon.
                 if (DMVFile.isAnimation(f.FileType)) bmpFeedBack = (Bitmap)ilIkone.Images[0];
                 if (DMVFile.isWipe(f.FileType)) bmpFeedBack = (Bitmap)ilIkone.Images[3];
                 if (DMVFile.isImage(f.FileType)) bmpFeedBack = (Bitmap)ilIkone.Images[1];
                 if (DMVFile.isFont(f.FileType)) bmpFeedBack = (Bitmap)ilIkone.Images[4];
+                if (bmpFeedBack != bmpPrazna) bmpPrazna.Dispose();
 
                 // The drag cursor is built from the type icon chosen above, so the icon has to be
                 // settled before this line.
-                cursorSlika = new Cursor(bmpFeedBack.GetHicon());
+                IntPtr hNovaIkona = bmpFeedBack.GetHicon();
+                cursorSlika = new Cursor(hNovaIkona);
+                if (hIkonaKursoraLibrary != IntPtr.Zero) UnistiIkonuKursora(hIkonaKursoraLibrary);
+                hIkonaKursoraLibrary = hNovaIkona;
                 // The first item dragged becomes the anchor, so the "same item" branch below
                 // handles it even when nothing was selected before.
                 if (PODMVFile == null) PODMVFile = f;
