@@ -185,9 +185,9 @@ namespace DisplayStudio2017
                                         }
                                         else
                                         {
-                                            DisplejObjekat pomocni = (DisplejObjekat)mojflp.Controls[sourceindex - 1];
-                                            // A transition above the moved item is removed from
-                                            // the panel before the move.
+                                            DisplejObjekat pomocni = (DisplejObjekat)mojflp.Controls[sourceindex];
+                                            // The item is the only control, so it is its own
+                                            // neighbour here and is moved without any removal.
                                             if (pomocni.TipElementa != "Prelaz")//da li je iznad prelaz
                                             {
                                                 IzmeniPozicijuLabeleNaVremenskojLiniji(poPomocnaj, destindex);
@@ -649,6 +649,7 @@ namespace DisplayStudio2017
                             UbaciLabeluNaVremenskuLiniju(poDO);
                             flpDisplejVremenskaLinija.Controls.SetChildIndex(flpDisplejVremenskaLinija.Controls[flpDisplejVremenskaLinija.Controls.Count - 1], index);
                             OtvoriProperties(poDO);
+                            bPripremiZaAzuriranje = false;
                         }
                     }
                 }
