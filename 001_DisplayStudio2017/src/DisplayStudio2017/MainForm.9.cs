@@ -164,7 +164,7 @@ namespace DisplayStudio2017
                 communicationmultiController.sSekvencerKonfiguracijaIme = sSekvencerKonfiguracijaIme;
                 communicationmultiController.dSekvencerVerzija = dSekvencerVerzija;
                 communicationmultiController.cmbColorType.Text = Properties.Settings.Default.TipDispleja;
-                communicationmultiController.cmbMasterAddress.SelectedText = Properties.Settings.Default.IPAddressController;
+                communicationmultiController.cmbMasterAddress.Text = Properties.Settings.Default.IPAddressController;
 
 
                 communicationmultiController.iFramePeriod = iFramePeriod;
