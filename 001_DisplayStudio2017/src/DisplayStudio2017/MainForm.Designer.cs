@@ -68,14 +68,15 @@ namespace DisplayStudio2017
                         {
                             lblConnection.Text = connectionStatus2;
                             lblConnection.ForeColor = Color.Red;
+                            lblProtocol.Text = "";
                         });
                     }
                     else
                     {
                         lblConnection.Text = connectionStatus2;
                         lblConnection.ForeColor = Color.Red;
+                        lblProtocol.Text = "";
                     }
-                    lblProtocol.Text = "";
                 }
             }
         }
