@@ -304,6 +304,8 @@ namespace DisplayStudio2017
                                 System.IO.File.Delete(fajloviFontovi[i].FullName);
                                 FileRename(sPutanjaFontovi + sImeMedija, sPutanjaFontovi + sImeMedija);
                                 indeksZaVraćanje = i;
+                                MemorijskaLokacijaDownloadFontovi.Add(iMemorijskaLokacija);
+                                LibraryIndeksDownloadFontovi.Add(i);
                                 UcitajFontove();
                                 break;
                             }
@@ -764,14 +766,14 @@ namespace DisplayStudio2017
                         // Each pixel is read as three little-endian 16-bit values: offsets 0–1,
                         // 2–3 and 4–5. Each value is converted back through the inverse 16-bit
                         // gamma.
-                        bTemp[0] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 3 + (i - j) * 3 + 4];
-                        bTemp[1] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 3 + (i - j) * 3 + 5];
+                        bTemp[0] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 6 + (i - j) * 6 + 4];
+                        bTemp[1] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 6 + (i - j) * 6 + 5];
                         int izlazR = Utils.inverznaGammaKorekcija16(BitConverter.ToUInt16(bTemp, 0));
-                        bTemp[0] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 3 + (i - j) * 3 + 2];
-                        bTemp[1] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 3 + (i - j) * 3 + 3];
+                        bTemp[0] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 6 + (i - j) * 6 + 2];
+                        bTemp[1] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 6 + (i - j) * 6 + 3];
                         int izlazG = Utils.inverznaGammaKorekcija16(BitConverter.ToUInt16(bTemp, 0));
-                        bTemp[0] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 3 + (i - j) * 3];
-                        bTemp[1] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 3 + (i - j) * 3 + 1];
+                        bTemp[0] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 6 + (i - j) * 6];
+                        bTemp[1] = bTest[(k - ispravanYPrethodni) * (sirina / iNumofHorizontalDisplays) * 6 + (i - j) * 6 + 1];
                         int izlazB = Utils.inverznaGammaKorekcija16(BitConverter.ToUInt16(bTemp, 0));
                         bArrayBezHeadera[index] = (byte)izlazR;
                         bArrayBezHeadera[index + 1] = (byte)izlazG;
@@ -883,7 +885,7 @@ namespace DisplayStudio2017
                     // gamma table. For example, input bytes 0x01, 0x2C give 300 before correction.
                     // The input must be at least one byte longer than the output.
                     bTemp[0] = bUlaz[i + 1];
-                    int izlaz = BitConverter.ToInt16(bTemp, 0);
+                    int izlaz = BitConverter.ToUInt16(bTemp, 0);
                     bIzlaz[i] = (byte)(Utils.inverznaGammaKorekcija16(izlaz));
                 }
             }
