@@ -345,7 +345,7 @@ namespace DisplayStudio2017
             displejobjekat.pbTipMedija.BackgroundImage = displejobjekat.IListTipMedija.Images[2];
             displejobjekat.Slika.BackgroundImage = this.ilSlike.Images[0];
             // The font file is the source path with its extension replaced by .dnt. The width
-            // check below prefixes it with sPutanjaFontoviLegacy.
+            // check below reads that full path as it is.
             displejobjekat.FontFile = System.IO.Path.ChangeExtension(dmvf.Path, ".dnt");
             displejobjekat.lblText.Text = "";
             bool fontDozvoljen = true;
@@ -353,7 +353,7 @@ namespace DisplayStudio2017
             // exactly 128, are accepted. A rejected font is never selected, and its properties are
             // not opened.
             if (!this.bWideFonts){
-                int sirinaFonta = this.OdrediSirinuFonta(this.sPutanjaFontoviLegacy + displejobjekat.FontFile);
+                int sirinaFonta = this.OdrediSirinuFonta(displejobjekat.FontFile);
                 if (sirinaFonta > 8 && sirinaFonta != 128){
                     fontDozvoljen = false;
                     MessageBox.Show(this.sWideFontsNotSupportedbyDisplay, this.sNotAllowed, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
