@@ -215,6 +215,8 @@ namespace DisplayStudio2017
                         src = this.IzdFr.IzdvojFrejmGrayscale(index1);
                     else if (this.mainform.tipdispleja == MainForm.TipDispleja.RGB)
                         src = this.IzdFr.IzdvojFrejmRGB(index1);
+                    if (this.tsMediaType.SelectedIndex == 2)
+                        src.RotateFlip(RotateFlipType.Rotate180FlipX);
                     Bitmap bitmap = new Bitmap(this.iNovaSirina, this.iNovaVisina);
                     Graphics graphics = Graphics.FromImage((Image)bitmap);
                     Rectangle srcrect = new Rectangle(0, 0, src.Width, src.Height);
