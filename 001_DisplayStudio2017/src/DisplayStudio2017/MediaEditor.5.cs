@@ -486,13 +486,12 @@ namespace DisplayStudio2017
 			int x, y, z, z1;
 			int glavniIndeks, sporedniIndeks;
 			// In the 24-bit buffer one display row covers iRazmak bitmap rows, each
-			// iSirinaDispleja * iRazmak * 3 bytes wide. After each painted line of iSirK pixels
+			// bmpData.Stride bytes wide. After each painted line of iSirK pixels
 			// the index jumps by the rest of the row, so the next line starts under the first one.
-			// This relies on the stride equalling width * 3, meaning the bitmap width in bytes is
-			// a multiple of 4.
-			int repSirina = iSirinaDispleja * iRazmak * 3 * iRazmak;
+			// The stride already includes any padding at the end of each row.
+			int repSirina = bmpData.Stride * iRazmak;
 			int repSirinaRazliku = 3 * iRazmak;
-			int repDuzina = (iSirinaDispleja * iRazmak - iSirK) * 3;
+			int repDuzina = bmpData.Stride - iSirK * 3;
 
 			byte r = 0;
 			byte g = 0;
@@ -585,9 +584,9 @@ namespace DisplayStudio2017
 			ptr = bmpData.Scan0;
 			int x, y, z, z1;
 			int glavniIndeks, sporedniIndeks;
-			int repSirina = iSirinaDispleja * iRazmak * 3 * iRazmak;
+			int repSirina = bmpData.Stride * iRazmak;
 			int repSirinaRazliku = 3 * iRazmak;
-			int repDuzina = (iSirinaDispleja * iRazmak - iSirK) * 3;
+			int repDuzina = bmpData.Stride - iSirK * 3;
 			// Each pixel is reset to one black layer, so later drawing always finds a colour entry
 			// at index 0.
 			UkupnoPostojecihSlojeva = 1;
