@@ -303,7 +303,7 @@ namespace DisplayStudio2017
                 {
                     // The anchor frame keeps its highlight; every other buffered frame gets the
                     // normal border back.
-                    if(frameCopyBuffer[z].RedniBroj != iRbrFrejma)
+                    if(frameCopyBuffer[z].RedniBroj != iRbrFrejma && frameCopyBuffer[z].RedniBroj < flpFrejmovi.Controls.Count)
                     {
                         FrameKontrola fk1 = (FrameKontrola)flpFrejmovi.Controls[frameCopyBuffer[z].RedniBroj];
 
@@ -375,7 +375,7 @@ namespace DisplayStudio2017
                     //Osveži border
                     for (int z = 0; z < frameCopyBuffer.Count; z++)
                     {
-                        if (frameCopyBuffer[z].RedniBroj != redniboj)
+                        if (frameCopyBuffer[z].RedniBroj != redniboj && frameCopyBuffer[z].RedniBroj < flpFrejmovi.Controls.Count)
                         {
                             FrameKontrola fk1 = (FrameKontrola)flpFrejmovi.Controls[frameCopyBuffer[z].RedniBroj];
 
