@@ -146,7 +146,7 @@ namespace DisplayStudio2017
             else if (isSignedChar() && count >=1)
             {
                 byte convertedValueSc = arrData[count - 1];
-                vrednost = Convert.ToInt32(convertedValueSc).ToString();
+                vrednost = Convert.ToInt32((sbyte)convertedValueSc).ToString();
                 ime = Encoding.ASCII.GetString(arrData, 0, count - 1);
                 tip = "Schar";
                 brojOK = true;
@@ -167,7 +167,7 @@ namespace DisplayStudio2017
             {
                 // Here formatLo is the value length. isCharArray excludes 0, 1 and 4, so this
                 // branch never overlaps the char and address ones.
-                vrednost = ByteArrayToHexString(arrData, (arrData.Length - formatLo - 1), formatLo);
+                vrednost = ByteArrayToHexString(arrData, (arrData.Length - formatLo), formatLo);
                 ime = Encoding.ASCII.GetString(arrData, 0, count - formatLo);
                 tip = "Char[]";
                 brojOK = true;
@@ -175,7 +175,7 @@ namespace DisplayStudio2017
             else if (isUnsignedInt() && count > 2)
             {
                 byte[] tb = new byte[2];
-                Buffer.BlockCopy(arrData, arrData.Length - 3, tb, 0, 2);
+                Buffer.BlockCopy(arrData, arrData.Length - 2, tb, 0, 2);
                 // Value bytes are big-endian. They are reversed because BitConverter reads in
                 // machine byte order, which is little-endian on Windows: {0x01, 0x2C} gives 300.
                 vrednost = BitConverter.ToUInt16(reverseByteArray(tb), 0).ToString();
@@ -186,7 +186,7 @@ namespace DisplayStudio2017
             else if (isSignedInt() && count > 2)
             {
                 byte[] tb = new byte[2];
-                Buffer.BlockCopy(arrData, arrData.Length - 3, tb, 0, 2);
+                Buffer.BlockCopy(arrData, arrData.Length - 2, tb, 0, 2);
                 vrednost = BitConverter.ToInt16(reverseByteArray(tb), 0).ToString();
                 ime = Encoding.ASCII.GetString(arrData, 0, count - 2);
                 tip = "Sint";
@@ -195,7 +195,7 @@ namespace DisplayStudio2017
             else if (isUnsignedLong() && count > 4)
             {
                 byte[] tb = new byte[4];
-                Buffer.BlockCopy(arrData, arrData.Length - 5, tb, 0, 4);
+                Buffer.BlockCopy(arrData, arrData.Length - 4, tb, 0, 4);
                 vrednost = BitConverter.ToUInt32(reverseByteArray(tb), 0).ToString();
                 ime = Encoding.ASCII.GetString(arrData, 0, count - 4);
                 tip = "Ulong";
@@ -204,7 +204,7 @@ namespace DisplayStudio2017
             else if (isSignedLong() && count > 4)
             {
                 byte[] tb = new byte[4];
-                Buffer.BlockCopy(arrData, arrData.Length - 5, tb, 0, 4);
+                Buffer.BlockCopy(arrData, arrData.Length - 4, tb, 0, 4);
                 vrednost = BitConverter.ToInt32(reverseByteArray(tb), 0).ToString();
                 ime = Encoding.ASCII.GetString(arrData, 0, count - 4);
                 tip = "Slong";
@@ -213,7 +213,7 @@ namespace DisplayStudio2017
             else if (isString() && count > formatLo)
             {
                 // For String, formatLo (1 to 15) is the text length.
-                vrednost = Encoding.ASCII.GetString(arrData, arrData.Length - 1 - formatLo, formatLo);
+                vrednost = Encoding.ASCII.GetString(arrData, arrData.Length - formatLo, formatLo);
                 ime = Encoding.ASCII.GetString(arrData, 0, count - formatLo);
                 tip = "String";
                 brojOK = true;
@@ -233,7 +233,7 @@ namespace DisplayStudio2017
                 // ArgumentOutOfRangeException, and decode does not catch it.
                 DateTime dt = new DateTime(2000 + godi, mes, dan, sat, minut, sec);
 
-                vrednost = dt.ToString("yyyy-MM-dd hh:mm:ss");
+                vrednost = dt.ToString("yyyy-MM-dd HH:mm:ss");
                 ime = Encoding.ASCII.GetString(arrData, 0, count - 6);
                 tip = "Time";
                 brojOK = true;
@@ -242,6 +242,7 @@ namespace DisplayStudio2017
             // deo koji se odnosi na grupaciju strukture
             // exctract: [grupa]Caption - helper
             grupa = "";
+            if (ime == null) return brojOK;
             // Example: "[Net]Address(IP of panel)" ends with grupa "Net", ime "Address" and pomoc
             // "IP of panel". Grupa is reset on every call, and without a closing ']' the caption
             // keeps its '['.
@@ -291,7 +292,7 @@ namespace DisplayStudio2017
             else if (isSignedChar() && count >= 1)
             {
                 byte convertedValueSc = arrData[count - 1];
-                vrednost = Convert.ToInt32(convertedValueSc).ToString();
+                vrednost = Convert.ToInt32((sbyte)convertedValueSc).ToString();
                 brojOK = true;
             }
             else if (isIPAddress() && count > 4)
@@ -353,7 +354,7 @@ namespace DisplayStudio2017
 
                 DateTime dt = new DateTime(2000 + godi, mes, dan, sat, minut, sec);
 
-                vrednost = dt.ToString("yyyy-MM-dd hh:mm:ss");
+                vrednost = dt.ToString("yyyy-MM-dd HH:mm:ss");
                 brojOK = true;
             }
 
@@ -381,7 +382,7 @@ namespace DisplayStudio2017
         {
             // Null input, a negative start or a non-positive length return an empty string instead
             // of throwing.
-            if (startIndex < 0 || len <= 0 || bytes == null || startIndex + len >= bytes.Length)
+            if (startIndex < 0 || len <= 0 || bytes == null || startIndex + len > bytes.Length)
                 return "";
 
             byte[] workArray = new byte[len];
