@@ -25,7 +25,7 @@ namespace DisplayStudio2017
         private void WriteParameterstoExcelFile(string sFileName)
         {
             Excel.Application xlAppToExport = new Excel.Application();
-            Workbook workbookToExport;
+            Workbook workbookToExport = null;
             Worksheet worksheetToExport;
 
             CultureInfo originalCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
@@ -34,6 +34,9 @@ namespace DisplayStudio2017
             // boundary therefore does not follow the user's regional settings.
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
+            Sheets ws = null;
+            try
+            {
             if (System.IO.File.Exists(sFileName))
             {
 
@@ -45,12 +48,9 @@ namespace DisplayStudio2017
             }
 
 
-            var ws = workbookToExport.Worksheets;
+            ws = workbookToExport.Worksheets;
             worksheetToExport = null;
 
-
-            try
-            {
                 string sWorksheetName = "Parameters";
 
                 // Excel worksheet collections are 1-based. If no sheet matches, the loop leaves
@@ -158,6 +158,7 @@ namespace DisplayStudio2017
                 {
 
                 }
+                throw;
             }
             finally
             {
@@ -172,8 +173,8 @@ namespace DisplayStudio2017
                 // Release order goes from the innermost object to the outermost: the sheets
                 // collection, then the workbook, then the application. The individual worksheet
                 // reference is not released here.
-                releaseObject(ws);
-                releaseObject(workbookToExport);
+                if (ws != null) releaseObject(ws);
+                if (workbookToExport != null) releaseObject(workbookToExport);
                 releaseObject(xlAppToExport);
             }
 
@@ -998,12 +999,7 @@ namespace DisplayStudio2017
                     PokreniDijalogZaCekanje();
                     LoadValues();
                 }
-                else
-                {
-                }
-                // When an IP address is set, the block above and this branch both run, so
-                // PokreniDijalogZaCekanje and LoadValues are each called twice in a row.
-                if (DisplayStudio2017.Properties.Settings.Default.bEthernet)
+                else if (DisplayStudio2017.Properties.Settings.Default.bEthernet)
                 {
                     if (DisplayStudio2017.Properties.Settings.Default.IPAddress.Length > 0)
                     {

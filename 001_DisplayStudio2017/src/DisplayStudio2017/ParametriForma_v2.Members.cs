@@ -46,12 +46,14 @@ namespace DisplayStudio2017
             System.Globalization.CultureInfo currentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
-            Excel.Workbook wb = xlApp.Workbooks.Open(ExcelFajl, 0, false, 5, "", "", false, Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
-            Excel.Sheets wss = wb.Worksheets;
+            Excel.Workbook wb = null;
+            Excel.Sheets wss = null;
             Excel.Worksheet ws = null;
 
             try
             {
+                wb = xlApp.Workbooks.Open(ExcelFajl, 0, false, 5, "", "", false, Excel.XlPlatform.xlWindows, "", true, false, 0, true, false, false);
+                wss = wb.Worksheets;
                 DodajuListBoxReport(dzc.lbReport, "Writing parameters...");
                 SelektujItemuListBoxReport(dzc.lbReport, dzc.lbReport.Items.Count - 1);
 
