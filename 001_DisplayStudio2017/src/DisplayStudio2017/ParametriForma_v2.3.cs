@@ -352,7 +352,23 @@ namespace DisplayStudio2017
                                     // Odgovor
                                     bOcitaj = new byte[iBrPodataka + 9];
                                     // A full response is the data plus 9 bytes of framing.
-                                    bytes = stream.Read(bOcitaj, 0, iBrPodataka + 9);
+                                    bytes = 0;
+                                    try
+                                    {
+                                        int iProcitano;
+                                        while (bytes < bOcitaj.Length && (iProcitano = stream.Read(bOcitaj, bytes, bOcitaj.Length - bytes)) > 0)
+                                        {
+                                            bytes += iProcitano;
+                                        }
+                                    }
+                                    catch (IOException)
+                                    {
+                                    }
+                                    // Nepotpun odgovor se ne koristi
+                                    if (bytes < bOcitaj.Length)
+                                    {
+                                        bOcitaj = new byte[0];
+                                    }
                                 }
                                 else
                                 {
@@ -363,6 +379,7 @@ namespace DisplayStudio2017
                                     if (SerijskaKom.comport.IsOpen)
                                     {
                                         // Slanje paketa
+                                        bool bPrethodniNeuspeh = bNoAnswer;
                                         bNoAnswer = true;
                                         // bNoAnswer stays true unless some attempt sees a
                                         // full-size response arrive in the buffer.
@@ -399,6 +416,8 @@ namespace DisplayStudio2017
                                                 bNoAnswer = false;
                                             }
                                         }
+
+                                        bNoAnswer = bNoAnswer || bPrethodniNeuspeh;
 
                                         // Akumulacija bajtova u bufer
                                         if (SerijskaKom.comport.BytesToRead > 0)
