@@ -22,6 +22,11 @@ namespace DisplayStudio2017
             Excel.Application appMS = new Excel.Application();
             Excel.Workbook wbMS = null;
             System.Globalization.CultureInfo oldCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            Excel.Sheets workSheets = null;
+            Excel.Worksheet currentSheetMs = null;
+
+            try
+            {
             // Excel interop is run under en-US so values and formats are read the same whatever
             // the user's regional settings are; the previous culture is put back in the finally
             // block.
@@ -38,11 +43,8 @@ namespace DisplayStudio2017
 
             if (wbMS == null)
                 return;
-            Excel.Sheets workSheets = wbMS.Worksheets;
-            Excel.Worksheet currentSheetMs = null;
+            workSheets = wbMS.Worksheets;
 
-            try
-            {
                 String sSheetName = "Parameters";
 
                 // The loop stops on the first sheet whose name matches "Parameters", ignoring
@@ -146,7 +148,7 @@ namespace DisplayStudio2017
                         }
                         // i is the index of the next row to read, so it also counts the rows
                         // handled so far.
-                        PromeniProgresbar(opensaveprojectprogress.pbProgress, i);
+                        PromeniProgresbar(opensaveprojectprogress.pbProgress, Math.Min(i, 255));
                     }
                     UgasiProgres();
                     Thread.Sleep(500);
@@ -156,10 +158,12 @@ namespace DisplayStudio2017
                     bool bOK = OsveziParametre();
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Any failure ends the restore without a message. The finally block still runs, so
-                // the culture is restored and Excel is closed.
+                // Any failure ends the restore, closes the progress window and shows the error. The
+                // finally block still runs, so the culture is restored and Excel is closed.
+                UgasiProgres();
+                MessageBox.Show(ex.Message, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;//error
             }
 
@@ -169,8 +173,10 @@ namespace DisplayStudio2017
                 System.Threading.Thread.CurrentThread.CurrentCulture = oldCulture;
                 // Quit comes before the COM objects are released, so the Excel process can exit.
                 appMS.Quit();
-                releaseObject(workSheets);
-                releaseObject(wbMS);
+                if (workSheets != null)
+                    releaseObject(workSheets);
+                if (wbMS != null)
+                    releaseObject(wbMS);
                 releaseObject(appMS);
             }
         }
@@ -217,7 +223,7 @@ namespace DisplayStudio2017
                         {
                             while (csvReader.ReadRow(csvLine))
                             {
-                                if (csvLine[3] == "True" && csvLine[4] != "Time")
+                                if (csvLine.Count >= 6 && csvLine[3] == "True" && csvLine[4] != "Time")
                                     if (!csvLine[4].Contains("Char["))
                                     {
                                         parametri.IzmeniVrednost(csvLine[1], csvLine[2], csvLine[5]);
@@ -226,17 +232,19 @@ namespace DisplayStudio2017
                                     {
                                         string newval = "";
                                         // All fields from the sixth to the end of the row are byte
-                                        // values. Unlike the Excel path, there is no stop at an
-                                        // empty field, and int.Parse throws on one.
+                                        // values. As in the Excel path, reading stops at the
+                                        // first empty field.
                                         for (int ia = 5; ia < csvLine.Count; ia++)
                                         {
+                                            if (csvLine[ia] == "")
+                                                break;
                                             string val = int.Parse(csvLine[ia]).ToString("X2");
                                             newval += val;
                                         }
                                         parametri.IzmeniVrednost(csvLine[1], csvLine[2], newval);
                                     }
                                 i++;
-                                PromeniProgresbar(opensaveprojectprogress.pbProgress, i);
+                                PromeniProgresbar(opensaveprojectprogress.pbProgress, Math.Min(i, 255));
                             }
                             UgasiProgres();
                             Thread.Sleep(500);
@@ -256,11 +264,11 @@ namespace DisplayStudio2017
                             {
                                 // The second layout uses Category as the group and "Y" in Edit to
                                 // mark editable rows. Rows of type "date" are skipped.
-                                if (csvLine[5] == "Y" && csvLine[2] != "date")
+                                if (csvLine.Count >= 6 && csvLine[5] == "Y" && csvLine[2] != "date")
                                         parametri.IzmeniVrednost(csvLine[1], csvLine[0], csvLine[3]);
                                     
                                 i++;
-                                PromeniProgresbar(opensaveprojectprogress.pbProgress, i);
+                                PromeniProgresbar(opensaveprojectprogress.pbProgress, Math.Min(i, 255));
                             }
                             UgasiProgres();
                             Thread.Sleep(500);
@@ -298,12 +306,15 @@ namespace DisplayStudio2017
             if (tredOpenProjectProgres != null && tredOpenProjectProgres.IsAlive)
                 UgasiProgres();
 
+            opensaveprojectprogress = null;
             tsOpenProjectProgres = new ThreadStart(OpenProjectProgres);
             tredOpenProjectProgres = new Thread(tsOpenProjectProgres);
             tredOpenProjectProgres.Start();
-            // Spins until the new thread is running before the caller starts updating the progress
-            // window.
+            // Waits until the new thread has created and shown the progress window before the
+            // caller starts updating it.
             while (!tredOpenProjectProgres.IsAlive) { }
+            while (tredOpenProjectProgres.IsAlive && (opensaveprojectprogress == null || !opensaveprojectprogress.IsHandleCreated))
+                Thread.Sleep(1);
 
         }
 
@@ -442,7 +453,7 @@ namespace DisplayStudio2017
         {
             Parametar_v2 lp = parametriV2.ParamList.Find(x => x.Index.Equals(index));
             // The Cloud "Connect at" parameter is never sent to the device from here.
-            if (lp.Group.Equals("Cloud") && lp.Name.Equals("Connect at"))
+            if (lp == null || (lp.Group.Equals("Cloud") && lp.Name.Equals("Connect at")))
                 return;
 
             // Removing each handler before adding it keeps it attached exactly once, however many
@@ -477,7 +488,7 @@ namespace DisplayStudio2017
             tbNumber.Invoke((MethodInvoker)delegate { int.TryParse(tbNumber.Text, out pttIndex); });
             Parametar_v2 selectedPtt = parametriV2.ParamList.Find(x => x.Index.Equals(pttIndex));
             // Only parameters whose name contains "Table-" open the table viewer.
-            if (selectedPtt.Name.Contains("Table-"))
+            if (selectedPtt != null && selectedPtt.Name.Contains("Table-"))
             {
                 DeviceTable dtb = new DeviceTable(parametriV2, pttIndex);
                 TableForm tbForm = new TableForm(dtb, serialNumber, false);
@@ -548,17 +559,40 @@ namespace DisplayStudio2017
             OtvoriExcel();
 
             indexList++;
-            // If the device has no tables, no request is sent, so the completion steps in the
-            // TableProcessed handler never run.
+            // If the device has no tables, no request is sent, so the parameters are written and
+            // the dialog and Excel are closed here instead of in the TableProcessed handler.
             if (indexList < listap.Count)
             {
                 ProcessNextTable(indexList);
+            }
+            else
+            {
+                ParameterstoExcel(pathSveTabele);
+                IskljuciDijalog(pleaseW);
+                ZatvoriExcel(-100);
+                OpenFileQuestion(pathSveTabele);
             }
         }
 
         void mt_Excel_Error(string errorMessage, LORSATROController.ErrorCode errorCode)
         {
             MessageBox.Show(errorMessage, "Error when exporting to Excel", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            // An error stops the table chain, so an export under way ends here: the parameters
+            // and the failed table's error are written, and the dialog and Excel are closed.
+            if (listap != null && indexList < listap.Count)
+            {
+                neupisaneTabeleIRazlozi.Add(new KeyValuePair<String, String>(listap[indexList].Name, errorMessage));
+                indexList = listap.Count;
+                try
+                {
+                    ParameterstoExcel(pathSveTabele);
+                }
+                catch (Exception e1)
+                { neupisaneTabeleIRazlozi.Add(new KeyValuePair<String, String>("Parameters", e1.Message)); }
+                makeErrorSheet();
+                IskljuciDijalog(pleaseW);
+                ZatvoriExcel(-100);
+            }
         }
 
         private void ProcessNextTable(int index)
