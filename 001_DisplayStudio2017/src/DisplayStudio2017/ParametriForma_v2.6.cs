@@ -46,7 +46,7 @@ namespace DisplayStudio2017 {
 
 				List<Parametar_v2> lista = parametriV2.ParamList;
                 // Row 1 is formatted as text before the title is written.
-                newSheet.get_Range(newSheet.Cells[1, 2], newSheet.Cells[1, lista.Count]).Cells.NumberFormat = "@";
+                newSheet.get_Range(newSheet.Cells[1, 2], newSheet.Cells[1, Math.Max(lista.Count, 1)]).Cells.NumberFormat = "@";
 				newSheet.Cells[1, 1] = "Parameters_" + serialNumber;
 				
 				//Zaglavlja
@@ -100,13 +100,13 @@ namespace DisplayStudio2017 {
 						if(ti>widthCol[4]) widthCol[4]=ti;
 					}
 
-					if (p.Editable)
+					if (p.Constant)
 	                    newSheet.Cells[trow, tcol] = "+";
 	                else
 	                    newSheet.Cells[trow, tcol] = "-";
 	                tcol++;
 
-	                if (p.Constant)
+	                if (p.Editable)
 	                    newSheet.Cells[trow, tcol] = "+";
 	                else
 	                    newSheet.Cells[trow, tcol] = "-";
@@ -145,17 +145,17 @@ namespace DisplayStudio2017 {
 				// the widths of all columns after it. Widths are the longest text plus 3 and cap
 				// at 255, which is Excel's maximum column width; for example, a 20-character name
 				// gives 23.
-				newSheet.get_Range(newSheet.Cells[1,1], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = (widthCol[0]<252) ? widthCol[0]+3 : 255;
-				newSheet.get_Range(newSheet.Cells[1,2], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = (widthCol[1]<252) ? widthCol[1]+3 : 255;
-				newSheet.get_Range(newSheet.Cells[1,3], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = (widthCol[2]<252) ? widthCol[2]+3 : 255;
-				newSheet.get_Range(newSheet.Cells[1,4], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = (widthCol[4]<252) ? widthCol[4]+3 : 255;
+				newSheet.get_Range(newSheet.Cells[1,1], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = (widthCol[0]<252) ? widthCol[0]+3 : 255;
+				newSheet.get_Range(newSheet.Cells[1,2], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = (widthCol[1]<252) ? widthCol[1]+3 : 255;
+				newSheet.get_Range(newSheet.Cells[1,3], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = (widthCol[2]<252) ? widthCol[2]+3 : 255;
+				newSheet.get_Range(newSheet.Cells[1,4], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = (widthCol[4]<252) ? widthCol[4]+3 : 255;
 				// The flag columns hold only "+" or "-", so their width comes from the header text
 				// alone.
-				newSheet.get_Range(newSheet.Cells[1,5], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = sColumnConstant.Length+2;
-				newSheet.get_Range(newSheet.Cells[1,6], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = sColumnEdit.Length+2;
-				newSheet.get_Range(newSheet.Cells[1,7], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = (widthCol[5]<252) ? widthCol[5]+3 : 255;
-				newSheet.get_Range(newSheet.Cells[1,8], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = (widthCol[6]<252) ? widthCol[6]+3 :255;
-				newSheet.get_Range(newSheet.Cells[1,9], newSheet.Cells[1,lista.Count]).Columns.ColumnWidth = (widthCol[3]<252) ? widthCol[3]+3 :255;
+				newSheet.get_Range(newSheet.Cells[1,5], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = sColumnConstant.Length+2;
+				newSheet.get_Range(newSheet.Cells[1,6], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = sColumnEdit.Length+2;
+				newSheet.get_Range(newSheet.Cells[1,7], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = (widthCol[5]<252) ? widthCol[5]+3 : 255;
+				newSheet.get_Range(newSheet.Cells[1,8], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = (widthCol[6]<252) ? widthCol[6]+3 :255;
+				newSheet.get_Range(newSheet.Cells[1,9], newSheet.Cells[1,Math.Max(lista.Count, 1)]).Columns.ColumnWidth = (widthCol[3]<252) ? widthCol[3]+3 :255;
 				// Column A is shaded below the title, down to the last data row, to match the
 				// header row.
 				newSheet.get_Range(newSheet.Cells[2, 1], newSheet.Cells[trow-1, 1]).Interior.Color = ColorTranslator.ToOle(Color.BurlyWood);
