@@ -41,6 +41,13 @@ namespace DisplayStudio2017
                 // Excel limits sheet names to 31 characters.
                 if (LengthName > 31) nameOfWorkSheet = nameOfWorkSheet.Substring(0, 31);
 
+                if (nameOfWorkSheet.Contains(":") || nameOfWorkSheet.Contains("/") || nameOfWorkSheet.Contains("\\") || nameOfWorkSheet.Contains("?") || nameOfWorkSheet.Contains("*") || nameOfWorkSheet.Contains("[") || nameOfWorkSheet.Contains("]"))
+                {
+                    // These are the characters Excel refuses in sheet names; each becomes an
+                    // underscore.
+                    nameOfWorkSheet = nameOfWorkSheet.Replace("/", "_").Replace(":", "_").Replace("\\", "_").Replace("?", "_").Replace("*", "_").Replace("[", "_").Replace("]", "_");
+                }
+
                 //za razlicite liste daje nove nazive
 
 
@@ -49,7 +56,7 @@ namespace DisplayStudio2017
                 {
                     // Sheets whose names start with "T" never count towards the numeric prefix.
                     if (!w.Name.StartsWith("T"))
-                        if (w.Name.Contains(nameOfWorkSheet))//provera samo za novokrierane worksheetove
+                        if (w.Name.Contains(nameOfWorkSheet.Length == 31 ? nameOfWorkSheet.Substring(0, 30) : nameOfWorkSheet))//provera samo za novokrierane worksheetove
                         {
                             // Only the first character is read as the number, so "3_Name" gives 3.
                             string workSheetNumberString = w.Name.Substring(0, 1);
@@ -59,9 +66,9 @@ namespace DisplayStudio2017
                         }
 
                     // A sheet carrying exactly the base name means the base is taken, so numbering
-                    // restarts from 0 and the new sheet gets prefix 1.
+                    // starts from at least 0 and the new sheet gets prefix 1 or higher.
                     if (w.Name == nameOfWorkSheet)//imena novokreiranog i najveci brojem isti, samo sto novokreirani ima '0_'
-                        worksheetNumber = 0;
+                        worksheetNumber = Math.Max(worksheetNumber, 0);
                 }
 
 
@@ -81,16 +88,6 @@ namespace DisplayStudio2017
 
                 }
                 //proveri ime liste
-
-
-
-                if (nameOfWorkSheet.Contains(":") || nameOfWorkSheet.Contains("/") || nameOfWorkSheet.Contains("\\") || nameOfWorkSheet.Contains("?") || nameOfWorkSheet.Contains("*") || nameOfWorkSheet.Contains("[") || nameOfWorkSheet.Contains("]"))
-                {
-                    // These are the characters Excel refuses in sheet names; each becomes an
-                    // underscore.
-                    nameOfWorkSheet = nameOfWorkSheet.Replace("/", "_").Replace(":", "_").Replace("\\", "_").Replace("?", "_").Replace("*", "_").Replace("[", "_").Replace("]", "_");
-                }
-            
 
                 newSheet.Name = nameOfWorkSheet;
 
