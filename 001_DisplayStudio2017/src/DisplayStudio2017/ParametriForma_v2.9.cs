@@ -40,6 +40,13 @@ namespace DisplayStudio2017
                 // cut to that length.
                 if (tNameLength > 31) tName = tName.Substring(0, 31);
 
+                // Excel rejects sheet names containing : / \ ? * [ or ], so each of these is
+                // replaced with an underscore before the name is checked and assigned.
+                if (tName.Contains(":") || tName.Contains("/") || tName.Contains("\\") || tName.Contains("?") || tName.Contains("*") || tName.Contains("[") || tName.Contains("]"))
+                {
+                    tName = tName.Replace("/", "_").Replace(":", "_").Replace("\\", "_").Replace("?", "_").Replace("*", "_").Replace("[", "_").Replace("]", "_");
+                }
+
                 //proveravamo da ne dodajemo na ime vec postojeci naziv tabele, ako postoji dodajemo najveci broj koji sledi na ime sheet-a
                 int maxIndex = -1;
 
@@ -52,7 +59,8 @@ namespace DisplayStudio2017
                     if ((!x && item.Name.Equals(tName)))
                     {
                         string temp = item.Name.Substring(0, 1);
-                        int index = int.Parse(temp);
+                        int index;
+                        if (!int.TryParse(temp, out index)) index = 0;
                         if (index > maxIndex)
                             maxIndex = index;
                     }
@@ -72,12 +80,6 @@ namespace DisplayStudio2017
                     }
                     else
                         tName = maxIndex + "_" + tName;
-                }
-                // Excel rejects sheet names containing : / \ ? * [ or ], so each of these is
-                // replaced with an underscore before the name is assigned.
-                if (tName.Contains(":") || tName.Contains("/") || tName.Contains("\\") || tName.Contains("?") || tName.Contains("*") || tName.Contains("[") || tName.Contains("]"))
-                {
-                    tName = tName.Replace("/", "_").Replace(":", "_").Replace("\\", "_").Replace("?", "_").Replace("*", "_").Replace("[", "_").Replace("]", "_");
                 }
                 newSheet.Name = tName;
 
