@@ -229,7 +229,7 @@ namespace DisplayStudio2017
                     // the last ")", so "(a)" leaves an empty string and counts as having no
                     // options; at least two characters between the brackets are needed to return
                     // true.
-                    ulaz = ulaz.Substring(0, ulaz.LastIndexOf(")") - 1);
+                    ulaz = ulaz.Substring(0, Math.Max(0, ulaz.LastIndexOf(")") - 1));
                     if (ulaz.Length > 0)
                     {
                         rez = true;
@@ -407,6 +407,7 @@ namespace DisplayStudio2017
                 // Clear removes the columns along with the items, so they are added again on every
                 // rebuild; RebuildColumns below makes the added AllColumns visible.
                 tlvParameters.Clear();
+                tlvParameters.AllColumns.Clear();
                 tlvParameters.Items.Clear();
                 var column = new OLVColumn();
                 column.Text = Index1;
@@ -584,10 +585,15 @@ namespace DisplayStudio2017
                         {
                             string pomHexConverter = pomString;
                             if (pomHexConverter.StartsWith("0X")) pomHexConverter = pomHexConverter.Substring(2);
-                            // int.Parse throws on non-hex input and on values above int range,
-                            // e.g. "0x1F" becomes "31", while "FFFFFFFF" parses as -1.
-                            int iHexConverter = int.Parse(pomHexConverter, System.Globalization.NumberStyles.HexNumber);
-                            value = iHexConverter.ToString();
+                            // Hex input is read as unsigned, e.g. "0x1F" becomes "31"; signed types
+                            // keep the 32-bit two's complement reading, so "FFFFFFFF" is -1 there.
+                            uint iHexConverter;
+                            if (!uint.TryParse(pomHexConverter, System.Globalization.NumberStyles.HexNumber, null, out iHexConverter))
+                            {
+                                MessageBox.Show(sParameterCouldNotBeChanged, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                return;
+                            }
+                            value = TLVitem.SubItems[4].Text.StartsWith("S") ? unchecked((int)iHexConverter).ToString() : iHexConverter.ToString();
                         }
                         else if (TLVitem.SubItems[4].Text == "String")
                         {
