@@ -235,8 +235,8 @@ namespace LORSATRO
 			int MM = (int)(((date - dd) / 31) % 12) + 1;
 			int yyyy = (int)((((date - dd) / 31 - MM)) / 12) + 1;
 
-			//ispravke vracanja nulte vrednosti dana za FEB
-			if (dd == 0) dd = 1;
+			// The day is the remainder 0 to 30, so one is added to give day 1 to 31.
+			dd += 1;
 			if (MM == 0) MM = 1;
 			return new DateTime(2000 + yyyy, MM, dd);
 		}
@@ -679,7 +679,7 @@ namespace LORSATRO
 			DateTime now = DateTime.Now;
 			// The ID changes once per second, so two calls within the same second give equal
 			// bytes.
-			lb.AddRange(generateELNENORTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second));
+			lb.AddRange(generateELNENORTime(now.Year - 2000, now.Month, now.Day, now.Hour, now.Minute, now.Second));
 
 			lb.Add(0x01);
 

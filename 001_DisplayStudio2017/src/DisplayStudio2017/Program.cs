@@ -309,14 +309,14 @@ namespace DisplayStudio2017
             // malo optimizacije
             UInt16 ts = BitConverter.ToUInt16(Utils.reverseByteArray(tsBytes), 0);
 
-            // Here the day is the raw remainder 0 to 30, and a remainder of 0 is turned into day 1
-            // below so that DateTime accepts it.
+            // Here the day is the raw remainder 0 to 30, and it is shifted by one below to give
+            // day 1 to 31.
             int dd = (int)(ts % 31); // 0 - 30
             int MM = (int)(((ts - dd) / 31L % 12L) + 1); // 1 - 12
             int yy = (int)((((ts - dd) / 31L - MM) / 12L) + 1); 
 
             // nezavisno je li vrijeme izračunato ili nije, računaj da je validno
-            if (dd == 0) dd = 1;
+            dd += 1; // 1 - 31
             if (MM == 0) MM = 1;
 
             // A day past the end of the decoded month makes the constructor throw, as the summary
@@ -937,7 +937,7 @@ namespace DisplayStudio2017
 
             // za DMV timestamp
             DateTime date = DateTime.Now;
-            list.AddRange(generateDMVTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second));
+            list.AddRange(generateDMVTime(date.Year - 2000, date.Month, date.Day, date.Hour, date.Minute, date.Second));
 
             // trenutno fiksno
             list.Add(1);
