@@ -273,7 +273,7 @@ namespace DisplayStudio2011
                                     Sloj -= 1;
                                 }
                                 //Ako je indeks sloja promenjen, obrisati sliku u prethodnom sloju 
-                                if ((Sloj != (SlojPred)))
+                                if ((Sloj != (SlojPred)) | !gbPanelObjectProperties.Visible)
                                 {
                                     bPromenaSloja = true;
                                     // The old object's area is redrawn only when the previous

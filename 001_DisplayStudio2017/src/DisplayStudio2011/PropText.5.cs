@@ -162,6 +162,7 @@ namespace DisplayStudio2011
 					Sloj = 0;
 					SlojPred = 0;
 					OsveziSlikuINVOKE();
+					ObeleziObjekat();
 				}
 			}
 

@@ -113,7 +113,7 @@ namespace DisplayStudio2017
                                 // The previously selected object's frame must be erased before a
                                 // new one is drawn. Repainting its bounds, grown by one LED on
                                 // each side, removes the outline.
-                                if (!(Sloj == SlojPred))
+                                if (!(Sloj == SlojPred) | !gbPanelObjectProperties.Visible)
                                 {
                                     bPromenaSloja = true;
                                     if (SlojPred > 0)
@@ -940,6 +940,7 @@ namespace DisplayStudio2017
                     Sloj = 0;
                     SlojPred = 0;
                     OsveziSlikuINVOKE();
+                    ObeleziObjekat();
                 }
             }
             if (e.KeyData == Keys.Escape)
