@@ -142,9 +142,9 @@ namespace DisplayStudio2011
             if (Properties.Settings.Default.Enkoding == 2)
                 defaultEnkoding = Encoding.GetEncoding(1251);
             // Settings of 3 and above map directly to code page 1250 plus the setting, so 3 gives
-            // 1253.
+            // 1253; 9 gives iso-8859-3.
             if (Properties.Settings.Default.Enkoding >= 3)
-                defaultEnkoding = Encoding.GetEncoding(1250 + Properties.Settings.Default.Enkoding); 
+                defaultEnkoding = Properties.Settings.Default.Enkoding + 1250 == 1259 ? Encoding.GetEncoding("iso-8859-3") : Encoding.GetEncoding(1250 + Properties.Settings.Default.Enkoding); 
         }
 
 
@@ -337,8 +337,6 @@ namespace DisplayStudio2011
                                              iSirinaRazdvajaca)
                                              + k * iznad + (k / iSirinaSegmenta) * iSirinaRazdvajaca * 3;
                             }
-                            // When neither segment size is positive, none of these branches runs
-                            // and Index keeps its value from the previous cell.
                             if (iSirinaSegmenta > 0 && iVisinaSegmenta == 0)     //po samo jednoj osi otkucani obodi
                             {
                                 Index = j * ((iSirinaDispleja * iRazmak * 3 +
@@ -354,6 +352,13 @@ namespace DisplayStudio2011
                                             + (j / iVisinaSegmenta) * ((iSirinaDispleja * iRazmak * 3 +
                                             iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) *
                                             iSirinaRazdvajaca)
+                                            + k * iznad;
+                            }
+                            if (iSirinaSegmenta == 0 && iVisinaSegmenta == 0)
+                            {
+                                Index = j * ((iSirinaDispleja * iRazmak * 3 +
+                                          iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 +
+                                          iRazlikaStrideFrejm) * iRazmak)
                                             + k * iznad;
                             }
 
@@ -428,6 +433,13 @@ namespace DisplayStudio2011
                                                 + (j / iVisinaSegmenta) * ((iSirinaDispleja * iRazmak * 3 +
                                                 iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) *
                                                 iSirinaRazdvajaca)
+                                                + k * iznad;
+                                }
+                                if (iSirinaSegmenta == 0 && iVisinaSegmenta == 0)
+                                {
+                                    Index = j * ((iSirinaDispleja * iRazmak * 3 +
+                                              iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 +
+                                              iRazlikaStrideFrejm) * iRazmak)
                                                 + k * iznad;
                                 }
 

@@ -503,6 +503,12 @@ public partial class PropText : Form
         cmbRollingType.Items.Clear();
         cmbRollingType.Items.Add(sRollingRightToLeft);
         cmbRollingType.Items.Add(sRollingLeftToRight);
+        cmbRollingType.Items.Add(sRollingUpToDown);
+        cmbRollingType.Items.Add(sRollingDownToUp);
+        cmbRollingType.Items.Add(sRollingUpRightDiagonal);
+        cmbRollingType.Items.Add(sRollingUpLeftDiagonal);
+        cmbRollingType.Items.Add(sRollingDownRightDiagonal);
+        cmbRollingType.Items.Add(sRollingDownLeftDiagonal);
         iSirinaDispleja = Settings.Default.SirinaDispleja;
         iVisinaDispleja = Settings.Default.VisinaDispleja;
         displayobjects = new List<DisplayObject>();
@@ -566,9 +572,9 @@ public partial class PropText : Form
         // setting 4 gives code page 1254.
         if (Settings.Default.Enkoding >= 3)
         {
-            defaultEnkoding = Encoding.GetEncoding(1250 + Settings.Default.Enkoding);
-            // Setting 9 sets enkoding to iso-8859-3 rather than a code page number, while
-            // defaultEnkoding still uses 1259.
+            defaultEnkoding = Settings.Default.Enkoding + 1250 == 1259 ? Encoding.GetEncoding("iso-8859-3") : Encoding.GetEncoding(1250 + Settings.Default.Enkoding);
+            // Setting 9 sets enkoding and defaultEnkoding to iso-8859-3 rather than a code page
+            // number.
             if (Settings.Default.Enkoding + 1250 == 1259)
             {
                 enkoding = Encoding.GetEncoding("iso-8859-3");
@@ -756,6 +762,11 @@ public partial class PropText : Form
                         {
                             iBrObj = (iVisinaPloce * ((iSirinaDispleja * iRazmak * 3 + (iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3) + iRazlikaStrideFrejm) * iRazmak)) + ((iVisinaPloce / iVisinaSegmenta) * ((iSirinaDispleja * iRazmak * 3 + (iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3) + iRazlikaStrideFrejm) * iSirinaRazdvajaca)) + (iSirinaPloce * iVrednostStuba);
                         }
+                        // Both segment sizes zero: there is no separator term.
+                        if (iSirinaSegmenta == 0 & iVisinaSegmenta == 0)
+                        {
+                            iBrObj = (iVisinaPloce * ((iSirinaDispleja * iRazmak * 3 + (iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3) + iRazlikaStrideFrejm) * iRazmak)) + (iSirinaPloce * iVrednostStuba);
+                        }
                         for (var iMatricaVisina = 0; iMatricaVisina < iSirK; iMatricaVisina++)
                         {
                             for (var iMatricaSirina = 0; iMatricaSirina < iSirK; iMatricaSirina++)
@@ -811,6 +822,10 @@ public partial class PropText : Form
                             if (iSirinaSegmenta == 0 & iVisinaSegmenta > 0)
                             {
                                 iBrObj = (iVisinaPloce * ((iSirinaDispleja * iRazmak * 3 + (iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3) + iRazlikaStrideFrejm) * iRazmak)) + ((iVisinaPloce / iVisinaSegmenta) * ((iSirinaDispleja * iRazmak * 3 + (iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3) + iRazlikaStrideFrejm) * iSirinaRazdvajaca)) + (iSirinaPloce * iVrednostStuba);
+                            }
+                            if (iSirinaSegmenta == 0 & iVisinaSegmenta == 0)
+                            {
+                                iBrObj = (iVisinaPloce * ((iSirinaDispleja * iRazmak * 3 + (iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3) + iRazlikaStrideFrejm) * iRazmak)) + (iSirinaPloce * iVrednostStuba);
                             }
                             for (var iMatricaVisina = 0; iMatricaVisina < iSirK; iMatricaVisina++)
                             {
