@@ -25,6 +25,11 @@ namespace Multimedia
             }
         }
 
+        public bool IsRunning
+        {
+            get { return running; }
+        }
+
         public void Start()
         {
             if (running) return;

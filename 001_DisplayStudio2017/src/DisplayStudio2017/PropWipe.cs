@@ -93,7 +93,6 @@ namespace DisplayStudio2017
             Prevedi();
             mmtimer.Tick += new EventHandler(mmtimer_Tick);
             mmtimer.Period = TickFrequency;
-            mmtimer.Start();
 
         }
 
@@ -791,6 +790,8 @@ namespace DisplayStudio2017
             PripremiPodatkeoSlici();
 
             PripremiIzdvajanjeFrejmova();
+            if (!mmtimer.IsRunning)
+                mmtimer.Start();
             UkljuciMainLoop();
 
 
@@ -800,6 +801,7 @@ namespace DisplayStudio2017
         public void PropWipe_FormClosing(object sender, FormClosingEventArgs e)
         {
             UgasiMainLoop();
+            mmtimer.Stop();
         }
 
         public void UgasiMainLoop()
@@ -851,6 +853,10 @@ namespace DisplayStudio2017
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                mmtimer.Dispose();
             }
             base.Dispose(disposing);
         }
