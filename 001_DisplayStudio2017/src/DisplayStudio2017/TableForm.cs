@@ -254,15 +254,16 @@ namespace DisplayStudio2017
             DisplayStudio2017.Properties.Settings.Default.Save();
         }
         /// <summary>
-        /// Sends one field write per selected cell, with the grid row and column as the device
-        /// position. The encoding is set first so the text is converted with it.
+        /// Sends one field write per selected cell, with the grid row offset by the first read
+        /// record and the column as the device position. The encoding is set first so the text is
+        /// converted with it.
         /// </summary>
         private void btnChangeCell_Click(object sender, EventArgs e)
         {
             api_controller.Ptt_Encoding = enkoding;
             foreach (DataGridViewCell cell in dgvTable.SelectedCells)
             {
-                api_controller.setTableField(table.Index, (string)cell.Value, cell.RowIndex, cell.ColumnIndex);
+                api_controller.setTableField(table.Index, (string)cell.Value, cell.RowIndex + firstRecInd, cell.ColumnIndex);
             }
         }
         internal void readTable()
@@ -520,10 +521,15 @@ namespace DisplayStudio2017
 
             // A progress window exists only if a read of 100 records or more created one.
             if (progressBar != null)
-                progressBar.Invoke((MethodInvoker)delegate
+            {
+                ProgressBarSimple closingBar = progressBar;
+                progressBar = null;
+                api_controller.TableProgress -= Ptt_TableProgress;
+                closingBar.Invoke((MethodInvoker)delegate
                 {
-                    progressBar.Close();
+                    closingBar.Close();
                 });
+            }
         }
         /// <summary>
         /// Rewrites the grid in place for a re-read. If the column count changed, only
@@ -549,7 +555,7 @@ namespace DisplayStudio2017
                 {
                     // Rows.Count includes the new-row placeholder. Existing rows are overwritten,
                     // extra ones are cloned from row 0, and surplus ones are removed from the end.
-                    if (i < dgvTable.Rows.Count)
+                    if (i < dgvTable.Rows.Count - 1)
                     {
                         
                         if (fTable.RowNames != null && i < fTable.RowNames.Length)
@@ -736,6 +742,8 @@ namespace DisplayStudio2017
             // language, so the culture is switched before any call.
             Thread.CurrentThread.CurrentCulture = CultureInfo.InstalledUICulture;
             xlApp = new Excel.Application();
+            try
+            {
 
             // An existing file is opened and a new sheet is added in front of its first sheet, so
             // exporting to the same file keeps the earlier sheets.
@@ -925,6 +933,16 @@ namespace DisplayStudio2017
                 releaseObject(xlWorkBook);
                 releaseObject(xlApp);
             }
+            }
+            catch
+            {
+                xlApp.DisplayAlerts = false;
+                xlApp.Quit();
+                xlWorkSheet = null;
+                xlWorkBook = null;
+                releaseObject(xlApp);
+                throw;
+            }
         }
         private void Export_Table_To_ExcelPravaVerzija(string checkPath)
         {
@@ -1113,7 +1131,7 @@ namespace DisplayStudio2017
                         || (table.Periodic && cell.ColumnIndex >= dgvTable.Columns.Count - 1))
                         continue;
 
-                    selectedCells.Add(new KeyValuePair<int, int>(cell.RowIndex, cell.ColumnIndex));
+                    selectedCells.Add(new KeyValuePair<int, int>(cell.RowIndex + firstRecInd, cell.ColumnIndex));
                     values.Add((String)cell.Value);
                 }
             }
