@@ -218,7 +218,7 @@ namespace DisplayStudio2017
 
                  BuildMenusList(item.MenuItems, listToPopulate);
 
-                 MessageBox.Show(item.Name);
+                 System.Diagnostics.Debug.WriteLine(item.Name);
             }
   
         }
