@@ -166,6 +166,7 @@ namespace Windows.Devices.Bluetooth
     public class BluetoothLEDevice
     {
         internal List<GattDeviceService> services = new List<GattDeviceService>();
+        public ulong BluetoothAddress { get; internal set; }
         /// <summary>
         /// This host's stack knows no device, so the lookup gives null as the real API does for an
         /// address it cannot find.

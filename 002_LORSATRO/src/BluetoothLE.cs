@@ -25,7 +25,7 @@ namespace LORSATRO
         private static readonly BluetoothLEAdvertisementWatcher deviceWatcher = new BluetoothLEAdvertisementWatcher();
         private static BluetoothLEDevice bluetoothLE = null;
         private static List<ulong> devicesFound = new List<ulong>();
-        private static ulong bluetoothAddress;
+        private ulong bluetoothAddress;
         private GattCharacteristic selectedCharactersistic = null;
         private GattDeviceService selectedService = null;
         private byte[] dataForRetransmission;
@@ -48,6 +48,7 @@ namespace LORSATRO
             timeout = Utils.Serial_timeout;
             repeat = Utils.Serial_resend_num;
             timer = new System.Timers.Timer(timeout);
+            bluetoothAddress = address;
             // Blocks until the GATT lookup finishes; a false result is not checked, so the object
             // can exist with no characteristic selected.
             connectToBluetooth(address).Wait();
@@ -73,10 +74,11 @@ namespace LORSATRO
         {
             // An address of zero means no device, so no lookup is attempted.
             if (address <= 0) return false;
-            // The device is looked up once and reused by later instances, even if they pass a
+            // The device is looked up once and reused by later instances, unless they pass a
             // different address.
-            if (bluetoothLE == null)
+            if (bluetoothLE == null || bluetoothLE.BluetoothAddress != address)
                 bluetoothLE = await Task.Run(() => BluetoothLEDevice.FromBluetoothAddressAsync(address).AsTask()).ConfigureAwait(false);
+            if (bluetoothLE == null) return false;
 
             GattDeviceServicesResult servicesResult = await bluetoothLE.GetGattServicesAsync().AsTask().ConfigureAwait(false);
             if (servicesResult.Status != GattCommunicationStatus.Success)
@@ -198,8 +200,7 @@ namespace LORSATRO
         {
             if (selectedCharactersistic == null)
             {
-                // Uses the static bluetoothAddress rather than the address given to the
-                // constructor.
+                // Uses the address given to the constructor.
                 Boolean connected = this.connectToBluetooth(bluetoothAddress).Result;
                 if (!connected) return;
             }
@@ -234,8 +235,9 @@ namespace LORSATRO
             else
             {
                 Console.WriteLine("Error while sending chunk !");
-                // After a failed write the timer is not started, so no resend or timeout event
+                // After a failed write the timer is still started, so a resend or timeout event
                 // follows.
+                timer.Start();
                 return;   
             }
 
@@ -291,9 +293,9 @@ namespace LORSATRO
                 else
                 {
                     Console.WriteLine("Error while sending packet !");
-                    return;
                 }
-                // Stop then Start restarts the full interval from the moment of the resend.
+                // Stop then Start restarts the full interval from the moment of the resend, or of
+                // the failed write, so a further resend or the timeout event follows.
                 timer.Stop();
                 timer.Start();
             }
