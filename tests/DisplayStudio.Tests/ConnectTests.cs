@@ -126,18 +126,18 @@ namespace DisplayStudio.Tests
             });
         }
 
-        private static string startList()
+        private static string startList(object[] extra = null)
         {
             string file = Start.Temp("start.xlsx");
             XSSFWorkbook wb = new XSSFWorkbook();
             var sheet = wb.CreateSheet("Start list");
             object[][] rows = { new object[] { "No", "Name", "Nation", "Club" }, new object[] { 1, "Ana Petrovic", "SRB", "AK Partizan" },
-                new object[] { 2, "John Smith", "GBR", "Leeds AC" }, new object[] { 4, "Marie Curie", "FRA", "PUC Paris" } };
-            for (int r = 0; r < rows.Length; r++)
+                new object[] { 2, "John Smith", "GBR", "Leeds AC" }, new object[] { 4, "Marie Curie", "FRA", "PUC Paris" }, extra };
+            for (int r = 0; r < rows.Length && rows[r] != null; r++)
             {
                 var row = sheet.CreateRow(r);
                 for (int c = 0; c < 4; c++)
-                    if (rows[r][c] is int n) row.CreateCell(c).SetCellValue(n); else row.CreateCell(c).SetCellValue((string)rows[r][c]);
+                    if (rows[r][c] is int n) row.CreateCell(c).SetCellValue(n); else if (rows[r][c] != null) row.CreateCell(c).SetCellValue((string)rows[r][c]);
             }
             using (FileStream f = File.Create(file))
                 wb.Write(f);
@@ -417,6 +417,83 @@ namespace DisplayStudio.Tests
             connectFromTheToolbar();
             Start.ClosingDialogs(() => Start.Call(form, "tsLoadFromDisplay_Click", form, EventArgs.Empty));
             Assert.Equal(uploaded, mainList());
+        }
+
+        /// <summary>
+        /// Get From Display in the connect dialog takes wide fonts as supported only when the
+        /// sign's Large font support parameter says so.
+        /// </summary>
+        [Fact]
+        public void GetFromDisplayTakesWideFontsFromTheLargeFontSupportValue()
+        {
+            Start.Call(sign, "dodaj", (byte)0, (byte)0, "Large font support", new byte[] { 0 });
+            settings.Reset();
+            CommunicationSingle dialog = new CommunicationSingle { mainform = form };
+            dialog.cmbHostIp.Items.AddRange(form.getMyIPs().ToArray());
+            dialog.cmbHostIp.SelectedIndex = 0;
+            dialog.Show();
+            Start.Call(dialog, "btnSearch_Click", dialog, EventArgs.Empty);
+            Assert.Contains(Start.ClosingDialogs(() => Start.Call(dialog, "btnGetFromDisplay_Click", dialog, EventArgs.Empty)), s => s.Contains("128x48"));
+            Assert.False(dialog.bWideFonts);
+            dialog.Dispose();
+        }
+
+        /// <summary>
+        /// A downloaded panel whose text element has a position command of an unknown kind is
+        /// refused by the decompiler, which returns instead of reading the same byte for ever.
+        /// </summary>
+        [Fact]
+        public void PanelWithAnUnknownPositionIsRefusedOnDownload()
+        {
+            byte[] panel = new byte[64];
+            // SEND NEXT, begin headers, 5, then an X position (8) of kind 2
+            new byte[] { 0, 13, 5, 8, 2, 0, 0 }.CopyTo(panel, 0);
+            object done = null;
+            System.Threading.Thread read = new System.Threading.Thread(() => done = Start.Call(form, "DekompajlerPanela", panel, 0)) { IsBackground = true };
+            read.Start();
+            Assert.True(read.Join(10000), "the decompiler did not return");
+            Assert.Equal(false, done);
+        }
+
+        /// <summary>A sheet row whose start number cell is empty is left out; the rest is written.</summary>
+        [Fact]
+        public void ExcelRowWithoutStartNumberIsLeftOutAndTheOthersWritten()
+        {
+            connect();
+            string file = startList(new object[] { null, "Coach Brown", "USA", null });
+            Answering(() => Start.Call(form, "writeExcelTableToDisplayToolStripMenuItem_Click", form, EventArgs.Empty), file, u =>
+            {
+                Start.Call(u, "btnOpenFile_Click", u, EventArgs.Empty);
+                Start.Call(u, "btnWriteToDisplay_Click", u, EventArgs.Empty);
+            });
+
+            byte[] xdata = (byte[])Start.Call(sign, "tabela", 1, 0);
+            Assert.Equal(new string(' ', 20) + "Ana Petrovic        John Smith          " + new string(' ', 20) + "Marie Curie         ",
+                Encoding.ASCII.GetString(xdata, 0x1000, 100));
+        }
+
+        /// <summary>
+        /// A 1C ANIMATION animation with a loop behind a picture put two dozen times on the list,
+        /// its code past the first 256 bytes of the panel memory, is uploaded.
+        /// </summary>
+        [Fact]
+        public void LoopedAnimationBehindTwoDozenPanelsUploads()
+        {
+            connectFromTheToolbar();
+            onTheList(bmp("pic"), DMVFile.FILETYPE_1C_PICTURE);
+            DMVFile pic = ((DMVFile[])Start.Call(form, "getFiles", Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE).Path, DMVFile.FILETYPE_1C_PICTURE)).Single();
+            for (int i = 1; i < 24; i++)
+                Start.ClosingDialogs(() => Start.Call(form, "file_WasDoubleClicked", pic, EventArgs.Empty));
+            onTheList(Start.Gif("animL", 96, 16, 3), DMVFile.FILETYPE_1C_ANIMATION);
+            mainListObjects().Last().Loop = 3;
+            string status = null;
+            Start.Answering<LoadDisplayForm>(() => Start.Call(form, "tsLoadDisplay_Click", form, EventArgs.Empty), d =>
+            {
+                Start.Call(d, "btnLoadDisplay_Click", d, EventArgs.Empty);
+                waitFor(() => !form.tredLoadDisplay.IsAlive);
+                status = Start.Get<TextBox>(d, "tbStatus").Text;
+            });
+            Assert.Contains("FINISHED!", status);
         }
     }
 }

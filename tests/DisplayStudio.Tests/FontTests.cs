@@ -260,6 +260,67 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void LastCharacterOfTheFontIsCopiedAndPasted()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                string path = Dnt("Latin8x8", 8, 8, 1250);
+                byte[] bytes = File.ReadAllBytes(path);
+                bytes[2 + (255 - 32) * 8] = 0x3C;
+                File.WriteAllBytes(path, bytes);
+                AddFonts(form, path);
+                byte[] font = null;
+                InFontEditor(form, fef =>
+                {
+                    Control.ControlCollection tiles = Start.Get<FlowLayoutPanel>(fef, "flpKarakteri").Controls;
+                    foreach (int code in new[] { 255, 'B' })
+                    {
+                        FontKarakter tile = (FontKarakter)tiles[code - 32];
+                        Start.Call(fef, "pb_Click", tile.pbKarakter, EventArgs.Empty);
+                        System.Drawing.Point p = tile.pbKarakter.PointToScreen(new System.Drawing.Point(1, 1));
+                        Start.Call(tile.pbKarakter, "WndProc", Message.Create(tile.pbKarakter.Handle, 0x007B, tile.pbKarakter.Handle, (IntPtr)(p.Y << 16 | p.X)));
+                        (code == 255 ? tile.copyToolStripMenuItem : tile.pasteToolStripMenuItem).PerformClick();
+                        tile.cmsCopyPaste.Close();
+                    }
+                    font = fef.bFontBajtovi[0];
+                });
+                Assert.Equal(0x3C, font[2 + ('B' - 32) * 8]);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ShiftingAllCharactersAlsoShiftsTheLastOfAShortenedFont()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                string path = Dnt("Narrow6x10", 6, 10, 0);
+                byte[] bytes = File.ReadAllBytes(path);
+                bytes[2 + (127 - 32) * 10] = 0x80;
+                File.WriteAllBytes(path, bytes);
+                AddFonts(form, path);
+                byte[] font = null;
+                InFontEditor(form, fef =>
+                {
+                    Start.Get<NumericUpDown>(fef, "numPoslednjiKarakter").Value = 127;
+                    Start.Call(fef, "btnPomeriDesno_Click", fef, EventArgs.Empty);
+                    Start.ClosingDialogs(() => Start.Call(fef, "pb_Click", Start.Get<FlowLayoutPanel>(fef, "flpKarakteri").Controls[0], EventArgs.Empty));
+                    font = fef.bFontBajtovi[0];
+                });
+                Assert.Equal(new byte[] { 0x40, 0x40 }, new[] { font[2 + ('A' - 32) * 10], font[2 + (127 - 32) * 10] });
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void CompareFontsShowsTheSecondFontBesideTheFirst()
         {
             MainForm form = Start.MainForm();

@@ -258,5 +258,27 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void CopyingThePanelAfterAWipeLeavesItsLoopAfterWipe()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.AddFont(form, 8);
+                Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
+                // The test list's time panel loops after its wipe; it alone is copied.
+                DisplejObjekat time = Start.Get<TabControl>(form, "tabControlTimeline").SelectedTab.Controls[0].Controls.OfType<DisplejObjekat>().Single(d => d.LoopAfterWipe);
+                form.CopyBufferTimeline.Clear();
+                form.POTimeline = time;
+                Start.Call(form, "tsmCopy_Click", form, EventArgs.Empty);
+
+                Assert.True(time.LoopAfterWipe);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

@@ -413,6 +413,33 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void CancelAtTheSavePromptOfATypeSwitchKeepsTheTypeAndTheChanges()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "addFiles", new[] { Bmp("a", 96, 16) }, Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE));
+                string t005 = Path.Combine(Start.Folder(form, DMVFile.FILETYPE_1C_PICTURE).Path, "a.t005");
+
+                InEditor(() => Start.Call(form, "mediaEditorToolStripMenuItem_Click", form, EventArgs.Empty), editor =>
+                {
+                    Start.Get<RadioButton>(editor, "rbCrtaj").Checked = true;
+                    Click(editor, 5, 5);
+                    // the save prompt is closed, which answers Cancel
+                    editor.tsMediaType.SelectedIndex = 0;
+                    Assert.Equal(2, editor.tsMediaType.SelectedIndex);
+                    Save(editor);
+                });
+
+                Assert.True(Lit(t005, 5, 5));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void ExportRightAfterSaveWritesWhatWasSaved()
         {
             MainForm form = Start.MainForm();

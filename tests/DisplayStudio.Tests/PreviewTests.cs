@@ -37,14 +37,22 @@ namespace DisplayStudio.Tests
 
         /// <summary>
         /// Runs an action that opens the frame export window: saves the frame there as file
-        /// (answering the save dialog as a user does) and closes it.
+        /// (answering the save dialog as a user does), with the spacing slider moved to 0 first
+        /// when asked, and closes it.
         /// </summary>
-        static void ExportingFrameTo(string file, Action action)
+        static void ExportingFrameTo(string file, Action action, bool spacingZero = false)
         {
             Start.Answering(action, f =>
             {
                 if (f is IzvozFrejmaUSliku izvoz)
+                {
+                    if (spacingZero)
+                    {
+                        izvoz.SlajderRazmak.Value = 0;
+                        Start.Call(izvoz, "SlajderRazmak_Scroll", izvoz, EventArgs.Empty);
+                    }
                     Start.Call(izvoz, "btnSaveExportedFrame_Click", izvoz, EventArgs.Empty);
+                }
                 else
                 {
                     // The save dialog: its file name box, then its Save button.
@@ -100,6 +108,41 @@ namespace DisplayStudio.Tests
                         Assert.True(lit(x, 8));
                     Assert.False(lit(0, 0));
                 }
+            }
+            finally
+            {
+                form.Dispose();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ExportAtSpacingZeroWritesNoFileAndDoesNotFail()
+        {
+            string file = Start.Temp("frame.bmp");
+            MainForm form = Start.MainForm();
+            try
+            {
+                Preview preview = PlayingStaticText(form);
+                ExportingFrameTo(file, () => Start.Call(preview, "frameExportingToolStripMenuItem_Click", preview, EventArgs.Empty), true);
+                Assert.False(File.Exists(file));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ExportToANameWithAnUpperCaseExtensionWritesTheFile()
+        {
+            string file = Start.Temp("FRAME.BMP");
+            MainForm form = Start.MainForm();
+            try
+            {
+                Preview preview = PlayingStaticText(form);
+                ExportingFrameTo(file, () => Start.Call(preview, "frameExportingToolStripMenuItem_Click", preview, EventArgs.Empty));
+                Assert.True(File.Exists(file));
             }
             finally
             {

@@ -142,5 +142,123 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void ShiftDragOnAnotherListAfterASelectionSelectsNoRange()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "button2_Click", form, EventArgs.Empty);
+                form.POTimeline = (DisplejObjekat)Lists(form).TabPages[0].Controls[0].Controls[0];
+                Start.Call(form, "tsAddNewList_Click", form, EventArgs.Empty);
+                Start.Call(form, "button2_Click", form, EventArgs.Empty);
+                DisplejObjekat other = (DisplejObjekat)Lists(form).TabPages[1].Controls[0].Controls[0];
+                System.Drawing.Point at = other.PointToScreen(new System.Drawing.Point(5, 5));
+
+                // Shift held, the button goes down on the item of the second list and comes up again.
+                ProjectFileTests.XTest.Key("Shift_L", true);
+                ProjectFileTests.XTest.Move(at.X, at.Y);
+                ProjectFileTests.XTest.Button(true);
+                var hand = new System.Threading.Thread(() =>
+                {
+                    System.Threading.Thread.Sleep(500);
+                    ProjectFileTests.XTest.Button(false);
+                });
+                hand.Start();
+                Start.Call(form, "displejobjekat_MouseMove", other, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                hand.Join();
+
+                Assert.Empty(form.CopyBufferTimeline);
+            }
+            finally
+            {
+                ProjectFileTests.XTest.Key("Shift_L", false);
+                ProjectFileTests.XTest.Button(false);
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TestListWithAnEmptyDurationStillAddsItsPanel()
+        {
+            string ini = Path.Combine(Start.DataFolder, "TestList.ini");
+            byte[] shipped = File.ReadAllBytes(ini);
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.AddFont(form, 8);
+                File.WriteAllText(ini, "[Object1]\r\nType=FullDisplay\r\nDuration=\r\n");
+                int lists = Lists(form).TabPages.Count;
+
+                Start.ClosingDialogs(() => Start.Call(form, "addTestListToolStripMenuItem_Click", form, EventArgs.Empty));
+
+                Assert.Single(Lists(form).TabPages[lists].Controls[0].Controls);
+            }
+            finally
+            {
+                File.WriteAllBytes(ini, shipped);
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ShiftClickOnAnotherListAfterASelectionSelectsTheClickedItem()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "button2_Click", form, EventArgs.Empty);
+                form.POTimeline = (DisplejObjekat)Lists(form).TabPages[0].Controls[0].Controls[0];
+                Start.Call(form, "tsAddNewList_Click", form, EventArgs.Empty);
+                Start.Call(form, "button2_Click", form, EventArgs.Empty);
+                DisplejObjekat other = (DisplejObjekat)Lists(form).TabPages[1].Controls[0].Controls[0];
+
+                ProjectFileTests.XTest.Key("Shift_L", true);
+                Start.Call(form, "displejobjekat_MouseClick", other, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+
+                Assert.Equal(new[] { other }, form.CopyBufferTimeline);
+            }
+            finally
+            {
+                ProjectFileTests.XTest.Key("Shift_L", false);
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// A schedule of a list that was removed, ahead of a schedule of the first list: the
+        /// scheduler opens with the first list's schedule.
+        /// </summary>
+        [Fact]
+        public void SchedulerOpensAfterAScheduledListIsRemoved()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "tsAddNewList_Click", form, EventArgs.Empty);
+                Start.Answering<SchedulerForma>(() => Start.Call(form, "tsScheduler_Click", form, EventArgs.Empty), s =>
+                {
+                    foreach (int list in new[] { 1, 0 })
+                    {
+                        s.cmbList.SelectedIndex = list;
+                        Start.Call(s, "btnAdd_Click", s, EventArgs.Empty);
+                    }
+                    Start.Call(s, "btnOK_Click", s, EventArgs.Empty);
+                });
+                Lists(form).SelectedIndex = 1;
+                Start.Call(form, "tsRemoveList_Click", form, EventArgs.Empty);
+
+                string[] rows = null;
+                Start.Answering<SchedulerForma>(() => Start.Call(form, "tsScheduler_Click", form, EventArgs.Empty),
+                    s => rows = s.lvScheduler.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+                Assert.Equal(new[] { Lists(form).TabPages[0].Text }, rows);
+                Assert.Equal(0, Assert.Single(form.ListScheduler).List);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

@@ -189,5 +189,74 @@ namespace DisplayStudio.Tests
                 File.Delete(project);
             }
         }
+
+        /// <summary>
+        /// A configuration whose subroutine has an empty command line still opens in sequencer
+        /// mode, with all its subroutines.
+        /// </summary>
+        [Fact]
+        public void EmptyCommandLineInTheConfigurationStillOpensSequencerMode()
+        {
+            Configuration();
+            string ini = Path.Combine(Start.DataFolder, "BW Sequences", "Configuration00", "Configuration.ini");
+            File.WriteAllText(ini, File.ReadAllText(ini).Replace("C4=GoBack\n", "C4=GoBack\nC5=\n"));
+            MainForm form;
+            SequencerOn(true);
+            try
+            {
+                form = Start.MainForm();
+            }
+            finally
+            {
+                SequencerOn(false);
+            }
+            try
+            {
+                Assert.True(form.bSekvencerMod);
+                Assert.Contains(form.flpLibrary.Controls.OfType<LibraryObjekat>(), l => l.Labela.Text == "Blink");
+                Assert.Contains(form.flpLibrary.Controls.OfType<LibraryObjekat>(), l => l.Labela.Text == "Both");
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ProjectOfTheFirstConfigurationIsOpenedWithIt()
+        {
+            Configuration();
+            string sequences = Path.Combine(Start.DataFolder, "BW Sequences");
+            string spare = Path.Combine(sequences, "Configuration01");
+            Directory.CreateDirectory(spare);
+            foreach (string f in Directory.GetFiles(Path.Combine(sequences, "Configuration00")))
+                File.Copy(f, Path.Combine(spare, Path.GetFileName(f)));
+            File.WriteAllText(Path.Combine(spare, "Configuration.ini"), File.ReadAllText(Path.Combine(spare, "Configuration.ini")).Replace("Name=Two Lamps", "Name=Spare Lamps"));
+            string project = Start.Temp("first.ddsx");
+            SequencerOn(true);
+            MainForm opened = null;
+            try
+            {
+                MainForm form = Start.MainForm();
+                List<string> names = form.listaImenaSekvencerskihKonfiguracija.ToList();
+                form.Dispose();
+                // A project of the first configuration, opened while the second one is in use.
+                Utils.WritePrivateProfileString("Sequencer", "ConfigurationName", names[0], SettingsIni);
+                form = Start.MainForm();
+                Start.ClosingDialogs(() => Start.Call(form, "saveDDSx", project));
+                form.Dispose();
+                Utils.WritePrivateProfileString("Sequencer", "ConfigurationName", names[1], SettingsIni);
+                Start.ClosingDialogs(() => opened = Start.MainForm(project));
+
+                Assert.Equal((names[0], 0), (Start.Get<string>(opened, "sSekvencerKonfiguracijaIme"), Start.Get<int>(opened, "iSekvencerKonfiguracija")));
+            }
+            finally
+            {
+                opened?.Dispose();
+                SequencerOn(false);
+                Directory.Delete(spare, true);
+                File.Delete(project);
+            }
+        }
     }
 }

@@ -117,5 +117,59 @@ namespace DisplayStudio.Tests
                 main.Dispose();
             }
         }
+
+        /// <summary>
+        /// A parameter whose name ends in an empty pair of brackets is listed on the parameters
+        /// screen with the device's other parameters.
+        /// </summary>
+        [Fact]
+        public void ParameterNamedWithEmptyBracketsIsListed()
+        {
+            Start.Call(sign, "dodaj", (byte)0x80, (byte)1, "Mode()", new byte[] { 0 });
+            Parametri_v2 parameters = readParameters();
+            MainForm main = Start.MainForm();
+            ParametriForma_v2 screen = new ParametriForma_v2("1001");
+            try
+            {
+                screen.Show();
+                screen.setParamModel(parameters.ParamList);
+                List<ModelParameter> groups = Start.Get<List<ModelParameter>>(screen, "modelParameters");
+                Assert.Contains(groups.SelectMany(g => g.Children), p => p.Name == "Mode()");
+            }
+            finally
+            {
+                screen.Dispose();
+                main.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Save parameters and tables to Excel from a device that has no tables writes the
+        /// parameters to the file chosen and closes the please-wait window.
+        /// </summary>
+        [Fact]
+        public void SaveAllWithoutTablesWritesTheParameters()
+        {
+            Parametri_v2 parameters = readParameters();
+            parameters.ParamList = parameters.ParamList.TakeWhile(p => !p.Name.StartsWith("Table-")).ToList();
+            MainForm main = Start.MainForm();
+            ParametriForma_v2 screen = new ParametriForma_v2("1001");
+            try
+            {
+                screen.ParametriV2 = parameters;
+                Start.Set(screen, "apiContoller", controller);
+                screen.Show();
+                string path = Start.Temp("all.xls");
+                Start.Set(screen, "pathSveTabele", path);
+                Start.ClosingDialogs(() => Start.Call(screen, "Export_To_Excel", path));
+                Assert.True(System.IO.File.Exists(path));
+                Assert.False(Start.Get<Form>(screen, "pleaseW").Visible);
+            }
+            finally
+            {
+                screen.Dispose();
+                main.Dispose();
+            }
+        }
     }
 }

@@ -229,6 +229,48 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void DScriptGotoZeroEndsTheRun()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.Call(form, "toolStripButton12_Click_1", form, EventArgs.Empty);
+                DScript ds = Application.OpenForms.OfType<DScript>().Single();
+                Start.Set(ds, "text", "PRINT;GOTO 0;");
+                // The run's body on this thread: what it throws ends the program from the run's own.
+                Start.Call(ds, "run");
+                object[] output = Start.Get<ListBox>(ds, "lbOutput").Items.Cast<object>().ToArray();
+                ds.Close();
+
+                Assert.Equal(new object[] { "PRINT: 0" }, output);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void PanelEditorTextRollsUpToDown()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                Start.AddFont(form, 12);
+                Start.Call(form, "button8_Click", form, EventArgs.Empty);
+                Start.Get<CheckBox>(form, "cbRolling").Checked = true;
+                Start.Get<ComboBox>(form, "cmbRollingType").SelectedIndex = 2;
+                Start.Call(form, "btnAddTextPanel_Click", form, EventArgs.Empty);
+
+                Assert.NotNull(Start.Get<PropText>(form, "currPropText"));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void ProjectIsSavedAfterAddTestList()
         {
             string project = Start.Temp("project.ddsx");
