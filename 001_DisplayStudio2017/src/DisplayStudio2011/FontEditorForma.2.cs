@@ -14,20 +14,20 @@ namespace DisplayStudio2011
         private byte[] BajtoviKaraktera(int iRedniBrojKaraktera)
         {
             // Byte 0 of a font is the width code and byte 1 the height; glyph data starts at
-            // offset 2 with character 32. Returns null when the index is at or past the last
+            // offset 2 with character 32. Returns null when the index is past the last
             // character of the active font.
             bool bPostojiMesto = false;
             byte[] bBajtoviKaraktera = null;
 
             if (bFont1)
             {
-                // The bound is exclusive, so the character equal to iPoslednjiKarakter returns
-                // null even though the scan in CrtajKaraktereDNTFont counts it as present.
-                if (iRedniBrojKaraktera < iPoslednjiKarakter) bPostojiMesto = true;
+                // The bound is inclusive, matching the scan in CrtajKaraktereDNTFont that counts
+                // the character equal to iPoslednjiKarakter as present.
+                if (iRedniBrojKaraktera <= iPoslednjiKarakter) bPostojiMesto = true;
             }
             else
             {
-                if (iRedniBrojKaraktera < iPoslednjiKarakter2) bPostojiMesto = true;
+                if (iRedniBrojKaraktera <= iPoslednjiKarakter2) bPostojiMesto = true;
             }
 
             if (bPostojiMesto)
@@ -136,10 +136,7 @@ namespace DisplayStudio2011
             }
 
             pb.Image = null;
-            // A zero width from a short array gives a zero-sized Bitmap, which throws; only glyphs
-            // inside the font are expected here.
-            pb.Image = new Bitmap((int)iSirinaFonta2 * iRazmak2, (int)iVisinaFonta2 * iRazmak2);
-            grafika2 = Graphics.FromImage(pb.Image);
+            // A glyph with zero width or height is left without an image.
 
             // For code page 1256 bytes 128 and up become the UTF-16 little-endian value 0xFE00 +
             // code, not a decode through the code page.
@@ -156,7 +153,12 @@ namespace DisplayStudio2011
             fk.lKarakter.Text = s;
 
             // metod za iscrtavanje selektovanog karaktera - nije potreban na panelu za redosled karaktera
-            CrtajTekstPanel2(s, true, 0, 0);
+            if (iSirinaFonta2 > 0 & iVisinaFonta2 > 0)
+            {
+                pb.Image = new Bitmap((int)iSirinaFonta2 * iRazmak2, (int)iVisinaFonta2 * iRazmak2);
+                grafika2 = Graphics.FromImage(pb.Image);
+                CrtajTekstPanel2(s, true, 0, 0);
+            }
         }
 
         private void CrtajKaraktereDNTFont(int iVertikala, int iHorizontala)
@@ -680,7 +682,7 @@ namespace DisplayStudio2011
                     // SELECTING RANGE - SELECTIM KARAKTERE OD POSLEDNJE IZABRANOG, DO SADA IZABRANOG
                     if (iRedniBrojNovogKaraktera > iRbrKaraktera)
                     {
-                        for (int iRedni = iRbrKaraktera; iRedni <= iRedniBrojNovogKaraktera; iRedni++)
+                        for (int iRedni = Math.Max(iRbrKaraktera, 32); iRedni <= iRedniBrojNovogKaraktera; iRedni++)
                         {
                             KarakterCopy ksr = new KarakterCopy();
                             ksr.RedniBroj = iRedni;

@@ -70,7 +70,7 @@ namespace DisplayStudio2011
                     // Glyphs start at code 32. Example: width 6, height 8, 'A' (65) gives
                     // (65-32)*8*1+2 = 266. A code past the end of the data sets the break flag,
                     // and then nothing is drawn and the character counter does not advance.
-                    if ((b - 32) * iVisinaFonta * ib + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * iVisinaFonta * ib + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
@@ -117,9 +117,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = BojaPiksela.G;
                                             bData[r1] = BojaPiksela.B;
 
-                                            ImgBytes[r1 + 2] = BojaPiksela.R;
-                                            ImgBytes[r1 + 1] = BojaPiksela.G;
-                                            ImgBytes[r1] = BojaPiksela.B;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = BojaPiksela.R;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = BojaPiksela.G;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -141,9 +141,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = 0;
                                             bData[r1] = 0;
 
-                                            ImgBytes[r1 + 2] = 0;
-                                            ImgBytes[r1 + 1] = 0;
-                                            ImgBytes[r1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = 0;
                                         }
                                     }
                                 }
@@ -167,7 +167,7 @@ namespace DisplayStudio2011
                 {
                     // Each variable-width glyph has one trailing byte holding its own width, so
                     // the glyph stride is h*ib+1. Example: h=16 and ib=2 give 33 bytes per glyph.
-                    if ((b - 32) * (iVisinaFonta * ib + 1) + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * (iVisinaFonta * ib + 1) + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
@@ -212,9 +212,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = BojaPiksela.G;
                                             bData[r1] = BojaPiksela.B;
 
-                                            ImgBytes[r1 + 2] = BojaPiksela.R;
-                                            ImgBytes[r1 + 1] = BojaPiksela.G;
-                                            ImgBytes[r1] = BojaPiksela.B;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = BojaPiksela.R;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = BojaPiksela.G;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -234,9 +234,9 @@ namespace DisplayStudio2011
                                             bData[r1 + 1] = 0;
                                             bData[r1] = 0;
 
-                                            ImgBytes[r1 + 2] = 0;
-                                            ImgBytes[r1 + 1] = 0;
-                                            ImgBytes[r1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 2] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride) + 1] = 0;
+                                            ImgBytes[PozicijaOdozgo(r1, iVisinaDispleja, bd.Stride)] = 0;
                                         }
                                     }
                                 }
@@ -282,6 +282,11 @@ namespace DisplayStudio2011
             return bmp;
         }
 
+        private static int PozicijaOdozgo(int pozicija, int iVisina, int iRedBajtova)
+        {
+            return (iVisina - 1 - pozicija / iRedBajtova) * iRedBajtova + pozicija % iRedBajtova;
+        }
+
         /// <summary>
         /// This is the same as CrtajSlovoizFonta, but for the second preview. It uses its own font,
         /// display size, counters, buffers and grafika2, so the two previews never share state.
@@ -297,6 +302,7 @@ namespace DisplayStudio2011
             IntPtr ptr = bd.Scan0;
             int byteCount = bd.Stride * bmp2.Height;
             rgbValues2 = new byte[byteCount];
+            System.Runtime.InteropServices.Marshal.Copy(ptr, rgbValues2, 0, byteCount);
             int padding = bd.Stride - bmp2.Width * 3;
 
             #region Read Font from Picture
@@ -324,7 +330,7 @@ namespace DisplayStudio2011
                 for (int i = 0; i < iVisinaFonta2; i++)
                 {
                     // Fixed-width glyph offset: (b-32)*height*bytesPerRow+2.
-                    if ((b - 32) * iVisinaFonta2 * ib + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * iVisinaFonta2 * ib + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
@@ -361,9 +367,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = BojaPiksela.G;
                                             bData2[r1] = BojaPiksela.B;
 
-                                            rgbValues2[r1 + 2] = BojaPiksela.R;
-                                            rgbValues2[r1 + 1] = BojaPiksela.G;
-                                            rgbValues2[r1] = BojaPiksela.B;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -383,9 +389,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = 0;
                                             bData2[r1] = 0;
 
-                                            rgbValues2[r1 + 2] = 0;
-                                            rgbValues2[r1 + 1] = 0;
-                                            rgbValues2[r1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = 0;
                                         }
                                     }
                                 }
@@ -404,7 +410,7 @@ namespace DisplayStudio2011
                 for (int i = 0; i < iVisinaFonta2; i++)
                 {
                     // Variable-width glyphs are h*ib bytes plus one trailing width byte each.
-                    if ((b - 32) * (iVisinaFonta2 * ib + 1) + 2 + i * ib < bFont.Length)
+                    if (b >= 32 && (b - 32) * (iVisinaFonta2 * ib + 1) + 2 + i * ib < bFont.Length)
                     {
                         for (int j = 0; j < ib; j++)
                         {
@@ -443,9 +449,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = BojaPiksela.G;
                                             bData2[r1] = BojaPiksela.B;
 
-                                            rgbValues2[r1 + 2] = BojaPiksela.R;
-                                            rgbValues2[r1 + 1] = BojaPiksela.G;
-                                            rgbValues2[r1] = BojaPiksela.B;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = BojaPiksela.R;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = BojaPiksela.G;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = BojaPiksela.B;
                                         }
                                     }
                                 }
@@ -465,9 +471,9 @@ namespace DisplayStudio2011
                                             bData2[r1 + 1] = 0;
                                             bData2[r1] = 0;
 
-                                            rgbValues2[r1 + 2] = 0;
-                                            rgbValues2[r1 + 1] = 0;
-                                            rgbValues2[r1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 2] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride) + 1] = 0;
+                                            rgbValues2[PozicijaOdozgo(r1, iVisinaDispleja2, bd.Stride)] = 0;
                                         }
                                     }
                                 }

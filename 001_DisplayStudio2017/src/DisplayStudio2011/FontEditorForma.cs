@@ -607,6 +607,8 @@ namespace DisplayStudio2011
         {
             grafika = null;
             System.Text.Encoding enc436 = System.Text.Encoding.GetEncoding(iEnkoding);
+            iWindowsVisinaFonta = 0;
+            iWindowsSirinaFonta = 0;
 
             byte[] bajt = new Byte[1];
             String s = null;
@@ -718,6 +720,8 @@ namespace DisplayStudio2011
         {
             grafika2 = null;
             System.Text.Encoding enc436 = System.Text.Encoding.GetEncoding(iEnkoding);
+            iWindowsVisinaFonta2 = 0;
+            iWindowsSirinaFonta2 = 0;
 
             byte[] bajt = new Byte[1];
             String s = null;
@@ -845,8 +849,6 @@ namespace DisplayStudio2011
             }
 
             pb.Image = null;
-            pb.Image = new Bitmap(iSirinaFonta * iRazmak, iVisinaFonta * iRazmak);
-            grafika = Graphics.FromImage(pb.Image);
 
             if ((iFontEncodings[iRbrFonta] == 1256) && (iRedniBrojKaraktera >= 128))
             {
@@ -862,7 +864,12 @@ namespace DisplayStudio2011
             }
 
             fk.lKarakter.Text = s;
-            CrtajTekstPanel(s, true, 0, 0);
+            if (iSirinaFonta > 0 & iVisinaFonta > 0)
+            {
+                pb.Image = new Bitmap(iSirinaFonta * iRazmak, iVisinaFonta * iRazmak);
+                grafika = Graphics.FromImage(pb.Image);
+                CrtajTekstPanel(s, true, 0, 0);
+            }
         }
 
         /// <summary>

@@ -532,7 +532,7 @@ namespace DisplayStudio2017
 
             DialogResult result = saveFileDialog1.ShowDialog(this);
 
-            if (result == DialogResult.OK)
+            if (result == DialogResult.OK && this.iRazmak > 0)
             {
                 Cursor oldCursor = this.Cursor;
                 this.Cursor = Cursors.WaitCursor;
@@ -545,14 +545,15 @@ namespace DisplayStudio2017
                 this.bPamtiuFajl = true;
                 this.CrtajSliku();
                 this.bPamtiuFajl = false;
-                // The match is exact and case-sensitive. Only ".bmp" and ".jpg" are written, and
+                // The match ignores case. Only ".bmp" and ".jpg" or ".jpeg" are written, and
                 // any other extension produces no file.
-                switch (System.IO.Path.GetExtension(saveFileDialog1.FileName))
+                switch (System.IO.Path.GetExtension(saveFileDialog1.FileName).ToLowerInvariant())
                 {
                     case ".bmp":
                         bitmap.Save(saveFileDialog1.FileName, ImageFormat.Bmp);
                         break;
                     case ".jpg":
+                    case ".jpeg":
                         bitmap.Save(saveFileDialog1.FileName, ImageFormat.Jpeg);
                         break;
                 }

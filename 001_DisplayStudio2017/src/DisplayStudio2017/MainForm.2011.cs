@@ -745,6 +745,11 @@ namespace DisplayStudio2017
                     else
                     {
                         bOK = false;
+                        aviManager.Close();
+                        if (System.IO.File.Exists(sPom + ".avi"))
+                        {
+                            System.IO.File.Delete(sPom + ".avi");
+                        }
                     }
                 }                                        
 
@@ -1293,6 +1298,7 @@ namespace DisplayStudio2017
                         {
                             pLODD = (LibraryObjekat)COLODD[i];
                             sourceindex = flpLibrary.Controls.IndexOf(pLODD);
+                            if (sourceindex < iIndeksTarget) iIndeksTarget--;
                             flpLibrary.Controls.SetChildIndex(pLODD, iIndeksTarget);
                         }
 

@@ -154,14 +154,24 @@ namespace DisplayStudio2017
 		#endregion
 
 		#region TsMediaType_SelectedIndexChanged
+		private bool bVracanjeTipaMedija = false;
+
 		private void tsMediaType_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			// The flag is cleared before asking, so choosing No or Cancel throws the changes away,
-			// and this question is not asked again by the handler that fires when the element list
-			// changes.
+			// Cancel puts the previous media type back and keeps the changes. Otherwise the flag
+			// is cleared, so choosing No throws the changes away, and this question is not asked
+			// again by the handler that fires when the element list changes.
+			if (bVracanjeTipaMedija)
+				return;
 			if (bMedijIzmenjen) {
-				bMedijIzmenjen = false;
 				DialogResult result = MessageBox.Show(sSaveMediaText, sSaveMediaCaption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+				if (result == DialogResult.Cancel) {
+					bVracanjeTipaMedija = true;
+					tsMediaType.SelectedIndex = iPoslednjiIndeksMediaType;
+					bVracanjeTipaMedija = false;
+					return;
+				}
+				bMedijIzmenjen = false;
 				if (result == DialogResult.Yes)
 					SacuvajMedij();
 			}
@@ -476,13 +486,12 @@ namespace DisplayStudio2017
 			int x, y, z, z1;
 			int glavniIndeks, sporedniIndeks;
 			// In the 24-bit buffer one display row covers iRazmak bitmap rows, each
-			// iSirinaDispleja * iRazmak * 3 bytes wide. After each painted line of iSirK pixels
+			// bmpData.Stride bytes wide. After each painted line of iSirK pixels
 			// the index jumps by the rest of the row, so the next line starts under the first one.
-			// This relies on the stride equalling width * 3, meaning the bitmap width in bytes is
-			// a multiple of 4.
-			int repSirina = iSirinaDispleja * iRazmak * 3 * iRazmak;
+			// The stride already includes any padding at the end of each row.
+			int repSirina = bmpData.Stride * iRazmak;
 			int repSirinaRazliku = 3 * iRazmak;
-			int repDuzina = (iSirinaDispleja * iRazmak - iSirK) * 3;
+			int repDuzina = bmpData.Stride - iSirK * 3;
 
 			byte r = 0;
 			byte g = 0;
@@ -575,9 +584,9 @@ namespace DisplayStudio2017
 			ptr = bmpData.Scan0;
 			int x, y, z, z1;
 			int glavniIndeks, sporedniIndeks;
-			int repSirina = iSirinaDispleja * iRazmak * 3 * iRazmak;
+			int repSirina = bmpData.Stride * iRazmak;
 			int repSirinaRazliku = 3 * iRazmak;
-			int repDuzina = (iSirinaDispleja * iRazmak - iSirK) * 3;
+			int repDuzina = bmpData.Stride - iSirK * 3;
 			// Each pixel is reset to one black layer, so later drawing always finds a colour entry
 			// at index 0.
 			UkupnoPostojecihSlojeva = 1;
