@@ -299,6 +299,8 @@ namespace DisplayStudio.Tests
                 RemoteControl remote = new RemoteControl(form);
                 Start.Get<RadioButton>(remote, "rbStop").PerformClick();
                 waitFor(() => !Start.Get<bool>(sign, "Playing"));
+                // a 1 ms timeout may end the Stop exchange before its reply, which clears the queue, so Play waits until it has ended
+                waitFor(() => Start.Get<bool>(Start.Get<object>(remote, "mt"), "rts"));
                 Start.Get<RadioButton>(remote, "rbPlay").PerformClick();
                 waitFor(() => Start.Get<bool>(sign, "Playing"));
                 remote.Dispose();
