@@ -355,7 +355,7 @@ namespace LORSATRO
         /// </summary>
         private int getMaxTop()
         {
-            return (currTop + recordSize + getTimestampLength());
+            return (currTop + 1 + getTotalTimestampNumOfRecords());
         }
 
         private int getMaxCycleNo()
@@ -408,6 +408,7 @@ namespace LORSATRO
                 //generisanje tscp
                 if (cycleNo == lastCycleNo) {
                     if(currTop - lastTop < 0) csnError = true;
+                    if (csnError) return null;
                     // The range sp..currTop is inclusive. Example: lastTop 99 and currTop 150 give
                     // sp 100, count 51 and bytes 02 00 64 00 33. Convert.ToByte throws if the
                     // start or count is negative or 65536 or more.
@@ -617,7 +618,7 @@ namespace LORSATRO
                             if (calculatedTimestamp != null)
                             {
                                 DateTime calcTimestamp = (DateTime)calculatedTimestamp;
-                                record.Timestamp = calcTimestamp.ToString("yy/MM/dd hh:mm:ss");
+                                record.Timestamp = calcTimestamp.ToString("yy/MM/dd HH:mm:ss");
                                 lastTimeStamp = calculatedTimestamp;
                             }
                             else
@@ -625,8 +626,8 @@ namespace LORSATRO
                                 record.Timestamp = "N/A";
                             }
 
-                            // Rows go into the Records list, which must be set beforehand.
-                            records.Add(record);
+                            // Rows are collected with the others and stored in Records at the end.
+                            returnList.Add(record);
                         }
                         currentIndexDecoded++;
                         bytePos += recordSize;
@@ -634,7 +635,8 @@ namespace LORSATRO
                 }
             }
 
-            return false;
+            records = returnList;
+            return true;
         }
 
         public static DateTime? calculateRecordTimestamp(DateTime? lastTS, byte intervalByte)
@@ -690,10 +692,10 @@ namespace LORSATRO
                         int day = (((((CS - second) / 60) - minute) / 60) - hour) / 24 % 31 + 1;
                         int month = ((((((CS - second) / 60) - minute) / 60) - hour) / 24 - day + 1) / 31 % 12 + 1;
                         int year = (((((((CS - second) / 60) - minute) / 60) - hour) / 24 - day + 1) / 31 - month + 1) / 12;
-                        // The year is used as is, unlike calcTimestamp which adds 2000. Year 0, or
-                        // a day past the end of its month, makes the DateTime constructor throw,
-                        // and this method does not catch it.
-                        return new DateTime(year, month, day, hour, minute, second);
+                        // The year is offset by 2000, as in calcTimestamp. A day past the end of
+                        // its month makes the DateTime constructor throw, and this method does not
+                        // catch it.
+                        return new DateTime(2000 + year, month, day, hour, minute, second);
                     }
                 case FORMAT_ELNENOR_KOMPRIMOVAN_DATUM:
                     {
@@ -709,7 +711,7 @@ namespace LORSATRO
                         int year = (((CS - day + 1) / 31) - month + 1) / 12;
                         if (day == 0) day = 1;
                         if (month == 0) month = 1;
-                        return new DateTime(year, month, day);
+                        return new DateTime(2000 + year, month, day);
                     }
                 case FORMAT_DEKADA_MINUTA_U_DANU:
                     {
@@ -815,10 +817,10 @@ namespace LORSATRO
                     else if (type == FORMAT_IP_ADRESA)
                     {
                         // Bytes are printed last first: 04 03 02 01 gives 1.2.3.4.
-                        int byte1 = buff[i + 3];
-                        int byte2 = buff[i + 2];
-                        int byte3 = buff[i + 1];
-                        int byte4 = buff[i];
+                        int byte1 = buff[i * 4 + 3];
+                        int byte2 = buff[i * 4 + 2];
+                        int byte3 = buff[i * 4 + 1];
+                        int byte4 = buff[i * 4];
 
                         str += byte1.ToString() + "." + byte2.ToString() + "." + byte3.ToString() + "." + byte4.ToString() + ";";
                     }
@@ -850,12 +852,12 @@ namespace LORSATRO
                     {
                         // Six BCD bytes in the order day, month, year since 2000, hour, minute,
                         // second, as the DateTime arguments show.
-                        int sec1 = Utils.valueFromBCD(buff[i]);
-                        int min1 = Utils.valueFromBCD(buff[i + 1]);
-                        int day = Utils.valueFromBCD(buff[i + 2]);
-                        int hour = Utils.valueFromBCD(buff[i + 3]); // 0-23
-                        int min = Utils.valueFromBCD(buff[i + 4]); // 0-59
-                        int sec = Utils.valueFromBCD(buff[i + 5]); // 0-59
+                        int sec1 = Utils.valueFromBCD(buff[i * 6]);
+                        int min1 = Utils.valueFromBCD(buff[i * 6 + 1]);
+                        int day = Utils.valueFromBCD(buff[i * 6 + 2]);
+                        int hour = Utils.valueFromBCD(buff[i * 6 + 3]); // 0-23
+                        int min = Utils.valueFromBCD(buff[i * 6 + 4]); // 0-59
+                        int sec = Utils.valueFromBCD(buff[i * 6 + 5]); // 0-59
                         try
                         {
                             DateTime tm = new DateTime(2000 + day, min1, sec1, hour, min, sec);
@@ -870,27 +872,27 @@ namespace LORSATRO
                     }
                     else if (type == FORMAT_ELNENOR_KOMPRIMOVANO_VREME)
                     {
-                        str += calcTimestamp(buff, FORMAT_ELNENOR_KOMPRIMOVANO_VREME).ToString("dd.MM.yy HH:mm:ss") + ";";
+                        str += calcTimestamp(buff.Skip(i * 4).Take(4).ToArray(), FORMAT_ELNENOR_KOMPRIMOVANO_VREME).ToString("dd.MM.yy HH:mm:ss") + ";";
                     }
                     else if (type == FORMAT_HHMM)
                     {
-                        int h = buff[i];
-                        int m = buff[i + 1];
+                        int h = buff[i * 2];
+                        int m = buff[i * 2 + 1];
                         // Two plain binary bytes; an hour above 23 or a minute above 59 throws.
                         DateTime tm = new DateTime(1, 1, 1, h, m, 0);
                         str = str + tm.ToString("HH:mm") + ";";
                     }
                     else if (type == FORMAT_ELNENOR_KOMPRIMOVAN_DATUM)
                     {
-                        str += calcTimestamp(buff, FORMAT_ELNENOR_KOMPRIMOVAN_DATUM).ToString("dd.MM.yy") + ";";
+                        str += calcTimestamp(buff.Skip(i * 2).Take(2).ToArray(), FORMAT_ELNENOR_KOMPRIMOVAN_DATUM).ToString("dd.MM.yy") + ";";
                     }
                     else if (type == FORMAT_DEKADA_MINUTA_U_DANU) //hh:mm
                     {
-                        str += calcTimestamp(buff, FORMAT_DEKADA_MINUTA_U_DANU).ToString("HH:mm") + ";";
+                        str += calcTimestamp(buff.Skip(i).Take(1).ToArray(), FORMAT_DEKADA_MINUTA_U_DANU).ToString("HH:mm") + ";";
                     }
                     else if (type == FORMAT_CETVRTINA_SATA_U_DANU) //hh:mm
                     {
-                        str += calcTimestamp(buff, FORMAT_CETVRTINA_SATA_U_DANU).ToString("HH:mm") + ";";
+                        str += calcTimestamp(buff.Skip(i).Take(1).ToArray(), FORMAT_CETVRTINA_SATA_U_DANU).ToString("HH:mm") + ";";
                     }
                 }
                 // Drops the final separator so the text splits back into exactly number values.
@@ -900,7 +902,7 @@ namespace LORSATRO
         }
 
         /// <summary>
-        /// Same decoding as extractTimestamp, but years are offset by 2000. A wrong length, an
+        /// Same decoding as extractTimestamp, with years offset by 2000. A wrong length, an
         /// unknown format or an invalid date yields the default DateTime instead of null or an
         /// exception.
         /// </summary>
