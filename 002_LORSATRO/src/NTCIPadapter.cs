@@ -120,7 +120,7 @@ namespace LORSATRO
                 else if (oid == OID_vmsVerticalPitch) return (Utils.GetIniFileString(iniPath, "SignConfiguration", "vmsVerticalPitch", ""));
                 else if (oid == OID_monochromeColor) return (Utils.GetIniFileString(iniPath, "SignConfiguration", "monochromeColor", ""));
 
-                else if (oid == OID_numFonts) { return(currParams.GetParamValue("Fonts in memory", "Memory")); }
+                else if (oid == OID_numFonts) { if (refreshParams()) return(currParams.GetParamValue("Fonts in memory", "Memory")); }
             }
             // Reached by SET commands, by unknown identifiers and by the two pixel-size entries
             // that have no return.
