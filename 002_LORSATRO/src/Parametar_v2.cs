@@ -1108,6 +1108,11 @@ namespace LORSATRO
 
                     List<byte> decTime = new List<byte>();
 
+                    foreach (string item in datePart)
+                    {
+                        decTime.Add(decStringToBCD(item));
+                    }
+
                     foreach (string item in timePart)
                     {
                         // Each time field becomes one BCD byte, so "09:30:15" gives 0x09, 0x30,
