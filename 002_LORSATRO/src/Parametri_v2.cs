@@ -344,7 +344,7 @@ namespace LORSATRO
         public static List<byte[]> splitParamBytes(byte[] bytes, Parametar_v2[] parametri, int rangeStart, int rangeEnd)
         {
             List<byte[]> splittedParams = new List<byte[]>();
-            if (rangeStart >= rangeEnd || rangeStart < 0 || rangeEnd >= parametri.Length)
+            if (rangeStart > rangeEnd || rangeStart < 0 || rangeEnd >= parametri.Length)
                 return splittedParams;
 
             int indEnd = 0;
@@ -519,6 +519,9 @@ namespace LORSATRO
                         int nameEndBracket = procStr.IndexOf('}');
                         int rowLenStart = procStr.IndexOf('<');
                         int rowLenEnd = procStr.IndexOf('>');
+                        // A group with no "<n>" count after it ends at its '}'.
+                        if (rowLenEnd < 0)
+                            rowLenEnd = nameEndBracket;
                         if (endIndex < 0)
                         {
                             splittedParams.Add(procStr);
@@ -611,7 +614,7 @@ namespace LORSATRO
 
                                         // A missing or zero count fills the rest of the record,
                                         // cycling through the collected names while each one's
-                                        // length still fits strictly inside the space left.
+                                        // length still fits in the space left.
                                         if (existMultiple <= 0)
                                         {
                                             existMultiple = 0;
@@ -620,7 +623,7 @@ namespace LORSATRO
                                             while (tmpSpace > 0)
                                             {
                                                 int tmpLen = DeviceTable.getColumnLength(columnValues[cnt % totalNames]);
-                                                if (tmpSpace > tmpLen)
+                                                if (tmpSpace >= tmpLen)
                                                 {
                                                     tmpSpace -= tmpLen;
                                                     existMultiple++;
