@@ -134,6 +134,8 @@ namespace LORSATRO
             byte[] receivedBytes = new byte[dataReader.UnconsumedBufferLength];
             dataReader.ReadBytes(receivedBytes);
             if (receivedBytes.Length == 0) return;
+            lock (packetBytes)
+            {
 
             //if the list is empty and there is no SOH in the received bytes, do nothing
             if (packetBytes.Count == 0)
@@ -173,10 +175,10 @@ namespace LORSATRO
             // that was already answered.
             timer?.Stop();
             packetLength = 0;
-            // packetBytes is not cleared here; the next sendRequest clears it before writing.
-            SOHpacketReceived(packetBytes.ToArray());
-
-
+            byte[] frame = packetBytes.ToArray();
+            packetBytes.Clear();
+            SOHpacketReceived(frame);
+            }
         }
 
         private void SOHpacketReceived(byte[] bytes)
@@ -281,8 +283,11 @@ namespace LORSATRO
             // and 2 before the limit is hit.
             if (numRep < repeat)
             {
-                packetBytes.Clear();
-                packetLength = 0;
+                lock (packetBytes)
+                {
+                    packetBytes.Clear();
+                    packetLength = 0;
+                }
                 raiseDebugSend(dataForDebug, true);
                 DataWriter dataWriter = new DataWriter();
                 dataWriter.WriteBytes(dataForRetransmission);

@@ -143,6 +143,8 @@ namespace LORSATRO
             int bytesToRead = comport.BytesToRead;
             byte[] b = new byte[bytesToRead];
             comport.Read(b, 0, bytesToRead);
+            lock (packetBytes)
+            {
 
 
             if (b.Length == 0)
@@ -200,7 +202,10 @@ namespace LORSATRO
                     shorterSerialTimer.Stop();
 
                 packetLength = 0;
-                SOHpacketReceived(packetBytes.ToArray());
+                byte[] frame = packetBytes.ToArray();
+                packetBytes.Clear();
+                SOHpacketReceived(frame);
+            }
             }
             }
  
@@ -296,6 +301,8 @@ namespace LORSATRO
         {
             int repeatNumber;
             int repIterator;
+            lock (packetBytes)
+            {
             if (shorterTimeoutEllpsed)
             {
                 repeatNumber = shorterTimerRepeatNum;
@@ -306,11 +313,12 @@ namespace LORSATRO
                 repeatNumber = repeat;
                 repIterator = numRepLongerTimer++;
             }
+            packetBytes.Clear();
+            packetLength = 0;
+            }
 
             if (repIterator < repeatNumber)
             {
-                packetBytes.Clear();
-                packetLength = 0;
                 double timeDiff = (DateTime.Now - dateTime).TotalMilliseconds;
                 dateTime = DateTime.Now;
                 
