@@ -26,6 +26,7 @@ namespace LORSATRO
         private LingerOption lo = new LingerOption(true, 0);
         
         List<byte> bReadAllList = new List<byte>();
+        private bool readPending;
        
         /// <summary>
         /// A failed connect here raises a timeout instead of throwing from the constructor.
@@ -61,6 +62,7 @@ namespace LORSATRO
             tcpClient = new TcpClient();
             tcpClient.Connect(hostname, port);
             tcpStream = tcpClient.GetStream();
+            readPending = false;
         }
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -253,8 +255,11 @@ namespace LORSATRO
 
         private void clearBuffers()
         {
-            bReadAllList.Clear();
-            packetLength = 0;
+            lock (bReadAllList)
+            {
+                bReadAllList.Clear();
+                packetLength = 0;
+            }
         }
 
         /// <summary>
@@ -262,6 +267,12 @@ namespace LORSATRO
         /// </summary>
         private void startAsyncReadingFromStream()
         {
+            lock (bReadAllList)
+            {
+                if (readPending)
+                    return;
+                readPending = true;
+            }
             byte[] asyncBuffer = new byte[1024];
             try
             {
@@ -269,6 +280,7 @@ namespace LORSATRO
             }
             catch
             {
+                readPending = false;
                 Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.ffffff") + " TIMEOUT7");
                 stopCommunication();
                 raiseTimeout();
@@ -301,6 +313,10 @@ namespace LORSATRO
             }
             else
             {
+                byte[] frame = null;
+                lock (bReadAllList)
+                {
+                readPending = false;
                 byte[] bytes = ar.AsyncState as byte[];
                 byte[] temp = new byte[bytesRead];
 
@@ -354,12 +370,15 @@ namespace LORSATRO
                     if (timer != null)
                         timer.Stop();
                     packetLength = 0;
-                    SOHpacketReceived(bReadAllList.ToArray());
+                    frame = bReadAllList.ToArray();
 
 
                 }
                 else
                     startAsyncReadingFromStream();
+                }
+                if (frame != null)
+                    SOHpacketReceived(frame);
             }
         }
 
