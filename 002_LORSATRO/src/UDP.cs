@@ -63,21 +63,21 @@ namespace LORSATRO
         }
 
         /// <summary>
-        /// The timer is stopped first so any datagram ends retries. There is no check on the sender
-        /// address.
+        /// The timer is stopped once a datagram is read, so any datagram ends retries; a failed
+        /// receive leaves it running and is re-armed. There is no check on the sender address.
         /// </summary>
         private void recv(IAsyncResult res)
         {
             try
             { 
+                IPEndPoint RemoteIpEndPoint = new IPEndPoint(IPAddress.Any, 0);
+
+                byte[] data = udpClient.EndReceive(res, ref RemoteIpEndPoint);
+
                 timer.Stop();
 
                 if (onetimeTimeoutSet)
                     removeOnetimeSettings();
-
-                IPEndPoint RemoteIpEndPoint = new IPEndPoint(IPAddress.Any, 0);
-
-                byte[] data = udpClient.EndReceive(res, ref RemoteIpEndPoint);
 
                 Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.ffffff") + " READ: " + BitConverter.ToString(data));
 
@@ -96,6 +96,15 @@ namespace LORSATRO
                  catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                try
+                {
+                    if (udpClient != null)
+                        udpClient.BeginReceive(new AsyncCallback(recv), null);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
             }
 
         }
