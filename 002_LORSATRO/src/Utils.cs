@@ -398,7 +398,8 @@ namespace LORSATRO
 			{
 				crcAll += buff[i];
 			}
-			if (crc != crcAll) { }
+			crcAll %= 0x10000;
+			if (crc != crcAll) return null;
 			byte[] theData = new byte[dataLen];
 			Buffer.BlockCopy(buff, 7, theData, 0, dataLen);
 			return theData;
