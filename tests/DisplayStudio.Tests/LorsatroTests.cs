@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using LORSATRO;
 using Xunit;
 
@@ -41,7 +42,7 @@ namespace DisplayStudio.Tests
                 }
             }
 
-            private static byte[] Record(byte type, byte upper, string name, params byte[] value)
+            public static byte[] Record(byte type, byte upper, string name, params byte[] value)
             {
                 return new byte[] { type, upper }.Concat(Encoding.ASCII.GetBytes(name)).Concat(new byte[] { 0 }).Concat(value).ToArray();
             }
@@ -165,6 +166,36 @@ namespace DisplayStudio.Tests
             Assert.Equal("300", value);
         }
 
+        /// <summary>
+        /// Table-Levels with one column of the given format and two cells in its 4-byte records;
+        /// record 0 holds the given bytes. Returns record 0 as the table view shows it.
+        /// </summary>
+        private static string[] FirstRecordOfTwoCellColumn(int format, params byte[] cells)
+        {
+            MemorySign sign = new MemorySign();
+            sign.Records[5] = MemorySign.Record(0x02, 0, "C:Cells", (byte)format, 2);
+            Array.Copy(cells, sign.Table, 4);
+            Parametri_v2 parameters = ReadParameters(sign);
+            FormatedTable table = null;
+            ParametersAndTablesTool ptt = Tool(sign);
+            ptt.TableProcessed += t => table = t;
+            ptt.requestTable(new DeviceTable(parameters, 4), parameters, 0, 1);
+            return table.getValues()[0];
+        }
+
+        [Fact]
+        public void EachHourMinuteCellOfAColumnIsReadFromItsOwnTwoBytes()
+        {
+            Assert.Equal(new[] { "08:30;17:45" }, FirstRecordOfTwoCellColumn(DeviceTable.FORMAT_HHMM, 8, 30, 17, 45));
+        }
+
+        [Fact]
+        public void EachCompressedDateCellOfAColumnIsReadFromItsOwnTwoBytes()
+        {
+            // (year*12 + month-1)*31 + day-1: 05.03.24 is 0x2322 and 31.12.25 is 0x25C7.
+            Assert.Equal(new[] { "05.03.24;31.12.25" }, FirstRecordOfTwoCellColumn(DeviceTable.FORMAT_ELNENOR_KOMPRIMOVAN_DATUM, 0x23, 0x22, 0x25, 0xC7));
+        }
+
         [Fact]
         public void FileWriteFrameCarriesOffsetCountAndChecksum()
         {
@@ -176,6 +207,43 @@ namespace DisplayStudio.Tests
             Assert.Equal(new byte[] { 0x01, 0x1E, 7, 0x00, 0x01, 0x18, 0x01, 0x18 }, frame.Skip(10).Take(8).ToArray());
             int sum = frame.Take(frame.Length - 2).Sum(b => b) % 65536;
             Assert.Equal(sum, frame[frame.Length - 2] * 256 + frame[frame.Length - 1]);
+        }
+
+        [Fact]
+        public void ValuesPageOfOneParameterUpdatesIt()
+        {
+            Parametri_v2 parameters = ReadParameters(new MemorySign());
+
+            Assert.Equal(Parametri_v2.DECODE_SUCCESS, parameters.decodeAndUpdate(new byte[] { 0, 64 }, 1, 1, 1));
+            Assert.Equal("64", parameters.GetParamValue("Display height", "Display"));
+        }
+
+        [Fact]
+        public void ColumnNameWithAGroupWithoutCountIsRead()
+        {
+            MemorySign sign = new MemorySign();
+            sign.Records[5] = MemorySign.Record(0x02, 0, "C:Lux;{Day;Night};Brightness", 1, 1);
+            Parametri_v2 parameters = ReadParameters(sign);
+            List<KeyValuePair<string, string>> columns = null;
+            Thread reader = new Thread(() => columns = parameters.getTableColumns(4));
+            reader.Start();
+            bool ended = reader.Join(5000);
+            if (!ended)
+                reader.Abort();
+
+            Assert.True(ended, "reading the columns does not end");
+            Assert.Equal(new[] { "Lux", "Brightness" }, columns.Select(c => c.Key));
+        }
+
+        [Fact]
+        public void ColumnGroupWithEmptyCountFillsTheRecordExactly()
+        {
+            MemorySign sign = new MemorySign();
+            sign.Records[5] = MemorySign.Record(0x02, 0, "C:{Lux", 1, 1);
+            sign.Records.Insert(6, MemorySign.Record(0x02, 0, "C:Brightness};<>", 1, 1));
+            Parametri_v2 parameters = ReadParameters(sign);
+
+            Assert.Equal(new[] { "Lux1", "Brightness1" }, parameters.getTableColumns(4).Select(c => c.Key));
         }
     }
 }

@@ -87,6 +87,19 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void SetTimeParameterAndReadItBack()
+        {
+            Start.Call(sign, "dodaj", (byte)0xC0, (byte)1, "Alarm", new byte[6]);
+            Parametri_v2 parameters = readParameters();
+
+            Parametar_v2 verified = null;
+            controller.ParamVerified += p => verified = p;
+            controller.setParameter(parameters.RedniBrojParametra("Alarm"), "24.12.25 09:30:15");
+            waitFinished();
+            Assert.Equal("24.12.25 09:30:15", verified.ParamValue);
+        }
+
+        [Fact]
         public void WriteTableAndReadIt()
         {
             Parametri_v2 parameters = readParameters();
@@ -147,6 +160,19 @@ namespace DisplayStudio.Tests
             controller.resetDevice();
             waitFinished();
             Assert.True(watch.ElapsedMilliseconds >= Utils.UDP_timeout);
+        }
+
+        [Fact]
+        public void RequestToAnAbsentSignEndsInTimeout()
+        {
+            // nothing listens on the sign's port, so each request is refused; once the sign is
+            // back, the same link gets its answer
+            sign.Dispose();
+            controller.requestParametersAll();
+            Assert.True(finished.WaitOne(10000), "the job did not finish");
+            lock (errors) { Assert.Equal(new[] { "The device did not respond." }, errors); errors.Clear(); }
+            sign.Start(sign.Port);
+            readParameters();
         }
     }
 }
