@@ -721,7 +721,7 @@ namespace LORSATRO
                         int second = tsBytes[0];
                         // One byte counts ten-minute steps from midnight, so 75 gives 12:50.
                         // Values above 143 give hour 24 and the constructor throws.
-                        int hour = (int)(second / 6);
+                        int hour = second / 6;
                         int minute = (int)(((float)(second % 6)) * 10.0f);
                         return new DateTime(2000, 01, 01, hour, minute, 0);
                     }
@@ -946,8 +946,8 @@ namespace LORSATRO
                         {
                             if (tsBytes.Length != 1) return calculatedTimestamp;
                             uint time = tsBytes[0];
-                            uint hour = (uint)(time / 6);
-                            uint minute = (uint)(((float)(time % 6)) * (float)10.0f);
+                            uint hour = time / 6;
+                            uint minute = (uint)(((float)(time % 6)) * 10.0f);
                             calculatedTimestamp = new DateTime(2000, 1, 1, (int)hour, (int)minute, 0);
                             break;
                         }
@@ -1135,7 +1135,7 @@ namespace LORSATRO
                             return null;
 
                         // Minutes round down to tens: 12:57 gives 77.
-                        int time1 = dateTimeVal.Hour * 6 + (int)(dateTimeVal.Minute / 10);
+                        int time1 = dateTimeVal.Hour * 6 + dateTimeVal.Minute / 10;
                         buff.Add(Convert.ToByte(time1));
                     }
                     else if (type == FORMAT_CETVRTINA_SATA_U_DANU)
@@ -1145,7 +1145,7 @@ namespace LORSATRO
                             return null;
 
                         // Minutes round down to quarters: 12:40 gives 50.
-                        int time1 = dateTimeVal.Hour * 4 + (int)(dateTimeVal.Minute / 15);
+                        int time1 = dateTimeVal.Hour * 4 + dateTimeVal.Minute / 15;
                         buff.Add(Convert.ToByte(time1));
                     }
                     else if (type == FORMAT_HHMM) //HhMm
