@@ -224,7 +224,7 @@ namespace LORSATRO
             if (onetimeTimeoutSet)
                 removeOnetimeSettings();
 
-            raiseDebugSend((byte[])data, false);
+            raiseDebugSend(data, false);
 
 
             raiseReceived(data, senderAddr);
