@@ -120,7 +120,7 @@ namespace LORSATRO
 
                     if (delaySet)
                         oneTimeWaitDelay();
-                    raiseDebugSend((byte[])dataForDebug, true);
+                    raiseDebugSend(dataForDebug, true);
 
 
                     tcpStream.Write(dataForRetransmission, 0, dataForRetransmission.Length);
@@ -226,7 +226,7 @@ namespace LORSATRO
                 if (delaySet)
                     oneTimeWaitDelay();
 
-                raiseDebugSend((byte[])dataForDebug, true);
+                raiseDebugSend(dataForDebug, true);
 
                 // Any write or flush failure closes the connection and reports a timeout.
                 tcpStream.Write(b, 0, b.Length);
@@ -403,7 +403,7 @@ namespace LORSATRO
             if (onetimeTimeoutSet)
                 removeOnetimeSettings();
 
-            raiseDebugSend((byte[])data, false);
+            raiseDebugSend(data, false);
 
 
             raiseReceived(data, senderAddr);
