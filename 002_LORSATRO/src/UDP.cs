@@ -82,7 +82,7 @@ namespace LORSATRO
                 Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.ffffff") + " READ: " + BitConverter.ToString(data));
 
 
-                raiseDebugSend((byte[])data, false);
+                raiseDebugSend(data, false);
 
                 raiseReceived(data, -1);
 
