@@ -180,7 +180,7 @@ namespace LORSATRO
         /// only by replies and setMediaToolState; the dispatcher skips lock and mode changes based
         /// on them.
         /// </summary>
-        private volatile int deviceMode = 255;
+        private volatile int deviceMode = MODE_WORK;
         private volatile bool deviceLocked = false;
         /// <summary>
         /// MAX_FILE_DATA_LENGTH is BUFFER_SIZE − FILE_FRAME_SIZE, the number of data bytes per WR.
@@ -868,7 +868,7 @@ namespace LORSATRO
             ELNENORFileSystemCommand command = new ELNENORFileSystemCommand();
             command.fscCommand = FORMAT;
             command.requiresLock = true;
-            command.requiredMode = 1;
+            command.requiredMode = MODE_PROTECTED;
             enqueueCommand(command);
             if (READY_TO_SEND)
                 READY_TO_SEND = true;
@@ -3937,12 +3937,12 @@ namespace LORSATRO
         {
             if (type == 22 || type == 20)
             {
-                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(1, imageBytes, width, height, 1);
+                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(COMPRESSION_TYPE_RGB, imageBytes, width, height, 1);
                 return DecompressedFrameDownloadFromDisplayRGB(uncompressed, new Bitmap(width, height, PixelFormat.Format24bppRgb), width, height, null);
             }
             if (type == 5 || type == 1 || type == 12 || type == 6 || type == 11)
             {
-                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(0, imageBytes, width, height, 1);
+                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(COMPRESSION_TYPE_BW, imageBytes, width, height, 1);
                 return DecompressedFrameDownloadFromDisplayBW(uncompressed, new Bitmap(width, height, PixelFormat.Format24bppRgb), width, height, null);
             }
             return null;
@@ -3955,9 +3955,9 @@ namespace LORSATRO
         /// </summary>
         public static Image[] DecompressAnimation(byte[] animBytes, int type, int width, int height, int frameNum)
         {
-            if (type == 0)
+            if (type == COMPRESSION_TYPE_BW)
             {
-                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(0, animBytes, width, height, frameNum);
+                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(COMPRESSION_TYPE_BW, animBytes, width, height, frameNum);
                 int frameSize = width * height / 8;
                 byte[] lastFrame = new byte[frameSize];
                 int offset = 0;
@@ -3971,9 +3971,9 @@ namespace LORSATRO
                 }
                 return frames;
             }
-            else if (type == 1)
+            else if (type == COMPRESSION_TYPE_RGB)
             {
-                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(1, animBytes, width, height, frameNum);
+                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(COMPRESSION_TYPE_RGB, animBytes, width, height, frameNum);
                 int frameSize = width * height * 3;
                 byte[] lastFrame = new byte[frameSize];
                 int offset = 0;
@@ -4094,9 +4094,9 @@ namespace LORSATRO
         public static byte[] DecompressAnimationOld(byte[] animBytes, int type, int width, int height, int frameNum, bool decompressingImage = false)
         {
             List<byte> result = new List<byte>();
-            if (type == 0)
+            if (type == COMPRESSION_TYPE_BW)
             {
-                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(0, animBytes, width, height, frameNum);
+                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(COMPRESSION_TYPE_BW, animBytes, width, height, frameNum);
                 int frameSize = width * height / 8;
                 byte[] lastFrame = new byte[frameSize];
                 int offset = 0;
@@ -4121,9 +4121,9 @@ namespace LORSATRO
                     offset += lastFrame.Length;
                 }
             }
-            else if (type == 1)
+            else if (type == COMPRESSION_TYPE_RGB)
             {
-                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(1, animBytes, width, height, frameNum);
+                byte[] uncompressed = DekompresujNizBajtovaDownloadFromDisplay(COMPRESSION_TYPE_RGB, animBytes, width, height, frameNum);
                 int frameSize = width * height * 3;
                 byte[] lastFrame = new byte[frameSize];
                 int offset = 0;
@@ -4166,7 +4166,7 @@ namespace LORSATRO
             bool trsCompressed = false;
             bool trueColor = false;
             int frameSize = 0;
-            if (type == 1)
+            if (type == COMPRESSION_TYPE_RGB)
             {
                 if (bUlaz.Length == 0 || bUlaz[0] == 0)
                     trueColor = true;
@@ -4174,7 +4174,7 @@ namespace LORSATRO
                     trsCompressed = true;
                 frameSize = visina * sirina * 3;
             }
-            else if (type == 0)
+            else if (type == COMPRESSION_TYPE_BW)
             {
                 frameSize = visina * sirina / 8;
             }
@@ -5174,7 +5174,7 @@ namespace LORSATRO
             /// (MODE_WORK) asks for no change.
             /// </summary>
             public bool requiresLock = false;
-            public int requiredMode = 255;
+            public int requiredMode = MODE_WORK;
         }
 
         /// <summary>
