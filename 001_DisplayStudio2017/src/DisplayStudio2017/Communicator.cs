@@ -570,7 +570,7 @@ namespace DisplayStudio2017
         {
             int msgLength = 0;
             if (cmbBoxMessage.Text != string.Empty)
-                msgLength = Encoding.ASCII.GetByteCount((string)cmbBoxMessage.Text);
+                msgLength = Encoding.ASCII.GetByteCount(cmbBoxMessage.Text);
             return msgLength;
         }
 

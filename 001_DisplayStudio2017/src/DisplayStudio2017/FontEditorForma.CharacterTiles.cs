@@ -119,7 +119,7 @@ namespace DisplayStudio2017
             // proportional, and 128 + n − 1 stores n bytes per row. Width 12 stores 129.
             if (iWindowsSirinaFonta > 8)
             {
-                bFont[0] = (byte)((int)128 + iBajtovaPoRedu - 1);
+                bFont[0] = (byte)(128 + iBajtovaPoRedu - 1);
             }
             bFont[1] = (byte)iWindowsVisinaFonta;
             // upisuje se podatak o codepage-u u poslednja dva bajta earay-ja
@@ -216,7 +216,7 @@ namespace DisplayStudio2017
             byte[] bFont = new byte[2 + 224 * (iBajtovaPoRedu * iWindowsVisinaFonta2 + 1) + 2];
             if (iWindowsSirinaFonta2 > 8)
             {
-                bFont[0] = (byte)((int)128 + iBajtovaPoRedu - 1);
+                bFont[0] = (byte)(128 + iBajtovaPoRedu - 1);
             }
             bFont[1] = (byte)iWindowsVisinaFonta2;
             bFont[bFont.Length - 2] = (byte)(iEnkoding / 256);
@@ -300,7 +300,7 @@ namespace DisplayStudio2017
                 int iBajtovaPoRedu = 1;
                 if (bFontBajtovi[iRbrFonta][0] >= 128)
                 {
-                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta][0] - (int)128 + 1;
+                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta][0] - 128 + 1;
                 }
                 // In the proportional layout, the width byte of code c is at (c − 32)·(h·bpr + 1)
                 // + 2 + h·bpr. For c = 65, h = 16 and bpr = 2, that gives 33·33 + 2 + 32 = 1123.
@@ -356,7 +356,7 @@ namespace DisplayStudio2017
                 int iBajtovaPoRedu = 1;
                 if (bFontBajtovi[iIndexFonta][0] >= 128)
                 {
-                    iBajtovaPoRedu = bFontBajtovi[iIndexFonta][0] - (int)128 + 1;
+                    iBajtovaPoRedu = bFontBajtovi[iIndexFonta][0] - 128 + 1;
                 }
                 // Fixed fonts return byte 0 as the width of every glyph. Proportional fonts return
                 // the per-glyph width byte, or 0 when the glyph lies beyond the array.
@@ -427,7 +427,7 @@ namespace DisplayStudio2017
                     int iPom = 1;
                     if (iSirinaFonta >= 128)
                     {
-                        iPom = iSirinaFonta - (int)128 + 1;
+                        iPom = iSirinaFonta - 128 + 1;
                     }
                     // The proportional result is h × bpr bitmap bytes followed by the glyph's
                     // width byte as the last element, matching the file layout.
@@ -497,7 +497,7 @@ namespace DisplayStudio2017
                 int iBajtovaPoRedu = 1;
                 if (bFontBajtovi[iRbrFonta2][0] >= 128)
                 {
-                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta2][0] - (int)128 + 1;
+                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta2][0] - 128 + 1;
                 }
                 if ((iRedniBrojKaraktera - 32) * (iVisinaFonta2 * iBajtovaPoRedu + 1) + 2 + iVisinaFonta2 * iBajtovaPoRedu < bFontBajtovi[iRbrFonta2].Length)
                 {
@@ -560,7 +560,7 @@ namespace DisplayStudio2017
             {
                 if (bFontBajtovi[iRbrFonta][0] >= 128)
                 {
-                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta][0] - (int)128 + 1;
+                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta][0] - 128 + 1;
                 }
             }
             else
@@ -719,7 +719,7 @@ namespace DisplayStudio2017
             {
                 if (bFontBajtovi[iRbrFonta2][0] >= 128)
                 {
-                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta2][0] - (int)128 + 1;
+                    iBajtovaPoRedu = bFontBajtovi[iRbrFonta2][0] - 128 + 1;
                 }
             }
             else

@@ -26,7 +26,7 @@ namespace DisplayStudio2017
             iSirinaDispleja2 = this.iSirinaFonta2;
             iVisinaDispleja2 = this.iVisinaFonta2;
 
-            bmpZaTMA = new Bitmap((int)iSirinaDispleja2, (int)iVisinaDispleja2); // Pravi novu bitmapu
+            bmpZaTMA = new Bitmap(iSirinaDispleja2, iVisinaDispleja2); // Pravi novu bitmapu
 
             if(bDNTFont)
             {

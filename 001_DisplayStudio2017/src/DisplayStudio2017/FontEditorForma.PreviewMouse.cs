@@ -399,7 +399,7 @@ namespace DisplayStudio2017
                                 displaypixelnew.Boje = CrnaBojaBajtNiz;
                                 if (xBroj != 0)
                                 {
-                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iVisinaDispleja) - 1; iIndex++)
+                                    for (System.Int32 iIndex = 0; iIndex <= this.iVisinaDispleja - 1; iIndex++)
                                     {
                                         if (xBroj > 0)
                                         {
@@ -417,7 +417,7 @@ namespace DisplayStudio2017
                                         // The duplicate search stops short by iIndex, so it skips
                                         // the last iIndex entries, which include the points this
                                         // loop added in earlier passes.
-                                        for (System.Int32 l = 0; l <= (int)(this.displayobjects[Sloj].Pixelcoordinates.Count) - 1 - iIndex; l++)
+                                        for (System.Int32 l = 0; l <= this.displayobjects[Sloj].Pixelcoordinates.Count - 1 - iIndex; l++)
                                         {
                                             if ((displaypixelnew.X == displayobjects[Sloj].Pixelcoordinates[l].X) & (displaypixelnew.Y == displayobjects[Sloj].Pixelcoordinates[l].Y))
                                             {
@@ -435,7 +435,7 @@ namespace DisplayStudio2017
                                     // The Y filler row uses the display width as its X range,
                                     // so it covers columns 0..width-1 of row 0 or of the last
                                     // row.
-                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iSirinaDispleja) - 1; iIndex++)
+                                    for (System.Int32 iIndex = 0; iIndex <= this.iSirinaDispleja - 1; iIndex++)
                                     {
                                         if (yBroj > 0)
                                         {
@@ -450,7 +450,7 @@ namespace DisplayStudio2017
 
                                         // Check if the the point is already in a list
                                         Boolean bPostoj = false;
-                                        for (System.Int32 l = 0; l <= (int)(this.displayobjects[Sloj].Pixelcoordinates.Count) - 1 - iIndex; l++)
+                                        for (System.Int32 l = 0; l <= this.displayobjects[Sloj].Pixelcoordinates.Count - 1 - iIndex; l++)
                                         {
                                             if ((displaypixelnew.X == this.displayobjects[Sloj].Pixelcoordinates[l].X) & (displaypixelnew.Y == displayobjects[Sloj].Pixelcoordinates[l].Y))
                                             {
@@ -624,7 +624,7 @@ namespace DisplayStudio2017
                                 displaypixelnew.Boje = CrnaBojaBajtNiz;
                                 if (xBroj != 0)
                                 {
-                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iVisinaDispleja2) - 1; iIndex++)
+                                    for (System.Int32 iIndex = 0; iIndex <= this.iVisinaDispleja2 - 1; iIndex++)
                                     {
                                         if (xBroj > 0)
                                         {
@@ -639,7 +639,7 @@ namespace DisplayStudio2017
 
                                         // Check if the the point is already in a list
                                         Boolean bPostoj = false;
-                                        for (System.Int32 l = 0; l <= (int)(this.displayobjects2[Sloj2].Pixelcoordinates.Count) - 1 - iIndex; l++)
+                                        for (System.Int32 l = 0; l <= this.displayobjects2[Sloj2].Pixelcoordinates.Count - 1 - iIndex; l++)
                                         {
                                             if ((displaypixelnew.X == displayobjects2[Sloj2].Pixelcoordinates[l].X) & (displaypixelnew.Y == displayobjects2[Sloj2].Pixelcoordinates[l].Y))
                                             {
@@ -654,7 +654,7 @@ namespace DisplayStudio2017
                                 // Same algoritam for Y-axes
                                 if (yBroj != 0)
                                 {
-                                    for (System.Int32 iIndex = 0; iIndex <= (int)(this.iSirinaDispleja2) - 1; iIndex++)
+                                    for (System.Int32 iIndex = 0; iIndex <= this.iSirinaDispleja2 - 1; iIndex++)
                                     {
                                         if (yBroj > 0)
                                         {
@@ -669,7 +669,7 @@ namespace DisplayStudio2017
 
                                         // Check if the the point is already in a list
                                         Boolean bPostoj = false;
-                                        for (System.Int32 l = 0; l <= (int)(this.displayobjects2[Sloj2].Pixelcoordinates.Count) - 1 - iIndex; l++)
+                                        for (System.Int32 l = 0; l <= this.displayobjects2[Sloj2].Pixelcoordinates.Count - 1 - iIndex; l++)
                                         {
                                             if ((displaypixelnew.X == this.displayobjects2[Sloj2].Pixelcoordinates[l].X) & (displaypixelnew.Y == displayobjects2[Sloj2].Pixelcoordinates[l].Y))
                                             {

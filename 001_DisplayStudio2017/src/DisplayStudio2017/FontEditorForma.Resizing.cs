@@ -161,7 +161,7 @@ namespace DisplayStudio2017
                 int num3 = (int)array[1];
                 if (array[0] >= 128)
                 {
-                    num = (int)(array[0] - 128 + 1);
+                    num = array[0] - 128 + 1;
                 }
                 // Bytes per row needed for the requested width, rounding up to whole bytes. For
                 // example, width 12 gives (11)/8+1 = 2, and width 8 gives 1.
@@ -312,7 +312,7 @@ namespace DisplayStudio2017
                 int num7 = (int)array[0];
                 // Bytes per row derived from the old pixel width. For example, width 10 gives
                 // (9)/8+1 = 2.
-                int num8 = (int)((array[0] - 1) / 8 + 1);
+                int num8 = (array[0] - 1) / 8 + 1;
                 int num9 = (inumSirinaFonta - 1) / 8 + 1;
                 int num10 = (int)this.bFontBajtovi[this.iRbrFonta][1];
                 // The header width is written into the stored array before any rebuild. When the
@@ -408,7 +408,7 @@ namespace DisplayStudio2017
                 int num3 = (int)array[1];
                 if (array[0] >= 128)
                 {
-                    num = (int)(array[0] - 128 + 1);
+                    num = array[0] - 128 + 1;
                 }
                 int num4 = (inumSirinaFonta - 1) / 8 + 1;
                 if (num4 > num)
@@ -642,7 +642,7 @@ namespace DisplayStudio2017
             if (array[0] != 0 & array[0] < 128)
             {
                 int num7 = (int)array[0];
-                int num8 = (int)((array[0] - 1) / 8 + 1);
+                int num8 = (array[0] - 1) / 8 + 1;
                 int num9 = (inumSirinaFonta - 1) / 8 + 1;
                 int num10 = (int)this.bFontBajtovi[this.iRbrFonta2][1];
                 this.bFontBajtovi[this.iRbrFonta2][0] = (byte)inumSirinaFonta;
@@ -771,7 +771,7 @@ namespace DisplayStudio2017
                 num = 1;
                 if (array[0] >= 128)
                 {
-                    num = (int)(array[0] - 128 + 1);
+                    num = array[0] - 128 + 1;
                 }
                 byte[] array2;
                 if (this.iPoslednjiKarakter == 255)
@@ -807,7 +807,7 @@ namespace DisplayStudio2017
                 this.iVisinaFonta = (int)array[1];
                 // Fixed-width bytes per row from the pixel width in byte 0. For example, width 16
                 // gives 2.
-                num = (int)((array[0] - 1) / 8 + 1);
+                num = (array[0] - 1) / 8 + 1;
                 byte[] array2;
                 if (this.iPoslednjiKarakter == 255)
                 {
@@ -850,7 +850,7 @@ namespace DisplayStudio2017
                 num = 1;
                 if (array[0] >= 128)
                 {
-                    num = (int)(array[0] - 128 + 1);
+                    num = array[0] - 128 + 1;
                 }
                 byte[] array2;
                 if (this.iPoslednjiKarakter2 == 255)
@@ -878,7 +878,7 @@ namespace DisplayStudio2017
             if (array[0] != 0 & array[0] < 128)
             {
                 this.iVisinaFonta2 = (int)array[1];
-                num = (int)((array[0] - 1) / 8 + 1);
+                num = (array[0] - 1) / 8 + 1;
                 byte[] array2;
                 if (this.iPoslednjiKarakter2 == 255)
                 {

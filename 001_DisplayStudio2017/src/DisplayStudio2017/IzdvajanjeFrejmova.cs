@@ -220,7 +220,7 @@ namespace DisplayStudio2017
                     {
                         pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog * 3;
 
-                        bajtic = (byte)(buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                        bajtic = buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                         // Dividing by 256 rather than 255 means full brightness never quite
                         // reaches the chosen colour. With 255 and bRed 200, the result is 255/256
                         // * 200 = 199.2, which is cut to 199.
@@ -246,7 +246,7 @@ namespace DisplayStudio2017
                             (trenutniBrojUskog >= iVisinaDispleja / 3) && (trenutniBrojUskog < iVisinaDispleja * 2 / 3) ||
                             (trenutniBrojUskog >= iVisinaDispleja * 2 / 3) && (trenutniBrojUskog < iVisinaDispleja) && ((trenutniBrojSirokog >= iVisinaDispleja / 3) && (trenutniBrojSirokog < iVisinaDispleja * 2 / 3)))
                         {
-                            bajtic = (byte)(buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                            bajtic = buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                             greyscale = (double)bajtic / 256f;
 
                             buf[pozicija + 2] = (byte)(greyscale * (double)bRed);
@@ -320,9 +320,9 @@ namespace DisplayStudio2017
                         bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h) * 3;
                         // The chosen colour fields have no effect here, because the pixel colours
                         // come from the data.
-                        buf[pozicija + 2] = (byte)(buff[bajtiU3B + 2]);
-                        buf[pozicija + 1] = (byte)(buff[bajtiU3B + 1]);
-                        buf[pozicija + 0] = (byte)(buff[bajtiU3B]);
+                        buf[pozicija + 2] = buff[bajtiU3B + 2];
+                        buf[pozicija + 1] = buff[bajtiU3B + 1];
+                        buf[pozicija + 0] = buff[bajtiU3B];
 
                     }// end for (Int32 j = i2h; j < i2v; ++j)
                 }// end for (Int32 i = i1h; i < i1v; ++i)
@@ -341,9 +341,9 @@ namespace DisplayStudio2017
                         {
 
                             bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h) * 3;
-                            buf[pozicija + 2] = (byte)(buff[bajtiU3B + 2]);
-                            buf[pozicija + 1] = (byte)(buff[bajtiU3B + 1]);
-                            buf[pozicija + 0] = (byte)(buff[bajtiU3B]);
+                            buf[pozicija + 2] = buff[bajtiU3B + 2];
+                            buf[pozicija + 1] = buff[bajtiU3B + 1];
+                            buf[pozicija + 0] = buff[bajtiU3B];
 
 
                         }
@@ -515,7 +515,7 @@ namespace DisplayStudio2017
                         pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog * 3;
                 
 
-                        bajtic = (byte)(buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                        bajtic = buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                         greyscale = (double)bajtic / 256f;
 
                         buf[pozicija + 2] = (byte)(greyscale * (double)bRed);
@@ -538,7 +538,7 @@ namespace DisplayStudio2017
                             (trenutniBrojUskog >= iVisinaDispleja / 3) && (trenutniBrojUskog < iVisinaDispleja * 2 / 3) ||
                             (trenutniBrojUskog >= iVisinaDispleja * 2 / 3) && (trenutniBrojUskog < iVisinaDispleja) && ((trenutniBrojSirokog >= iVisinaDispleja / 3) && (trenutniBrojSirokog < iVisinaDispleja * 2 / 3)))
                         {
-                            bajtic = (byte)(buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                            bajtic = buff[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                             greyscale = (double)bajtic / 256f;
 
                             buf[pozicija + 2] = (byte)(greyscale * (double)bRed);
@@ -603,9 +603,9 @@ namespace DisplayStudio2017
                         pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog * 3;
 
                         bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)*3;
-                        buf[pozicija + 2] = (byte)(buff[bajtiU3B + 2]);
-                        buf[pozicija + 1] = (byte)(buff[bajtiU3B + 1]);
-                        buf[pozicija + 0] = (byte)(buff[bajtiU3B ]);
+                        buf[pozicija + 2] = buff[bajtiU3B + 2];
+                        buf[pozicija + 1] = buff[bajtiU3B + 1];
+                        buf[pozicija + 0] = buff[bajtiU3B];
 
                     }// end for (Int32 j = i2h; j < i2v; ++j)
                 }// end for (Int32 i = i1h; i < i1v; ++i)
@@ -625,9 +625,9 @@ namespace DisplayStudio2017
                         {
 
                             bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h) * 3;
-                            buf[pozicija + 2] = (byte)(buff[bajtiU3B + 2]);
-                            buf[pozicija + 1] = (byte)(buff[bajtiU3B + 1]);
-                            buf[pozicija + 0] = (byte)(buff[bajtiU3B]);
+                            buf[pozicija + 2] = buff[bajtiU3B + 2];
+                            buf[pozicija + 1] = buff[bajtiU3B + 1];
+                            buf[pozicija + 0] = buff[bajtiU3B];
 
                         }
                         else
@@ -777,7 +777,7 @@ namespace DisplayStudio2017
                     {
                         pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog * 3;
 
-                        bajtic = (byte)(buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                        bajtic = buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                         greyscale = (double)bajtic / 256f;
 
                         buff[pozicija + 2] = (byte)(greyscale * (double)bRed);
@@ -799,7 +799,7 @@ namespace DisplayStudio2017
                             (trenutniBrojUskog >= iVisinaDispleja / 3) && (trenutniBrojUskog < iVisinaDispleja * 2 / 3) ||
                             (trenutniBrojUskog >= iVisinaDispleja * 2 / 3) && (trenutniBrojUskog < iVisinaDispleja) && ((trenutniBrojSirokog >= iVisinaDispleja / 3) && (trenutniBrojSirokog < iVisinaDispleja * 2 / 3)))
                         {
-                            bajtic = (byte)(buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                            bajtic = buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                             greyscale = (double)bajtic / 256f;
 
                             buff[pozicija + 2] = (byte)(greyscale * (double)bRed);
@@ -856,9 +856,9 @@ namespace DisplayStudio2017
                         pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog * 3;
 
                         bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h) * 3;
-                        buff[pozicija + 2] = (byte)(buf[bajtiU3B+2]);
-                        buff[pozicija + 1] = (byte)(buf[bajtiU3B+1]);
-                        buff[pozicija + 0] = (byte)(buf[bajtiU3B+0]);
+                        buff[pozicija + 2] = buf[bajtiU3B+2];
+                        buff[pozicija + 1] = buf[bajtiU3B+1];
+                        buff[pozicija + 0] = buf[bajtiU3B+0];
                         
                     }// end for (Int32 j = i2h; j < i2v; ++j)
                 }// end for (Int32 i = i1h; i < i1v; ++i)
@@ -877,9 +877,9 @@ namespace DisplayStudio2017
                         {
 
                             bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h) * 3;
-                            buff[pozicija + 2] = (byte)(buf[bajtiU3B + 2]);
-                            buff[pozicija + 1] = (byte)(buf[bajtiU3B + 1]);
-                            buff[pozicija + 0] = (byte)(buf[bajtiU3B]);
+                            buff[pozicija + 2] = buf[bajtiU3B + 2];
+                            buff[pozicija + 1] = buf[bajtiU3B + 1];
+                            buff[pozicija + 0] = buf[bajtiU3B];
 
 
                         }
@@ -1029,7 +1029,7 @@ namespace DisplayStudio2017
 
                         pozicija = 54 + pomocna1 - trenutniBrojSirokog * pomocna2 + trenutniBrojUskog * 3;
 
-                        bajtic = (byte)(buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                        bajtic = buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                         greyscale = (double)bajtic / 256f;
 
                         buff[pozicija + 2] = (byte)(greyscale * (double)bRed);
@@ -1052,7 +1052,7 @@ namespace DisplayStudio2017
                             (trenutniBrojUskog >= iVisinaDispleja / 3) && (trenutniBrojUskog < iVisinaDispleja * 2 / 3) ||
                             (trenutniBrojUskog >= iVisinaDispleja * 2 / 3) && (trenutniBrojUskog < iVisinaDispleja) && ((trenutniBrojSirokog >= iVisinaDispleja / 3) && (trenutniBrojSirokog < iVisinaDispleja * 2 / 3)))
                         {
-                            bajtic = (byte)(buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)]);
+                            bajtic = buf[(trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h)];
                             greyscale = (double)bajtic / 256f;
 
                             buff[pozicija + 2] = (byte)(greyscale * (double)bRed);
@@ -1109,9 +1109,9 @@ namespace DisplayStudio2017
 
                         bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h) * 3;
 
-                        buff[pozicija + 2] = (byte)(buf[bajtiU3B + 2]);
-                        buff[pozicija + 1] = (byte)(buf[bajtiU3B + 1]);
-                        buff[pozicija + 0] = (byte)(buf[bajtiU3B]);
+                        buff[pozicija + 2] = buf[bajtiU3B + 2];
+                        buff[pozicija + 1] = buf[bajtiU3B + 1];
+                        buff[pozicija + 0] = buf[bajtiU3B];
                     
 
                     }// end for (Int32 j = i2h; j < i2v; ++j)
@@ -1132,9 +1132,9 @@ namespace DisplayStudio2017
                         {
 
                             bajtiU3B = (trenutniBrojSirokog - i1h) * red + (trenutniBrojUskog - i2h) * 3;
-                            buff[pozicija + 2] = (byte)(buf[bajtiU3B + 2]);
-                            buff[pozicija + 1] = (byte)(buf[bajtiU3B + 1]);
-                            buff[pozicija + 0] = (byte)(buf[bajtiU3B]);
+                            buff[pozicija + 2] = buf[bajtiU3B + 2];
+                            buff[pozicija + 1] = buf[bajtiU3B + 1];
+                            buff[pozicija + 0] = buf[bajtiU3B];
                         }
                         else
                         {
@@ -1725,7 +1725,7 @@ namespace DisplayStudio2017
 
 
                         // For a gray palette, the blue byte holds the level.
-                        bajtic = (byte)(buf[pozicija]);
+                        bajtic = buf[pozicija];
                         greyscale = (double)bajtic / 256f;
 
                         buf[pozicija + 2] = (byte)(greyscale * (double)bRed);

@@ -587,7 +587,7 @@ namespace DisplayStudio2017
 
                     // Frame 0 is taken first because AddVideoStream needs a first bitmap to set
                     // the stream's size and format.
-                    Bitmap bmp = (Bitmap)ListaAnimacijaIF[indeks].IzdvojFrejm(0);
+                    Bitmap bmp = ListaAnimacijaIF[indeks].IzdvojFrejm(0);
 
                     AviFile.AviManager aviManager = new AviFile.AviManager(sFileName, false);
 
@@ -602,9 +602,9 @@ namespace DisplayStudio2017
                     // Close writes out and finishes the file. Without it the file is incomplete.
                     aviManager.Close();
 
-                    ListaAnimacijaIF[indeks].bRed = (Byte)BojaPiksela.R;
-                    ListaAnimacijaIF[indeks].bGreen = (Byte)BojaPiksela.G;
-                    ListaAnimacijaIF[indeks].bBlue = (Byte)BojaPiksela.B;
+                    ListaAnimacijaIF[indeks].bRed = BojaPiksela.R;
+                    ListaAnimacijaIF[indeks].bGreen = BojaPiksela.G;
+                    ListaAnimacijaIF[indeks].bBlue = BojaPiksela.B;
                     ListaAnimacijaIF[indeks].bOblikKrsta = bKrst;
                 }
                 catch
@@ -629,7 +629,7 @@ namespace DisplayStudio2017
 
                     // This is the same sequence as for animations, applied to the transitions
                     // list.
-                    Bitmap bmp = (Bitmap)ListaPrelazaIF[indeks].IzdvojFrejm(0);
+                    Bitmap bmp = ListaPrelazaIF[indeks].IzdvojFrejm(0);
                     //snimamo prvu sliku, da bi kreirali AviManager
 
                     AviFile.AviManager aviManager = new AviFile.AviManager(sFileName, false);
@@ -642,9 +642,9 @@ namespace DisplayStudio2017
                     }
                     aviManager.Close();
 
-                    ListaPrelazaIF[indeks].bRed = (Byte)BojaPiksela.R;
-                    ListaPrelazaIF[indeks].bGreen = (Byte)BojaPiksela.G;
-                    ListaPrelazaIF[indeks].bBlue = (Byte)BojaPiksela.B;
+                    ListaPrelazaIF[indeks].bRed = BojaPiksela.R;
+                    ListaPrelazaIF[indeks].bGreen = BojaPiksela.G;
+                    ListaPrelazaIF[indeks].bBlue = BojaPiksela.B;
                     ListaPrelazaIF[indeks].bOblikKrsta = bKrst;
                 }
                 catch
@@ -791,7 +791,7 @@ namespace DisplayStudio2017
 						{
 							//konvertuj frame bitmapu u 1bpp
 							ConvertToBpp convertMono = new ConvertToBpp();
-							Bitmap resMono = convertMono.copyToBpp((Bitmap)frameResize, 1);
+							Bitmap resMono = convertMono.copyToBpp(frameResize, 1);
 							ms = new MemoryStream();
 							resMono.Save(ms, ImageFormat.Bmp);
 						}
@@ -799,7 +799,7 @@ namespace DisplayStudio2017
 						{
 							//konvertuj frame bitmapu u 8bpp
 							ConvertToBpp convert8bpp = new ConvertToBpp();
-							Bitmap resGray = convert8bpp.copyToBpp((Bitmap)frameResize, 8);
+							Bitmap resGray = convert8bpp.copyToBpp(frameResize, 8);
 							ms = new MemoryStream();
 							resGray.Save(ms, ImageFormat.Bmp);
 						}
@@ -823,7 +823,7 @@ namespace DisplayStudio2017
 						{
 							//konvertuj frame bitmapu u 1bpp
 							ConvertToBpp convertMono = new ConvertToBpp();
-							Bitmap resMono = convertMono.copyToBpp((Bitmap)frame, 1);
+							Bitmap resMono = convertMono.copyToBpp(frame, 1);
 							ms = new MemoryStream();
 							resMono.Save(ms, ImageFormat.Bmp);
 						}
@@ -831,7 +831,7 @@ namespace DisplayStudio2017
 						{
 							//konvertuj frame bitmapu u 8bpp
 							ConvertToBpp convert8bpp = new ConvertToBpp();
-							Bitmap resGray = convert8bpp.copyToBpp((Bitmap)frame, 8);
+							Bitmap resGray = convert8bpp.copyToBpp(frame, 8);
 							ms = new MemoryStream();
 							resGray.Save(ms, ImageFormat.Bmp);
 						}
@@ -1296,7 +1296,7 @@ namespace DisplayStudio2017
 
                         for (int i = 0; i < COLODD.Count; i++)
                         {
-                            pLODD = (LibraryObjekat)COLODD[i];
+                            pLODD = COLODD[i];
                             sourceindex = flpLibrary.Controls.IndexOf(pLODD);
                             if (sourceindex < iIndeksTarget) iIndeksTarget--;
                             flpLibrary.Controls.SetChildIndex(pLODD, iIndeksTarget);

@@ -890,36 +890,36 @@ namespace DisplayStudio2017
             boja nadjena;
             switch (kodBoje)
             {
-                case (int)0: nadjena.R = TRS_Boje.boje[0].R;
+                case 0: nadjena.R = TRS_Boje.boje[0].R;
                     nadjena.G = TRS_Boje.boje[0].G;
                     nadjena.B = TRS_Boje.boje[0].B;
                     break;
-                case (int)1:
+                case 1:
                     nadjena.R = TRS_Boje.boje[2].R;
                     nadjena.G = TRS_Boje.boje[2].G;
                     nadjena.B = TRS_Boje.boje[2].B;
                     break;
-                case (int)2:
+                case 2:
                     nadjena.R = TRS_Boje.boje[3].R;
                     nadjena.G = TRS_Boje.boje[3].G;
                     nadjena.B = TRS_Boje.boje[3].B;
                     break;
-                case (int)3:
+                case 3:
                     nadjena.R = TRS_Boje.boje[4].R;
                     nadjena.G = TRS_Boje.boje[4].G;
                     nadjena.B = TRS_Boje.boje[4].B;
                     break;
-                case (int)4:
+                case 4:
                     nadjena.R = TRS_Boje.boje[1].R;
                     nadjena.G = TRS_Boje.boje[1].G;
                     nadjena.B = TRS_Boje.boje[1].B;
                     break;
-                case (int)5:
+                case 5:
                     nadjena.R = TRS_Boje.boje[5].R;
                     nadjena.G = TRS_Boje.boje[5].G;
                     nadjena.B = TRS_Boje.boje[5].B;
                     break;
-                case (int)6:
+                case 6:
                     nadjena.R = TRS_Boje.boje[6].R;
                     nadjena.G = TRS_Boje.boje[6].G;
                     nadjena.B = TRS_Boje.boje[6].B;
@@ -949,7 +949,7 @@ namespace DisplayStudio2017
                     if (*((long*)x1) != *((long*)x2)) return false;
                 if ((l & 4) != 0) { if (*((int*)x1) != *((int*)x2)) return false; x1 += 4; x2 += 4; }
                 if ((l & 2) != 0) { if (*((short*)x1) != *((short*)x2)) return false; x1 += 2; x2 += 2; }
-                if ((l & 1) != 0) if (*((byte*)x1) != *((byte*)x2)) return false;
+                if ((l & 1) != 0) if (*x1 != *x2) return false;
                 return true;
             }
         }

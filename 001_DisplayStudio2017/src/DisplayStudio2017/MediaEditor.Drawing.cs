@@ -254,7 +254,7 @@ namespace DisplayStudio2017
             #endregion
 
             var senderControl = (System.Windows.Forms.ContextMenuStrip)sender;
-            var sourceControl = (Control)senderControl.SourceControl;
+            var sourceControl = senderControl.SourceControl;
             PictureBox pictureframe = new PictureBox();
             System.Windows.Forms.Panel panelframe = new System.Windows.Forms.Panel();
             System.Windows.Forms.FlowLayoutPanel flowlayoutframe = new System.Windows.Forms.FlowLayoutPanel();

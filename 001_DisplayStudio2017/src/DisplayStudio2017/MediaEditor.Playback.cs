@@ -73,7 +73,7 @@ namespace DisplayStudio2017
                             // the buffer must already be in the byte order Format24bppRgb expects.
                             n = YIdentiti - m * StrideBuffPreview + i * 3;
 
-                            l = (int)(m * StrideFramePreview + i * XIdentiti);
+                            l = m * StrideFramePreview + i * XIdentiti;
 
                             for (j = 0; j < iSirKPreview; j++)
                             {
@@ -85,7 +85,7 @@ namespace DisplayStudio2017
 
                                     rgbValuesPreview[l + 0] = buffPreview[n + 0];
 
-                                    l = (int)(l + 3);
+                                    l = l + 3;
                                 }
 
                                 l = l + OduzimanjeX;
@@ -107,11 +107,11 @@ namespace DisplayStudio2017
                             // the rows. Example: height 30 draws columns 10 to 19 fully, draws
                             // columns 0-9 and 20-29 only on rows 10 to 19, and never draws columns
                             // from 30 on.
-                            if ((i < iVisinaDispleja / 3 && l >= (int)(iVisinaDispleja / 3) && l < (int)(2 * iVisinaDispleja / 3)) || (i >= iVisinaDispleja / 3 && i < (int)(2 * iVisinaDispleja / 3)) || ((i >= (int)(2 * iVisinaDispleja / 3)) && i < iVisinaDispleja && (l >= (int)(iVisinaDispleja / 3) && l < (int)(2 * iVisinaDispleja / 3))))
+                            if ((i < iVisinaDispleja / 3 && l >= iVisinaDispleja / 3 && l < 2 * iVisinaDispleja / 3) || (i >= iVisinaDispleja / 3 && i < 2 * iVisinaDispleja / 3) || ((i >= 2 * iVisinaDispleja / 3) && i < iVisinaDispleja && (l >= iVisinaDispleja / 3 && l < 2 * iVisinaDispleja / 3)))
                             {
                                 n = YIdentiti - l * StrideBuffPreview + i * 3;
 
-                                m = (int)(l * StrideFramePreview + i * XIdentiti);
+                                m = l * StrideFramePreview + i * XIdentiti;
 
                                 for (j = 0; j < iSirKPreview; j++)
                                 {
@@ -123,7 +123,7 @@ namespace DisplayStudio2017
 
                                         rgbValuesPreview[m + 0] = buffPreview[n + 0];
 
-                                        m = (int)(m + 3);
+                                        m = m + 3;
                                     }
 
                                     m = m + OduzimanjeX;
@@ -172,13 +172,13 @@ namespace DisplayStudio2017
                             // iRazmakPreview 4 start column 16 at 16*12 + 1*2*3 = 198 bytes. The
                             // guards keep a zero segment size out of the divisor.
                             if (iSirinaSegmenta > 0 && iVisinaSegmenta > 0)
-                                l = (int)(m * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + (int)(m / iVisinaSegmenta) * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti + (int)(i / iSirinaSegmenta) * iSirinaRazdvajaca * 3);
+                                l = m * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + m / iVisinaSegmenta * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
 
                             if (iSirinaSegmenta > 0 && iVisinaSegmenta == 0)
-                                l = (int)(m * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + i * XIdentiti + (int)(i / iSirinaSegmenta) * iSirinaRazdvajaca * 3);
+                                l = m * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + i * XIdentiti + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
 
                             if (iSirinaSegmenta == 0 && iVisinaSegmenta > 0)
-                                l = (int)(m * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + (int)(m / iVisinaSegmenta) * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti);
+                                l = m * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + m / iVisinaSegmenta * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti;
 
                             for (j = 0; j < iSirKPreview; j++)
                             {
@@ -190,7 +190,7 @@ namespace DisplayStudio2017
 
                                     rgbValuesPreview[l + 0] = buffPreview[n + 0];
 
-                                    l = (int)(l + 3);
+                                    l = l + 3;
                                 }
 
                                 l = l + OduzimanjeX;
@@ -204,20 +204,20 @@ namespace DisplayStudio2017
                     {
                         for (l = 0; l < iVisinaDispleja; l++)
                         {
-                            if ((i < iVisinaDispleja / 3 && l >= (int)(iVisinaDispleja / 3) && l < (int)(2 * iVisinaDispleja / 3)) || (i >= iVisinaDispleja / 3 && i < (int)(2 * iVisinaDispleja / 3)) || ((i >= (int)(2 * iVisinaDispleja / 3)) && i < iVisinaDispleja && (l >= (int)(iVisinaDispleja / 3) && l < (int)(2 * iVisinaDispleja / 3))))
+                            if ((i < iVisinaDispleja / 3 && l >= iVisinaDispleja / 3 && l < 2 * iVisinaDispleja / 3) || (i >= iVisinaDispleja / 3 && i < 2 * iVisinaDispleja / 3) || ((i >= 2 * iVisinaDispleja / 3) && i < iVisinaDispleja && (l >= iVisinaDispleja / 3 && l < 2 * iVisinaDispleja / 3)))
                             {
                                 n = YIdentiti - l * StrideBuffPreview + i * 3;
 
                                 // Same offsets as the non-cross segmented branch, computed from
                                 // row l.
                                 if (iSirinaSegmenta > 0 && iVisinaSegmenta > 0)
-                                    m = (int)(l * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + (int)(l / iVisinaSegmenta) * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti + (int)(i / iSirinaSegmenta) * iSirinaRazdvajaca * 3);
+                                    m = l * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + l / iVisinaSegmenta * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
 
                                 if (iSirinaSegmenta > 0 && iVisinaSegmenta == 0)
-                                    m = (int)(l * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + i * XIdentiti + (int)(i / iSirinaSegmenta) * iSirinaRazdvajaca * 3);
+                                    m = l * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + i * XIdentiti + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
 
                                 if (iSirinaSegmenta == 0 && iVisinaSegmenta > 0)
-                                    m = (int)(l * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + (int)(l / iVisinaSegmenta) * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti);
+                                    m = l * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iRazmakPreview) + l / iVisinaSegmenta * ((iSirinaDispleja * iRazmakPreview * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejmPreview) * iSirinaRazdvajaca) + i * XIdentiti;
 
                                 for (j = 0; j < iSirKPreview; j++)
                                 {
@@ -229,7 +229,7 @@ namespace DisplayStudio2017
 
                                         rgbValuesPreview[m + 0] = buffPreview[n + 0];
 
-                                        m = (int)(m + 3);
+                                        m = m + 3;
                                     }
 
                                     m = m + OduzimanjeX;
@@ -748,7 +748,7 @@ namespace DisplayStudio2017
                     bIzborBojeOtvoren = true;
 
                     ColorDialog CD = new ColorDialog();
-                    CD.Color = (Color)btnPrvaBoja.BackColor;
+                    CD.Color = btnPrvaBoja.BackColor;
                     CD.AllowFullOpen = true;
                     CD.AnyColor = true;
                     CD.FullOpen = true;
@@ -795,7 +795,7 @@ namespace DisplayStudio2017
                     bIzborBojeOtvoren = true;
 
                     ColorDialog CD = new ColorDialog();
-                    CD.Color = (Color)btnDrugaBoja.BackColor;
+                    CD.Color = btnDrugaBoja.BackColor;
                     CD.AllowFullOpen = true;
                     CD.AnyColor = true;
                     CD.FullOpen = true;
@@ -847,7 +847,7 @@ namespace DisplayStudio2017
                 // frames.
                 int BytesCell = (int)(Math.Ceiling(((double)iSirinaDispleja / 32)) * 32);
 
-                ret.iBrojFrejmova = (int)(ret.bRawData.Length / (iVisinaDispleja * BytesCell / 8));
+                ret.iBrojFrejmova = ret.bRawData.Length / (iVisinaDispleja * BytesCell / 8);
 
                 ret.bRed = mainform.BojaPiksela.R;
 
@@ -861,7 +861,7 @@ namespace DisplayStudio2017
                 // 16 give 32*16 = 512 bytes per frame.
                 int BytesCell = (int)(Math.Ceiling((double)iSirinaDispleja / 4) * 4);
 
-                ret.iBrojFrejmova = (int)(ret.bRawData.Length / (iVisinaDispleja * BytesCell));
+                ret.iBrojFrejmova = ret.bRawData.Length / (iVisinaDispleja * BytesCell);
 
                 ret.bRed = mainform.BojaPiksela.R;
 
@@ -876,7 +876,7 @@ namespace DisplayStudio2017
                 // bBlue keep their defaults here.
                 int BytesCell = (int)(Math.Ceiling((double)iSirinaDispleja / 4) * 4);
 
-                ret.iBrojFrejmova = (int)(ret.bRawData.Length / (iVisinaDispleja * BytesCell * 3));
+                ret.iBrojFrejmova = ret.bRawData.Length / (iVisinaDispleja * BytesCell * 3);
             }
 
 

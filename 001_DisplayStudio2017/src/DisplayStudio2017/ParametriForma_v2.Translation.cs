@@ -873,7 +873,7 @@ namespace DisplayStudio2017
         {
             tlvParameters.Invoke(new MethodInvoker(delegate
             {
-                OLVListItem olvi = (OLVListItem)tlvParameters.SelectedItem;
+                OLVListItem olvi = tlvParameters.SelectedItem;
                 if (olvi == null) return;
                 ModelParameter parametarCeliOpis = (ModelParameter)olvi.RowObject;
                 if (parametarCeliOpis.Parent == null) return;

@@ -3418,8 +3418,8 @@ namespace DisplayStudio2017
                 // LED pitch in screen pixels: the panel size divided by the number of LED
                 // positions, including the border on both sides. The smaller of the two directions
                 // is used so the whole display fits.
-                int x1 = (int)(panelPreview.Width / (iSirinaDispleja + iObodHorizontala * 2));
-                int y1 = (int)(panelPreview.Height / (iVisinaDispleja + iObodVertikala * 2));
+                int x1 = panelPreview.Width / (iSirinaDispleja + iObodHorizontala * 2);
+                int y1 = panelPreview.Height / (iVisinaDispleja + iObodVertikala * 2);
 
                 iRazmak = Math.Min(x1, y1);
 
@@ -3479,8 +3479,8 @@ namespace DisplayStudio2017
 
                 // Each separator counts as dOdnosRazmakRazdvajac LED pitches when fitting.
                 // Example: width 96, 2 separators, ratio 2: 576 / (96 + 4) = 5.
-                int x1 = (int)(panelPreview.Width / (iSirinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoSirini)));
-                int y1 = (int)(panelPreview.Height / (iVisinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoVisini)));
+                int x1 = panelPreview.Width / (iSirinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoSirini));
+                int y1 = panelPreview.Height / (iVisinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoVisini));
 
                 iRazmak = Math.Min(x1, y1);
 
@@ -3875,7 +3875,7 @@ namespace DisplayStudio2017
                     {
                         // A Freeze holds the last frame before the next dispatch. timerPlay sets
                         // its interval back to 1 on that tick, so the hold applies once.
-                        timerPlay.Interval = (int)elementiliste[iElTrenutni].Freeze * 100;
+                        timerPlay.Interval = elementiliste[iElTrenutni].Freeze * 100;
                     }
                 }
 
@@ -4263,8 +4263,8 @@ namespace DisplayStudio2017
                 }
                 #endregion
 
-                int x1 = (int)(panelPreview.Width / (iSirinaDispleja + iObodHorizontala * 2));
-                int y1 = (int)(panelPreview.Height / (iVisinaDispleja + iObodVertikala * 2));
+                int x1 = panelPreview.Width / (iSirinaDispleja + iObodHorizontala * 2);
+                int y1 = panelPreview.Height / (iVisinaDispleja + iObodVertikala * 2);
 
                 iRazmak = Math.Min(x1, y1);
 
@@ -4311,8 +4311,8 @@ namespace DisplayStudio2017
                     iBrojSegmenataPoVisini = 0;
                 }
 
-                int x1 = (int)(panelPreview.Width / (iSirinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoSirini)));
-                int y1 = (int)(panelPreview.Height / (iVisinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoVisini)));
+                int x1 = panelPreview.Width / (iSirinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoSirini));
+                int y1 = panelPreview.Height / (iVisinaDispleja + (int)(dOdnosRazmakRazdvajac * iBrojSegmenataPoVisini));
 
                 iRazmak = Math.Min(x1, y1);
 
@@ -5006,7 +5006,7 @@ namespace DisplayStudio2017
             int iBrojScene = (int)bPS[int.Parse(sParametri[0])];
             byte bPocetniPodsistem = (byte)((int)(bPS[int.Parse(sParametri[1])]) % iBrojKanala);
             byte bKrajnjiPodsistem = (byte)((int)(bPS[int.Parse(sParametri[2])]) % iBrojKanala);
-            byte bVrednost = (byte)bPS[int.Parse(sParametri[3])];
+            byte bVrednost = bPS[int.Parse(sParametri[3])];
 
             for (int iPom = bPocetniPodsistem; iPom <= bKrajnjiPodsistem; iPom++)
             {
@@ -5059,7 +5059,7 @@ namespace DisplayStudio2017
         {
             byte bPocetniPodsistem = (byte)((int)(bPS[int.Parse(sParametri[0])]) % iBrojKanala);
             byte bKrajnjiPodsistem = (byte)((int)(bPS[int.Parse(sParametri[1])]) % iBrojKanala);
-            byte bVrednost = (byte)bPS[int.Parse(sParametri[2])];
+            byte bVrednost = bPS[int.Parse(sParametri[2])];
 
             for (int i = bPocetniPodsistem; i <= bKrajnjiPodsistem; i++)
             {
@@ -5103,7 +5103,7 @@ namespace DisplayStudio2017
 
             for (int iPom = bousPocetni; iPom <= bousKrajnji; iPom++)
             {
-                bTrenutnaVrednostKanala[iPom] = (byte)listaScene[iBrojScene][iPom];
+                bTrenutnaVrednostKanala[iPom] = listaScene[iBrojScene][iPom];
             }
 
             for (int iPom = 0; iPom < this.iBrojKanala; iPom++)

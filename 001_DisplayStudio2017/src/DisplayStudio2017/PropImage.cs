@@ -500,7 +500,7 @@ namespace DisplayStudio2017
            
             if (!bSegmentacijaDispleja)
             {
-                bmpSlika = new Bitmap((Int32)(iSirinaDispleja * iRazmak), (Int32)(iVisinaDispleja * iRazmak));
+                bmpSlika = new Bitmap(iSirinaDispleja * iRazmak, iVisinaDispleja * iRazmak);
             }
             else
             {
@@ -619,9 +619,9 @@ namespace DisplayStudio2017
                                 {
                                     for (k1 = 0; k1 < iSirK; k1++)
                                     {
-                                        rgbValues[(int)(col1 + 2)] = buffIzdvajanjeFrejma[pom2 + 2];
-                                        rgbValues[(int)(col1 + 1)] = buffIzdvajanjeFrejma[pom2 + 1];
-                                        rgbValues[(int)(col1 + 0)] = buffIzdvajanjeFrejma[pom2 + 0];
+                                        rgbValues[col1 + 2] = buffIzdvajanjeFrejma[pom2 + 2];
+                                        rgbValues[col1 + 1] = buffIzdvajanjeFrejma[pom2 + 1];
+                                        rgbValues[col1 + 0] = buffIzdvajanjeFrejma[pom2 + 0];
                                         col1 = col1 + 3;
                                     }
                                     col1 = col1 + temp12;
@@ -650,9 +650,9 @@ namespace DisplayStudio2017
                                     {
                                         for (k1 = 0; k1 < iSirK; k1++)
                                         {
-                                            rgbValues[(int)(col1 + 2)] = buffIzdvajanjeFrejma[pom2 + 2];
-                                            rgbValues[(int)(col1 + 1)] = buffIzdvajanjeFrejma[pom2 + 1];
-                                            rgbValues[(int)(col1 + 0)] = buffIzdvajanjeFrejma[pom2 + 0];
+                                            rgbValues[col1 + 2] = buffIzdvajanjeFrejma[pom2 + 2];
+                                            rgbValues[col1 + 1] = buffIzdvajanjeFrejma[pom2 + 1];
+                                            rgbValues[col1 + 0] = buffIzdvajanjeFrejma[pom2 + 0];
                                             col1 = col1 + 3;
                                         }
                                         col1 = col1 + temp12;
@@ -711,9 +711,9 @@ namespace DisplayStudio2017
                                 {
                                     for (k1 = 0; k1 < iSirK; k1++)
                                     {
-                                        rgbValues[(int)(col1 + 2)] = buffIzdvajanjeFrejma[pom2 + 2];
-                                        rgbValues[(int)(col1 + 1)] = buffIzdvajanjeFrejma[pom2 + 1];
-                                        rgbValues[(int)(col1 + 0)] = buffIzdvajanjeFrejma[pom2 + 0];
+                                        rgbValues[col1 + 2] = buffIzdvajanjeFrejma[pom2 + 2];
+                                        rgbValues[col1 + 1] = buffIzdvajanjeFrejma[pom2 + 1];
+                                        rgbValues[col1 + 0] = buffIzdvajanjeFrejma[pom2 + 0];
                                         col1 = col1 + 3;
                                     }
                                     col1 = col1 + temp12;
@@ -746,9 +746,9 @@ namespace DisplayStudio2017
                                     {
                                         for (k1 = 0; k1 < iSirK; k1++)
                                         {
-                                            rgbValues[(int)(col1 + 2)] = buffIzdvajanjeFrejma[pom2 + 2];
-                                            rgbValues[(int)(col1 + 1)] = buffIzdvajanjeFrejma[pom2 + 1];
-                                            rgbValues[(int)(col1 + 0)] = buffIzdvajanjeFrejma[pom2 + 0];
+                                            rgbValues[col1 + 2] = buffIzdvajanjeFrejma[pom2 + 2];
+                                            rgbValues[col1 + 1] = buffIzdvajanjeFrejma[pom2 + 1];
+                                            rgbValues[col1 + 0] = buffIzdvajanjeFrejma[pom2 + 0];
                                             col1 = col1 + 3;
                                         }
                                         col1 = col1 + temp12;
@@ -802,8 +802,8 @@ namespace DisplayStudio2017
             {
                 Int32 iRazmakMin;
                 Int32 iRazmakMax;
-                iRazmakMin = (Int32)(panelPreview.Width / iSirinaDispleja);
-                iRazmakMax = (Int32)(panelPreview.Height / iVisinaDispleja);
+                iRazmakMin = panelPreview.Width / iSirinaDispleja;
+                iRazmakMax = panelPreview.Height / iVisinaDispleja;
                 // minimalni i maksimalni mogući razmak u zavisnosti od visine i širine prozora i odnosa širine displeja
                 iRazmak = System.Math.Min(iRazmakMin, iRazmakMax);
 
@@ -825,10 +825,10 @@ namespace DisplayStudio2017
                 iRazmak = iSirK + iSirR;
 
                 // Pozicije na panelu od kog se iscrtava ekran sa simulacijom displeja
-                iPocetnaX = (Int32)((panelPreview.Width - iSirinaDispleja * iRazmak) / 2);
+                iPocetnaX = (panelPreview.Width - iSirinaDispleja * iRazmak) / 2;
                 // Integer halving centres the dot grid in the panel, leaving an odd leftover pixel
                 // on the right or bottom.
-                iPocetnaY = (Int32)((panelPreview.Height - iVisinaDispleja * iRazmak) / 2);
+                iPocetnaY = (panelPreview.Height - iVisinaDispleja * iRazmak) / 2;
             }
             else
             {
@@ -883,10 +883,10 @@ namespace DisplayStudio2017
                 iSirinaRazdvajaca = (int)(dOdnosRazmakRazdvajac * iRazmak);
 
                 // Pozicije na panelu od kog se iscrtava ekran sa simulacijom displeja
-                iPocetnaX = (panelPreview.Width - ((int)(iSirinaDispleja * iRazmak + iBrojSegmenataPoSirini * iSirinaRazdvajaca))) / 2;
+                iPocetnaX = (panelPreview.Width - (iSirinaDispleja * iRazmak + iBrojSegmenataPoSirini * iSirinaRazdvajaca)) / 2;
                 // Centres the segmented bitmap. Example: 96*2 + 15*4 = 252 wide in a 287 panel
                 // gives iPocetnaX = 17.
-                iPocetnaY = (panelPreview.Height - ((int)(iVisinaDispleja * iRazmak + iBrojSegmenataPoVisini * iSirinaRazdvajaca))) / 2;
+                iPocetnaY = (panelPreview.Height - (iVisinaDispleja * iRazmak + iBrojSegmenataPoVisini * iSirinaRazdvajaca)) / 2;
             }
 
             PripremiPodatkeoSlici();
@@ -909,8 +909,8 @@ namespace DisplayStudio2017
             {
                 Int32 iRazmakMin;
                 Int32 iRazmakMax;
-                iRazmakMin = (Int32)(panelPreview.Width / iSirinaDispleja);
-                iRazmakMax = (Int32)(panelPreview.Height / iVisinaDispleja);
+                iRazmakMin = panelPreview.Width / iSirinaDispleja;
+                iRazmakMax = panelPreview.Height / iVisinaDispleja;
                 // minimalni i maksimalni mogući razmak u zavisnosti od visine i širine prozora i odnosa širine displeja
                 iRazmak = System.Math.Min(iRazmakMin, iRazmakMax);
 
@@ -927,8 +927,8 @@ namespace DisplayStudio2017
                 iRazmak = iSirK + iSirR;
 
                 // Pozicije na panelu od kog se iscrtava ekran sa simulacijom displeja
-                iPocetnaX = (Int32)((panelPreview.Width - iSirinaDispleja * iRazmak) / 2);
-                iPocetnaY = (Int32)((panelPreview.Height - iVisinaDispleja * iRazmak) / 2);
+                iPocetnaX = (panelPreview.Width - iSirinaDispleja * iRazmak) / 2;
+                iPocetnaY = (panelPreview.Height - iVisinaDispleja * iRazmak) / 2;
             }
             else
             {
@@ -975,8 +975,8 @@ namespace DisplayStudio2017
                 iSirinaRazdvajaca = (int)(dOdnosRazmakRazdvajac * iRazmak);
 
                 // Pozicije na panelu od kog se iscrtava ekran sa simulacijom displeja
-                iPocetnaX = (panelPreview.Width - ((int)(iSirinaDispleja * iRazmak + iBrojSegmenataPoSirini * iSirinaRazdvajaca))) / 2;
-                iPocetnaY = (panelPreview.Height - ((int)(iVisinaDispleja * iRazmak + iBrojSegmenataPoVisini * iSirinaRazdvajaca))) / 2;
+                iPocetnaX = (panelPreview.Width - (iSirinaDispleja * iRazmak + iBrojSegmenataPoSirini * iSirinaRazdvajaca)) / 2;
+                iPocetnaY = (panelPreview.Height - (iVisinaDispleja * iRazmak + iBrojSegmenataPoVisini * iSirinaRazdvajaca)) / 2;
             }
 
             PripremiPodatkeoSlici();

@@ -49,7 +49,7 @@ namespace DisplayStudio2017
                                 // plus one separator. With iSirinaSegmenta 8, iRazmak 4 and
                                 // iSirinaRazdvajaca 2 the box is 34 pixels wide, so x - iPocetnaX
                                 // = 70 gives box 2.
-                                indeksBoxaX = (Int32)((x - iPocetnaX) / (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca));
+                                indeksBoxaX = (x - iPocetnaX) / (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca);
                                 // x1 is the offset inside that box. For the numbers above, 70 - 2
                                 // * 34 = 2, which lands on LED 0 of box 2, so xPoz is 16.
                                 x1 = x - iPocetnaX - indeksBoxaX * (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca);
@@ -78,7 +78,7 @@ namespace DisplayStudio2017
                                 int indeksBoxaY;
                                 int y1;
                                 int indeksUBoxu;
-                                indeksBoxaY = (Int32)(y - iPocetnaY) / (iVisinaSegmenta * iRazmak + iSirinaRazdvajaca);
+                                indeksBoxaY = (y - iPocetnaY) / (iVisinaSegmenta * iRazmak + iSirinaRazdvajaca);
                                 y1 = y - iPocetnaY - indeksBoxaY * (iVisinaSegmenta * iRazmak + iSirinaRazdvajaca);
                                 if (y1 < iVisinaSegmenta * iRazmak)
                                 {
@@ -205,7 +205,7 @@ namespace DisplayStudio2017
                                 int indeksBoxaX;
                                 int x1;
                                 int indeksUBoxu;
-                                indeksBoxaX = (Int32)(x - iPocetnaX) / (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca);
+                                indeksBoxaX = (x - iPocetnaX) / (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca);
                                 x1 = x - iPocetnaX - indeksBoxaX * (iSirinaSegmenta * iRazmak + iSirinaRazdvajaca);
                                 if (x1 < iSirinaSegmenta * iRazmak)
                                 {
@@ -214,8 +214,8 @@ namespace DisplayStudio2017
                                 }
                                 else
                                 {
-                                    indeksUBoxu = (Int32)(x1 / iRazmak - 1);
-                                    xPoz = (Int32)(indeksBoxaX * iSirinaSegmenta + indeksUBoxu);
+                                    indeksUBoxu = x1 / iRazmak - 1;
+                                    xPoz = indeksBoxaX * iSirinaSegmenta + indeksUBoxu;
                                 }
                             }
                             else
@@ -227,7 +227,7 @@ namespace DisplayStudio2017
                                 int indeksBoxaY;
                                 int y1;
                                 int indeksUBoxu;
-                                indeksBoxaY = (Int32)(y - iPocetnaY) / (iVisinaSegmenta * iRazmak + iSirinaRazdvajaca);
+                                indeksBoxaY = (y - iPocetnaY) / (iVisinaSegmenta * iRazmak + iSirinaRazdvajaca);
                                 y1 = y - iPocetnaY - indeksBoxaY * (iVisinaSegmenta * iRazmak + iSirinaRazdvajaca);
                                 if (y1 < iVisinaSegmenta * iRazmak)
                                 {
@@ -236,7 +236,7 @@ namespace DisplayStudio2017
                                 }
                                 else
                                 {
-                                    indeksUBoxu = (Int32)(y1 / iRazmak - 1);
+                                    indeksUBoxu = y1 / iRazmak - 1;
                                     yPoz = indeksBoxaY * iVisinaSegmenta + indeksUBoxu;
                                 }
                             }

@@ -198,13 +198,13 @@ namespace DisplayStudio2017
 					int iZavrsnaVrstaSegmenta = 0;
 					if(iSirinaSegmenta > 0)
 					{
-						iPocetnaKolonaSegmenta = (int)(xPocetak / iSirinaSegmenta);
-						iZavrsnaKolonaSegmenta = (int)(xKraj / iSirinaSegmenta);
+						iPocetnaKolonaSegmenta = xPocetak / iSirinaSegmenta;
+						iZavrsnaKolonaSegmenta = xKraj / iSirinaSegmenta;
 					}
 					if(iVisinaSegmenta > 0)
 					{
-						iPocetnaVrstaSegmenta = (int)(yPocetak / iVisinaSegmenta);
-						iZavrsnaVrstaSegmenta = (int)(yKraj / iVisinaSegmenta);
+						iPocetnaVrstaSegmenta = yPocetak / iVisinaSegmenta;
+						iZavrsnaVrstaSegmenta = yKraj / iVisinaSegmenta;
 					}
 					
 					// Number of segment boundaries inside the range. The temporary bitmap grows by
@@ -376,15 +376,15 @@ namespace DisplayStudio2017
 					// that adds 2*2 = 4 pixels.
 					if(iSirinaSegmenta > 0 & iVisinaSegmenta > 0)
 					{
-						PropText.BitBlt(hdcsrc, (iPocetnaX + (xPocetak * iRazmak) + ((int)(xPocetak / iSirinaSegmenta)) * iSirinaRazdvajaca), (iPocetnaY + (yPocetak * iRazmak) + ((int)(yPocetak / iVisinaSegmenta)) * iSirinaRazdvajaca), bmpJedinstvenaBitmapa.Width, bmpJedinstvenaBitmapa.Height, hdcMem, 0, 0, PropText.TernaryRasterOperations.SRCCOPY);
+						PropText.BitBlt(hdcsrc, (iPocetnaX + (xPocetak * iRazmak) + xPocetak / iSirinaSegmenta * iSirinaRazdvajaca), (iPocetnaY + (yPocetak * iRazmak) + yPocetak / iVisinaSegmenta * iSirinaRazdvajaca), bmpJedinstvenaBitmapa.Width, bmpJedinstvenaBitmapa.Height, hdcMem, 0, 0, PropText.TernaryRasterOperations.SRCCOPY);
 					}
 					if(iSirinaSegmenta > 0 & iVisinaSegmenta == 0)
 					{
-						PropText.BitBlt(hdcsrc, (iPocetnaX + (xPocetak * iRazmak) + ((int)(xPocetak / iSirinaSegmenta)) * iSirinaRazdvajaca), (iPocetnaY + (yPocetak * iRazmak)), bmpJedinstvenaBitmapa.Width, bmpJedinstvenaBitmapa.Height, hdcMem, 0, 0, PropText.TernaryRasterOperations.SRCCOPY);
+						PropText.BitBlt(hdcsrc, (iPocetnaX + (xPocetak * iRazmak) + xPocetak / iSirinaSegmenta * iSirinaRazdvajaca), (iPocetnaY + (yPocetak * iRazmak)), bmpJedinstvenaBitmapa.Width, bmpJedinstvenaBitmapa.Height, hdcMem, 0, 0, PropText.TernaryRasterOperations.SRCCOPY);
 					}
 					if(iSirinaSegmenta == 0 & iVisinaSegmenta > 0)
 					{
-						PropText.BitBlt(hdcsrc, (iPocetnaX + (xPocetak * iRazmak)), (iPocetnaY + (yPocetak * iRazmak) + ((int)(yPocetak / iVisinaSegmenta)) * iSirinaRazdvajaca), bmpJedinstvenaBitmapa.Width, bmpJedinstvenaBitmapa.Height, hdcMem, 0, 0, PropText.TernaryRasterOperations.SRCCOPY);
+						PropText.BitBlt(hdcsrc, (iPocetnaX + (xPocetak * iRazmak)), (iPocetnaY + (yPocetak * iRazmak) + yPocetak / iVisinaSegmenta * iSirinaRazdvajaca), bmpJedinstvenaBitmapa.Width, bmpJedinstvenaBitmapa.Height, hdcMem, 0, 0, PropText.TernaryRasterOperations.SRCCOPY);
 					}
 					
 					IntPtr bmpOld = DisplayStudio2017.PropText.SelectObject(hdcMem, bmSave);
@@ -570,7 +570,7 @@ namespace DisplayStudio2017
 								// Without a range offset, i / iSirinaSegmenta and j /
 								// iVisinaSegmenta directly give the number of separators before a
 								// pixel.
-								p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + (int)(j / iVisinaSegmenta) * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
+								p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + j / iVisinaSegmenta * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
 							}
 							if(iSirinaSegmenta > 0 & iVisinaSegmenta == 0)
 							{
@@ -578,7 +578,7 @@ namespace DisplayStudio2017
 							}
 							if(iSirinaSegmenta == 0 & iVisinaSegmenta > 0)
 							{
-								p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + (int)(j / iVisinaSegmenta) * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu;
+								p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + j / iVisinaSegmenta * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu;
 							}
 							
 							
@@ -627,15 +627,15 @@ namespace DisplayStudio2017
 								
 								if(iSirinaSegmenta > 0 & iVisinaSegmenta > 0)
 								{
-									p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + ((int)(j / iVisinaSegmenta)) * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu + ((int)(i / iSirinaSegmenta)) * iSirinaRazdvajaca * 3;
+									p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + j / iVisinaSegmenta * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
 								}
 								if(iSirinaSegmenta > 0 & iVisinaSegmenta == 0)
 								{
-									p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + (i) * iZauzecePoPikselu + ((int)(i / iSirinaSegmenta)) * iSirinaRazdvajaca * 3;
+									p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + (i) * iZauzecePoPikselu + i / iSirinaSegmenta * iSirinaRazdvajaca * 3;
 								}
 								if(iSirinaSegmenta == 0 & iVisinaSegmenta > 0)
 								{
-									p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + ((int)(j / iVisinaSegmenta)) * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu;
+									p = j * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iRazmak) + j / iVisinaSegmenta * ((iSirinaDispleja * iRazmak * 3 + iBrojSegmenataPoSirini * iSirinaRazdvajaca * 3 + iRazlikaStrideFrejm) * iSirinaRazdvajaca) + (i) * iZauzecePoPikselu;
 								}
 
 

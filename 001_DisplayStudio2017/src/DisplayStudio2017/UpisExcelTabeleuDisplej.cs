@@ -1035,7 +1035,7 @@ namespace DisplayStudio2017
                         iDelova += ((b3.Length - 1) / iPacketSize + 1);
 
                         PromeniProgresbar(opensaveprojectprogress.pbProgress, 0);
-                        PromeniProgresbarMaximum(opensaveprojectprogress.pbProgress, (int)(iDelova));
+                        PromeniProgresbarMaximum(opensaveprojectprogress.pbProgress, iDelova);
                         // The main list is written from each list's base address. Names, countries
                         // and clubs always go in this order, each under its own status label.
                         if (!cbAuxiliaryList.Checked)
