@@ -431,22 +431,22 @@ namespace DisplayStudio2017
                 // prefix and suffix before it is written.
                 IzdvajanjeFrejmova iznovu = createFrames(temp);
 
-                string stringggg = "";
+                string tempFilePath = "";
 
                 if (DMVFile.isImage(fileToReplace.FileType))
                 {
-                    stringggg = Path.Combine(Utils.DATA_FOLDER, fileToReplace.FileName + ".bmp");
+                    tempFilePath = Path.Combine(Utils.DATA_FOLDER, fileToReplace.FileName + ".bmp");
 
                     using (Stream ms = new MemoryStream(iznovu.bRawData))
                     {
                         Bitmap bm = new Bitmap(ms);
-                        bm.Save(stringggg);
+                        bm.Save(tempFilePath);
                     }
                 }
                 else
                 {
-                    stringggg = Utils.DATA_FOLDER + "\\" + fileToReplace.FileName + ".gif";
-                    using (var gifAN = AnimatedGif.AnimatedGif.Create(stringggg, 33 /* Delay between frames */, 0))
+                    tempFilePath = Utils.DATA_FOLDER + "\\" + fileToReplace.FileName + ".gif";
+                    using (var gifAN = AnimatedGif.AnimatedGif.Create(tempFilePath, 33 /* Delay between frames */, 0))
                     {
                         for (int i = 0; i < iznovu.iBrojFrejmova; i++)
                         {
@@ -456,12 +456,12 @@ namespace DisplayStudio2017
                 }
 
                 LORSATROController.ELNENORFileDesc properused = new LORSATROController.ELNENORFileDesc();
-                properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, sCilj);
-                byte[] animationGifBytes = DMVFile.importFile(stringggg, fileToReplace.FileType);
+                properused = DMVFile.getFileDesc(tempFilePath, fileToReplace.FileType, sCilj);
+                byte[] animationGifBytes = DMVFile.importFile(tempFilePath, fileToReplace.FileType);
                 animationGifBytes = DMVFile.addPrefixAndSuffix(animationGifBytes, properused);
                 // The temporary file is only needed for the import and is removed before the final
                 // file is written.
-                System.IO.File.Delete(stringggg);
+                System.IO.File.Delete(tempFilePath);
                 System.IO.File.WriteAllBytes(sCilj, animationGifBytes);
                 // Export reads IzdFr: it is loaded from what was saved, as selecting the element does.
                 IzdFr = mainform.UcitajAnimacijaPrelaz(sCilj);
@@ -604,22 +604,22 @@ namespace DisplayStudio2017
                 }
                 IzdvajanjeFrejmova iznovu = createFrames(temp);
 
-                string stringggg = "";
+                string tempFilePath = "";
 
                 if (DMVFile.isImage(fileToReplace.FileType))
                 {
-                    stringggg = Path.Combine(Utils.DATA_FOLDER, fileToReplace.FileName + ".bmp");
+                    tempFilePath = Path.Combine(Utils.DATA_FOLDER, fileToReplace.FileName + ".bmp");
 
                     using (Stream ms = new MemoryStream(iznovu.bRawData))
                     {
                         Bitmap bm = new Bitmap(ms);
-                        bm.Save(stringggg);
+                        bm.Save(tempFilePath);
                     }
                 }
                 else
                 {
-                    stringggg = Utils.DATA_FOLDER + "\\" + fileToReplace.FileName + ".gif";
-                    using (var gifAN = AnimatedGif.AnimatedGif.Create(stringggg, 33 /* Delay between frames */, 0))
+                    tempFilePath = Utils.DATA_FOLDER + "\\" + fileToReplace.FileName + ".gif";
+                    using (var gifAN = AnimatedGif.AnimatedGif.Create(tempFilePath, 33 /* Delay between frames */, 0))
                     {
                         for (int i = 0; i < iznovu.iBrojFrejmova; i++)
                         {
@@ -629,10 +629,10 @@ namespace DisplayStudio2017
                 }
 
                 LORSATROController.ELNENORFileDesc properused = new LORSATROController.ELNENORFileDesc();
-                properused = DMVFile.getFileDesc(stringggg, fileToReplace.FileType, sCilj);
-                byte[] animationGifBytes = DMVFile.importFile(stringggg, fileToReplace.FileType);
+                properused = DMVFile.getFileDesc(tempFilePath, fileToReplace.FileType, sCilj);
+                byte[] animationGifBytes = DMVFile.importFile(tempFilePath, fileToReplace.FileType);
                 animationGifBytes = DMVFile.addPrefixAndSuffix(animationGifBytes, properused);
-                System.IO.File.Delete(stringggg);
+                System.IO.File.Delete(tempFilePath);
                 System.IO.File.WriteAllBytes(sCilj, animationGifBytes);
                 IzdFr = mainform.UcitajAnimacijaPrelaz(sCilj);
 
