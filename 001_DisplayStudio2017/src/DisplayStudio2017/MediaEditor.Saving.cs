@@ -516,26 +516,26 @@ namespace DisplayStudio2017
                 }
                 // Grayscale media is written directly as the concatenated frame data to the
                 // matching subfolder, with no prefix or suffix added.
-                string sPutanjaaaa = "";
+                string sPutanjaMedija = "";
                 if (iPoslednjiIndeksMediaType == 0)
                 {
-                    sPutanjaaaa = sPutanja + "\\Animations\\" + sImeFajlaMedija;
+                    sPutanjaMedija = sPutanja + "\\Animations\\" + sImeFajlaMedija;
                 }
                 if (iPoslednjiIndeksMediaType == 1)
                 {
-                    sPutanjaaaa = sPutanja + "\\Wipes\\" + sImeFajlaMedija;
+                    sPutanjaMedija = sPutanja + "\\Wipes\\" + sImeFajlaMedija;
                 }
                 if (iPoslednjiIndeksMediaType == 2)
                 {
-                    sPutanjaaaa = sPutanja + "\\Images\\" + sImeFajlaMedija;
+                    sPutanjaMedija = sPutanja + "\\Images\\" + sImeFajlaMedija;
                 }
-                if (File.Exists(sPutanjaaaa))
+                if (File.Exists(sPutanjaMedija))
                 {
-                    File.Delete(sPutanjaaaa);
+                    File.Delete(sPutanjaMedija);
                 }
-                var ffff = new FileStream(sPutanjaaaa, FileMode.Create, FileAccess.Write);
-                ffff.Write(temp, 0, temp.Length);
-                ffff.Close();
+                var fsMedij = new FileStream(sPutanjaMedija, FileMode.Create, FileAccess.Write);
+                fsMedij.Write(temp, 0, temp.Length);
+                fsMedij.Close();
 
 
             }
