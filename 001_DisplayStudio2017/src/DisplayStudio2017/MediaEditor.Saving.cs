@@ -344,9 +344,9 @@ namespace DisplayStudio2017
                 // Width rounded up to a multiple of 32 pixels, because 1-bit BMP rows are padded
                 // to 4 bytes. A width of 40 gives 64 bits, which is 8 bytes per row, so a height
                 // of 16 gives 128 bytes per frame.
-                int kujto = (int)(Math.Ceiling((double)IzdFr.iSirinaDispleja / 32) * 32);
+                int paddedWidth = (int)(Math.Ceiling((double)IzdFr.iSirinaDispleja / 32) * 32);
 
-                int iVelicina = ((kujto * (IzdFr.iVisinaDispleja)) / 8);
+                int iVelicina = ((paddedWidth * (IzdFr.iVisinaDispleja)) / 8);
                 byte[] temp = null;
                 if ((iPoslednjiIndeksMediaType == 2) || (iPoslednjiIndeksMediaType == 5))
                 {
@@ -473,9 +473,9 @@ namespace DisplayStudio2017
             {
                 // In grayscale there is one byte per pixel. Rounding the width to 32 pixels keeps
                 // each row a multiple of 4 bytes, as 8-bit BMP rows require.
-                int kujto = (int)(Math.Ceiling((double)IzdFr.iSirinaDispleja / 32) * 32);
+                int paddedWidth = (int)(Math.Ceiling((double)IzdFr.iSirinaDispleja / 32) * 32);
 
-                int iVelicina = ((kujto * (IzdFr.iVisinaDispleja)));
+                int iVelicina = ((paddedWidth * (IzdFr.iVisinaDispleja)));
                 byte[] temp = null;
                 if (iPoslednjiIndeksMediaType == 2)
                 {
@@ -541,7 +541,7 @@ namespace DisplayStudio2017
             }
             else if (mainform.tipdispleja == MainForm.TipDispleja.RGB)
             {
-                int kujto = (int)(Math.Ceiling((double)IzdFr.iSirinaDispleja / 32) * 32);
+                int paddedWidth = (int)(Math.Ceiling((double)IzdFr.iSirinaDispleja / 32) * 32);
 
                 // The RGB size is 3 bytes per pixel of the actual width. The rounded width
                 // computed above is not used for the size.
