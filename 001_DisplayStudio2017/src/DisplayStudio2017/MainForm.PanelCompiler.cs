@@ -638,7 +638,7 @@ namespace DisplayStudio2017
                 if (Displejobjekat.TipElementa == "Tekst")
                 {
                     int medijindeks = 0;
-                    int fastrolllc = 0;
+                    int rollLoopStart = 0;
                     // The background is found by its MediaFile, as the screens find it: pictures
                     // entering an earlier folder shift the stored IndeksMedija.
                     Displejobjekat.IndeksMedija = getBackgroundIndex(getAllPictureFiles(), Displejobjekat);
@@ -668,9 +668,9 @@ namespace DisplayStudio2017
                     }
                    
 
-                    // frolllc is the loop-back target for the element's repeat counter (variable
+                    // repeatLoopStart is the loop-back target for the element's repeat counter (variable
                     // 1). It stays 0 if no counter is set.
-                    int frolllc = 0;
+                    int repeatLoopStart = 0;
                    
 
                     ar.Add(0x00);//BB
@@ -704,7 +704,7 @@ namespace DisplayStudio2017
                                     swSourceCode.WriteLine("0x16,0x01,0x00,{0},{1} ; SETVAR: 1,0,{2}", ((Displejobjekat.Loop + 1) / 256).ToString("X2"),
                                         ((Displejobjekat.Loop + 1) % 256).ToString("X2"), Displejobjekat.Loop + 1);
                                 }
-                                frolllc = ar.Count;
+                                repeatLoopStart = ar.Count;
                             }
 
                             ar.Add(16);//PANSF;
@@ -766,7 +766,7 @@ namespace DisplayStudio2017
                             swSourceCode.WriteLine("0x16,0x01,0x00,{0},{1} ; SETVAR: 1,0,{2}", ((Displejobjekat.Loop + 1) / 256).ToString("X2"),
                                 ((Displejobjekat.Loop + 1) % 256).ToString("X2"), Displejobjekat.Loop + 1);
                         }
-                        frolllc = ar.Count;
+                        repeatLoopStart = ar.Count;
                     }
                     else 
                     {
@@ -1041,7 +1041,7 @@ namespace DisplayStudio2017
 
                         // The roll loop restarts after all variable initialisation, so positions
                         // are not reset on each pass.
-                        fastrolllc = ar.Count;
+                        rollLoopStart = ar.Count;
                     }
                     //--------fast rolling axis calculation-------
                     
@@ -1925,7 +1925,7 @@ namespace DisplayStudio2017
 
                             // The fast-roll loop body starts here, after the paste/show and the
                             // counter setup.
-                            fastrolllc = ar.Count;
+                            rollLoopStart = ar.Count;
                             //----main screen text-------
                             fi = 0; //brojac rollleft ide od 0 do x
 
@@ -2114,12 +2114,12 @@ namespace DisplayStudio2017
                             // Repeats the roll body while variable 2 counts down.
                             ar.Add(17);//LOOP_VAR_X
                             ar.Add(0x02);
-                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + fastrolllc) / 256));
-                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + fastrolllc) % 256));
+                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + rollLoopStart) / 256));
+                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + rollLoopStart) % 256));
 
                             if (bSourceCode && writeToFile)
                             {
-                                swSourceCode.WriteLine("0x11 ; LOOP_VAR_X: 2," + (iIntFlashAddr + iDuzinaLC + fastrolllc));
+                                swSourceCode.WriteLine("0x11 ; LOOP_VAR_X: 2," + (iIntFlashAddr + iDuzinaLC + rollLoopStart));
                             }
                         }
                         else
@@ -2280,16 +2280,16 @@ namespace DisplayStudio2017
 
                                 }
                             }
-                            // Loop-back target for variable 2 is fastrolllc, which was set after
+                            // Loop-back target for variable 2 is rollLoopStart, which was set after
                             // the initialisation.
                             ar.Add(17);//loop
                             ar.Add(0x02);
-                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + fastrolllc) / 256));
-                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + fastrolllc) % 256));
+                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + rollLoopStart) / 256));
+                            ar.Add((byte)((iIntFlashAddr + iDuzinaLC + rollLoopStart) % 256));
 
                             if (bSourceCode && writeToFile)
                             {
-                                swSourceCode.WriteLine("0x11 ; LOOP_VAR_X: 2," + (iIntFlashAddr + iDuzinaLC + fastrolllc));
+                                swSourceCode.WriteLine("0x11 ; LOOP_VAR_X: 2," + (iIntFlashAddr + iDuzinaLC + rollLoopStart));
                             }
 
 
@@ -2573,18 +2573,18 @@ namespace DisplayStudio2017
 
 
                   
-                    // Outer repeat on variable 1. It returns to frolllc, which is past the counter
+                    // Outer repeat on variable 1. It returns to repeatLoopStart, which is past the counter
                     // setup and, with LoopAfterWipe, includes the wipe.
                     if (Displejobjekat.Loop > 0)
                     {
                         ar.Add(17);//LOOP_VAR_X
                         ar.Add(0x01);
-                        ar.Add((byte)((iIntFlashAddr + iDuzinaLC + frolllc) / 256));
-                        ar.Add((byte)((iIntFlashAddr + iDuzinaLC + frolllc) % 256));
+                        ar.Add((byte)((iIntFlashAddr + iDuzinaLC + repeatLoopStart) / 256));
+                        ar.Add((byte)((iIntFlashAddr + iDuzinaLC + repeatLoopStart) % 256));
 
                         if (bSourceCode && writeToFile)
                         {
-                            swSourceCode.WriteLine("0x11 ; LOOP_VAR_X: 1," + (iIntFlashAddr + iDuzinaLC + frolllc));
+                            swSourceCode.WriteLine("0x11 ; LOOP_VAR_X: 1," + (iIntFlashAddr + iDuzinaLC + repeatLoopStart));
                         }
                     }
 
