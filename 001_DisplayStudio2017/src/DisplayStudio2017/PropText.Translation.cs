@@ -112,7 +112,7 @@ namespace DisplayStudio2017
             // bytes; if Stride is 32, this is 2.
             int iRazlikaStrideFrejm = bmpDataProzor.Stride - (SlikaTeksta.Width * 3);
             int slojevi = 0;
-            int trenutnislojjj = 0;
+            int trenutniSloj = 0;
             int iIndeksFrejm;
             // This comes to Stride again (width * 3 plus padding), so row * iDuzinaFrejma is the
             // start of that row in the buffer.
@@ -132,14 +132,14 @@ namespace DisplayStudio2017
                         // The default is the last layer index. It stays in use if no layer of this
                         // pixel is set.
                         slojevi = displaypixel[row, column].Layers.Count - 1;
-                        trenutnislojjj = displaypixel[row, column].Layers.Count - 1;
+                        trenutniSloj = displaypixel[row, column].Layers.Count - 1;
                         // The walk goes from the highest layer down, so the topmost set layer
                         // gives the pixel its colour.
-                        for (; trenutnislojjj >= 0; trenutnislojjj--)
+                        for (; trenutniSloj >= 0; trenutniSloj--)
                         {
-                            if (displaypixel[row, column].Layers[trenutnislojjj] == true)
+                            if (displaypixel[row, column].Layers[trenutniSloj] == true)
                             {
-                                slojevi = trenutnislojjj;
+                                slojevi = trenutniSloj;
                                 break;
                             }
                         }
@@ -173,12 +173,12 @@ namespace DisplayStudio2017
                                 ((column >= (2 * iVisinaDispleja / 3) && column < (iVisinaDispleja)) && (row >= (iVisinaDispleja / 3) && row < (2 * iVisinaDispleja / 3)))))
                             {
                                 slojevi = displaypixel[row, column].Layers.Count - 1;
-                                trenutnislojjj = displaypixel[row, column].Layers.Count - 1;
-                                for (; trenutnislojjj >= 0; trenutnislojjj--)
+                                trenutniSloj = displaypixel[row, column].Layers.Count - 1;
+                                for (; trenutniSloj >= 0; trenutniSloj--)
                                 {
-                                    if (displaypixel[row, column].Layers[trenutnislojjj] == true)
+                                    if (displaypixel[row, column].Layers[trenutniSloj] == true)
                                     {
-                                        slojevi = trenutnislojjj;
+                                        slojevi = trenutniSloj;
                                         break;
                                     }
                                 }
