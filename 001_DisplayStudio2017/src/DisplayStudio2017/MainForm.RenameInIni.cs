@@ -918,8 +918,8 @@ namespace DisplayStudio2017
         /// </summary>
         int LokacijaTeksta(byte[] bTekstovi, int iPocetak, int iBrojBajtovaSaTekstovima, byte[] bTekst)
         {
-            byte[] bTeksss = new byte[bTekst.Length + 1];
-            bTekst.CopyTo(bTeksss, 0);
+            byte[] bTekstSaNulom = new byte[bTekst.Length + 1];
+            bTekst.CopyTo(bTekstSaNulom, 0);
 
             int iPoz = -1;
             // iEnd is how many start positions fit before the text would run past
@@ -938,7 +938,7 @@ namespace DisplayStudio2017
                 // a 10-byte region gives iEnd 7 and starts 0 to 6.
                 for (int i = iPocetak; i < (iPocetak + iEnd); i++)
                 {
-                    for (int ii = 0; ii < bTeksss.Length; ii++)
+                    for (int ii = 0; ii < bTekstSaNulom.Length; ii++)
                     {
                         // Once a match is recorded, every later start position breaks out at once,
                         // so the first match wins and is not overwritten.
@@ -946,11 +946,11 @@ namespace DisplayStudio2017
                         {
                             break;
                         }
-                        else if (bTekstovi[i + ii] == bTeksss[ii])
+                        else if (bTekstovi[i + ii] == bTekstSaNulom[ii])
                         {
                             // A match counts only when the final compared byte, the appended zero,
                             // also agrees.
-                            if (ii == (bTeksss.Length - 1))
+                            if (ii == (bTekstSaNulom.Length - 1))
                             {
                                 bVecNadjeno = true;
                                 iPoz = i;
