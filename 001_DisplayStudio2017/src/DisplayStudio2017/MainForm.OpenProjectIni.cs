@@ -591,7 +591,7 @@ namespace DisplayStudio2017
                                 {
                                     if (Kljuc == "Color" + to)
                                     {
-                                        string[] RGBDP;
+                                        string[] rgbDelovi;
                                         var BojaStr = Utils.GetIniFileString
                                             (iniFile, "Object" + trenutniPanel, Kljuc, s1);
 
@@ -615,13 +615,13 @@ namespace DisplayStudio2017
                                         else if (tipdispleja == TipDispleja.RGB)
                                         {
                                             // uzmi parametre
-                                            RGBDP = BojaStr.Split(new char[] { ',' });
+                                            rgbDelovi = BojaStr.Split(new char[] { ',' });
                                             // RGB is stored as "r,g,b". A value with fewer than
                                             // three parts throws IndexOutOfRangeException, and a
                                             // part outside 0 to 255 makes byte.Parse throw.
-                                            dispObjekat.Textobjects[to].BojaObjekta[0] = byte.Parse(RGBDP[0]);
-                                            dispObjekat.Textobjects[to].BojaObjekta[1] = byte.Parse(RGBDP[1]);
-                                            dispObjekat.Textobjects[to].BojaObjekta[2] = byte.Parse(RGBDP[2]);
+                                            dispObjekat.Textobjects[to].BojaObjekta[0] = byte.Parse(rgbDelovi[0]);
+                                            dispObjekat.Textobjects[to].BojaObjekta[1] = byte.Parse(rgbDelovi[1]);
+                                            dispObjekat.Textobjects[to].BojaObjekta[2] = byte.Parse(rgbDelovi[2]);
                                         }
                                     }
                                 }
