@@ -152,12 +152,12 @@ namespace DisplayStudio2017
                     if (boolTableReadSuccesses[i])
                     {
                         byte[] bTable = bDataTables[iProcitana++];
-                        data2 = new object[iRowNumbers[i], iRowLenghts[i]];
+                        data2 = new object[iRowNumbers[i], iRowLengths[i]];
                         for (int m = 0; m < iRowNumbers[i]; m++)
-                            for (int m1 = 0; m1 < iRowLenghts[i]; m1++)
-                                data2[m, m1] = bTable[m * iRowLenghts[i] + m1];
+                            for (int m1 = 0; m1 < iRowLengths[i]; m1++)
+                                data2[m, m1] = bTable[m * iRowLengths[i] + m1];
 
-                        Excel.Range range2 = ws.Range[ws.Cells[1 + iRowCounter, 1], ws.Cells[iRowNumbers[i] + iRowCounter, iRowLenghts[i]]];
+                        Excel.Range range2 = ws.Range[ws.Cells[1 + iRowCounter, 1], ws.Cells[iRowNumbers[i] + iRowCounter, iRowLengths[i]]];
                         range2.Value2 = data2;
                         ws.Columns.AutoFit();
                     }

@@ -23,7 +23,7 @@ namespace DisplayStudio2017
             // These lists run in parallel, one entry per table found, in parameter order. They are
             // cleared first so a second read does not mix its entries with the previous one.
             iStartingAddresses.Clear();
-            iRowLenghts.Clear();
+            iRowLengths.Clear();
             iRowNumbers.Clear();
             sTparNamesTables.Clear();
             sTparValuesTables.Clear();
@@ -215,7 +215,7 @@ namespace DisplayStudio2017
                         SelektujItemuListBoxReport(dzc.lbReport, dzc.lbReport.Items.Count - 1);
 
                         // Duzina reda tabele
-                        iRowLenghts.Add(int.Parse(parametri.VrednostParametra(iIndex2Tabele[tk] + 1)));
+                        iRowLengths.Add(int.Parse(parametri.VrednostParametra(iIndex2Tabele[tk] + 1)));
 
                         // Broj redova
                         iRowNumbers.Add(int.Parse(parametri.VrednostParametra(iIndex2Tabele[tk] + 2)));
@@ -282,7 +282,7 @@ namespace DisplayStudio2017
                         if (bEepromTableType)
                         {
                             // Pravljenje niza bajtova duzine jednake duzini eeprom table
-                            byte[] bData = new byte[iRowLenghts[tk] * iRowNumbers[tk]];
+                            byte[] bData = new byte[iRowLengths[tk] * iRowNumbers[tk]];
 
                             // Broj paketa u koji se data tabela smesta
                             int iBrojPaketa = (int)(Math.Ceiling((decimal)(bData.Length) / (decimal)iPacketSize));

@@ -69,7 +69,7 @@ namespace DisplayStudio2017
         private object misValue = System.Reflection.Missing.Value;
         private List<string> sTableNames = new List<string>();
         private List<int> iStartingAddresses = new List<int>();
-        private List<int> iRowLenghts = new List<int>();
+        private List<int> iRowLengths = new List<int>();
         private List<int> iRowNumbers = new List<int>();
         private List<List<string>> sTparNamesTables = new List<List<string>>();    //Parameter names
         private List<List<string>> sTparValuesTables = new List<List<string>>();   //Parameter values
