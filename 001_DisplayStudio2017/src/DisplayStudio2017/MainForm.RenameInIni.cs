@@ -256,9 +256,9 @@ namespace DisplayStudio2017
 
                 // The panel goes into the first control of the current list's tab page, which is
                 // expected to be a FlowLayoutPanel.
-                FlowLayoutPanel flplv = (FlowLayoutPanel)tabControlTimeline.TabPages[tabControlTimeline.SelectedIndex].Controls[0];
+                FlowLayoutPanel flpLista = (FlowLayoutPanel)tabControlTimeline.TabPages[tabControlTimeline.SelectedIndex].Controls[0];
 
-                flplv.Controls.Add(displejobjekat);
+                flpLista.Controls.Add(displejobjekat);
             }
         }
         private void tsDollarCommands_Click(object sender, EventArgs e)
