@@ -111,7 +111,7 @@ namespace DisplayStudio2017
             
             api_controller.TableProcessed += ptt_TableProcessed;
             api_controller.TableBytesWritten += mt_TableBytesWritten;
-            api_controller.Error += mt_Errror;
+            api_controller.Error += mt_Error;
             api_controller.TableFieldAcquired += ptt_tableFieldAcquired;
             api_controller.TableFieldSet += ptt_TableFieldSet;
 
@@ -603,7 +603,7 @@ namespace DisplayStudio2017
             MessageBox.Show(errorMessage, "Error",
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
-        private void mt_Errror(string errorMessage, LORSATROController.ErrorCode err)
+        private void mt_Error(string errorMessage, LORSATROController.ErrorCode err)
         {
             MessageBox.Show(errorMessage, "Error",
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
