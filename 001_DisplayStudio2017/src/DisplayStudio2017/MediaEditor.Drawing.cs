@@ -766,7 +766,7 @@ namespace DisplayStudio2017
             int iPikselX3 = 3;
             int iSirinaMinusPixelX3PlusOffset = iSirinaDispleja * 3 + iOffset;
 
-            byte levirb = 0x00, levirg = 0x00, levirr = 0x00;
+            byte bCrvena = 0x00, bZelena = 0x00, bPlava = 0x00;
             byte[] displayboje = null;
             int iSloj = 0;
 
@@ -785,12 +785,12 @@ namespace DisplayStudio2017
 
                         // Boje stores colours as red, green, blue, so element 0 goes to the byte
                         // at +2, which is the red byte in the blue-green-red layout.
-                        levirb = displayboje[0];
-                        levirg = displayboje[1];
-                        levirr = displayboje[2];
-                        rgbValues[iDodatak + 2] = levirb;
-                        rgbValues[iDodatak + 1] = levirg;
-                        rgbValues[iDodatak] = levirr;
+                        bCrvena = displayboje[0];
+                        bZelena = displayboje[1];
+                        bPlava = displayboje[2];
+                        rgbValues[iDodatak + 2] = bCrvena;
+                        rgbValues[iDodatak + 1] = bZelena;
+                        rgbValues[iDodatak] = bPlava;
                     }
                 }
             }
@@ -805,12 +805,12 @@ namespace DisplayStudio2017
                         iDodatak = j * iSirinaPlusOffset + i * iPikselX3;
                         displayboje = displaypixel[j, i].Boje[iSloj];
 
-                        levirb = displayboje[0];
-                        levirg = displayboje[1];
-                        levirr = displayboje[2];
-                        rgbValues[iDodatak + 2] = levirb;
-                        rgbValues[iDodatak + 1] = levirg;
-                        rgbValues[iDodatak] = levirr;
+                        bCrvena = displayboje[0];
+                        bZelena = displayboje[1];
+                        bPlava = displayboje[2];
+                        rgbValues[iDodatak + 2] = bCrvena;
+                        rgbValues[iDodatak + 1] = bZelena;
+                        rgbValues[iDodatak] = bPlava;
                     }
                 }
             }
