@@ -999,8 +999,8 @@ namespace DisplayStudio2017
 
                 // Bytes per glyph row, rounded up to whole bytes. A 10-pixel-wide font needs 2
                 // bytes per row.
-                int iMajmuInt = (int)Math.Ceiling((Decimal)iSirinaFonta / 8);
-                byte[] bTemp = new byte[iVisinaFonta * iMajmuInt];
+                int iBajtovaPoRedu = (int)Math.Ceiling((Decimal)iSirinaFonta / 8);
+                byte[] bTemp = new byte[iVisinaFonta * iBajtovaPoRedu];
                 for (int i = 0; i < iVisinaFonta; i++)
                 {
                     if (b >= 32)
@@ -1009,11 +1009,11 @@ namespace DisplayStudio2017
                         // character 32 upward. For height 8, 1 byte per row and character 65, row
                         // 0 starts at 33 * 8 + 2 = 266. Characters past the end of the table, or
                         // below 32, are marked as missing and nothing is drawn.
-                        if ((b - 32) * iVisinaFonta * iMajmuInt + 2 + i * iMajmuInt < bFont.Length)
+                        if ((b - 32) * iVisinaFonta * iBajtovaPoRedu + 2 + i * iBajtovaPoRedu < bFont.Length)
                         {
-                            for (int k = 0; k < iMajmuInt; k++)
+                            for (int k = 0; k < iBajtovaPoRedu; k++)
                             {
-                                bTemp[i * iMajmuInt + k] = bFont[(b - 32) * iVisinaFonta * iMajmuInt + 2 + i * iMajmuInt + k];
+                                bTemp[i * iBajtovaPoRedu + k] = bFont[(b - 32) * iVisinaFonta * iBajtovaPoRedu + 2 + i * iBajtovaPoRedu + k];
                             }
                         }
                         else
@@ -1029,7 +1029,7 @@ namespace DisplayStudio2017
 
                 if (!bNemaSlova)
                 {
-                    BitArray myBitArray = new BitArray(iMajmuInt * 8);
+                    BitArray myBitArray = new BitArray(iBajtovaPoRedu * 8);
 
                     KoordinataPiksela displaycoordinates;
                     displaycoordinates = new KoordinataPiksela();
@@ -1045,7 +1045,7 @@ namespace DisplayStudio2017
                         {
                             // Bits are read most significant first, so bit 7 of the first byte is
                             // the leftmost pixel.
-                            myBitArray.Set(i, (((bTemp[j * iMajmuInt + (i / 8)] >> (7 - (i % 8))) & 0x01) == 1 ? true : false));
+                            myBitArray.Set(i, (((bTemp[j * iBajtovaPoRedu + (i / 8)] >> (7 - (i % 8))) & 0x01) == 1 ? true : false));
 
                             if (myBitArray[i])
                             {
