@@ -325,8 +325,8 @@ namespace DisplayStudio2017
                         // In master/slave mode each panel may have its own size. The panel index
                         // is counted column by column: horizontal position times the vertical
                         // count, plus the vertical position.
-                        int rbrcipele = iHorizontalDisplay * iNumofVerticalDisplays + iVerticalDisplay;
-                        bLastFrame = new byte[iNizSirinaDispleja[rbrcipele] * iNizVisinaDispleja[rbrcipele] * 3];
+                        int iRbrPanela = iHorizontalDisplay * iNumofVerticalDisplays + iVerticalDisplay;
+                        bLastFrame = new byte[iNizSirinaDispleja[iRbrPanela] * iNizVisinaDispleja[iRbrPanela] * 3];
                     }
                     else
                     {
