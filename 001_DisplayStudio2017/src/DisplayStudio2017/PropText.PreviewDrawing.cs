@@ -889,9 +889,9 @@ namespace DisplayStudio2017
 			iTrenutnaPozKar=0;
 			// Each encoded byte is drawn as one glyph from the object's font, at its zoom,
 			// starting from Xstart and Ystart.
-			foreach (byte subara in array1)
+			foreach (byte bZnak in array1)
 			{
-				CitajSlovoizFonta(subara, bFontovi[displayobjects[Sloj].FontIndex], displayobjects[Sloj].Xstart, displayobjects[Sloj].Ystart, displayobjects[Sloj].Zoom);
+				CitajSlovoizFonta(bZnak, bFontovi[displayobjects[Sloj].FontIndex], displayobjects[Sloj].Xstart, displayobjects[Sloj].Ystart, displayobjects[Sloj].Zoom);
 			}
 			
 			// The size is derived from how far the glyphs extended Xend and Yend. If no glyph
