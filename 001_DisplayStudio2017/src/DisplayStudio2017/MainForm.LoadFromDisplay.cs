@@ -266,10 +266,10 @@ namespace DisplayStudio2017
                         for (int k = 0; k < dekolist[j]; k++) // petlja za svaki panela date liste
                         {
                             //bytes origin
-                            byte[] borogin = IskopirajIzNiza(barray, indeks.Count * 4, 2);
+                            byte[] bPocetakPanela = IskopirajIzNiza(barray, indeks.Count * 4, 2);
                             // The first two bytes of each four-byte record rebuild the panel's
                             // start offset in compiled memory as high*256+low.
-                            int brojliste = borogin[0] * 256 + borogin[1];
+                            int brojliste = bPocetakPanela[0] * 256 + bPocetakPanela[1];
                             indeks.Add(brojliste); // indeks koje panele trenutno odredjjujemo konteksta
                             // The first panel has no predecessor, so its length is only known once
                             // the next start offset arrives; each later start closes off the
