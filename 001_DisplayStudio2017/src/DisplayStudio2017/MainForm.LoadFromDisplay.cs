@@ -327,7 +327,7 @@ namespace DisplayStudio2017
                 List<byte[]> dekompajlirani_displej = new List<byte[]>();
 
 
-                bool kastestan = false;
+                bool bPanelDekompajliran = false;
                 int p = 0;
                 int d = 0;
                 int adresa = 0;
@@ -346,11 +346,11 @@ namespace DisplayStudio2017
                             dekompajlirani_displej.Add(IskopirajIzNiza(this.bListCompiledDownload, indeks[d], duzinapanela[d]));
 
 
-                            kastestan = DekompajlerPanela(dekompajlirani_displej[d], adresa);
+                            bPanelDekompajliran = DekompajlerPanela(dekompajlirani_displej[d], adresa);
                             adresa = adresa + dekompajlirani_displej[d].Length;
                         }
 
-                        if (kastestan)
+                        if (bPanelDekompajliran)
                         {
                             // A transition object is always followed by the object it leads into,
                             // so the two are consumed as a pair and p moves by 2.
