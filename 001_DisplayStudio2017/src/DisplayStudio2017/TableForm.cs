@@ -1141,8 +1141,8 @@ namespace DisplayStudio2017
         {
             SelectEncodingForm selectEncodingForm = new SelectEncodingForm();
             selectEncodingForm.index = enkodingIndex;
-            DialogResult dikko = selectEncodingForm.ShowDialog();
-            if (dikko == DialogResult.OK)
+            DialogResult drEncoding = selectEncodingForm.ShowDialog();
+            if (drEncoding == DialogResult.OK)
             {
                 enkoding = selectEncodingForm.Encoding;
                 enkodingIndex = selectEncodingForm.index;
@@ -1260,9 +1260,9 @@ namespace DisplayStudio2017
 
                 SelectEncodingForm selectEncodingForm = new SelectEncodingForm();
                 selectEncodingForm.index = enkodingIndex;
-                DialogResult dikko = selectEncodingForm.ShowDialog();
+                DialogResult drEncoding = selectEncodingForm.ShowDialog();
                 // Cancelling the encoding dialog keeps the previous encoding.
-                if (dikko == DialogResult.OK)
+                if (drEncoding == DialogResult.OK)
                 {
                     enkoding = selectEncodingForm.Encoding;
                     enkodingIndex = selectEncodingForm.index;
