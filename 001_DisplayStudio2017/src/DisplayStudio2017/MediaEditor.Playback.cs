@@ -518,14 +518,14 @@ namespace DisplayStudio2017
             {
                 if (bMedijIzmenjen == true)
                 {
-                    DialogResult drdr = MessageBox.Show(sSaveMediaText, sSaveMediaCaption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-                    if (drdr == DialogResult.Yes)
+                    DialogResult drSacuvaj = MessageBox.Show(sSaveMediaText, sSaveMediaCaption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                    if (drSacuvaj == DialogResult.Yes)
                     {
                         SacuvajMedij();
 
                         base.WndProc(ref m);
                     }
-                    else if (drdr == DialogResult.No)
+                    else if (drSacuvaj == DialogResult.No)
                     {
                         base.WndProc(ref m);
                     }
