@@ -138,7 +138,7 @@ namespace DisplayStudio2017
                         // line then throws.
                         DMVFolder dMVFolder = flData.Controls.OfType<DMVFolder>().Where<DMVFolder>(delegate(DMVFolder tb)
                         {
-                            return tb.Type == 4;
+                            return tb.Type == DMVFile.FILETYPE_FONT;
                         }).FirstOrDefault<DMVFolder>();
 
                         DMVFile[] dMVFiles1 = getFiles(dMVFolder.Path, dMVFolder.Type);

@@ -720,7 +720,7 @@ namespace DisplayStudio2017
             if (File.Exists(tmpDir + "\\lib\\animations\\static\\bw\\order.txt")) order = File.ReadAllLines(tmpDir + "\\lib\\animations\\static\\bw\\order.txt");
             if (order != null && order.Length > 0)
             {
-                DMVFolder dmvf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 3).FirstOrDefault();
+                DMVFolder dmvf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_1C_FIXED_ANIMATION).FirstOrDefault();
                 List<string> animsPaths = new List<string>();
                 foreach (string s in order)
                 {
@@ -736,7 +736,7 @@ namespace DisplayStudio2017
             if (File.Exists(tmpDir + "\\lib\\fonts\\order.txt")) order2 = File.ReadAllLines(tmpDir + "\\lib\\fonts\\order.txt");
             if (order2 != null && order2.Length > 0)
             {
-                DMVFolder dmvf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+                DMVFolder dmvf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
                 List<string> files = new List<string>();
                 foreach (string s in order2)
                 {
@@ -784,7 +784,7 @@ namespace DisplayStudio2017
             if (File.Exists(tmpDir + "\\lib\\wipes\\order.txt")) order4 = File.ReadAllLines(tmpDir + "\\lib\\wipes\\order.txt");
             if (order4 != null && order4.Length > 0)
             {
-                DMVFolder dmvf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 2).FirstOrDefault();
+                DMVFolder dmvf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_1C_FIXED_WIPE).FirstOrDefault();
                 List<string> files = new List<string>();
                 foreach (string s in order4)
                 {

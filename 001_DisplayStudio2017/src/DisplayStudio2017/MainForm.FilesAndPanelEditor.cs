@@ -481,7 +481,7 @@ namespace DisplayStudio2017
             test.iFontEncodings.Clear();
             // This needs a library folder of type 4 to exist; FirstOrDefault gives null otherwise
             // and reading folder.Path then throws.
-            DMVFolder folder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+            DMVFolder folder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
             DMVFile[] dmvf = getFiles(folder.Path, folder.Type);
             test.DMVFontFiles = dmvf;
             foreach (DMVFile tmp in dmvf)

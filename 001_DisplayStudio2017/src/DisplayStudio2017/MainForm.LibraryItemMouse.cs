@@ -612,7 +612,7 @@ namespace DisplayStudio2017
             pT.iFontEncodings.Clear();
             // The font folder is the one whose Type is 4. FirstOrDefault returns null when no such
             // folder exists, and the next line then throws.
-            global::DisplayStudio2017.DMVFolder DMVFolder = flData.Controls.OfType<global::DisplayStudio2017.DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+            global::DisplayStudio2017.DMVFolder DMVFolder = flData.Controls.OfType<global::DisplayStudio2017.DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
             DMVFile[] dmvFile = getFiles(DMVFolder.Path, DMVFolder.Type);
             pT.DMVFontFiles = dmvFile;
             foreach (var F in dmvFile)

@@ -858,7 +858,7 @@ namespace DisplayStudio2017
                             // The font folder is the data folder with type 4. If there is none,
                             // FirstOrDefault gives null and the next line throws
                             // NullReferenceException.
-                            DMVFolder castOfFolders = flData.Controls.OfType<DMVFolder>().Where(folder => folder.Type == 4).FirstOrDefault();
+                            DMVFolder castOfFolders = flData.Controls.OfType<DMVFolder>().Where(folder => folder.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
 
                             DMVFile[] fontFiles = getFiles(castOfFolders.Path, castOfFolders.Type);
 

@@ -30,7 +30,7 @@ namespace DisplayStudio2017
             // Picks the first folder control of type 4, whose files are searched by font index
             // below. If there is no such folder, FirstOrDefault returns null and the next line
             // throws.
-            DMVFolder fntf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+            DMVFolder fntf = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
             DMVFile[] dmvfiles = getFiles(fntf.Path, fntf.Type);
 
             // The listing is always enabled here, so only writeToFile decides whether listing

@@ -26,7 +26,7 @@ namespace DisplayStudio2017
         /// </summary>
         private bool DekompajlerPanela(byte[] bPanel, int iDuzinaLC)
         {
-            DMVFolder Fonts = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+            DMVFolder Fonts = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
             DMVFile[] Fontovi = getFiles(Fonts.Path, Fonts.Type);
 
             DisplejObjekat DisplayObject = new DisplejObjekat();                // display objekat koji se dodaje u niz dekompajliranih objekata kao tekst, animacija ili slika

@@ -41,7 +41,7 @@ namespace DisplayStudio2017 {
             sTmp = par.VrednostParametra("Table-Panel pointers");
             if (sTmp == null)
                 return null;
-            DMVFolder fontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+            DMVFolder fontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
             DMVFile[] fonts = getFiles(fontFolder.Path, fontFolder.Type);
 
             TptPanelMemory = deviceParameters.GetParamIndex("Table-Panel memory", "Memory");

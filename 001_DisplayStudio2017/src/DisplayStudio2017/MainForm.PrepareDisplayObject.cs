@@ -221,7 +221,7 @@ namespace DisplayStudio2017
                     proptext.iFontEncodings.Clear();
                     // Type 4 marks the font folder. FirstOrDefault gives null when no such folder
                     // exists, and reading its Path would then throw.
-                    DMVFolder flFontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+                    DMVFolder flFontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
                     DMVFile[] arrFonts = getFiles(flFontFolder.Path, flFontFolder.Type);
                     proptext.DMVFontFiles = arrFonts;
                     foreach (DMVFile df in arrFonts)

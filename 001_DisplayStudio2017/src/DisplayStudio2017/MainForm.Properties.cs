@@ -121,7 +121,7 @@ namespace DisplayStudio2017
                 // The font folder is the first DMVFolder of Type 4 in flData. If there is none,
                 // FirstOrDefault returns null and reading fontFolder.Path throws.
                 DMVFolder fontFolder = flData.Controls.OfType<DMVFolder>()
-                    .Where(tb => tb.Type == 4)
+                    .Where(tb => tb.Type == DMVFile.FILETYPE_FONT)
                     .FirstOrDefault();
 
                 DMVFile[] DMVFontFiles = getFiles(fontFolder.Path, fontFolder.Type);

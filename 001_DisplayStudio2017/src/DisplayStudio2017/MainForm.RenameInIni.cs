@@ -230,7 +230,7 @@ namespace DisplayStudio2017
                 pt.iFontEncodings.Clear();
                 // The font folder is the DMVFolder of Type 4; if none exists FirstOrDefault gives
                 // null and the next line throws.
-                DMVFolder dmvFontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+                DMVFolder dmvFontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
                 DMVFile[] DMVFontFiles = getFiles(dmvFontFolder.Path, dmvFontFolder.Type);
                 pt.DMVFontFiles = DMVFontFiles;
 
@@ -1134,7 +1134,7 @@ namespace DisplayStudio2017
                         propForma.sFontovi.Clear();
                         propForma.bFontovi.Clear();
                         propForma.iFontEncodings.Clear();
-                        DMVFolder dmvFontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+                        DMVFolder dmvFontFolder = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
                         DMVFile[] DMVFontFiles = getFiles(dmvFontFolder.Path, dmvFontFolder.Type);
                         propForma.DMVFontFiles = DMVFontFiles;
 

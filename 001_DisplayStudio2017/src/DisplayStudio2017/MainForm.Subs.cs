@@ -158,7 +158,7 @@ namespace DisplayStudio2017
                 pt.iFontEncodings.Clear();
                 // Type 4 is the folder that supplies the font list for the text editor. If no such
                 // folder exists, tbFont is null and the next line throws.
-                DMVFolder tbFont = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+                DMVFolder tbFont = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
                 DMVFile[] filesFonts = this.getFiles(tbFont.Path, tbFont.Type);
                 pt.DMVFontFiles = filesFonts;
                 // cmbFont, sFontovi, bFontovi and iFontEncodings are filled in one loop so that

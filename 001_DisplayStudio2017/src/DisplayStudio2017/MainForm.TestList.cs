@@ -764,7 +764,7 @@ namespace DisplayStudio2017
             frmText.sFontovi.Clear();
             frmText.bFontovi.Clear();
             frmText.iFontEncodings.Clear();
-            DMVFolder fld = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == 4).FirstOrDefault();
+            DMVFolder fld = flData.Controls.OfType<DMVFolder>().Where(tb => tb.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
             DMVFile[] Fonts = getFiles(fld.Path, fld.Type);
             frmText.DMVFontFiles = Fonts;
             foreach (DMVFile b in Fonts)
