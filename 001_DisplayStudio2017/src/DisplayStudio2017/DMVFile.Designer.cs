@@ -173,7 +173,7 @@ namespace DisplayStudio2017
 
         public bool isFixed()
         {
-            return ((fileType == 3 || fileType == 1 || fileType == 2) || (fileType == 4));
+            return ((fileType == FILETYPE_1C_FIXED_ANIMATION || fileType == FILETYPE_1C_FIXED_PICTURE || fileType == FILETYPE_1C_FIXED_WIPE) || (fileType == FILETYPE_FONT));
         }
 
         public string elementType()
