@@ -370,7 +370,7 @@ namespace DisplayStudio2017
                     }
                     else
                     {
-                        width = (fileBytes[FILETYPE_FC_LARGE_PICTURE] << 8) + fileBytes[FILETYPE_FC_ANIMATION];
+                        width = (fileBytes[33] << 8) + fileBytes[34];
                         height = (fileBytes[35] << 8) + fileBytes[36];
                     }
 
@@ -413,7 +413,7 @@ namespace DisplayStudio2017
 
             int type = fileBytes[0];
 
-            int paletteLength = fileBytes[FILETYPE_FC_PICTURE];
+            int paletteLength = fileBytes[32];
 
             int sizeOfSuffix = (fileBytes[fileBytes.Length - 2] << 8) + fileBytes[fileBytes.Length - 1];
 
@@ -426,7 +426,7 @@ namespace DisplayStudio2017
                 sizeOfSuffix = 0;
             }
 
-            for (int j = FILETYPE_FC_PICTURE + prefixLength; j < fileBytes.Length - suffixLength - sizeOfSuffix; j++)
+            for (int j = 32 + prefixLength; j < fileBytes.Length - suffixLength - sizeOfSuffix; j++)
                 dataBytesList.Add(fileBytes[j]);
 
             return dataBytesList.ToArray();
@@ -510,27 +510,27 @@ namespace DisplayStudio2017
             fatBytes[8] = fileName[0];
             fatBytes[9] = fileName[1];
             fatBytes[10] = fileName[2];
-            fatBytes[FILETYPE_1C_PICTURE_V2] = fileName[3];
-            fatBytes[FILETYPE_2C_PICTURE] = fileName[4];
+            fatBytes[11] = fileName[3];
+            fatBytes[12] = fileName[4];
             fatBytes[13] = fileName[5];
             fatBytes[14] = fileName[6];
             fatBytes[15] = fileName[7];
             fatBytes[16] = fileName[8];
             fatBytes[17] = fileName[9];
             fatBytes[18] = fileName[10];
-            fatBytes[19] = fileName[FILETYPE_1C_PICTURE_V2];
-            fatBytes[20] = fileName[FILETYPE_2C_PICTURE];
-            fatBytes[FILETYPE_TRS_PICTURE_V2] = fileName[13];
-            fatBytes[FILETYPE_TRS_PICTURE] = fileName[14];
-            fatBytes[FILETYPE_TRS_LARGE_PICTURE] = fileName[15];
-            fatBytes[FILETYPE_TRS_ANIMATION] = fileName[16];
+            fatBytes[19] = fileName[11];
+            fatBytes[20] = fileName[12];
+            fatBytes[21] = fileName[13];
+            fatBytes[22] = fileName[14];
+            fatBytes[23] = fileName[15];
+            fatBytes[24] = fileName[16];
             fatBytes[25] = fileName[17];
             fatBytes[26] = fileName[18];
             fatBytes[27] = fileName[19];
             fatBytes[28] = fileName[20];
-            fatBytes[29] = fileName[FILETYPE_TRS_PICTURE_V2];
-            fatBytes[30] = fileName[FILETYPE_TRS_PICTURE];
-            fatBytes[31] = fileName[FILETYPE_TRS_LARGE_PICTURE];
+            fatBytes[29] = fileName[21];
+            fatBytes[30] = fileName[22];
+            fatBytes[31] = fileName[23];
 
             if (isImage(fileDesc.type))
             {
@@ -728,20 +728,20 @@ namespace DisplayStudio2017
 
         public static byte[] removeFAT(byte[] fileBytes, out byte[] fatBytes)
         {
-            byte[] dataBytes = new byte[fileBytes.Length - FILETYPE_FC_PICTURE];
-            fatBytes = new byte[FILETYPE_FC_PICTURE];
+            byte[] dataBytes = new byte[fileBytes.Length - 32];
+            fatBytes = new byte[32];
 
-            Buffer.BlockCopy(fileBytes, 0, fatBytes, 0, FILETYPE_FC_PICTURE);
-            Buffer.BlockCopy(fileBytes, FILETYPE_FC_PICTURE, dataBytes, 0, dataBytes.Length);
+            Buffer.BlockCopy(fileBytes, 0, fatBytes, 0, 32);
+            Buffer.BlockCopy(fileBytes, 32, dataBytes, 0, dataBytes.Length);
 
             return dataBytes;
         }
 
         public static byte[] removeFAT(byte[] fileBytes)
         {
-            byte[] dataBytes = new byte[fileBytes.Length - FILETYPE_FC_PICTURE];
+            byte[] dataBytes = new byte[fileBytes.Length - 32];
 
-            Buffer.BlockCopy(fileBytes, FILETYPE_FC_PICTURE, dataBytes, 0, dataBytes.Length);
+            Buffer.BlockCopy(fileBytes, 32, dataBytes, 0, dataBytes.Length);
 
             return dataBytes;
         }
