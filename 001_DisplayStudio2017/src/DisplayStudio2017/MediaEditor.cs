@@ -547,7 +547,7 @@ namespace DisplayStudio2017
             // Bit 0x80 of GetKeyState is the "key is down" bit, the same value as keyDownBit. The
             // low bit only tracks toggle keys. The state is the one recorded for the current
             // thread's message queue, not the live hardware state.
-            return (GetKeyState((short)key) & 0x80) == 0x80;
+            return (GetKeyState((short)key) & keyDownBit) == keyDownBit;
         }
 
         #endregion

@@ -1283,7 +1283,7 @@ namespace DisplayStudio2017
 	    public static bool IsKeyPressed(Keys key)
 	    {
 	      // GetKeyState sets the high-order bit (0x80 in the low byte) while the key is down.
-	      return((GetKeyState((short)key) & 128) == 128);
+	      return((GetKeyState((short)key) & keyDownBit) == keyDownBit);
 	    }
 
 		/// <summary>
