@@ -225,7 +225,7 @@ namespace DisplayStudio2017
                 else if (Properties.Settings.Default.bBluetooth == true)
                     mt = new LORSATROController(Properties.Settings.Default.Bluetooth_Address);
                 else
-                    mt = new LORSATROController(Properties.Settings.Default.BaudRate, Properties.Settings.Default.PortName, 300);
+                    mt = new LORSATROController(Properties.Settings.Default.BaudRate, Properties.Settings.Default.PortName, SERIAL_BUFFER_SIZE);
 
                 pleaseWaitImportExcel = new PleaseWait_v2();
                 pleaseWaitImportExcel.Show();
@@ -312,7 +312,7 @@ namespace DisplayStudio2017
                 else if (Properties.Settings.Default.bBluetooth == true)
                     mt = new LORSATROController(Properties.Settings.Default.Bluetooth_Address);
                 else
-                    mt = new LORSATROController(Properties.Settings.Default.BaudRate, Properties.Settings.Default.PortName, 300);
+                    mt = new LORSATROController(Properties.Settings.Default.BaudRate, Properties.Settings.Default.PortName, SERIAL_BUFFER_SIZE);
 
                 // Cancelling the encoding dialog or the file dialog returns before anything is
                 // sent, and no wait form has been shown yet.

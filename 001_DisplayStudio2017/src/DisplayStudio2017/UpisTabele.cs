@@ -103,7 +103,7 @@ namespace DisplayStudio2017
             else if (Properties.Settings.Default.bBluetooth)
                 mt = new LORSATROController(Properties.Settings.Default.Bluetooth_Address);
             else
-                mt = new LORSATROController(Properties.Settings.Default.BaudRate, Properties.Settings.Default.PortName, 300);
+                mt = new LORSATROController(Properties.Settings.Default.BaudRate, Properties.Settings.Default.PortName, MainForm.SERIAL_BUFFER_SIZE);
 
             mt.ParametersProcessed += mt_ParametersProcessed;
             mt.TableBytesWritten += mt_TableBytesWritten;
