@@ -127,8 +127,7 @@ namespace DisplayStudio2017
         /// <returns>Returns IP address</returns>
         private string GetDeviceIpAddress()
         {
-            string deviceIp = Properties.Settings.Default.IPAddress;
-            return deviceIp;
+            return Properties.Settings.Default.IPAddress;
         }
 
         /// <summary>
@@ -137,8 +136,7 @@ namespace DisplayStudio2017
         /// <returns>Returns MAC address</returns>
         private string GetDeviceMacAddress()
         {
-            string deviceMac = Properties.Settings.Default.MACaddress;
-            return deviceMac;
+            return Properties.Settings.Default.MACaddress;
         }
 
         /// <summary>

@@ -107,8 +107,7 @@ namespace DisplayStudio2017
 
         private string GetHostname()
         {
-            string hostname = Dns.GetHostName();
-            return hostname;
+            return Dns.GetHostName();
         }
 
         /// <summary>
@@ -189,14 +188,12 @@ namespace DisplayStudio2017
 
         private string GetDeviceIpAddress()
         {
-            string ip = Properties.Settings.Default.IPAddress;
-            return ip;
+            return Properties.Settings.Default.IPAddress;
         }
 
         private string GetDeviceMacAddress()
         {
-            string mac = Properties.Settings.Default.MACaddress;
-            return mac;
+            return Properties.Settings.Default.MACaddress;
         }
 
         private string GetDeviceSubnetMask()
