@@ -858,9 +858,9 @@ namespace DisplayStudio2017
                             // The font folder is the data folder with type 4. If there is none,
                             // FirstOrDefault gives null and the next line throws
                             // NullReferenceException.
-                            DMVFolder castOfFolders = flData.Controls.OfType<DMVFolder>().Where(folder => folder.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
+                            DMVFolder dmvFontFolder = flData.Controls.OfType<DMVFolder>().Where(folder => folder.Type == DMVFile.FILETYPE_FONT).FirstOrDefault();
 
-                            DMVFile[] fontFiles = getFiles(castOfFolders.Path, castOfFolders.Type);
+                            DMVFile[] fontFiles = getFiles(dmvFontFolder.Path, dmvFontFolder.Type);
 
                             PT.DMVFontFiles = fontFiles;
 
