@@ -508,11 +508,19 @@ namespace DisplayStudio2017
                 // OverflowException beyond the int range. The catch below shows the message.
                 localPort = GetLocalPortFromTxtBox();
                 SetLocalPort(localPort);
+                // udpClient sends only to the address and port it was built for, held in the
+                // remoteIp and remotePort fields. When the boxes name another endpoint, a client
+                // is built for it.
+                if (GetRemoteIpFromTxtBox() != remoteIp || GetRemotePortFromTxtBox() != remotePort)
+                {
+                    SetRemoteIp(GetRemoteIpFromTxtBox());
+                    udpClient = new UDP(remoteIp, GetRemotePortFromTxtBox());
+                }
                 remotePort = GetRemotePortFromTxtBox();
                 SetRemotePort(remotePort);
                 // Both ports are parsed before either is range-checked against 1 to 65535. The
-                // address check reads the remoteIp field, not the text box. Nothing is sent if any
-                // check fails.
+                // address check reads the remoteIp field, which now holds the text box's value.
+                // Nothing is sent if any check fails.
                 if (localPort < 1 || localPort > 65535)
                     MessageBox.Show("Local port must be between 1 and 65535.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 else

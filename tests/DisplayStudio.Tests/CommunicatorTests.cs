@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using DisplayStudio2017;
+using Xunit;
+
+namespace DisplayStudio.Tests
+{
+    /// <summary>
+    /// The Communicator window, as the Debug menu opens it: messages typed in hex and sent over
+    /// UDP to a device on a free loopback port that answers each datagram with its own bytes,
+    /// 100 ms later; the log of sent and received rows.
+    /// </summary>
+    public class CommunicatorTests : IDisposable
+    {
+        private readonly UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        private readonly List<string> arrived = new List<string>();
+        private readonly Communicator form;
+
+        public CommunicatorTests()
+        {
+            LORSATRO.Utils.UDP_timeout = 1000;
+            new Thread(answer) { IsBackground = true }.Start();
+            form = new Communicator();
+            form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            device.Close();
+        }
+
+        private int DevicePort
+        {
+            get { return ((IPEndPoint)device.Client.LocalEndPoint).Port; }
+        }
+
+        private void answer()
+        {
+            try
+            {
+                while (true)
+                {
+                    IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                    byte[] data = device.Receive(ref from);
+                    lock (arrived) arrived.Add(BitConverter.ToString(data));
+                    Thread.Sleep(100);
+                    device.Send(data, data.Length, from);
+                }
+            }
+            catch (Exception)
+            {
+                // the socket is closed
+            }
+        }
+
+        private void send(string message)
+        {
+            Start.Get<ComboBox>(form, "cmbBoxMessage").Text = message;
+            Start.Call(form, "btnSend_Click", form, EventArgs.Empty);
+        }
+
+        private string[] arrivedAfter(int milliseconds)
+        {
+            Thread.Sleep(milliseconds);
+            lock (arrived) return arrived.ToArray();
+        }
+
+        [Fact]
+        public void SendGoesToTheEndpointTypedInTheBoxes()
+        {
+            Start.Get<TextBox>(form, "txtBoxRemoteIp").Text = "127.0.0.1";
+            Start.Get<TextBox>(form, "txtBoxRemotePort").Text = DevicePort.ToString();
+            send("0A1B");
+            Assert.Equal(new[] { "0A-1B" }, arrivedAfter(500));
+        }
+    }
+}
