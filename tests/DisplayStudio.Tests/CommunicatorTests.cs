@@ -73,6 +73,14 @@ namespace DisplayStudio.Tests
             lock (arrived) return arrived.ToArray();
         }
 
+        /// <summary>The log's rows: the header, the logs cell and the ASCII cell of each.</summary>
+        private string[] rows()
+        {
+            DataGridView grid = Start.Get<DataGridView>(form, "dgDataTable");
+            return grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
+                .Select(r => r.HeaderCell.Value + " | " + r.Cells[0].Value + " | " + r.Cells[1].Value).ToArray();
+        }
+
         [Fact]
         public void SendGoesToTheEndpointTypedInTheBoxes()
         {
@@ -80,6 +88,25 @@ namespace DisplayStudio.Tests
             Start.Get<TextBox>(form, "txtBoxRemotePort").Text = DevicePort.ToString();
             send("0A1B");
             Assert.Equal(new[] { "0A-1B" }, arrivedAfter(500));
+        }
+
+        [Fact]
+        public void EachSendLogsItsOwnReply()
+        {
+            Start.Get<CheckBox>(form, "chBoxShowTable").Checked = true;
+            Start.Get<TextBox>(form, "txtBoxRemoteIp").Text = "127.0.0.1";
+            Start.Get<TextBox>(form, "txtBoxRemotePort").Text = DevicePort.ToString();
+            Start.Call(form, "btnProtocol_Click", form, EventArgs.Empty);
+            send("0A1B");
+            send("0C0D");
+            string device = "127.0.0.1:" + DevicePort + "   :   ";
+            Assert.Equal(new[]
+            {
+                "UDP > | 0A 1B | \n\u001b",
+                "UDP < | " + device + "0A 1B | \n\u001b",
+                "UDP > | 0C 0D | \f\r",
+                "UDP < | " + device + "0C 0D | \f\r",
+            }, rows());
         }
     }
 }

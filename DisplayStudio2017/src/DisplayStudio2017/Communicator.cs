@@ -1144,7 +1144,10 @@ namespace DisplayStudio2017
                     if (radioBtnUdp.Checked)
                     {
 						// Sending comes before logging. A send that fails shows its error from the
-						// catch in SendUdpPacket, and the row is still logged below.
+						// catch in SendUdpPacket, and the row is still logged below. The reply
+						// buffer is emptied first, so a reply to an earlier message is not logged
+						// for this one.
+						receivedBytes = null;
 						SendUdpPacket();
 						udpClient.Received += new DMVCommunicator.BytesReceived(Client_Received);
 
@@ -1152,6 +1155,10 @@ namespace DisplayStudio2017
                         InsertRowSend();
                         AddToList();
 
+                        // The reply arrives on another thread after the send, so it is waited for
+                        // up to the client's timeout.
+                        if (buttonRecvWasClicked)
+                            System.Threading.SpinWait.SpinUntil(() => receivedBytes != null, udpClient.Timeout);
                         //if the button for receiving data has been clicked, then we can receive responses from the server
                         if (buttonRecvWasClicked && receivedBytes != null)
                         {
