@@ -108,5 +108,22 @@ namespace DisplayStudio.Tests
                 "UDP < | " + device + "0C 0D | \f\r",
             }, rows());
         }
+
+        [Fact]
+        public void SplitLineKeepsCellsOfWholePieces()
+        {
+            Start.Get<TextBox>(form, "txtBoxRemoteIp").Text = "127.0.0.1";
+            Start.Get<TextBox>(form, "txtBoxRemotePort").Text = "51812";
+            // 24 bytes sent, so the ASCII cell holds 24 characters
+            Start.Get<ComboBox>(form, "cmbBoxMessage").Text = string.Concat(Enumerable.Repeat("41", 24));
+            Start.Call(form, "InsertRowSend");
+            // a reply of one byte: "127.0.0.1:51812   :   06" is 24 characters, its ASCII 48
+            Start.Call(form, "InsertRowReceive", "06", new string('B', 48));
+            Start.Get<CheckBox>(form, "chBoxSplitLine").Checked = true;
+            string nl = Environment.NewLine;
+            string[] logs = rows();
+            Assert.EndsWith(" | " + new string('A', 24) + nl, logs[0]);
+            Assert.EndsWith(" | 127.0.0.1:51812   :   06" + nl + " | " + new string('B', 24) + nl + new string('B', 24) + nl, logs[1]);
+        }
     }
 }

@@ -924,7 +924,7 @@ namespace DisplayStudio2017
                 int d = 24;
                 var text = dgDataTable.Rows[i].Cells[0].Value.ToString();
                 var texts = text.Length;
-                var len = texts / n;
+                var len = (texts - 1) / n;
                 var k = 0;
                 string a = string.Empty;
                 string b = string.Empty;
@@ -950,7 +950,7 @@ namespace DisplayStudio2017
                         n += d;
                     }
                     else
-                    if (n > texts)
+                    if (n >= texts)
                     {
                         n = texts;
                         while (j < n)
@@ -1007,7 +1007,7 @@ namespace DisplayStudio2017
                 // Same 24-character split as SplitLine, applied to the ASCII column (cell 1).
                 var text = dgDataTable.Rows[i].Cells[1].Value.ToString();
                 var texts = text.Length;
-                var len = texts / n;
+                var len = (texts - 1) / n;
                 var k = 0;
                 string a = string.Empty;
                 string b = string.Empty;
@@ -1028,7 +1028,7 @@ namespace DisplayStudio2017
                         n += d;
                     }
                     else
-                    if (n > texts)
+                    if (n >= texts)
                     {
                         n = texts;
                         while (j < n)
