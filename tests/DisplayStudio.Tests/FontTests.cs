@@ -181,6 +181,29 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void CodePageChosenForTheComparedFontIsSaved()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                AddFonts(form, Dnt("Latin8x8", 8, 8, 1250), Dnt("Narrow6x10", 6, 10, 1251));
+                InFontEditor(form, fef =>
+                {
+                    fef.CompareFontsToolStripMenuItem.PerformClick();
+                    Start.Get<ComboBox>(fef, "cmbFontEncodings2").SelectedIndex = 1253 - 1250;
+                    Start.Call(fef, "btnZapamti_Click", fef, EventArgs.Empty);
+                });
+
+                Assert.Equal(new[] { 1250, 1253 }, Start.Get<FlowLayoutPanel>(form, "flpLibrary").Controls.OfType<LibraryObjekat>()
+                    .Where(l => l.TipElementa == "Font").Select(l => l.FontEncoding));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void SaveAsNewRenameAndDeleteChangeTheLibrarysFontFolder()
         {
             MainForm form = Start.MainForm();

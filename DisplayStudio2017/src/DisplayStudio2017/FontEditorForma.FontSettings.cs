@@ -775,8 +775,7 @@ namespace DisplayStudio2017
         }
 
         /// <summary>
-        /// Code-page change for the second font panel. Here the full set is detected by exact
-        /// length, with or without the two trailing bytes.
+        /// Code-page change for the second font panel, with the same checks as the first panel.
         /// </summary>
         private void cmbFontEncodings2_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -811,12 +810,12 @@ namespace DisplayStudio2017
                 {
                     iBajtovaPoPixelLinije = (bFont[0] - 1) / 8 + 1;
 
-                    // For example, 1 byte per line and height 8 give a length of 2 + 224 * 8 + 2 =
-                    // 1796 when the trailer is present.
-                    if (bFont.Length == 2 + (224 * iVisinaKaraktera * iBajtovaPoPixelLinije) + 2)
+                    // A font read from the library ends with its code page and the two size bytes,
+                    // so 4 bytes are left over the whole glyphs and the code page is the first two.
+                    if ((bFont.Length - 2) % (iVisinaKaraktera * iBajtovaPoPixelLinije) == 4)
                     {
-                        bFont[bFont.Length - 2] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) / 256);
-                        bFont[bFont.Length - 1] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) % 256);
+                        bFont[bFont.Length - 4] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) / 256);
+                        bFont[bFont.Length - 3] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) % 256);
                         iFontEncodings[iRbrFonta2] = (cmbFontEncodings2.SelectedIndex + 1250);
                         IzmeniEnkodingKaraktere2();
                     }
@@ -838,10 +837,10 @@ namespace DisplayStudio2017
                         iBajtovaPoPixelLinije = bFont[0] - 128 + 1;
                     }
 
-                    if (bFont.Length == 2 + (224 * (iVisinaKaraktera * iBajtovaPoPixelLinije + 1)) + 2)
+                    if ((bFont.Length - 2) % (iVisinaKaraktera * iBajtovaPoPixelLinije + 1) == 4)
                     {
-                        bFont[bFont.Length - 2] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) / 256);
-                        bFont[bFont.Length - 1] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) % 256);
+                        bFont[bFont.Length - 4] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) / 256);
+                        bFont[bFont.Length - 3] = (byte)((cmbFontEncodings2.SelectedIndex + 1250) % 256);
                         iFontEncodings[iRbrFonta2] = (cmbFontEncodings2.SelectedIndex + 1250);
                         IzmeniEnkodingKaraktere2();
                     }
