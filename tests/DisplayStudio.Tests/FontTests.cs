@@ -344,6 +344,35 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void FontWithAnotherLastCharacterIsSavedWithItsGlyphsAndCodePage()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                string path = Dnt("Latin8x8", 8, 8, 1250);
+                byte[] bytes = File.ReadAllBytes(path);
+                bytes[2 + (127 - 32) * 8 + 7] = 0x3C;
+                File.WriteAllBytes(path, bytes);
+                DMVFolder fonts = AddFonts(form, path);
+                var shown = InFontEditor(form, fef =>
+                {
+                    Start.Get<NumericUpDown>(fef, "numPoslednjiKarakter").Value = 127;
+                    Start.Get<NumericUpDown>(fef, "numPoslednjiKarakter").Value = 128;
+                    Start.Call(fef, "btnZapamti_Click", fef, EventArgs.Empty);
+                });
+
+                byte[] font = DMVFile.removeFAT(File.ReadAllBytes(Path.Combine(fonts.Path, Order(fonts)[0])));
+                Assert.Equal(new[] { "FontEditorForma: Font editor" }, shown);
+                // the last old glyph keeps its bytes, the added one is blank, then the code page
+                Assert.Equal(new byte[] { 0x3C, 0, 0, 0, 0, 0, 0, 0, 0, 0x04, 0xE2, 0, 2 }, font.Skip(2 + 96 * 8 - 1));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void CompareFontsShowsTheSecondFontBesideTheFirst()
         {
             MainForm form = Start.MainForm();

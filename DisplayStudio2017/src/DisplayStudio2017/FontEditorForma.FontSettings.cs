@@ -70,8 +70,8 @@ namespace DisplayStudio2017
                 }
                 else
                 {
-                    // Without a full set there is no code-page trailer. Only characters 32 through
-                    // the last character are stored.
+                    // Without a full set the array gets no code-page bytes here. Only characters 32
+                    // through the last character are stored, and SaKodnomStranom adds the trailer.
                     zaSnimanje = new byte[2 + (iPoslednjiKarakter + 1 - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera + 1)];
                 }
                 if (iBajtovaPoPixelLinije > 1)
@@ -94,7 +94,7 @@ namespace DisplayStudio2017
                     // same until single glyphs are edited.
                     zaSnimanje[((2) + ((i - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera + 1))) + (iBajtovaPoPixelLinije * iVisinaKaraktera)] = (byte)(iSirinaKaraktera);
                 }
-                bFontBajtovi[iRbrFonta] = zaSnimanje;
+                bFontBajtovi[iRbrFonta] = SaKodnomStranom(zaSnimanje, iRbrFonta);
             }
             else
             {
@@ -137,7 +137,7 @@ namespace DisplayStudio2017
                     byte[] pomoc1 = IskopirajIzNiza(bFont, ((2) + ((i - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera + 1))), iBajtovaPoPixelLinije * iVisinaKaraktera);
                     pomoc1.CopyTo(zaSnimanje, ((2) + ((i - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera))));
                 }
-                bFontBajtovi[iRbrFonta] = zaSnimanje;
+                bFontBajtovi[iRbrFonta] = SaKodnomStranom(zaSnimanje, iRbrFonta);
 
                 // The character grid and the preview are redrawn from the rebuilt bytes at offset
                 // 0,0.
@@ -212,7 +212,7 @@ namespace DisplayStudio2017
                     pomoc1.CopyTo(zaSnimanje, ((2) + ((i - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera + 1))));
                     zaSnimanje[((2) + ((i - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera + 1))) + (iBajtovaPoPixelLinije * iVisinaKaraktera)] = (byte)(iSirinaKaraktera);
                 }
-                bFontBajtovi[iRbrFonta2] = zaSnimanje;
+                bFontBajtovi[iRbrFonta2] = SaKodnomStranom(zaSnimanje, iRbrFonta2);
             }
             else
             {
@@ -248,13 +248,29 @@ namespace DisplayStudio2017
                     byte[] pomoc1 = IskopirajIzNiza(bFont, ((2) + ((i - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera + 1))), iBajtovaPoPixelLinije * iVisinaKaraktera);
                     pomoc1.CopyTo(zaSnimanje, ((2) + ((i - 32) * (iBajtovaPoPixelLinije * iVisinaKaraktera))));
                 }
-                bFontBajtovi[iRbrFonta2] = zaSnimanje;
+                bFontBajtovi[iRbrFonta2] = SaKodnomStranom(zaSnimanje, iRbrFonta2);
 
                 CrtajKaraktereDNTFont2(0, 0);
                 KarakterPreview2(iRbrKaraktera2, 0, 0);
             }
         }
 
+
+        /// <summary>
+        /// A font is held here as read from the library: its glyphs, its code page high byte
+        /// first and the two size bytes 0 and 2, the trailer Save keeps all but the size bytes
+        /// of. A rebuilt font gets this trailer in place of whatever followed its last whole glyph.
+        /// </summary>
+        private byte[] SaKodnomStranom(byte[] bFont, int iRbr)
+        {
+            int iBajtovaPoKarakteru = ((bFont[0] > 0) && (bFont[0] < 128)) ? ((bFont[0] - 1) / 8 + 1) * bFont[1] : (bFont[0] >= 128 ? bFont[0] - 128 + 1 : 1) * bFont[1] + 1;
+            byte[] bPomoc = new byte[bFont.Length - (bFont.Length - 2) % iBajtovaPoKarakteru + 4];
+            Array.Copy(bFont, bPomoc, bPomoc.Length - 4);
+            bPomoc[bPomoc.Length - 4] = (byte)(iFontEncodings[iRbr] / 256);
+            bPomoc[bPomoc.Length - 3] = (byte)(iFontEncodings[iRbr] % 256);
+            bPomoc[bPomoc.Length - 1] = 2;
+            return bPomoc;
+        }
 
         /// <summary>
         /// Changing the last character resizes the selected font's byte array. The glyphs that are
@@ -299,8 +315,8 @@ namespace DisplayStudio2017
                 {
                     iBajtovaPoPixelLinije = (bFont[0] - 1) / 8 + 1;
                     // The previous last character is recovered from the array length. For example,
-                    // 3 + 31 = 34 glyphs of 32 bytes follow the header. The two code-page bytes
-                    // are dropped by the integer division when a glyph is longer than two bytes.
+                    // 3 + 31 = 34 glyphs of 32 bytes follow the header. The four trailer bytes
+                    // are dropped by the integer division when a glyph is longer than four bytes.
                     int iBrojUproslomPoslednjem = (bFont.Length - 2) / (iVisinaKaraktera * iBajtovaPoPixelLinije) + 31;
                     int iBrojSadaPoslednji = (int)numPoslednjiKarakter.Value;
                     if (iBrojSadaPoslednji == 255)
@@ -319,9 +335,9 @@ namespace DisplayStudio2017
                     zaSnimanje[1] = bFont[1];
                     if (iBrojSadaPoslednji > iBrojUproslomPoslednjem)
                     {
-                        // When the font grows, the old bytes are copied to the front. New glyphs
+                        // When the font grows, the old glyphs are copied to the front. New glyphs
                         // stay all zero, which means blank.
-                        bFont.CopyTo(zaSnimanje, 0);
+                        Array.Copy(bFont, zaSnimanje, 2 + (iBrojUproslomPoslednjem - 31) * iVisinaKaraktera * iBajtovaPoPixelLinije);
                     }
                     else
                     {
@@ -329,7 +345,7 @@ namespace DisplayStudio2017
                         // length. The trailing glyphs, and any old code-page bytes, are lost.
                         zaSnimanje = IskopirajIzNiza(bFont, 0, zaSnimanje.Length);
                     }
-                    bFontBajtovi[iRbrFonta] = zaSnimanje;
+                    bFontBajtovi[iRbrFonta] = SaKodnomStranom(zaSnimanje, iRbrFonta);
                 }
                 else
                 {
@@ -355,7 +371,7 @@ namespace DisplayStudio2017
                     zaSnimanje[1] = bFont[1];
                     if (iBrojSadaPoslednji > iBrojUproslomPoslednjem)
                     {
-                        bFont.CopyTo(zaSnimanje, 0);
+                        Array.Copy(bFont, zaSnimanje, 2 + (iBrojUproslomPoslednjem - 31) * (iVisinaKaraktera * iBajtovaPoPixelLinije + 1));
                         for (int i = 0; i < iBrojSadaPoslednji - iBrojUproslomPoslednjem; i++)
                         {
                             // Each new glyph gets the full box width as its own width, bytes per
@@ -367,7 +383,7 @@ namespace DisplayStudio2017
                     {
                         zaSnimanje = IskopirajIzNiza(bFont, 0, zaSnimanje.Length);
                     }
-                    bFontBajtovi[iRbrFonta] = zaSnimanje;
+                    bFontBajtovi[iRbrFonta] = SaKodnomStranom(zaSnimanje, iRbrFonta);
                 }
                 // The character grid and the preview are redrawn so that they match the new number
                 // of glyphs.
@@ -428,13 +444,13 @@ namespace DisplayStudio2017
                     zaSnimanje[1] = bFont[1];
                     if (iBrojSadaPoslednji > iBrojUproslomPoslednjem)
                     {
-                        bFont.CopyTo(zaSnimanje, 0);
+                        Array.Copy(bFont, zaSnimanje, 2 + (iBrojUproslomPoslednjem - 31) * iVisinaKaraktera * iBajtovaPoPixelLinije);
                     }
                     else
                     {
                         zaSnimanje = IskopirajIzNiza(bFont, 0, zaSnimanje.Length);
                     }
-                    bFontBajtovi[iRbrFonta2] = zaSnimanje;
+                    bFontBajtovi[iRbrFonta2] = SaKodnomStranom(zaSnimanje, iRbrFonta2);
                 }
                 else
                 {
@@ -458,7 +474,7 @@ namespace DisplayStudio2017
                     zaSnimanje[1] = bFont[1];
                     if (iBrojSadaPoslednji > iBrojUproslomPoslednjem)
                     {
-                        bFont.CopyTo(zaSnimanje, 0);
+                        Array.Copy(bFont, zaSnimanje, 2 + (iBrojUproslomPoslednjem - 31) * (iVisinaKaraktera * iBajtovaPoPixelLinije + 1));
                         for (int i = 0; i < iBrojSadaPoslednji - iBrojUproslomPoslednjem; i++)
                         {
                             zaSnimanje[2 + (iBrojUproslomPoslednjem - 31 + i) * (iVisinaKaraktera * iBajtovaPoPixelLinije + 1) + iVisinaKaraktera * iBajtovaPoPixelLinije] = (byte)(iBajtovaPoPixelLinije * 8);
@@ -468,7 +484,7 @@ namespace DisplayStudio2017
                     {
                         zaSnimanje = IskopirajIzNiza(bFont, 0, zaSnimanje.Length);
                     }
-                    bFontBajtovi[iRbrFonta2] = zaSnimanje;
+                    bFontBajtovi[iRbrFonta2] = SaKodnomStranom(zaSnimanje, iRbrFonta2);
                 }
                 CrtajKaraktereDNTFont2(0, 0);
                 KarakterPreview2(iRbrKaraktera2, 0, 0);

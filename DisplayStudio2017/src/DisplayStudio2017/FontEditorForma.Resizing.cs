@@ -174,7 +174,7 @@ namespace DisplayStudio2017
                     byte[] array2 = null;
                     // A font whose last character is 255 holds the 224 glyphs 32..255. It is
                     // followed by two trailing bytes holding the encoding value, high byte first.
-                    // Shorter fonts have no trailer.
+                    // Shorter fonts get theirs from SaKodnomStranom when the array is stored.
                     if (this.iPoslednjiKarakter == 255)
                     {
                         // Size = 2 header bytes + 224 glyphs × (rows × bytes per row + 1 width
@@ -301,7 +301,7 @@ namespace DisplayStudio2017
                 }
                 // Every path above leaves the final layout in array, so storing it here commits
                 // the change before the redraw.
-                this.bFontBajtovi[this.iRbrFonta] = array;
+                this.bFontBajtovi[this.iRbrFonta] = this.SaKodnomStranom(array, this.iRbrFonta);
                 this.CrtajKaraktereDNTFont(0, 0);
                 this.KarakterPreview(this.iRbrKaraktera, 0, 0);
             }
@@ -343,7 +343,7 @@ namespace DisplayStudio2017
                         array7 = this.PromeniSirinuKaraktera(array7, num9 - num8, num8, num10);
                         array7.CopyTo(array6, 2 + (m - 32) * num9 * num10);
                     }
-                    this.bFontBajtovi[this.iRbrFonta] = array6;
+                    this.bFontBajtovi[this.iRbrFonta] = this.SaKodnomStranom(array6, this.iRbrFonta);
                 }
                 Encoding encoding;
                 // Encoding values 1259, 1260, 1261 and 1262 are mapped to ISO-8859-3, -2, -1 and
@@ -633,7 +633,7 @@ namespace DisplayStudio2017
                     }
                 }
                 // Commits whichever array the proportional branch ended with.
-                this.bFontBajtovi[this.iRbrFonta2] = array;
+                this.bFontBajtovi[this.iRbrFonta2] = this.SaKodnomStranom(array, this.iRbrFonta2);
                 this.CrtajKaraktereDNTFont2(0, 0);
                 this.KarakterPreview2(this.iRbrKaraktera2, 0, 0);
             }
@@ -667,7 +667,7 @@ namespace DisplayStudio2017
                         array7 = this.PromeniSirinuKaraktera(array7, num9 - num8, num8, num10);
                         array7.CopyTo(array6, 2 + (m - 32) * num9 * num10);
                     }
-                    this.bFontBajtovi[this.iRbrFonta2] = array6;
+                    this.bFontBajtovi[this.iRbrFonta2] = this.SaKodnomStranom(array6, this.iRbrFonta2);
                 }
                 Encoding encoding;
                 if (this.iFontEncodings[this.iRbrFonta2] == 1259)
@@ -796,7 +796,7 @@ namespace DisplayStudio2017
                     array3 = this.PromeniVisinuKaraktera(array3, inumVisinaFonta - this.iVisinaFonta, num);
                     array3.CopyTo(array2, 2 + (i - 32) * (num * inumVisinaFonta + 1));
                 }
-                this.bFontBajtovi[this.iRbrFonta] = array2;
+                this.bFontBajtovi[this.iRbrFonta] = this.SaKodnomStranom(array2, this.iRbrFonta);
                 this.CrtajKaraktereDNTFont(0, 0);
                 this.KarakterPreview(this.iRbrKaraktera, 0, 0);
             }
@@ -829,7 +829,7 @@ namespace DisplayStudio2017
                     array4 = this.PromeniVisinuKaraktera(array4, inumVisinaFonta - this.iVisinaFonta, num);
                     array4.CopyTo(array2, 2 + (j - 32) * (num * inumVisinaFonta));
                 }
-                this.bFontBajtovi[this.iRbrFonta] = array2;
+                this.bFontBajtovi[this.iRbrFonta] = this.SaKodnomStranom(array2, this.iRbrFonta);
                 this.CrtajKaraktereDNTFont(0, 0);
                 this.KarakterPreview(this.iRbrKaraktera, 0, 0);
             }
@@ -871,7 +871,7 @@ namespace DisplayStudio2017
                     array3 = this.PromeniVisinuKaraktera(array3, inumVisinaFonta - this.iVisinaFonta2, num);
                     array3.CopyTo(array2, 2 + (i - 32) * (num * inumVisinaFonta + 1));
                 }
-                this.bFontBajtovi[this.iRbrFonta2] = array2;
+                this.bFontBajtovi[this.iRbrFonta2] = this.SaKodnomStranom(array2, this.iRbrFonta2);
                 this.CrtajKaraktereDNTFont2(0, 0);
                 this.KarakterPreview2(this.iRbrKaraktera2, 0, 0);
             }
@@ -898,7 +898,7 @@ namespace DisplayStudio2017
                     array4 = this.PromeniVisinuKaraktera(array4, inumVisinaFonta - this.iVisinaFonta2, num);
                     array4.CopyTo(array2, 2 + (j - 32) * (num * inumVisinaFonta));
                 }
-                this.bFontBajtovi[this.iRbrFonta2] = array2;
+                this.bFontBajtovi[this.iRbrFonta2] = this.SaKodnomStranom(array2, this.iRbrFonta2);
                 this.CrtajKaraktereDNTFont2(0, 0);
                 this.KarakterPreview2(this.iRbrKaraktera2, 0, 0);
             }
