@@ -564,8 +564,9 @@ namespace LORSATRO
         /// <summary>
         /// Draws four text lines on black at y = 1, 13, 25 and 37 plus each line's verticalOffset,
         /// a 12-pixel pitch. Centred x is (width − text width) / 2; for example, 41 pixels of text
-        /// on a 128-pixel surface starts at 43. The result goes through RGB compression and
-        /// decompression as type 22, and CompressImage disposes surfaceBitmap.
+        /// on a 128-pixel surface starts at 43. The result goes through RGB compression, with the
+        /// prefix byte of a type 22 file, and decompression as type 22, and CompressImage disposes
+        /// surfaceBitmap.
         /// </summary>
         public Bitmap renderImage(int width, int height, TextObj line1, TextObj line2, TextObj line3, TextObj line4)
         {
@@ -661,7 +662,7 @@ namespace LORSATRO
                         break;
                     }
             }
-            return DecompressImage(CompressImage(surfaceBitmap, COMPRESSION_TYPE_RGB), 22, width, height);
+            return DecompressImage(CompressImage(surfaceBitmap, COMPRESSION_TYPE_RGB, true), 22, width, height);
         }
         #endregion
         #region UDPEvents

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -244,6 +246,27 @@ namespace DisplayStudio.Tests
             Parametri_v2 parameters = ReadParameters(sign);
 
             Assert.Equal(new[] { "Lux1", "Brightness1" }, parameters.getTableColumns(4).Select(c => c.Key));
+        }
+
+        [Fact]
+        public void RenderedTextKeepsItsBlackBackgroundAndItsColour()
+        {
+            LORSATROController.TextObj red = new LORSATROController.TextObj { text = "HI", color = Color.Red, alignment = LORSATROController.Alignments.left };
+            LORSATROController.TextObj blank = new LORSATROController.TextObj { text = " ", color = Color.Red };
+            using (Bitmap image = new LORSATROController("127.0.0.1", 9).renderImage(64, 48, red, blank, blank, blank))
+            {
+                int lit = 0;
+                for (int y = 0; y < image.Height; y++)
+                    for (int x = 0; x < image.Width; x++)
+                    {
+                        Color c = image.GetPixel(x, y);
+                        Assert.True(c.G <= 1 && c.B <= 1 && (c.R <= 1 || c.R == 255), "pixel " + x + "," + y + " is " + c);
+                        if (c.R == 255)
+                            lit++;
+                    }
+                Assert.True(lit > 0);
+                Assert.True(image.GetPixel(63, 47).R <= 1);
+            }
         }
     }
 }
