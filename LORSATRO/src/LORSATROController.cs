@@ -4183,14 +4183,15 @@ namespace LORSATRO
             int outPos = 0;
             if (trueColor)
             {
+                // After the prefix byte, each channel is a 16-bit value, high byte first.
                 for (int i = 0; i < output.Length; i++)
                 {
-                    if (i + 1 >= bUlaz.Length)
+                    if (2 * i + 2 >= bUlaz.Length)
                         break;
                     byte[] valueBytes = new byte[2];
-                    valueBytes[1] = bUlaz[i];
-                    valueBytes[0] = bUlaz[i + 1];
-                    int value = BitConverter.ToInt16(valueBytes, 0);
+                    valueBytes[1] = bUlaz[2 * i + 1];
+                    valueBytes[0] = bUlaz[2 * i + 2];
+                    int value = BitConverter.ToUInt16(valueBytes, 0);
                     output[i] = (byte)Utils.inverznaGammaKorekcija16(value);
                 }
             }

@@ -268,5 +268,22 @@ namespace DisplayStudio.Tests
                 Assert.True(image.GetPixel(63, 47).R <= 1);
             }
         }
+
+        [Fact]
+        public void TrueColourFrameDecodesToItsOwnPixels()
+        {
+            // the RGB encoder without TRS colours and with 16-bit channels, as a legacy file: the
+            // prefix byte 0, then each channel high byte first
+            Bitmap frame = new Bitmap(4, 1, PixelFormat.Format24bppRgb);
+            frame.SetPixel(0, 0, Color.FromArgb(255, 0, 0));
+            frame.SetPixel(1, 0, Color.FromArgb(0, 128, 255));
+            frame.SetPixel(2, 0, Color.FromArgb(10, 200, 30));
+            frame.SetPixel(3, 0, Color.FromArgb(255, 255, 255));
+            byte[] data = (byte[])Start.Call(typeof(LORSATROController), "CompressRGBFrame", frame, null, false, false, true, true, 4, 1, true);
+
+            byte[] decoded = LORSATROController.DekompresujNizBajtovaDownloadFromDisplay(LORSATROController.COMPRESSION_TYPE_RGB, data, 4, 1);
+
+            Assert.Equal(new byte[] { 255, 0, 0, 0, 128, 255, 10, 200, 30, 255, 255, 255 }, decoded);
+        }
     }
 }
