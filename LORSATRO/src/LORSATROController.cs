@@ -1846,13 +1846,17 @@ namespace LORSATRO
         }
 
         /// <summary>
-        /// index is 1-based, since generateDELcommand subtracts one.
+        /// index is 1-based, since generateDELcommand subtracts one. The shared communicator is
+        /// taken over only when no command is running; deleteNextFile attaches the handlers again.
         /// </summary>
         public void requestDeleteFile(byte type, int index)
         {
-            deleteFileClient = getNewCommunicator();
-            deleteFileClient.Received += new DMVCommunicator.BytesReceived(deleteFileClient_Received);
-            deleteFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
+            if (READY_TO_SEND)
+            {
+                deleteFileClient = getNewCommunicator();
+                deleteFileClient.Received += new DMVCommunicator.BytesReceived(deleteFileClient_Received);
+                deleteFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
+            }
             ELNENORFileDesc fileDesc = new ELNENORFileDesc();
             fileDesc.type = type;
             fileDesc.indexWithinType = index;

@@ -152,6 +152,37 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void DeleteRequestedWhileAListIsRunningWaitsForIt()
+        {
+            controller.sendFile("F1", 4, new byte[] { 1, 2, 3 });
+            waitFinished();
+
+            List<LORSATROController.ELNENORFileDesc> list = null;
+            bool? deleted = null;
+            controller.FileListReceived += l => list = l.ToList();
+            controller.FileDeleted += ok => deleted = ok;
+            // the sign holds its answer to the list until the delete has been asked for
+            object signState = Start.Get<object>(sign, "stanje");
+            Monitor.Enter(signState);
+            try
+            {
+                controller.requestFileList(4);
+                controller.requestDeleteFile(4, 1);
+            }
+            finally
+            {
+                Monitor.Exit(signState);
+            }
+            waitFinished();
+
+            Assert.Equal(new[] { "F1" }, list.Select(f => f.name));
+            Assert.True(deleted);
+            controller.requestFileList(4);
+            waitFinished();
+            Assert.Empty(list);
+        }
+
+        [Fact]
         public void UnansweredResetEndsInTimeout()
         {
             // the sign restarts on RESET without answering; the controller sends it once and goes
