@@ -422,6 +422,37 @@ namespace DisplayStudio.Tests
         }
 
         /// <summary>
+        /// Texts without a freeze that roll in diagonally from below the display, one from its right
+        /// and one from its left, come back on download with their rolling types.
+        /// </summary>
+        [Fact]
+        public void DiagonalRollingTextsFromBelowComeBackOnDownload()
+        {
+            connectFromTheToolbar();
+            Start.AddFont(form, 8);
+            foreach (int type in new[] { 6, 7 })
+            {
+                Start.Answering<PropText>(() => Start.Call(form, "button1_Click_2", form, EventArgs.Empty), t =>
+                {
+                    t.iscrtajTekst();
+                    t.btnOk();
+                });
+                DisplejObjekat text = mainListObjects().Last();
+                text.RollingText = text.Textobjects[0].RollingText = true;
+                text.Textobjects[0].RollingType = type;
+                text.Freeze = 0;
+            }
+            upload();
+
+            form.Dispose();
+            form = Start.MainForm();
+            connectFromTheToolbar();
+            Start.ClosingDialogs(() => Start.Call(form, "tsLoadFromDisplay_Click", form, EventArgs.Empty));
+            // rolling in up to the bottom of the 16 pixel high display, in the 8 pixel high font
+            Assert.Equal(new[] { "6 8", "7 8" }, mainListObjects().Select(d => d.Textobjects.Single().RollingType + " " + d.Textobjects.Single().Ypoz));
+        }
+
+        /// <summary>
         /// Get From Display in the connect dialog takes wide fonts as supported only when the
         /// sign's Large font support parameter says so.
         /// </summary>

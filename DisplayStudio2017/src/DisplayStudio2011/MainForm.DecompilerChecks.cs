@@ -362,9 +362,11 @@ namespace DisplayStudio2011 {
                     //preskacemo ukoliko je novi tickMessage sa paralelnim prikazivanjem (zbog paralelnog prikazivanja)
                     if (iBrojacSvihTekstova > iIndeksPredhodnogTeksta) {
                         listaSlowRollingTekstova.Add(new SlowRollingText());
+                        iBrojacSvihSlowRollingTekstova = listaSlowRollingTekstova.Count - 1;
+                        iIndeksPredhodnogTeksta = iBrojacSvihTekstova;
                     }
                     // A new SlowRollingText entry is added only when a new text has started.
-                    // iBrojacSvihSlowRollingTekstova must point at an existing entry.
+                    // iBrojacSvihSlowRollingTekstova is the index of the entry of this text.
                     listaSlowRollingTekstova[iBrojacSvihSlowRollingTekstova].BrojPromenljivihTeksta++;
 
                     int iIndeksPanela = bKod[3]; // Kod koji identifikuje tip panela.
@@ -398,8 +400,6 @@ namespace DisplayStudio2011 {
                             }
                         }
                     }
-                    // The counter advances even when no panel index matched.
-                    iBrojacSvihSlowRollingTekstova++;
                 }
                 else {
                     objekat = null;

@@ -378,10 +378,12 @@ namespace DisplayStudio2017
                     // previous text. Several variable coordinates of one text object therefore
                     // count into the same entry.
                     if (iBrojacSvihTekstova > iIndeksPredhodnogTeksta)
+                    {
                         listaSlowRollingTekstova.Add(new SlowRollingText());
-                    // This indexes with iBrojacSvihSlowRollingTekstova, which is raised after
-                    // every rolling coordinate. The entry at that index must exist at this point,
-                    // or the access throws.
+                        iBrojacSvihSlowRollingTekstova = listaSlowRollingTekstova.Count - 1;
+                        iIndeksPredhodnogTeksta = iBrojacSvihTekstova;
+                    }
+                    // iBrojacSvihSlowRollingTekstova is the index of the entry of this text.
                     listaSlowRollingTekstova[iBrojacSvihSlowRollingTekstova].BrojPromenljivihTeksta++; //Na kraju se dobija koliko vremena|rolovanog teksta ima samo u jednom tekstualnom objektu.
                     int iTekstIndex =bKod[3];
                     if (iOsa == 0)
@@ -422,8 +424,6 @@ namespace DisplayStudio2017
                             }
                         }
                     }
-                    // The counter is raised even when no panel variable matched.
-                    iBrojacSvihSlowRollingTekstova++;
                 }
                 else
                     tActualText = null;

@@ -918,11 +918,13 @@ namespace DisplayStudio2017
                                                             PomObjekat.RollingType = 6;
                                                             PomObjekat.Xpoz = 0;
 
-                                                            DisplejObjekat PomDO = null;
-                                                            FileStream FontSt = new FileStream(sPutanjaFontovi + PomDO.FontFile, FileMode.Open, FileAccess.Read);
+                                                            DMVFile PomDO = Fontovi.Single(s => s.Index == PomObjekat.FontIndex);
+                                                            FileStream FontSt = new FileStream(PomDO.Path, FileMode.Open, FileAccess.Read);
                                                             BinaryReader FontRead = new BinaryReader(FontSt);
                                                             byte[] FontBytes = new byte[ 2];
-                                                            FontBytes = FontRead.ReadBytes(2);
+                                                            // The library file holds the font after its file header; the
+                                                            // font's second byte is its height.
+                                                            FontBytes = DMVFile.removePrefixAndSuffix(FontRead.ReadBytes((int)FontSt.Length));
                                                             FontRead.Close();
                                                             FontSt.Dispose();
                                                             int Visina = FontBytes[1];
@@ -969,11 +971,13 @@ namespace DisplayStudio2017
                                                         {
                                                             PomObjekat.RollingType = 7;
                                                             PomObjekat.Xpoz = 0;
-                                                            DisplejObjekat PomDO = null;
-                                                            FileStream FontSt = new FileStream(sPutanjaFontovi + PomDO.FontFile, FileMode.Open, FileAccess.Read);
+                                                            DMVFile PomDO = Fontovi.Single(s => s.Index == PomObjekat.FontIndex);
+                                                            FileStream FontSt = new FileStream(PomDO.Path, FileMode.Open, FileAccess.Read);
                                                             BinaryReader FontRead = new BinaryReader(FontSt);
                                                             byte[] FontBytes = new byte[ 2];
-                                                            FontBytes = FontRead.ReadBytes(2);
+                                                            // The library file holds the font after its file header; the
+                                                            // font's second byte is its height.
+                                                            FontBytes = DMVFile.removePrefixAndSuffix(FontRead.ReadBytes((int)FontSt.Length));
                                                             FontRead.Close();
                                                             FontSt.Dispose();
                                                             int Visina = FontBytes[1];
