@@ -43,5 +43,25 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        /// <summary>
+        /// The main window's packed date and time is read back by the program's own reader of
+        /// such stamps as the same moment.
+        /// </summary>
+        [Fact]
+        public void PackedDateAndTimeIsReadBackAsTheSameMoment()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                DateTime moment = new DateTime(2024, 3, 5, 10, 20, 30);
+                byte[] stamp = (byte[])Start.Call(form, "DMVVreme", moment);
+                Assert.Equal(moment, Utils.parseDMVTime(stamp));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

@@ -431,11 +431,9 @@ namespace DisplayStudio2017
         {
             byte[] value = new byte[4];
             uint val;
-            // Packs the date and time into one big-endian 32-bit count. The day term is multiplied
-            // by 24 only where it stands, not after the day is added to the month term, so each
-            // month spans 31 hours here rather than 31 days. Callers must decode with the same
-            // formula.
-            val = (uint)((((time.Year * 12 + (time.Month - 1)) * 31 + (time.Day - 1) * 24 + time.Hour) * 60 + time.Minute) * 60 + time.Second);
+            // Packs the date and time into one big-endian 32-bit count of seconds in 31-day
+            // months and 12-month years from 2000, as Utils.parseDMVTime reads it back.
+            val = (uint)((((((time.Year - 2000) * 12 + (time.Month - 1)) * 31 + (time.Day - 1)) * 24 + time.Hour) * 60 + time.Minute) * 60 + time.Second);
 
             // BitConverter returns the bytes in host order, little-endian on Windows, and they are
             // written out reversed so the most significant byte comes first.
