@@ -71,6 +71,8 @@ namespace DisplayStudio2017
             string sEmpty = "???";
 
             string exeDir = Path.GetDirectoryName(Application.ExecutablePath);
+            // The language is the one Settings.ini beside the program names, as in the other forms.
+            sLanguage = GetIniFileString(exeDir + "\\Settings.ini", "Settings", "Language", sEmpty);
             string iniPath = exeDir + "\\lng_" + sLanguage + ".ini";
             GetCategories(iniPath);
             List<string> kljucevi = GetKeys(iniPath, "Strings");
