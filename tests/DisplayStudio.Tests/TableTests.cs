@@ -171,5 +171,30 @@ namespace DisplayStudio.Tests
                 main.Dispose();
             }
         }
+
+        /// <summary>
+        /// A parameter file whose Value is not a number is not taken in silence: the one-wire
+        /// parameters window says the import failed.
+        /// </summary>
+        [Fact]
+        public void ParameterFileWithAValueThatIsNoNumberShowsAnError()
+        {
+            string file = Start.Temp("parameters.xlsx");
+            var wb = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = wb.CreateSheet("Parameters");
+            string[][] rows = { new[] { "Number", "Name", "Group", "Editable", "Type", "Value" }, new[] { "1", "Display width", "Display", "1", "int", "wide" } };
+            for (int r = 0; r < rows.Length; r++)
+            {
+                var row = sheet.CreateRow(r);
+                for (int c = 0; c < 6; c++)
+                    row.CreateCell(c).SetCellValue(rows[r][c]);
+            }
+            using (var fs = System.IO.File.Create(file)) wb.Write(fs);
+            using (OneWireCommunicationParameters form = new OneWireCommunicationParameters())
+            {
+                List<string> shown = Start.ClosingDialogs(() => Start.Call(form, "RestoreParametersFromExcel", file));
+                Assert.Contains(shown, s => s.StartsWith("Error"));
+            }
+        }
     }
 }

@@ -1116,8 +1116,8 @@ namespace DisplayStudio2017
                                 // Setting a NumericUpDown Value outside its Minimum or Maximum
                                 // throws ArgumentOutOfRangeException, and so does int.Parse on
                                 // text that is not a number. Either one ends the import in the
-                                // empty catch below. Fields already set keep their new values, and
-                                // no message is shown.
+                                // catch below, which shows the error. Fields already set keep
+                                // their new values.
                                 if (sArray[1] == "ListPointersAddr") numListPointersAddr.Value = int.Parse(sArray[5]);
                                 if (sArray[1] == "ListPointersCount") numListPointersCount.Value = int.Parse(sArray[5]);
                                 if (sArray[1] == "ListPanelsAddr") numListPanelsAddr.Value = int.Parse(sArray[5]);
@@ -1168,8 +1168,9 @@ namespace DisplayStudio2017
                     MessageBox.Show(sParametersFromFileSuccessfullyRead, sParametersFromFileSuccessfullyReadCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, sError, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
