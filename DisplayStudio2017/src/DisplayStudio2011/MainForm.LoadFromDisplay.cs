@@ -122,19 +122,19 @@ namespace DisplayStudio2011
                             }
                             if (iDubinaBojeOcitano == 8 & iBrojOsnovnihBojaOcitano == 1)
                             {
-                                tipdispleja = TipDispleja.BW;
+                                tipdispleja = TipDispleja.Grayscale;
                                 Settings.Default.TipDispleja = tipdispleja.ToString(); ;
                                 Settings.Default.Save();
                             }
                             if (iDubinaBojeOcitano == 24 & iBrojOsnovnihBojaOcitano == 3)
                             {
-                                tipdispleja = TipDispleja.BW;
+                                tipdispleja = TipDispleja.RGB;
                                 Settings.Default.TipDispleja = tipdispleja.ToString(); ;
                                 Settings.Default.Save();
                             }
                             if (iDubinaBojeOcitano == 16 & iBrojOsnovnihBojaOcitano == 2)
                             {
-                                tipdispleja = TipDispleja.BW;
+                                tipdispleja = TipDispleja.RW;
                                 Settings.Default.TipDispleja = tipdispleja.ToString(); ;
                                 Settings.Default.Save();
                             }
