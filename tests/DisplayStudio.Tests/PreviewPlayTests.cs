@@ -101,6 +101,57 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void AWipeAtTheEndOfTheListPlaysIntoTheFirstElement()
+        {
+            MainForm form = Start.MainForm();
+            Preview preview = null;
+            try
+            {
+                // A picture lighting column 0, a 1C WIPE double-clicked in before it, then the
+                // wipe dragged onto the empty part of the list, which puts it last.
+                string bmp = Start.Temp("col0.bmp");
+                using (Bitmap b = new Bitmap(96, 16))
+                {
+                    using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
+                    for (int y = 0; y < 16; y++) b.SetPixel(0, y, Color.White);
+                    b.Save(bmp, System.Drawing.Imaging.ImageFormat.Bmp);
+                }
+                foreach (var added in new[] { Tuple.Create(bmp, DMVFile.FILETYPE_1C_PICTURE), Tuple.Create(Start.Gif("wipe", 96, 16, 3), DMVFile.FILETYPE_1C_WIPE) })
+                {
+                    Start.ClosingDialogs(() => Start.Call(form, "addFiles", new[] { added.Item1 }, Start.Folder(form, added.Item2)));
+                    DMVFile file = Start.Get<FlowLayoutPanel>(form, "flFiles").Controls.OfType<DMVFile>().First(f => f.FileName == System.IO.Path.GetFileNameWithoutExtension(added.Item1));
+                    Start.ClosingDialogs(() => Start.Call(form, "file_WasDoubleClicked", file, EventArgs.Empty));
+                }
+                FlowLayoutPanel list = (FlowLayoutPanel)Start.Get<TabControl>(form, "tabControlTimeline").TabPages[0].Controls[0];
+                DisplejObjekat wipe = list.Controls.OfType<DisplejObjekat>().Single(d => d.TipElementa == "Prelaz");
+                var dragged = new DataObject("System.Collections.Generic.List(Of DisplayStudio2011.DisplejObjekat)", new List<DisplejObjekat> { wipe });
+                Start.Call(form, "panelDestinationSignal_DragDrop", list, new DragEventArgs(dragged, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                Assert.Equal(new[] { "Slika", "Prelaz" }, list.Controls.OfType<DisplejObjekat>().Select(d => d.TipElementa).ToArray());
+                list.Controls.OfType<DisplejObjekat>().First().Freeze = 1;
+
+                Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
+                preview = Start.Get<Preview>(form, "preview");
+                Start.Call(preview, "rbPlay_Click", preview, EventArgs.Empty);
+
+                // The wipe runs and playback goes round to the picture again.
+                var shown = new List<int>();
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 3000)
+                {
+                    Application.DoEvents();
+                    int current = Start.Get<int>(preview, "iElTrenutni");
+                    if (shown.Count == 0 || shown.Last() != current) shown.Add(current);
+                }
+                Assert.True(shown.Count >= 3 && shown.Take(3).SequenceEqual(new[] { 0, 1, 0 }), string.Join(", ", shown));
+            }
+            finally
+            {
+                if (preview != null) preview.Close();
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void A1CAnimationOnAnRGBOrGrayscaleDisplayGivesItsFramesInTheDisplaysLayout()
         {
             MainForm form = Start.MainForm();

@@ -2452,7 +2452,7 @@ namespace DisplayStudio2017
             // Uz to prosledimo i prethodni element liste u slučaju da se koristi loop after wipe funkcionalnost
             // kada god je sledeći element za loop after wipe funkcionalnost animacija.
 
-            iElTrenutni = iKrajnji - 1;
+            iElTrenutni = (iKrajnji + iBrojEL - 1) % iBrojEL;
 
             // iBrojFrejmova ends the wipe in CrtajFrejmPrelaza. Because iElTrenutni is left on the
             // transition, SledeciElementListe then steps from here onto iKrajnji.
@@ -3194,20 +3194,22 @@ namespace DisplayStudio2017
                     // Loop after wipe. When the next element is being repeated (iLoop > 0), the
                     // wipe runs from that element's last frame to its own first frame. Otherwise
                     // it runs from the previous element, wrapping to the last element when the
-                    // transition is first in the list.
-                    if (elementiliste[iElTrenutni + 1].Loop > 0 && elementiliste[iElTrenutni + 1].Loopafterwipe && iLoop > 0)
+                    // transition is first in the list. The next element of a transition that is
+                    // last in the list is the first one.
+                    int iSledeci = (iElTrenutni + 1) % iBrojEL;
+                    if (elementiliste[iSledeci].Loop > 0 && elementiliste[iSledeci].Loopafterwipe && iLoop > 0)
                     {
-                        CrtajPrelaz(iElTrenutni + 1, iElTrenutni + 1);
+                        CrtajPrelaz(iSledeci, iSledeci);
                     }
                     else
                     {
                         if (iElTrenutni == 0)
                         {
-                            CrtajPrelaz(iBrojEL - 1, iElTrenutni + 1);
+                            CrtajPrelaz(iBrojEL - 1, iSledeci);
                         }
                         else
                         {
-                            CrtajPrelaz(iElTrenutni - 1, iElTrenutni + 1);
+                            CrtajPrelaz(iElTrenutni - 1, iSledeci);
                         }
                     }
                     #endregion
