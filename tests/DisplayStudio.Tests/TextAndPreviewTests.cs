@@ -99,6 +99,69 @@ namespace DisplayStudio.Tests
             }
         }
 
+        /// <summary>
+        /// The program's settings (Properties.Settings.Default), which hold the display's width.
+        /// </summary>
+        static readonly System.Configuration.ApplicationSettingsBase settings =
+            Start.Get<System.Configuration.ApplicationSettingsBase>(typeof(MainForm).Assembly.GetType("DisplayStudio2017.Properties.Settings"), "Default");
+
+        /// <summary>
+        /// Runs a test on a display 90 LEDs wide: its BMP rows of 270 bytes are padded to 272.
+        /// </summary>
+        internal static void OnADisplay90Wide(Action<MainForm> test)
+        {
+            object width = settings["SirinaDispleja"];
+            settings["SirinaDispleja"] = 90;
+            MainForm form = Start.MainForm();
+            try
+            {
+                test(form);
+            }
+            finally
+            {
+                form.Dispose();
+                settings["SirinaDispleja"] = width;
+                settings.Save();
+            }
+        }
+
+        [Fact]
+        public void TextAndLineOnADisplayWithPaddedRowsStandWhereTheyWerePlaced()
+        {
+            OnADisplay90Wide(form =>
+            {
+                // Text in a font lighting all its 8 x 8 pixels, and a line added in its properties.
+                Start.AddFont(form, 8);
+                DisplejObjekat panel = TextWorkedOn(form, text =>
+                {
+                    text.iscrtajTekst();
+                    Start.Call(text, "btnLinija_Click", text, EventArgs.Empty);
+                });
+                Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
+                Preview preview = Start.Get<Preview>(form, "preview");
+                Start.Call(preview, "rbPlay_Click", preview, EventArgs.Empty);
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 500)
+                    Application.DoEvents();
+
+                Bitmap frame = Start.Get<Bitmap>(preview, "bmpSlika");
+                int pitch = Start.Get<int>(preview, "iRazmak");
+                int led = Start.Get<Color>(form, "BojaPiksela").ToArgb();
+                var text0 = panel.Textobjects.Single(t => t.Tip != "HorizontalLine");
+                int line = panel.Textobjects.Single(t => t.Tip == "HorizontalLine").Ypoz;
+                var wrong = new List<string>();
+                for (int y = 0; y < 16; y++)
+                    for (int x = 0; x < 90; x++)
+                    {
+                        bool lit = y == line || (x >= text0.Xpoz && x < text0.Xpoz + 8 * text0.Text.Length && y >= text0.Ypoz && y < text0.Ypoz + 8);
+                        if ((frame.GetPixel(x * pitch, y * pitch).ToArgb() == (lit ? led : Color.Black.ToArgb())) == false)
+                            wrong.Add(x + "," + y);
+                    }
+                preview.Close();
+                Assert.Empty(wrong);
+            });
+        }
+
         [Fact]
         public void PictureThumbnailOnTheListIsTheWholePicture()
         {

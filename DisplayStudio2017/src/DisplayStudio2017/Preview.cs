@@ -1669,7 +1669,7 @@ namespace DisplayStudio2017
 
                 for (int ix = 0; ix < iSirinaDispleja; ix++)
                 {
-                    iPozicija = 54 + (iVisinaDispleja - 1 - ykoor) * iSirinaDispleja * 3 + ix * 3;
+                    iPozicija = 54 + (iVisinaDispleja - 1 - ykoor) * (iSirinaDispleja * 3 + iRazlikaStrideBuff) + ix * 3;
                     buff[iPozicija + 2] = bBojaObjekta[0];
                     buff[iPozicija + 1] = bBojaObjekta[1];
                     buff[iPozicija] = bBojaObjekta[2];
@@ -1882,7 +1882,7 @@ namespace DisplayStudio2017
                                             // relies on this for negative positions. Rows are
                                             // addressed bottom-up as in the BMP. The colour
                                             // arrives as R, G, B and is stored as B, G, R.
-                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * iSirinaDispleja * 3)
+                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * (iSirinaDispleja * 3 + iRazlikaStrideBuff))
                                                 + (iZoom + 1) * (iRedniBrKar * iSirinaFonta + j) * 3 + (xkoor + m) * 3;                                            
 
                                             
@@ -1909,7 +1909,7 @@ namespace DisplayStudio2017
                                             && ((iZoom + 1) * i + ykoor + mm) >= 0)
                                         {
                                             
-                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * iSirinaDispleja * 3)
+                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * (iSirinaDispleja * 3 + iRazlikaStrideBuff))
                                                 + (iZoom + 1) * (iRedniBrKar * iSirinaFonta + j) * 3 + (xkoor + m) * 3;                                            
 
                                             
@@ -2004,7 +2004,7 @@ namespace DisplayStudio2017
                                             && ((iZoom + 1) * i + ykoor + mm) >= 0)
                                         {
                                             
-                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * iSirinaDispleja * 3) + (iZoom + 1) * j * 3
+                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * (iSirinaDispleja * 3 + iRazlikaStrideBuff)) + (iZoom + 1) * j * 3
                                                                     + iTrenutnaPozKar * 3 + (xkoor + m) * 3;
                                             
 
@@ -2032,7 +2032,7 @@ namespace DisplayStudio2017
                                             && ((iZoom + 1) * i + ykoor + mm) >= 0)
                                         {
                                             
-                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * iSirinaDispleja * 3) + (iZoom + 1) * j * 3
+                                            iPozicija = 54 + ((iVisinaDispleja - 1 - ((iZoom + 1) * i + ykoor + mm)) * (iSirinaDispleja * 3 + iRazlikaStrideBuff)) + (iZoom + 1) * j * 3
                                                                     + iTrenutnaPozKar * 3 + (xkoor + m) * 3;
                                             
 
