@@ -106,20 +106,24 @@ namespace DisplayStudio.Tests
             Start.Get<System.Configuration.ApplicationSettingsBase>(typeof(MainForm).Assembly.GetType("DisplayStudio2017.Properties.Settings"), "Default");
 
         /// <summary>
-        /// Runs a test on a display 90 LEDs wide: its BMP rows of 270 bytes are padded to 272.
+        /// Runs a test on a display 90 LEDs wide, of the Color Type given (null: BW): its BMP rows
+        /// of 270 bytes are padded to 272.
         /// </summary>
-        internal static void OnADisplay90Wide(Action<MainForm> test)
+        static void OnADisplay90Wide(Action<MainForm> test, string colorType = null)
         {
             object width = settings["SirinaDispleja"];
             settings["SirinaDispleja"] = 90;
-            MainForm form = Start.MainForm();
+            Utils.WritePrivateProfileString("Displays", "ColorType", colorType, Start.DataFolder + "\\Settings.ini");
+            MainForm form = null;
             try
             {
+                form = Start.MainForm();
                 test(form);
             }
             finally
             {
-                form.Dispose();
+                if (form != null) form.Dispose();
+                Utils.WritePrivateProfileString("Displays", "ColorType", null, Start.DataFolder + "\\Settings.ini");
                 settings["SirinaDispleja"] = width;
                 settings.Save();
             }
@@ -160,6 +164,65 @@ namespace DisplayStudio.Tests
                 preview.Close();
                 Assert.Empty(wrong);
             });
+        }
+
+        [Fact]
+        public void WipeOnADisplayWithPaddedRowsShowsTheIncomingTextStraight()
+        {
+            OnADisplay90Wide(form =>
+            {
+                // On an RGB display a dark picture, then a text of a line along the top row, with a
+                // 1C WIPE of three dark frames in front of it: every wipe frame shows the text.
+                string bmp = Start.Temp("dark.bmp");
+                using (Bitmap b = new Bitmap(90, 16, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+                {
+                    using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
+                    b.Save(bmp, System.Drawing.Imaging.ImageFormat.Bmp);
+                }
+                PictureOnTheList(form, bmp, DMVFile.FILETYPE_TRS_PICTURE);
+                Start.AddFont(form, 8);
+                DisplejObjekat text = TextWorkedOn(form, t => Start.Call(t, "btnLinija_Click", t, EventArgs.Empty));
+                Assert.Equal(0, text.Textobjects.Single().Ypoz);
+                string wipe = Start.Temp("wipe.gif");
+                using (var gif = AnimatedGif.AnimatedGif.Create(wipe, 33, 0))
+                    for (int i = 0; i < 3; i++)
+                        using (Bitmap frame = new Bitmap(90, 16))
+                        {
+                            using (Graphics g = Graphics.FromImage(frame)) g.Clear(Color.Black);
+                            gif.AddFrame(frame);
+                        }
+                PictureOnTheList(form, wipe, DMVFile.FILETYPE_1C_WIPE);
+                Assert.Equal(new[] { "Slika", "Prelaz", "Tekst" }, MainList(form).Select(d => d.TipElementa).ToArray());
+                MainList(form)[0].Freeze = 1;
+                Start.Call(form, "toolStripButton15_Click_1", form, EventArgs.Empty);
+                Preview preview = Start.Get<Preview>(form, "preview");
+                Start.Call(preview, "rbPlay_Click", preview, EventArgs.Empty);
+
+                // The LEDs of each row during the wipe in the colour of the line, as column lists.
+                int pitch = Start.Get<int>(preview, "iRazmak");
+                var frames = new List<int[,]>();
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 3000 && Start.Get<int>(preview, "iElTrenutni") < 2)
+                {
+                    Application.DoEvents();
+                    if (Start.Get<int>(preview, "iElTrenutni") != 1) continue;
+                    Bitmap shown = Start.Get<Bitmap>(preview, "bmpSlika");
+                    var leds = new int[90, 16];
+                    for (int x = 0; x < 90; x++)
+                        for (int y = 0; y < 16; y++)
+                            leds[x, y] = shown.GetPixel(x * pitch, y * pitch).ToArgb();
+                    frames.Add(leds);
+                }
+                sw.Restart();
+                while (sw.ElapsedMilliseconds < 300)
+                    Application.DoEvents();
+                int lit = Start.Get<Bitmap>(preview, "bmpSlika").GetPixel(0, 0).ToArgb();
+                preview.Close();
+                var rows = new HashSet<string>(frames.SelectMany(f => Enumerable.Range(0, 16).Select(y => string.Join(" ", Enumerable.Range(0, 90).Where(x => f[x, y] == lit)))));
+                string line = string.Join(" ", Enumerable.Range(0, 90));
+                Assert.Contains(line, rows);
+                Assert.All(rows, r => Assert.Contains(r, new[] { "", line }));
+            }, "RGB");
         }
 
         [Fact]

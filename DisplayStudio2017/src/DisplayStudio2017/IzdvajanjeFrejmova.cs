@@ -915,8 +915,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina / 8;
             Int32 pozicija = 0;
@@ -1010,8 +1010,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina;
             Int32 pozicija = 0;
@@ -1088,8 +1088,8 @@ namespace DisplayStudio2017
             Int32 i1v = iVisinaDispleja;
             Int32 i2h = 0;
             Int32 i2v = iSirinaDispleja;
-            Int32 pomocna1 = (i1v - 1) * iSirinaDispleja * 3;
-            Int32 pomocna2 = iSirinaDispleja * 3;
+            Int32 pomocna1 = (i1v - 1) * ((iSirinaDispleja * 3 + 3) / 4 * 4);
+            Int32 pomocna2 = (iSirinaDispleja * 3 + 3) / 4 * 4;
 
             Int32 red = iBitmapSirina*3;
             Int32 pozicija = 0;

@@ -2583,7 +2583,7 @@ namespace DisplayStudio2017
                     int iPozicijaBrojacKolonaBuff;
                     int iPozicijaBrojacRedovaBuff;
 
-                    int iVisinaBuff = (iVisinaDispleja - 1) * iSirinaDispleja * 3;
+                    int iVisinaBuff = (iVisinaDispleja - 1) * (iSirinaDispleja * 3 + iRazlikaStrideBuff);
                     int iSirinaBuff = iSirinaDispleja;
 
 
@@ -2597,7 +2597,7 @@ namespace DisplayStudio2017
                             {
                                 iPozicijaBrojacRedovaBuff = 54
                                         + iVisinaBuff
-                                        - iBrojacRedovaPregled * iSirinaBuff * 3
+                                        - iBrojacRedovaPregled * (iSirinaBuff * 3 + iRazlikaStrideBuff)
                                         + iBrojacKolonaPregled * 3;
 
 
@@ -2653,7 +2653,7 @@ namespace DisplayStudio2017
                                 {
                                     iPozicijaBrojacRedovaBuff = 54
                                             + iVisinaBuff
-                                            - iBrojacRedovaPregled * iSirinaBuff * 3
+                                            - iBrojacRedovaPregled * (iSirinaBuff * 3 + iRazlikaStrideBuff)
                                             + iBrojacKolonaPregled * 3;
 
 
