@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace DisplayStudio2011
 {
-    static class Program
+    static partial class Program
     {
         [DllImport("User32")]
         private static extern int ShowWindow(int hwnd, int nCmdShow);
@@ -18,7 +18,7 @@ namespace DisplayStudio2011
         {
             // This call blocks until MainForm closes. The STAThread attribute above is required
             // for Windows Forms.
-            Application.Run(new MainForm());
+            Application.Run(new MainForm(new string[0]));
         }
 
     }

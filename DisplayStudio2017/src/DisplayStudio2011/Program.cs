@@ -4,7 +4,7 @@ using System.Diagnostics;
 
 namespace DisplayStudio2011
 {
-    static class Program
+    static partial class Program
     {
         /// <summary>
         /// The main entry point for the application.
