@@ -1055,13 +1055,16 @@ namespace DisplayStudio2017
 
             if (Properties.Settings.Default.bEthernet)
             {
-                // Table writes use the same port, 51812. This path has no Bluetooth case, so
-                // Bluetooth settings fall through to the serial branch.
+                // Table writes use the same port, 51812.
                 pttSetSeq = new ParametersAndTablesTool(Properties.Settings.Default.IPAddress, 51812, 1000);
             }
             else if (Properties.Settings.Default.bWiFi)
             {
                 pttSetSeq = new ParametersAndTablesTool(300);
+            }
+            else if (Properties.Settings.Default.bBluetooth)
+            {
+                pttSetSeq = new ParametersAndTablesTool(Properties.Settings.Default.Bluetooth_Address);
             }
             else
             {
