@@ -53,7 +53,16 @@ namespace DisplayStudio.Tests
 
         internal static MainForm InSequencerMode()
         {
+            return InSequencerModeAfter(() => { });
+        }
+
+        /// <summary>
+        /// Opens the program in sequencer mode on the configuration as change leaves it.
+        /// </summary>
+        static MainForm InSequencerModeAfter(Action change)
+        {
             Configuration();
+            change();
             SequencerOn(true);
             try
             {
@@ -63,6 +72,19 @@ namespace DisplayStudio.Tests
             {
                 SequencerOn(false);
             }
+        }
+
+        /// <summary>
+        /// Adds to the configuration the commands named in commands (key=name lines) and a third
+        /// subroutine "Third" with the parameters P0 = 0 and P1 = 1.
+        /// </summary>
+        static void ThirdSubroutine(string commands, string lines)
+        {
+            string sequences = Path.Combine(Start.DataFolder, "BW Sequences");
+            File.AppendAllText(Path.Combine(sequences, "SequencerCommands.ini"), commands);
+            string ini = Path.Combine(sequences, "Configuration00", "Configuration.ini");
+            File.WriteAllText(ini, File.ReadAllText(ini).Replace("[Subroutines]\nNumber=2", "[Subroutines]\nNumber=3") +
+                "[Subroutine2]\nName=Third\n" + lines + "P0.Text=First\nP0.Value=0\nP1.Text=Second\nP1.Value=1\n");
         }
 
         static FlowLayoutPanel SequencerList(MainForm form, int i)
@@ -142,6 +164,90 @@ namespace DisplayStudio.Tests
                 Assert.Equal(new byte[] { 200, 200 }, values);
                 Assert.Equal(new byte[] { 255, 0, 0 }, colours[0]);
                 Assert.Equal(new byte[] { 0, 255, 0 }, colours[1]);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SetFadeInAndSetFadeOutNamedInMixedCaseTurnTheChannels()
+        {
+            MainForm form = InSequencerModeAfter(() => ThirdSubroutine(
+                "CommandSetFadeIn=SetFadeIn\nCommandSetFadeInValue=20\nCommandSetFadeOut=SetFadeOut\nCommandSetFadeOutValue=21\n",
+                "C0=SetFadeIn, 0, 1, 0\nC1=SetFadeOut, 0, 0, 0\nC2=EndOfSequence\nC3=GoBack\n"));
+            try
+            {
+                bool[] rising = null;
+                AddingSequence(form, "Third", sim =>
+                {
+                    rising = (bool[])Field<bool[]>(sim, "bSmerFejdovanjaKanala").Clone();
+                    Start.Call(sim, "btnCancel_Click", sim, EventArgs.Empty);
+                });
+                Assert.Equal(new[] { false, true }, rising);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Channel bitmaps 90 wide, whose BMP rows are padded, one of them saved with 32 bits a pixel.
+        /// </summary>
+        [Fact]
+        public void ChannelsOfPaddedRowsAndOf32BitsShowInTheirColours()
+        {
+            string folder = Path.Combine(Start.DataFolder, "BW Sequences", "Configuration00");
+            MainForm form = InSequencerModeAfter(() =>
+            {
+                foreach (var c in new[] { Tuple.Create("ch0.bmp", Color.Red, PixelFormat.Format24bppRgb), Tuple.Create("ch1.bmp", Color.Lime, PixelFormat.Format32bppArgb) })
+                {
+                    using (Bitmap b = new Bitmap(90, 16, c.Item3))
+                    {
+                        using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Black);
+                        b.SetPixel(1, 1, c.Item2);
+                        b.Save(Path.Combine(folder, c.Item1), ImageFormat.Bmp);
+                    }
+                }
+            });
+            try
+            {
+                byte[][] colours = null;
+                AddingSequence(form, "Both", sim =>
+                {
+                    colours = Field<byte[][]>(sim, "RGBkomponenteKanala");
+                    Start.Call(sim, "btnCancel_Click", sim, EventArgs.Empty);
+                });
+                Assert.Equal(new byte[] { 255, 0, 0 }, colours[0]);
+                Assert.Equal(new byte[] { 0, 255, 0 }, colours[1]);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Goto finds its label line whatever the case of the label, and goes on with the next line
+        /// when no label line carries the label.
+        /// </summary>
+        [Fact]
+        public void GotoJumpsToItsLabelInAnyCaseAndPastAnUnknownOne()
+        {
+            MainForm form = InSequencerModeAfter(() => ThirdSubroutine("CommandGoto=Goto\nCommandGotoValue=4\n",
+                "C0=SetChannel, 0, 1\nC1=EndOfSequence\nC2=L: loop\nC3=EndOfSequence\nC4=GoBack\n"));
+            try
+            {
+                int[] lines = null;
+                AddingSequence(form, "Third", sim =>
+                {
+                    MethodInfo gotoLine = typeof(Preview).GetMethod("KomandaGoto", BindingFlags.Instance | BindingFlags.NonPublic);
+                    lines = new[] { "loop", "nowhere" }.Select(l => (int)gotoLine.Invoke(sim, new object[] { new List<string> { l } })).ToArray();
+                    Start.Call(sim, "btnCancel_Click", sim, EventArgs.Empty);
+                });
+                Assert.Equal(new[] { 2, 3 }, lines);
             }
             finally
             {

@@ -4189,7 +4189,16 @@ namespace DisplayStudio2017
             {
                 if (i < iBrojKanala)
                 {
-                    bmpKanali[i] = (Bitmap)Image.FromFile(ListaParametara[i].FullName);
+                    // Drawn into a 24-bit bitmap, so the BMP data read below has 3 bytes a pixel
+                    // whatever depth the file was saved in.
+                    using (Image slika = Image.FromFile(ListaParametara[i].FullName))
+                    {
+                        bmpKanali[i] = new Bitmap(slika.Width, slika.Height, PixelFormat.Format24bppRgb);
+                        using (Graphics g = Graphics.FromImage(bmpKanali[i]))
+                        {
+                            g.DrawImage(slika, 0, 0, slika.Width, slika.Height);
+                        }
+                    }
 
                     System.IO.MemoryStream ms = new MemoryStream();
                     bmpKanali[i].Save(ms, ImageFormat.Bmp);
@@ -4198,8 +4207,11 @@ namespace DisplayStudio2017
 
                     // A channel's colour is the first non-black pixel found scanning its BMP data
                     // from the start, so each channel bitmap is expected to use a single colour.
-                    for (int j=54; j<buffSekvenca[i].Length; j+=3)
+                    // Each row of the data is padded to a multiple of 4 bytes, which the scan steps over.
+                    int iRedKanala = (bmpKanali[i].Width * 3 + 3) / 4 * 4;
+                    for (int k = 0; k < bmpKanali[i].Width * bmpKanali[i].Height; k++)
                     {
+                        int j = 54 + k / bmpKanali[i].Width * iRedKanala + k % bmpKanali[i].Width * 3;
                         if (buffSekvenca[i][j + 2] > 0 || buffSekvenca[i][j  + 1] > 0 || buffSekvenca[i][j + 0] > 0)
                         {
                             RGBkomponenteKanala[i][0] = buffSekvenca[i][j + 2];
@@ -4685,13 +4697,13 @@ namespace DisplayStudio2017
                     }
 
                     // SetFadeIn
-                    if (sKomanda.ToUpper() == this.sCommandSetFadeIn)
+                    if (sKomanda.ToUpper() == this.sCommandSetFadeIn.ToUpper())
                     {
                         this.KomandaSetFadeIn(sParametriKomande);
                     }
 
                     // SetFadeOut
-                    if (sKomanda.ToUpper() == this.sCommandSetFadeOut)
+                    if (sKomanda.ToUpper() == this.sCommandSetFadeOut.ToUpper())
                     {
                         KomandaSetFadeOut(sParametriKomande);
                     }
@@ -4805,9 +4817,11 @@ namespace DisplayStudio2017
             {
                 if (sParametri.Count >= 4)
                 {
+                    // Overwritten when a label line carries the label; otherwise the next line runs.
+                    iTrenutnaKomanda++;
                     for (int i = 0; i < sp.Labele.Count; i++)
                     {
-                        if (sParametri[3].ToUpper() == sp.Labele[i])
+                        if (sParametri[3].ToUpper() == sp.Labele[i].ToUpper())
                         {
                             for (int j = 0; j < sp.Komande.Count; j++)
                             {
@@ -4856,9 +4870,11 @@ namespace DisplayStudio2017
             {
                 if (sParametri.Count >= 2)
                 {
+                    // Overwritten when a label line carries the label; otherwise the next line runs.
+                    iTrenutnaKomanda++;
                     for (int i = 0; i < sp.Labele.Count; i++)
                     {
-                        if (sParametri[1].ToUpper() == sp.Labele[i])
+                        if (sParametri[1].ToUpper() == sp.Labele[i].ToUpper())
                         {
                             for (int j = 0; j < sp.Komande.Count; j++)
                             {
@@ -5243,9 +5259,11 @@ namespace DisplayStudio2017
             if (sParametri.Count >= 1) {
                 this.iPocetnaKomanda = this.iTrenutnaKomanda;
 
+                // Overwritten when a label line carries the label; otherwise the next line runs.
+                iTrenutnaKomanda++;
                 for (int i = 0; i < sp.Labele.Count; i++)
                 {
-                    if (sParametri[0].ToUpper() == sp.Labele[i])
+                    if (sParametri[0].ToUpper() == sp.Labele[i].ToUpper())
                     {
                         for (int j = 0; j < sp.Komande.Count; j++)
                         {
@@ -5277,17 +5295,19 @@ namespace DisplayStudio2017
 
         /// <summary>
         /// Jumps to the line marked "L:" with the named label and returns its index, so execution
-        /// continues on the label line itself. The parameter is upper-cased and compared exactly
-        /// with sp.Labele, so entries there match only in upper case. The name after "L:" is
-        /// trimmed and compared without regard to case. With no parameter, the next line runs.
+        /// continues on the label line itself. The parameter is compared with sp.Labele, and the
+        /// name after "L:" trimmed, without regard to case. With no parameter, or a label that no
+        /// "L:" line carries, the next line runs.
         /// </summary>
         private int KomandaGoto(List<string> sParametri)
         {
             if (sParametri.Count >= 1)
             {
+                // Overwritten when a label line carries the label; otherwise the next line runs.
+                iTrenutnaKomanda++;
                 for (int i = 0; i < sp.Labele.Count; i++)
                 {
-                    if (sParametri[0].ToUpper() == sp.Labele[i])
+                    if (sParametri[0].ToUpper() == sp.Labele[i].ToUpper())
                     {
                         for (int j = 0; j < sp.Komande.Count; j++)
                         {
@@ -5380,9 +5400,11 @@ namespace DisplayStudio2017
                 {
                     if (sParametri.Count >= 2)
                     {
+                        // Overwritten when a label line carries the label; otherwise the next line runs.
+                        iTrenutnaKomanda++;
                         for (int i = 0; i < this.sp.Labele.Count; i++)
                         {
-                            if (sParametri[1].ToUpper() == this.sp.Labele[i])
+                            if (sParametri[1].ToUpper() == this.sp.Labele[i].ToUpper())
                             {
                                 for (int j = 0; j < this.sp.Komande.Count; j++)
                                 {
@@ -5430,9 +5452,11 @@ namespace DisplayStudio2017
                 {
                     if (sParametri.Count >= 2)
                     {
+                        // Overwritten when a label line carries the label; otherwise the next line runs.
+                        iTrenutnaKomanda++;
                         for (int i = 0; i < this.sp.Labele.Count; i++)
                         {
-                            if (sParametri[1].ToUpper() == this.sp.Labele[i])
+                            if (sParametri[1].ToUpper() == this.sp.Labele[i].ToUpper())
                             {
                                 for (int j = 0; j < this.sp.Komande.Count; j++)
                                 {
