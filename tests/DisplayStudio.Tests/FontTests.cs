@@ -395,5 +395,31 @@ namespace DisplayStudio.Tests
                 form.Dispose();
             }
         }
+
+        [Fact]
+        public void ClickInTheComparedFontAfterTheFirstFontChangesMovesItsOwnSelection()
+        {
+            MainForm form = Start.MainForm();
+            try
+            {
+                AddFonts(form, Dnt("Latin8x8", 8, 8, 1250), Dnt("Narrow6x10", 6, 10, 1251), Dnt("Wide10x8", 10, 8, 1250));
+                string lit = null;
+                InFontEditor(form, fef =>
+                {
+                    Control.ControlCollection tiles = Start.Get<FlowLayoutPanel>(fef, "flpKarakteri2").Controls;
+                    fef.CompareFontsToolStripMenuItem.PerformClick();
+                    Start.Call(fef, "pb_Click", Start.Get<FlowLayoutPanel>(fef, "flpKarakteri").Controls['A' - 32], EventArgs.Empty);
+                    Start.Call(fef, "pb2_Click", tiles['B' - 32], EventArgs.Empty);
+                    fef.cmbFont.SelectedIndex = 2;
+                    Start.Call(fef, "pb2_Click", tiles['E' - 32], EventArgs.Empty);
+                    lit = new string(tiles.Cast<FontKarakter>().Select((t, i) => t.BorderStyle == BorderStyle.Fixed3D ? (char)(i + 32) : ' ').Where(c => c != ' ').ToArray());
+                });
+                Assert.Equal("E", lit);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
     }
 }

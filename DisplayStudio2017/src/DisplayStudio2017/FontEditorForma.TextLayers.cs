@@ -763,6 +763,12 @@ namespace DisplayStudio2017
 
                     bDimenzijePromena = true;
 
+                    // The shared copy buffer now gets font 1's character, so it is handed over to
+                    // font 1 as a click on its tile does; a later click in font 2 then clears font 2's
+                    // own tiles.
+                    if (!bFont1)
+                        OcistiCopyBuffer2();
+                    bFont1 = true;
                     DodajTrenutniKarakteruCopyBuffer();
                 }
 
@@ -828,6 +834,10 @@ namespace DisplayStudio2017
 
                         bDimenzijePromena2 = true;
 
+                        // Handed over to font 2 as in CrtajDNTFont.
+                        if (bFont1)
+                            OcistiCopyBuffer();
+                        bFont1 = false;
                         DodajTrenutniKarakteruCopyBuffer2();
                     }
 
