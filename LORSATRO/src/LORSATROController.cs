@@ -2321,12 +2321,15 @@ namespace LORSATRO
         }
 
         /// <summary>
-        /// For a single setParameter, the queue advances in ptt_ParameterVerified, not here.
+        /// For a single setParameter the device took, the queue advances in ptt_ParameterVerified,
+        /// not here.
         /// </summary>
         private void ptt_ParameterSet(bool success)
         {
             if (ParameterSet != null)
                 ParameterSet(success);
+            if (!success || (int)currCommand.cmd[0] == PTT_SET_MULTIPLE_PARAMS)
+                READY_TO_SEND = true;
         }
 
         private void startMemoryFormat()
@@ -2596,6 +2599,7 @@ namespace LORSATRO
             {
                 if (ExcntBrightnessSet != null)
                     ExcntBrightnessSet(false);
+                READY_TO_SEND = true;
             }
         }
 
@@ -3379,6 +3383,8 @@ namespace LORSATRO
             }
             else
             {
+                // error() keeps the queue for mode errors, but nothing follows a refused lock.
+                abort();
                 error("Lock failed.", ErrorCode.DEVICE_MODE_ERROR);
             }
         }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using LORSATRO;
 using SignStandIn;
@@ -100,6 +102,24 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void ParameterWritesFinishWhetherTheSignTakesThemOrNot()
+        {
+            Parametri_v2 parameters = readParameters();
+            bool? set = null;
+            controller.ParameterSet += ok => set = ok;
+            controller.setMultipleParameters(new[] { new KeyValuePair<int, string>(parameters.GetParamIndex("Brightness", "Display"), "75"),
+                new KeyValuePair<int, string>(parameters.GetParamIndex("Display height", "Display"), "32") });
+            waitFinished();
+            Assert.True(set);
+            Assert.Equal(new byte[] { 75 }, Start.Get<byte[]>(Start.Call(sign, "nadji", "Brightness"), "Value"));
+
+            // the sign refuses a value for a parameter it does not let change
+            controller.setParameter(parameters.RedniBrojParametra("UDP51812RecBuffSize"), "500");
+            waitFinished();
+            Assert.False(set);
+        }
+
+        [Fact]
         public void WriteTableAndReadIt()
         {
             Parametri_v2 parameters = readParameters();
@@ -180,6 +200,59 @@ namespace DisplayStudio.Tests
             controller.requestFileList(4);
             waitFinished();
             Assert.Empty(list);
+        }
+
+        /// <summary>
+        /// Puts in the sign's place, on its port, a device that refuses every request with a
+        /// status reply of 1; it answers until the returned client is closed.
+        /// </summary>
+        private UdpClient refusingSign()
+        {
+            sign.Dispose();
+            UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, sign.Port));
+            new Thread(() =>
+            {
+                IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                try
+                {
+                    while (true)
+                    {
+                        byte[] reply = device.Receive(ref from).Take(15).ToArray();
+                        reply[9] = 0x86;
+                        reply[12] = 1;
+                        device.Send(reply, reply.Length, from);
+                    }
+                }
+                catch (ObjectDisposedException) { }
+                catch (SocketException) { }
+            }) { IsBackground = true }.Start();
+            return device;
+        }
+
+        [Fact]
+        public void RefusedBrightnessIsReportedAndTheJobFinishes()
+        {
+            using (refusingSign())
+            {
+                bool? set = null;
+                controller.ExcntBrightnessSet += ok => set = ok;
+                controller.setExcntBrightness(40);
+                waitFinished();
+                Assert.False(set);
+            }
+        }
+
+        [Fact]
+        public void RefusedLockEndsTheJobAndTheNextOneRuns()
+        {
+            using (refusingSign())
+            {
+                controller.requestDeleteFile(4, 0);
+                Assert.True(finished.WaitOne(10000), "the first job did not end");
+                controller.requestDeleteFile(4, 0);
+                Assert.True(finished.WaitOne(10000), "the next job did not run");
+                lock (errors) Assert.Equal(new[] { "Lock failed.", "Lock failed." }, errors);
+            }
         }
 
         [Fact]
