@@ -2851,7 +2851,7 @@ namespace LORSATRO
                     state = SEND_FILE_STATE;
                     // sentFileIndex counts successful ALLOCs since the last reset(), starting from
                     // −1, so the first file gets 0. The resend path passes it as the list start
-                    // index and as the delete index.
+                    // index and, plus one, as the 1-based delete index.
                     sentFileIndex++;
                     Console.WriteLine("SentFileIndex: " + sentFileIndex.ToString());
                     sendWRcommand();
@@ -3032,21 +3032,22 @@ namespace LORSATRO
                 if (state == RESEND_FILE_STATE)
                 {
                     // Retry after a bad chunk: if files of this type are listed, the one at
-                    // sentFileIndex is deleted and deleteFileClient_Received queues the write
-                    // again; if none are listed, the write is queued straight away.
+                    // sentFileIndex (0-based, so sent as sentFileIndex + 1) is deleted and
+                    // deleteFileClient_Received queues the write again; if none are listed, the
+                    // write is queued straight away, again from offset 0.
                     if (fileList.Count > 0)
                     {
                         deleteFileClient = getNewCommunicator();
                         deleteFileClient.Received += new DMVCommunicator.BytesReceived(deleteFileClient_Received);
                         deleteFileClient.ТimeoutHappened += new DMVCommunicator.UDPTimeout(udp_timeout);
-                        deleteFileClient.sendRequest(generateDELcommand(currSendFile.type, sentFileIndex));
+                        deleteFileClient.sendRequest(generateDELcommand(currSendFile.type, sentFileIndex + 1));
                         sentFileIndex--;
                     }
                     else
                     {
+                        lastWriteCommand.file.currOffset = 0;
                         commandQueue.Enqueue(lastWriteCommand);
-                        if (READY_TO_SEND)
-                            READY_TO_SEND = true;
+                        READY_TO_SEND = true;
                     }
                 }
                 else
@@ -3083,6 +3084,7 @@ namespace LORSATRO
                 }
                 else
                 {
+                    error("Delete failed.", ErrorCode.FILE_SYSTEM_ERROR);
                     if (FileDeleted != null)
                         FileDeleted(false);
                 }
@@ -3100,6 +3102,7 @@ namespace LORSATRO
                 }
                 else
                 {
+                    error("Delete failed.", ErrorCode.FILE_SYSTEM_ERROR);
                     if (FileDeleted != null)
                         FileDeleted(false);
                 }

@@ -256,6 +256,28 @@ namespace DisplayStudio.Tests
         }
 
         [Fact]
+        public void DScriptDeleteVarDeletesTheListedFileAtTheCounter()
+        {
+            connect();
+            string folder = Path.Combine(Start.DataFolder, "DScript");
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "a.bin"), new byte[] { 1, 2, 3 });
+            File.WriteAllBytes(Path.Combine(folder, "b.bin"), new byte[] { 4, 5, 6 });
+            Start.Call(form, "toolStripButton12_Click_1", form, EventArgs.Empty);
+            DScript ds = Application.OpenForms.OfType<DScript>().Single();
+            Start.Get<Control>(ds, "code").Text = "WRITE 4 A a.bin;\nWRITE 4 B b.bin;\nSLEEP 1500;\nLIST 4;\nSLEEP 1000;\nVAR = 1;\nDELETE_VAR;\nSLEEP 1000;\nLIST 4;";
+            Start.Call(ds, "runToolStripMenuItem_Click", ds, EventArgs.Empty);
+            ListBox output = Start.Get<ListBox>(ds, "lbOutput");
+            Func<string[]> listings = () => output.Items.Cast<object>().Select(i => i.ToString()).Where(i => i.Contains("Listed files")).ToArray();
+            waitFor(() => listings().Length == 2);
+            string after = listings()[1];
+            ds.Close();
+
+            Assert.Contains("\r\nA, ", after);
+            Assert.DoesNotContain("\r\nB, ", after);
+        }
+
+        [Fact]
         public void RemoteControlPlayReachesTheSign()
         {
             connect();

@@ -21,6 +21,8 @@ namespace DisplayStudio.Tests
         private readonly LORSATROController controller;
         private readonly AutoResetEvent finished = new AutoResetEvent(false);
         private readonly List<string> errors = new List<string>();
+        private UdpClient relay;
+        private int refusedChunks;
 
         public SignStandInTests()
         {
@@ -29,14 +31,40 @@ namespace DisplayStudio.Tests
             Utils.UDP_resend_num = 3;
             Utils.WRITE_DELAY_ON = false;
             sign.Start(0);
-            controller = new LORSATROController("127.0.0.1", sign.Port, 1000);
-            controller.Finished += () => finished.Set();
-            controller.Error += (message, code) => { lock (errors) errors.Add(message); finished.Set(); };
+            controller = watched(new LORSATROController("127.0.0.1", sign.Port, 1000));
+        }
+
+        private LORSATROController watched(LORSATROController c)
+        {
+            c.Finished += () => finished.Set();
+            c.Error += (message, code) => { lock (errors) errors.Add(message); finished.Set(); };
+            return c;
         }
 
         public void Dispose()
         {
+            relay?.Close();
             sign.Dispose();
+        }
+
+        /// <summary>
+        /// Uploads G of type 4, then F of secondType whose first chunk (WR) the sign refuses with a
+        /// checksum error, through a second port of the sign. The controller keeps the sign out of
+        /// work mode between files, as the program's upload does.
+        /// </summary>
+        private void uploadWithARefusedChunk(byte secondType)
+        {
+            relay = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            Func<byte[], byte[]> answer = z => z[9] == 11 && z[12] == 7 && Interlocked.Decrement(ref refusedChunks) >= 0
+                ? (byte[])Start.Call(sign, "status", z, (byte)5) : (byte[])Start.Call(sign, "obradi", z);
+            new Thread(() => Start.Call(sign, "slusajUdp", relay, answer)) { IsBackground = true }.Start();
+            LORSATROController upload = watched(new LORSATROController("127.0.0.1", ((IPEndPoint)relay.Client.LocalEndPoint).Port, 1000));
+            upload.RestoreWorkMode = false;
+            upload.sendFile("G", 4, new byte[] { 1, 2, 3 });
+            waitFinished();
+            refusedChunks = 1;
+            upload.sendFile("F", secondType, new byte[] { 4, 5, 6 });
+            waitFinished();
         }
 
         private void waitFinished()
@@ -253,6 +281,34 @@ namespace DisplayStudio.Tests
                 Assert.True(finished.WaitOne(10000), "the next job did not run");
                 lock (errors) Assert.Equal(new[] { "Lock failed.", "Lock failed." }, errors);
             }
+        }
+
+        [Fact]
+        public void RefusedChunkIsWrittenAgainInPlaceOfItsPartialFile()
+        {
+            uploadWithARefusedChunk(4);
+
+            List<LORSATROController.ELNENORFileDesc> list = null;
+            controller.FileListReceived += l => list = l.ToList();
+            controller.requestFileList(4);
+            waitFinished();
+            Assert.Equal(new[] { "G", "F" }, list.Select(f => f.name));
+        }
+
+        [Fact]
+        public void RefusedChunkOfTheFirstFileOfASecondTypeIsWrittenAgain()
+        {
+            // the retry lists this type from the count of files written before, of any type, and
+            // finds none
+            uploadWithARefusedChunk(5);
+        }
+
+        [Fact]
+        public void DeleteOfAFileTheSignDoesNotHoldEndsInAnError()
+        {
+            controller.requestDeleteFile(4, 1);
+            Assert.True(finished.WaitOne(10000), "the job did not finish");
+            lock (errors) Assert.Equal(new[] { "Delete failed." }, errors);
         }
 
         [Fact]

@@ -1063,8 +1063,8 @@ namespace DisplayStudio2017
                                 byte fileType = fileListI[var].type;
                             }
                             break;
-                        // The counter is used both as the position in the last received file list
-                        // and as the index sent to the device.
+                        // The counter is the 0-based position in the last received file list; the
+                        // device's delete index is 1-based, so var + 1 is sent.
                         case DELETE_VAR:
                             if (var >= 0 && var < fileListI.Count)
                             {
@@ -1073,7 +1073,7 @@ namespace DisplayStudio2017
                                 int width = fileListI[var].width;
                                 int height = fileListI[var].height;
                                 byte fileType = fileListI[var].type;
-                                mt.requestDeleteFile(fileType, var);
+                                mt.requestDeleteFile(fileType, var + 1);
                             }
 
                             break;
