@@ -345,8 +345,9 @@ namespace DisplayStudio.Tests
                     Application.DoEvents();
                 ds.Close();
 
-                string log = Directory.GetFiles(Path.Combine(Start.DataFolder, "DScript"), "output_*.txt").Single();
-                Assert.StartsWith("SLEEP 1;", File.ReadAllText(log));
+                // other tests' runs leave their logs in the same folder
+                Assert.Single(Directory.GetFiles(Path.Combine(Start.DataFolder, "DScript"), "output_*.txt"),
+                    log => File.ReadAllText(log).StartsWith("SLEEP 1;"));
             }
             finally
             {
